@@ -1,0 +1,8 @@
+namespace BelsaNex.ClientFramework.Net.Event {
+    /// <summary>
+    /// Kinds of lag notices raised while sending commands.
+    /// </summary>
+    public enum CommandLagEventType {
+        SendCommandLag, CommandQueueBackLogged, LagResolved
+    }
+}

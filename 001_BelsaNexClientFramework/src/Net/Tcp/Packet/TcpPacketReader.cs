@@ -1,0 +1,182 @@
+using System;
+using System.IO;
+using System.Net.Sockets;
+using BelsaNex.ClientFramework.Net.Event;
+using BelsaNex.ClientFramework.Log;
+using BelsaNex.ClientFramework.Utils;
+
+namespace BelsaNex.ClientFramework.Net.Tcp.Packet {
+	/// <summary>
+	/// Reads on its own thread and raises PacketReceived with one text packet for each batch that
+	/// ends in a newline.
+	/// </summary>
+	public class TcpPacketReader : TcpPacketStreamIO {
+		
+		#region Constants
+
+		public const int BufferSize = 8192; //8KB
+
+		#endregion
+
+		#region Static
+
+		public static readonly byte[] LineBreakBytes = FileUtils.GetBytes("\n");
+
+		#endregion
+
+		#region Fields
+
+		private byte[] buffer = new byte[BufferSize];
+
+		private MemoryStream readBuffer;
+		private int bufferLength = 0;
+
+		/// <summary>
+		/// A packet has been received - invoked on the readers thread
+		/// </summary>
+		public event EventHandler PacketReceived;
+
+		#endregion
+
+		public TcpPacketReader() {}
+
+		/// <summary>
+		/// The loop ends on cancel, a closed socket or any exception. Errors are reported only
+		/// while not disposed, so closing through Dispose stays quiet.
+		/// </summary>
+		protected override void Run() {
+			while (true) {
+				try {
+					if (cancelToken.IsCancelRequest) {
+						FrameworkLogger.Debug("Cancelled");
+						return;
+					}
+
+					bool connected = ReadPacketsSync();
+
+					if (!connected) {
+						if (!disposed) {
+							FrameworkLogger.Warning("Socket has been closed (read)");
+							OnPacketError();
+						}
+						return;
+					}
+				}
+				catch (SocketException e) {
+					if (!disposed) {
+						FrameworkLogger.Warning("Socket exception: " + e.Message);
+						OnPacketError();
+					}
+					return;
+				}
+				catch (Exception e) {
+					if (!disposed) {
+						if (e.InnerException is SocketException) {
+							FrameworkLogger.Warning("Socket exception: " + e.Message);
+						}
+						else {
+							FrameworkLogger.Exception(e);
+						}
+						OnPacketError();
+					}
+					return;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Reads packets from the stream. Returns false if there are no bytes to read (the socket has been closed).
+		/// </summary>
+		private bool ReadPacketsSync() {
+			// Read blocks until data arrives. 0 means the peer closed the connection.
+			int length = stream.Read(buffer, 0, buffer.Length);
+			if (length <= 0) return false;
+
+			// Keeps reading while DataAvailable, so a burst larger than 8192 bytes is gathered
+			// into one readBuffer before it is parsed.
+			while (length > 0) {
+				if (readBuffer == null) {
+					readBuffer = new MemoryStream(length);
+					bufferLength = 0;
+				}
+				readBuffer.Write(buffer, 0, length);
+				bufferLength += length;
+				
+				if (disposed) return true;
+				
+				if (!stream.DataAvailable) {
+					break;
+				}
+
+				length = stream.Read(buffer, 0, buffer.Length);
+			}
+			OnPacketComplete();
+			return true;
+		}
+
+		/// <summary>
+		/// Strings only need to be converted to a packet that can be dispatched
+		/// to the other half of the application according to its type.
+		/// </summary>
+		private void OnPacketComplete() {
+			if (readBuffer != null && (readBuffer.Length > 0)) {
+				if (!cancelToken.IsCancelRequest) {
+					
+					//Check if the last char is a linebreak, if there isn't it means we dont have the whole packet.
+					if (!IsLastCharLinebreak()) {
+						// Returning here skips the reset below, so partial data stays buffered.
+						// Reads of "pi" then "ng\n" dispatch "ping\n" once.
+						return;
+					}
+					// With no subscriber, a complete batch is discarded.
+					if (PacketReceived != null) {
+						string nextString = GetStringFromBuffer();
+
+						TcpTextPacket textPacket = new TcpTextPacket(nextString);
+						PacketReceived(this, new TcpPacketEventArgs(textPacket));
+					}
+				}
+			}
+
+			// Reset so the next read starts a fresh buffer.
+			if (readBuffer != null) {
+				readBuffer.Close();
+				readBuffer = null;
+			}
+		}
+
+		/// <summary>
+		/// Checks if the last char is a linebreak.
+		/// </summary>
+		/// <returns><c>true</c>, if the last char is a linebreak, <c>false</c> otherwise.</returns>
+		private bool IsLastCharLinebreak() {
+			byte[] terminatorBytes = LineBreakBytes;
+			// GetBuffer returns the whole backing array, which can be longer than the data
+			// written, so bufferLength marks the real end.
+			byte[] buffer = readBuffer.GetBuffer();
+			if (bufferLength < terminatorBytes.Length) return false;
+			for (int i = 0; i < terminatorBytes.Length; i++) {
+				if (buffer [bufferLength - terminatorBytes.Length + i] != terminatorBytes [i]) {
+					return false;
+				}
+			}
+			return true;
+		}
+
+		private string GetStringFromBuffer() {
+			// A batch holding several lines becomes one string, and the handler splits it.
+			return FileUtils.GetString(readBuffer.GetBuffer(), 0, bufferLength);
+		}
+
+		protected override void Dispose(bool disposing) {
+			if (disposed) return;
+
+			if (readBuffer != null) {
+				readBuffer.Dispose();
+			}
+			base.Dispose(disposing);
+			// Set after base.Dispose, so a second call returns at the top.
+			disposed = true;
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace BelsaNex.ClientUnity.Core {
+  /// <summary>
+  /// Creates game sessions.
+  /// </summary>
+  public interface IGameSessionHandler {
+    IGameSession CreateGameSession();
+  }
+}

@@ -1,0 +1,11 @@
+namespace BelsaNex.ClientUnity.Core {
+  /// <summary>
+  /// Device memory tiers, highest first.
+  /// </summary>
+  public enum MemoryAvailability {
+    UltraHigh,
+    High,
+    Medium,
+    Low,
+  }
+}

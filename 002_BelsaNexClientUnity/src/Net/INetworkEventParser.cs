@@ -1,0 +1,13 @@
+using BelsaNex.ClientFramework.Net;
+using LitJson;
+using BelsaNex.ClientUnity.Data;
+
+namespace BelsaNex.ClientUnity.Net {
+  /// <summary>
+  /// Turns an event type and its data into an event object.
+  /// </summary>
+  public interface INetworkEventParser {
+    AbstractNetworkEvent ParseEvent(string eventType, JsonData eventData);
+    AbstractNotificationEvent CreateNotificationEvent(string type);
+  }
+}

@@ -1,0 +1,10 @@
+using BelsaNex.ClientFramework.Net.Messages;
+
+namespace BelsaNex.ClientUnity.Net.Notifications {
+  /// <summary>
+  /// Receives parsed network events.
+  /// </summary>
+  public interface INetEventProcessor {
+    void HandleEvent(object sender, AbstractNetworkEvent networkEvent);
+  }
+}

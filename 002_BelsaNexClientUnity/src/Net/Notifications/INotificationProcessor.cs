@@ -1,0 +1,15 @@
+using System;
+using BelsaNex.ClientFramework.Net.Messages;
+
+namespace BelsaNex.ClientUnity.Net.Notifications {
+  /// <summary>
+  /// Queues notifications and raises an event after each one is handled.
+  /// </summary>
+  public interface INotificationProcessor {
+
+    event EventHandler OnNotificationProcessed;
+
+    void AddNotification(INotification notification);
+    void HandleNotification(System.Object sender, AbstractNotificationEvent notificationEvent);
+  }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// How a panel sits on the stack.
+/// </summary>
+public enum PanelType {
+  Window,
+  Popup,
+}

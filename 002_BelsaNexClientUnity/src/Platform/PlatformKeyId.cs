@@ -1,0 +1,12 @@
+namespace BelsaNex.ClientUnity.Platform {
+  /// <summary>
+  /// Supported login platforms.
+  /// </summary>
+  public enum PlatformKeyId {
+    Facebook,
+    GameCenter,
+    GooglePlay,
+    Amazon,
+    Steam,
+  }
+}

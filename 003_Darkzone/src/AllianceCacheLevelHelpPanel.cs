@@ -1,0 +1,36 @@
+using BelsaNex.ClientUnity.Activity;
+using ClientUnity.Data.Json.Document.Mold;
+using ClientUnity.Data.Json;
+using UnityEngine.UI;
+using MeltaTro.Data;
+using ClientUnity.Data.Alliance;
+
+/// <summary>
+/// Help popup whose only action is closing it.
+/// </summary>
+public class AllianceCacheLevelHelpPanel : WindowPanel
+{
+    public Button closeButton;
+
+    private void OnCloseButtonClick ()
+    {
+        ActivityManager.Back (true);
+    }
+
+    public void OnEnable ()
+    {
+        // Paired with RemoveListener in OnDisable, so listeners do not pile up across repeated
+        // enables.
+        closeButton.onClick.AddListener (OnCloseButtonClick);
+    }
+
+    public void OnDisable ()
+    {
+        closeButton.onClick.RemoveListener (OnCloseButtonClick);
+    }
+
+    public override bool BlockInput ()
+    {
+        return true;
+    }
+}

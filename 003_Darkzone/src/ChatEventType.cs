@@ -1,0 +1,9 @@
+/// <summary>
+/// Byte-backed; Chat 0, ChatPoll 1, Translate 2.
+/// </summary>
+public enum ChatEventType : byte
+{
+    Chat,
+    ChatPoll,
+    Translate
+}

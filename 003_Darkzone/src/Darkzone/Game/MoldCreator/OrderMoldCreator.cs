@@ -1,0 +1,19 @@
+using Darkzone.Game.Data.Json;
+using BelsaNex.ClientUnity.Data;
+using System;
+
+namespace Darkzone.Game.MoldCreator
+{
+    /// <summary>
+    /// The key passed to the base selects which server records this creator builds as OrderMold.
+    /// </summary>
+    public class OrderMoldCreator : MoldCreator<OrderMold>
+    {
+        public OrderMoldCreator() : base("order") { }
+        /// <summary>
+        /// Create and GetMoldClassType must name the same type, OrderMold.
+        /// </summary>
+        public override OrderMold Create() { return new OrderMold(); }
+        public override Type GetMoldClassType() { return typeof(OrderMold); }
+    }
+}

@@ -1,0 +1,17 @@
+using Darkzone.Game.Data.Json;
+using BelsaNex.ClientUnity.Data;
+using System;
+
+namespace Darkzone.Game.MoldCreator
+{
+    /// <summary>
+    /// The key passed to the base, "_challenges", keeps its leading underscore; it selects which
+    /// records become PlayerChallengesMold.
+    /// </summary>
+    public class PlayerChallengesMoldCreator : MoldCreator<PlayerChallengesMold>
+    {
+        public PlayerChallengesMoldCreator() : base("_challenges") { }
+        public override PlayerChallengesMold Create() { return new PlayerChallengesMold(); }
+        public override Type GetMoldClassType() { return typeof(PlayerChallengesMold); }
+    }
+}

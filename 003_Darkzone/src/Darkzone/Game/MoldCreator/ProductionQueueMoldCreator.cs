@@ -1,0 +1,17 @@
+using Darkzone.Game.Data.Json;
+using BelsaNex.ClientUnity.Data;
+using System;
+
+namespace Darkzone.Game.MoldCreator
+{
+    /// <summary>
+    /// The key passed to the base selects which server records this creator turns into
+    /// ProductionQueueMold.
+    /// </summary>
+    public class ProductionQueueMoldCreator : MoldCreator<ProductionQueueMold>
+    {
+        public ProductionQueueMoldCreator() : base("production_queue") { }
+        public override ProductionQueueMold Create() { return new ProductionQueueMold(); }
+        public override Type GetMoldClassType() { return typeof(ProductionQueueMold); }
+    }
+}

@@ -1,0 +1,17 @@
+using Darkzone.Game.Data.Json;
+using BelsaNex.ClientUnity.Data;
+using System;
+
+namespace Darkzone.Game.MoldCreator
+{
+    /// <summary>
+    /// The key passed to the base selects which server records this creator turns into
+    /// PurchaseLevelMold.
+    /// </summary>
+    public class PurchaseLevelMoldCreator : MoldCreator<PurchaseLevelMold>
+    {
+        public PurchaseLevelMoldCreator() : base("purchase_level") { }
+        public override PurchaseLevelMold Create() { return new PurchaseLevelMold(); }
+        public override Type GetMoldClassType() { return typeof(PurchaseLevelMold); }
+    }
+}

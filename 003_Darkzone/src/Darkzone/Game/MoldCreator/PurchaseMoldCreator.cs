@@ -1,0 +1,16 @@
+using Darkzone.Game.Data.Json;
+using BelsaNex.ClientUnity.Data;
+using System;
+
+namespace Darkzone.Game.MoldCreator
+{
+    /// <summary>
+    /// The key passed to the base selects which server records this creator builds as PurchaseMold.
+    /// </summary>
+    public class PurchaseMoldCreator : MoldCreator<PurchaseMold>
+    {
+        public PurchaseMoldCreator() : base("purchase") { }
+        public override PurchaseMold Create() { return new PurchaseMold(); }
+        public override Type GetMoldClassType() { return typeof(PurchaseMold); }
+    }
+}

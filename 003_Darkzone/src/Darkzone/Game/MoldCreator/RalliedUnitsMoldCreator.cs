@@ -1,0 +1,17 @@
+using Darkzone.Game.Data.Json;
+using BelsaNex.ClientUnity.Data;
+using System;
+
+namespace Darkzone.Game.MoldCreator
+{
+    /// <summary>
+    /// The key passed to the base selects which server records this creator turns into
+    /// RalliedUnitsMold.
+    /// </summary>
+    public class RalliedUnitsMoldCreator : MoldCreator<RalliedUnitsMold>
+    {
+        public RalliedUnitsMoldCreator() : base("rallied_units") { }
+        public override RalliedUnitsMold Create() { return new RalliedUnitsMold(); }
+        public override Type GetMoldClassType() { return typeof(RalliedUnitsMold); }
+    }
+}

@@ -1,0 +1,17 @@
+using Darkzone.Game.Data.Json;
+using BelsaNex.ClientUnity.Data;
+using System;
+
+namespace Darkzone.Game.MoldCreator
+{
+    /// <summary>
+    /// The key passed to the base selects which server records this creator turns into
+    /// RandomRewardMold.
+    /// </summary>
+    public class RandomRewardMoldCreator : MoldCreator<RandomRewardMold>
+    {
+        public RandomRewardMoldCreator() : base("random_reward") { }
+        public override RandomRewardMold Create() { return new RandomRewardMold(); }
+        public override Type GetMoldClassType() { return typeof(RandomRewardMold); }
+    }
+}

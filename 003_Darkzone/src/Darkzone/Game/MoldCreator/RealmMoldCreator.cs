@@ -1,0 +1,16 @@
+using Darkzone.Game.Data.Json;
+using BelsaNex.ClientUnity.Data;
+using System;
+
+namespace Darkzone.Game.MoldCreator
+{
+    /// <summary>
+    /// The key passed to the base selects which server records this creator builds as RealmMold.
+    /// </summary>
+    public class RealmMoldCreator : MoldCreator<RealmMold>
+    {
+        public RealmMoldCreator() : base("realm") { }
+        public override RealmMold Create() { return new RealmMold(); }
+        public override Type GetMoldClassType() { return typeof(RealmMold); }
+    }
+}

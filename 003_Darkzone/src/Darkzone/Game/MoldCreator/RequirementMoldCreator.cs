@@ -1,0 +1,17 @@
+using Darkzone.Game.Data.Json;
+using BelsaNex.ClientUnity.Data;
+using System;
+
+namespace Darkzone.Game.MoldCreator
+{
+    /// <summary>
+    /// The key passed to the base selects which server records this creator builds as
+    /// RequirementMold.
+    /// </summary>
+    public class RequirementMoldCreator : MoldCreator<RequirementMold>
+    {
+        public RequirementMoldCreator() : base("requirement") { }
+        public override RequirementMold Create() { return new RequirementMold(); }
+        public override Type GetMoldClassType() { return typeof(RequirementMold); }
+    }
+}

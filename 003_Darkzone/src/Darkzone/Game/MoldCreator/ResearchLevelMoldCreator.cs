@@ -1,0 +1,17 @@
+using Darkzone.Game.Data.Json;
+using BelsaNex.ClientUnity.Data;
+using System;
+
+namespace Darkzone.Game.MoldCreator
+{
+    /// <summary>
+    /// The key passed to the base selects which server records this creator turns into
+    /// ResearchLevelMold.
+    /// </summary>
+    public class ResearchLevelMoldCreator : MoldCreator<ResearchLevelMold>
+    {
+        public ResearchLevelMoldCreator() : base("research_level") { }
+        public override ResearchLevelMold Create() { return new ResearchLevelMold(); }
+        public override Type GetMoldClassType() { return typeof(ResearchLevelMold); }
+    }
+}

@@ -1,0 +1,16 @@
+using Darkzone.Game.Data.Json;
+using BelsaNex.ClientUnity.Data;
+using System;
+
+namespace Darkzone.Game.MoldCreator
+{
+    /// <summary>
+    /// The key passed to the base selects which server records this creator builds as ResearchMold.
+    /// </summary>
+    public class ResearchMoldCreator : MoldCreator<ResearchMold>
+    {
+        public ResearchMoldCreator() : base("research") { }
+        public override ResearchMold Create() { return new ResearchMold(); }
+        public override Type GetMoldClassType() { return typeof(ResearchMold); }
+    }
+}

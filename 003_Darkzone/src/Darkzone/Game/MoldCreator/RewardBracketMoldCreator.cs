@@ -1,0 +1,17 @@
+using Darkzone.Game.Data.Json;
+using BelsaNex.ClientUnity.Data;
+using System;
+
+namespace Darkzone.Game.MoldCreator
+{
+    /// <summary>
+    /// The key passed to the base selects which server records this creator turns into
+    /// RewardBracketMold.
+    /// </summary>
+    public class RewardBracketMoldCreator : MoldCreator<RewardBracketMold>
+    {
+        public RewardBracketMoldCreator() : base("reward_bracket") { }
+        public override RewardBracketMold Create() { return new RewardBracketMold(); }
+        public override Type GetMoldClassType() { return typeof(RewardBracketMold); }
+    }
+}

@@ -1,0 +1,16 @@
+using Darkzone.Game.Data.Json;
+using BelsaNex.ClientUnity.Data;
+using System;
+
+namespace Darkzone.Game.MoldCreator
+{
+    /// <summary>
+    /// The key passed to the base selects which server records this creator builds as RewardMold.
+    /// </summary>
+    public class RewardMoldCreator : MoldCreator<RewardMold>
+    {
+        public RewardMoldCreator() : base("reward") { }
+        public override RewardMold Create() { return new RewardMold(); }
+        public override Type GetMoldClassType() { return typeof(RewardMold); }
+    }
+}

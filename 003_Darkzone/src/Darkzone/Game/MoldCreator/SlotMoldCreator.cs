@@ -1,0 +1,16 @@
+using Darkzone.Game.Data.Json;
+using BelsaNex.ClientUnity.Data;
+using System;
+
+namespace Darkzone.Game.MoldCreator
+{
+    /// <summary>
+    /// The key passed to the base selects which server records this creator builds as SlotMold.
+    /// </summary>
+    public class SlotMoldCreator : MoldCreator<SlotMold>
+    {
+        public SlotMoldCreator() : base("slot") { }
+        public override SlotMold Create() { return new SlotMold(); }
+        public override Type GetMoldClassType() { return typeof(SlotMold); }
+    }
+}

@@ -1,0 +1,17 @@
+using Darkzone.Game.Data.Json;
+using BelsaNex.ClientUnity.Data;
+using System;
+
+namespace Darkzone.Game.MoldCreator
+{
+    /// <summary>
+    /// The key passed to the base selects which server records this creator turns into
+    /// StationedUnitsMold.
+    /// </summary>
+    public class StationedUnitsMoldCreator : MoldCreator<StationedUnitsMold>
+    {
+        public StationedUnitsMoldCreator() : base("stationed_units") { }
+        public override StationedUnitsMold Create() { return new StationedUnitsMold(); }
+        public override Type GetMoldClassType() { return typeof(StationedUnitsMold); }
+    }
+}

@@ -1,0 +1,17 @@
+using Darkzone.Game.Data.Json;
+using BelsaNex.ClientUnity.Data;
+using System;
+
+namespace Darkzone.Game.MoldCreator
+{
+    /// <summary>
+    /// The key passed to the base selects which server records this creator turns into a
+    /// StructureAllowanceMold.
+    /// </summary>
+    public class StructureAllowanceMoldCreator : MoldCreator<StructureAllowanceMold>
+    {
+        public StructureAllowanceMoldCreator() : base("structure_allowance") { }
+        public override StructureAllowanceMold Create() { return new StructureAllowanceMold(); }
+        public override Type GetMoldClassType() { return typeof(StructureAllowanceMold); }
+    }
+}

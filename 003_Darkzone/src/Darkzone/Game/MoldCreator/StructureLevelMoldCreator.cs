@@ -1,0 +1,17 @@
+using Darkzone.Game.Data.Json;
+using BelsaNex.ClientUnity.Data;
+using System;
+
+namespace Darkzone.Game.MoldCreator
+{
+    /// <summary>
+    /// The key passed to the base selects which server records this creator turns into
+    /// StructureLevelMold.
+    /// </summary>
+    public class StructureLevelMoldCreator : MoldCreator<StructureLevelMold>
+    {
+        public StructureLevelMoldCreator() : base("structure_level") { }
+        public override StructureLevelMold Create() { return new StructureLevelMold(); }
+        public override Type GetMoldClassType() { return typeof(StructureLevelMold); }
+    }
+}

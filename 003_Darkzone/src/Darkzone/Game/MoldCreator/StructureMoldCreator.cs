@@ -1,0 +1,17 @@
+using Darkzone.Game.Data.Json;
+using BelsaNex.ClientUnity.Data;
+using System;
+
+namespace Darkzone.Game.MoldCreator
+{
+    /// <summary>
+    /// The key passed to the base selects which server records this creator builds as
+    /// StructureMold.
+    /// </summary>
+    public class StructureMoldCreator : MoldCreator<StructureMold>
+    {
+        public StructureMoldCreator() : base("structure") { }
+        public override StructureMold Create() { return new StructureMold(); }
+        public override Type GetMoldClassType() { return typeof(StructureMold); }
+    }
+}

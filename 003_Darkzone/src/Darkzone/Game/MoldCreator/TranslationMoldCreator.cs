@@ -1,0 +1,17 @@
+using Darkzone.Game.Data.Json;
+using BelsaNex.ClientUnity.Data;
+using System;
+
+namespace Darkzone.Game.MoldCreator
+{
+    /// <summary>
+    /// The key passed to the base selects which server records this creator builds as
+    /// TranslationMold.
+    /// </summary>
+    public class TranslationMoldCreator : MoldCreator<TranslationMold>
+    {
+        public TranslationMoldCreator() : base("translation") { }
+        public override TranslationMold Create() { return new TranslationMold(); }
+        public override Type GetMoldClassType() { return typeof(TranslationMold); }
+    }
+}

@@ -1,0 +1,17 @@
+using Darkzone.Game.Data.Json;
+using BelsaNex.ClientUnity.Data;
+using System;
+
+namespace Darkzone.Game.MoldCreator
+{
+    /// <summary>
+    /// The key passed to the base selects which server records this creator turns into
+    /// TutorialStepMold.
+    /// </summary>
+    public class TutorialStepMoldCreator : MoldCreator<TutorialStepMold>
+    {
+        public TutorialStepMoldCreator() : base("tutorial_step") { }
+        public override TutorialStepMold Create() { return new TutorialStepMold(); }
+        public override Type GetMoldClassType() { return typeof(TutorialStepMold); }
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// General is 0 and the default category.
+/// </summary>
+public enum HeroSkillCategoryType
+{
+    General,
+    Invader
+}

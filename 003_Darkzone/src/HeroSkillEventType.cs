@@ -1,0 +1,8 @@
+/// <summary>
+/// HeroSkillsReset is 0, HeroSkillPointSpent 1.
+/// </summary>
+public enum HeroSkillEventType
+{
+    HeroSkillsReset,
+    HeroSkillPointSpent,
+}

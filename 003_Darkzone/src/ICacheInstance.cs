@@ -1,0 +1,7 @@
+/// <summary>
+/// Same shape as IDataCache, with Init and Clear only.
+/// </summary>
+public interface ICacheInstance {
+    void Init();
+    void Clear();
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+using MeltaTro.Data;
+using MeltaTro.Data.March;
+using MeltaTro.Data.OverWorldMap;
+using MeltaTro.Scene;
+using MeltaTro.Scene.Overclock;
+using MeltaTro.World;
+
+/// <summary>
+/// Holds the march panel references for inspector wiring only. It has no behaviour of its own.
+/// </summary>
+public class MarchUI : MonoBehaviour {
+	public MarchStartPanel marchStartPanel;
+	public MarchDeployPanel marchDeployPanel;
+	public MarchTradePanel marchTradePanel;
+	public MarchConfirmPanel marchConfirmPanel;
+	public MarchDropshipPanel marchDropshipPanel;
+	public BuildOutpostPanel buildOutpostPanel;
+}

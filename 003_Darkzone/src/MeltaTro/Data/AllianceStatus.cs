@@ -1,0 +1,12 @@
+namespace MeltaTro.Data
+{
+    /// <summary>
+    /// Who may join an alliance, from closed to fully open.
+    /// </summary>
+    public enum AllianceStatus
+    {
+        Closed,
+        InviteOnly,
+        Open
+    }
+}

@@ -1,0 +1,48 @@
+using MeltaTro.Data;
+using System;
+
+[Obsolete( "Use NewPriorityObjective" )]
+public class PriorityObjective
+{
+    public ObjectiveLevelContainer level;
+    public ObjectiveLevelContainer[] dependencies;
+
+    private Objective objective;
+
+    public PriorityObjective( ObjectiveLevelContainer objectiveLevel, ObjectiveLevelContainer[] objectiveLevelDependencies )
+    {
+        this.level = objectiveLevel;
+        this.dependencies = objectiveLevelDependencies;
+    }
+
+    /// <summary>
+    /// The objective is looked up once per player and kept. A miss logs a warning and the lookup is
+    /// tried again on the next call.
+    /// </summary>
+    public Objective GetObjective()
+    {
+        if( objective == null )
+        {
+            Player player = Player.GetCurrentPlayer();
+            if( player == null )
+            {
+                return null;
+            }
+            objective = player.Controller.objectiveCache.Objectives.Get( level.subtype );
+            if( objective == null )
+            {
+                LogUtils.LogWarning( "Objective not in cache: " + level.subtype );
+            }
+        }
+        return objective;
+    }
+
+    /// <summary>
+    /// Uses the level number from the container. Depends on GetObjective returning an objective.
+    /// </summary>
+    public bool IsComplete()
+    {
+        Objective objective = GetObjective();
+        return objective.IsCompleteAtLevel( level.level );
+    }
+}

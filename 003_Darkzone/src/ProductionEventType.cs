@@ -1,0 +1,12 @@
+/// <summary>
+/// Production lifecycle events. Started is 0 and Ended is 5.
+/// </summary>
+public enum ProductionEventType
+{
+	Started,
+	Resumed,
+	UnitQueued,
+	UnitCompleted,
+	UnitsProduced,
+	Ended
+}

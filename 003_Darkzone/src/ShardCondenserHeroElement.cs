@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component.
+/// </summary>
+public class ShardCondenserHeroElement : MonoBehaviour
+{
+	// Use this for initialization
+	void Start ()
+	{
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+    }
+}

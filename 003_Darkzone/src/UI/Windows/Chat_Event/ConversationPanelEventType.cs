@@ -1,0 +1,12 @@
+using ClientFramework;
+
+namespace UI.Windows.Chat_Event
+{
+    /// <summary>
+    /// Events raised by the conversation panel.
+    /// </summary>
+    public enum ConversationPanelEventType
+    {
+        SelectConversation
+    }
+}

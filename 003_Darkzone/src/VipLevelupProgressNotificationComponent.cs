@@ -1,0 +1,46 @@
+using UnityEngine;
+using UnityEngine.UI;
+using BelsaNex.ClientUnity;
+using BelsaNex.ClientUnity.Collections;
+using BelsaNex.ClientUnity.Localization;
+using BelsaNex.ClientUnity.Localization.Translate;
+using BelsaNex.ClientUnity.Data.Utils;
+using MeltaTro.Framework;
+
+public class VipLevelupProgressNotificationComponent : NotificationComponent<VipLevelupProgressNotification>
+{
+	[Translate("VIP Level Increased", false)] public const string vipLevelupTitle = "notification_vip_levelup_title";
+	[Translate("VIP level is now {0}", false)] public const string vipLevelupInfo = "notification_vip_levelup";
+
+    /// <summary>
+    /// VIP entries use their own prefab and fill its fields directly instead of a shared setter,
+    /// because it also shows the level as a separate label.
+    /// </summary>
+    public override GameObject GetNotificationUI(VipLevelupProgressNotification notificationData, Transform transform){
+
+        var notificationUI = UnityUtils.InstantiateFromPrefab(UIController.GetUIController().mainHudPanel.notificationsPanel.vipLevelupNotificationPrefab, transform );        
+        var component = notificationUI.GetComponent<ComponentPanelVIPLevelupNotification>();
+
+        var title = LanguageContext.GetScriptLanguageEntry(vipLevelupTitle);        
+        string info = string.Format(LanguageContext.GetScriptLanguageEntry(vipLevelupInfo), notificationData.level);
+
+        component.title.text = title;
+        component.info.text = info;
+        // The "time_ago" entry is formatted with the elapsed time since the notification was sent.
+        component.timeLabel.text = string.Format(LanguageContext.GetScriptLanguageEntry("time_ago"), TimeUtils.GetTimeSince(notificationData.notification.SentTime));
+        component.vipLevel.text = notificationData.level.ToString();
+
+        // Unread entries get bold text, a highlighted time label and the new indicator; read
+        // entries keep the prefab's defaults.
+        if( !notificationData.notification.Read ){
+            component.title.fontStyle = FontStyle.Bold;
+            component.info.fontStyle = FontStyle.Bold;
+            component.timeLabel.fontStyle = FontStyle.Bold;
+            component.timeLabel.color = TextUtils.highlightedColor;
+            component.newIndicator.gameObject.SetActive(true);
+        }
+
+        return notificationUI;
+    }
+
+}
