@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using LitJson;
+using BelsaNex.ClientFramework.Utils;
 using LibJsonSchema.Cache;
 using LibJsonSchema.Constraints;
 

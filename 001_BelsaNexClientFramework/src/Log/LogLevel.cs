@@ -4,6 +4,7 @@ namespace BelsaNex.ClientFramework.Log {
     /// severity.
     /// </summary>
     public enum LogLevel : int {
-        All, Debug, Message, Warning, Error, Exception, None
+        All, Debug, Message, Warning, Error, Exception, None,
+        ERROR = Error
     }
 }

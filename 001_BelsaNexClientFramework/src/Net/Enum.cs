@@ -3,7 +3,8 @@ namespace BelsaNex.ClientFramework.Net {
     /// Stages of the TCP connection.
     /// </summary>
     public enum TcpConnectionState : int {
-        Disconnected, Authenticating, Connecting, Connected, LoginRequest, Ready
+        Disconnected, Authenticating, Connecting, Connected, LoginRequest, Ready,
+        CONNECTED = Connected, CREDENTIALS_REQUIRED = LoginRequest, ESTABLISHED = Ready
     }
 
     public delegate void DesyncEvent(object source, Event.DesyncEventArgs eventArgs);

@@ -256,7 +256,7 @@ namespace BelsaNex.ClientFramework.Net
 			HttpResponse response = httpEvent.response;
 			// Each failure below ends in ThrowDesync, which disables TCP, so no automatic retry
 			// follows a failed auth.
-			if (response == null || response.Result != HttpResult.Success) {
+			if (response == null || response.Result != NetworkResult.Success) {
 				ThrowDesync (Error.ClientUnableToConnect);
 				return;
 			}
@@ -317,6 +317,12 @@ namespace BelsaNex.ClientFramework.Net
 				FrameworkLogger.Error ("Called connect, but we are not authenticated! Need to call /auth/device/ first!");
 			}
 			if (serverAddress != null) {
+				// Subscribed before connecting: the reader starts with the connection and may hand
+				// on the version packet before ConnectedEvent is handled here. Removing before
+				// adding keeps one registration across repeated connects.
+				var packetFilter = networkHandler.tcpHandler.PacketHandler.GetPacketFilter (TcpPacketType.Json);
+				packetFilter.PacketReceived -= OnVersionResponse;
+				packetFilter.PacketReceived += OnVersionResponse;
 				networkHandler.tcpHandler.Connection.Connect (serverAddress, serverPort);
 			} else {
 				FrameworkLogger.Error ("Server data not set.");
@@ -329,8 +335,8 @@ namespace BelsaNex.ClientFramework.Net
 		}
 		
 		// <summary>
-		// Receives the TCP connected event and starts a verification of the
-		// server's version.
+		// Receives the TCP connected event; the server's version response, subscribed
+		// to in Connect, follows it.
 		// </summary>
 		/// <param name="sender">
 		/// A <see cref="System.Object"/> containing the sender of this event.
@@ -346,10 +352,6 @@ namespace BelsaNex.ClientFramework.Net
 			if (state != TcpConnectionState.Connecting)
 				FrameworkLogger.Warning ("State is not Connecting, is " + state + " instead.");
 			SetState (TcpConnectionState.Connected);
-			var packetFilter = networkHandler.tcpHandler.PacketHandler.GetPacketFilter (TcpPacketType.Json);
-			// Removing before adding keeps one registration across repeated connects.
-			packetFilter.PacketReceived -= OnVersionResponse;
-			packetFilter.PacketReceived += OnVersionResponse;
 		}
 		
 		// <summary>

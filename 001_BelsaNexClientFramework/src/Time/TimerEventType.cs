@@ -3,6 +3,7 @@ namespace BelsaNex.ClientFramework.Time {
 	/// Whether a timer was added or removed.
 	/// </summary>
 	public enum TimerEventType : int {
-        TimerAdded, TimerRemoved
+        TimerAdded, TimerRemoved,
+        Started = TimerAdded, Finished = TimerRemoved
 	}
 }

@@ -7,7 +7,7 @@ namespace BelsaNex.ClientUnity.Activity {
   /// <summary>
   /// One screen session holding a stack of panels; raises ActivityEnded when it finishes.
   /// </summary>
-  public interface IActivity {
+  public partial interface IActivity {
     void Init();
 
     void Show(IPanel panel, bool doAnimation);
@@ -33,7 +33,7 @@ namespace BelsaNex.ClientUnity.Activity {
   /// <summary>
   /// Does the actual showing and hiding of a panel; returns false when it could not.
   /// </summary>
-  public interface IActivityPresenter {
+  public partial interface IActivityPresenter {
 
     bool Show(PanelData panel, bool doAnimation);
 

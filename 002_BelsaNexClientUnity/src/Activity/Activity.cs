@@ -9,7 +9,7 @@ namespace BelsaNex.ClientUnity.Activity
 	/// An Activity is referenced by the Controller and holds functions to work with the supplied
 	/// Window type.
 	/// </summary>
-	public class Activity : IActivity
+	public partial class Activity : IActivity
 	{
 		/// <summary>
 		/// The stack of windows to show

@@ -105,7 +105,7 @@ namespace BelsaNex.ClientUnity.Activity {
       return instance;
     }
 
-    public static Activity NewActivity(IPanel panel, bool doAnimation) {
+    public static Activity NewActivity(IPanel panel, bool doAnimation = true) {
       ActivityManager act = GetActivityManager();
       if(act != null) {
         Activity activity = new Activity(doAnimation, panel);
@@ -146,7 +146,7 @@ namespace BelsaNex.ClientUnity.Activity {
       }
     }
 
-    public static void Show(IPanel panel, bool doAnimation) {
+    public static void Show(IPanel panel, bool doAnimation = true) {
       Show(panel, PanelType.Window, doAnimation);
     }
 
@@ -177,7 +177,7 @@ namespace BelsaNex.ClientUnity.Activity {
       }
     }
 
-    public static void Close(bool doAnimation) {
+    public static void Close(bool doAnimation = true) {
       ActivityManager act = GetActivityManager();
       if(act != null) {
         IActivity activity = act.GetActivity();

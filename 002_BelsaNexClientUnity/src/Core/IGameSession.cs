@@ -1,6 +1,7 @@
 using System;
 using BelsaNex.ClientUnity.Loading;
 using BelsaNex.ClientUnity.Net;
+using BelsaNex.ClientUnity.Net.Event;
 using BelsaNex.ClientUnity.Net.Session;
 using BelsaNex.ClientUnity.Config.Server;
 using BelsaNex.ClientUnity.Data.Interfaces;

@@ -1,7 +1,6 @@
 using System;
 using BelsaNex.ClientUnity;
 using LitJson;
-using BelsaNex.ClientUnity.Mapper;
 using BelsaNex.ClientUnity.Data.Interfaces;
 namespace BelsaNex.ClientUnity.Data
 {

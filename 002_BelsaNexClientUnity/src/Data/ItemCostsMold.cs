@@ -1,6 +1,5 @@
 using BelsaNex.ClientUnity;
 using LitJson;
-using BelsaNex.ClientUnity.Mapper;
 using BelsaNex.ClientUnity.Data.Interfaces;
 namespace BelsaNex.ClientUnity.Data
 {

@@ -13,8 +13,13 @@ namespace BelsaNex.ClientUnity.Data
     /// Builds a mold from JSON: first the stored base mold for its type and subtype, then the
     /// JSON's own keys on top, so the JSON overrides the base values.
     /// </summary>
-    public static T ParseBaseObject<T>(this JsonData jsonData, MoldManager moldManager, bool isMold) where T : JsonGameMold
+    public static T ParseBaseObject<T>(this JsonData jsonData, MoldManager moldManager = null, bool isMold = false) where T : JsonGameMold
     {
+      if (moldManager == null)
+      {
+        moldManager = MoldManager.Get();
+      }
+
       if (jsonData == null || !jsonData.IsObject)
       {
         if (jsonData != null)
@@ -95,8 +100,13 @@ namespace BelsaNex.ClientUnity.Data
     /// Parses each object entry over its base mold. Non-object entries leave null slots at the same
     /// index, and null is returned when no entry parsed.
     /// </summary>
-    public static T[] ParseBaseObjectArray<T>(this JsonData jsonData, MoldManager moldManager, bool isMold) where T : JsonGameMold
+    public static T[] ParseBaseObjectArray<T>(this JsonData jsonData, MoldManager moldManager = null, bool isMold = false) where T : JsonGameMold
     {
+      if (moldManager == null)
+      {
+        moldManager = MoldManager.Get();
+      }
+
       if (jsonData == null || !jsonData.IsArray)
       {
         FrameworkLogger.Warning("Data is null or not an array");

@@ -8,9 +8,9 @@ using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Data.Interfaces;
 using BelsaNex.ClientUnity.Data.Parser;
 using BelsaNex.ClientUnity.Data.Utils;
-using BelsaNex.Schema;
 using LitJson;
 using IPlayer = BelsaNex.ClientUnity.Data.Interfaces.IPlayer;
+using LibJsonSchema;
 
 namespace BelsaNex.ClientUnity.Data
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using LitJson;
 using BelsaNex.ClientUnity.Data.Interfaces;
 using BelsaNex.ClientFramework;
-using BelsaNex.ClientUnity.Data.MoldExtensions;
-using BelsaNex.ClientUnity.FrameExtensions;
 
 namespace BelsaNex.ClientUnity.Data
 {

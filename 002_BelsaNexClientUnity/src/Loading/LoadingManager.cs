@@ -1,22 +1,14 @@
 using System;
 using System.Linq;
 using System.Threading;
-using BelsaNex.ClientFramework.Localization;
-using BelsaNex.ClientFramework.Localization.Loader;
 using BelsaNex.ClientFramework.Net;
 using BelsaNex.ClientFramework.Net.Common;
-using BelsaNex.ClientFramework.Net.Protocol;
-using BelsaNex.ClientFramework.Net.Socket;
 using BelsaNex.ClientFramework.Threading.Messaging;
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Data.Interfaces;
-using BelsaNex.ClientUnity.Input;
-using BelsaNex.ClientUnity.Layout;
 using BelsaNex.ClientUnity.Loading.Process;
 using BelsaNex.ClientUnity.Loading.Response;
-using BelsaNex.ClientUnity.Unity;
-using BelsaNex.Schema;
-using BelsaNex.Schema.Parser;
+using LibJsonSchema;
 using UnityEngine;
 
 namespace BelsaNex.ClientUnity.Loading

@@ -1,13 +1,17 @@
 using BelsaNex.ClientFramework.Log;
+using BelsaNex.ClientFramework.Net;
 using BelsaNex.ClientFramework.Net.Common;
-using BelsaNex.ClientFramework.Registrars;
+using BelsaNex.ClientFramework.Net.Http.Common;
+using BelsaNex.ClientFramework.Net.Response;
 using BelsaNex.ClientFramework.Utils;
 using BelsaNex.ClientUnity.Common;
 using BelsaNex.ClientUnity.Config.Client;
 using BelsaNex.ClientUnity.Config.Server;
+using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Data.Interfaces;
 using BelsaNex.ClientUnity.Data.Parser;
 using BelsaNex.ClientUnity.Loading.Response;
+using LitJson;
 using System;
 using System.Collections.Generic;
 
@@ -266,6 +270,61 @@ namespace BelsaNex.ClientUnity.Loading
 			return config.GetBoolean(
 				ServerConfig.ClientSection,
 				"validate_md5", true);
+		}
+
+		/// <summary>
+		/// Sends a request to a path of the game server, posting form when it is given. Null when
+		/// no HTTP handler is set.
+		/// </summary>
+		public static HttpRequestData SendServerRequest(IGameManager gameManager, string path,
+			HttpPostParamBuilder form, EventHandler onResponse)
+		{
+			string destination = gameManager.GetGameInformationProvider().GetServerEnvironment().GetNetworkDestination();
+			return SendRequest(gameManager, destination + path,
+				form != null ? FileUtils.GetBytes(form.ToString()) : null, onResponse);
+		}
+
+		/// <summary>
+		/// onResponse gets the HttpEventArgs on the main thread, with the request as sender.
+		/// </summary>
+		public static HttpRequestData SendRequest(IGameManager gameManager, string uri, byte[] postData,
+			EventHandler onResponse)
+		{
+			var handler = gameManager.GetNetworkHandler().httpHandler;
+			if (handler == null)
+			{
+				FrameworkLogger.Error("No HTTP handler set, unable to request " + uri);
+				return null;
+			}
+
+			HttpRequestData request = new HttpRequestData(uri, postData, NetworkHandler.CommandHttpTimeout);
+			request.ResponseEvent += onResponse;
+			handler.QueueHttpRequest(request);
+			return request;
+		}
+
+		/// <summary>
+		/// The answer's JSON when the server answered success, else null. An error answer goes
+		/// through the response handler first, which raises the desync a desync error asks for.
+		/// </summary>
+		public static JsonData ReadSuccessResponse(IGameManager gameManager, EventArgs e)
+		{
+			HttpEventArgs httpEvent = e as HttpEventArgs;
+			if (httpEvent == null || httpEvent.response == null
+				|| httpEvent.response.Result != NetworkResult.Success)
+			{
+				FrameworkLogger.Warning("Request failed: " + (httpEvent != null && httpEvent.response != null ? httpEvent.response.Message : "no response"));
+				return null;
+			}
+
+			JsonData json = JsonUtils.ConvertToJsonData(HttpEventArgs.GetText(e));
+			if (json == null)
+			{
+				return null;
+			}
+
+			JsonResponse response = gameManager.GetNetworkHandler().jsonResponseHandler.HandleResponse(json);
+			return response != null && response.success ? json : null;
 		}
 	}
 }

@@ -1,6 +1,7 @@
 using BelsaNex.ClientFramework.Net;
 using LitJson;
 using BelsaNex.ClientUnity.Data;
+using BelsaNex.ClientUnity.Net.Event;
 
 namespace BelsaNex.ClientUnity.Net {
   /// <summary>

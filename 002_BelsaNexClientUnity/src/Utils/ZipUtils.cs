@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using Unity.IO.Compression;
+using System.IO.Compression;
 using BelsaNex.ClientFramework.Log;
 
 namespace BelsaNex.ClientUnity.Utils

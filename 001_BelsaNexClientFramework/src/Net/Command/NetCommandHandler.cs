@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Threading;
 
 using LitJson;
-using BelsaNex.ClientFramework.Event;
 using BelsaNex.ClientFramework.Log;
-using BelsaNex.ClientFramework.Net.Client;
 using BelsaNex.ClientFramework.Net.Command.Protocol;
 using BelsaNex.ClientFramework.Net.Common;
-using BelsaNex.ClientFramework.Net.Common.Desync;
 using BelsaNex.ClientFramework.Net.Event;
 using BelsaNex.ClientFramework.Net.Http.Common;
 using BelsaNex.ClientFramework.Net.Response;
@@ -33,6 +30,11 @@ namespace BelsaNex.ClientFramework.Net.Command
 
 		public event EventHandler SendRequestEvent;
 		public event EventHandler ReceiveRequestEvent;
+		/// <summary>
+		/// Raised through MessageQueue with the request as sender when no answer came within the
+		/// command response timeout; the request then fails and is retried.
+		/// </summary>
+		public event EventHandler CommandTimeoutEvent;
 
 		private  readonly NetworkHandler	networkHandler;
 		private  Timer						retryTimer;
@@ -63,6 +65,15 @@ namespace BelsaNex.ClientFramework.Net.Command
 		/// </summary>
 		private  long						retryTimeout			= 0L;
 		private  int						retryDelayMs			= 1000;
+		/// <summary>
+		/// Seconds to wait for a sent command's answer; 0 or less waits without limit.
+		/// </summary>
+		private  long						commandResponseTimeoutSeconds = -1L;
+		private  Timer						responseTimer;
+		/// <summary>
+		/// False while the game is paused: commands stay queued and nothing is pushed.
+		/// </summary>
+		private  bool						polling					= true;
 
 		private Dictionary<NetCommandProtocol, ICommandProtocolHandler>		protocolHandlers;
 
@@ -74,10 +85,9 @@ namespace BelsaNex.ClientFramework.Net.Command
 			commandQueue		= new NetCommandQueue( this );
 			lagModule			= new NetCommandLagModule( this );
 
-			// Tcp is the only handler registered, so GetProtocolHandler throws
-			// KeyNotFoundException for any other protocol.
 			protocolHandlers	= new Dictionary<NetCommandProtocol, ICommandProtocolHandler>( new NetProtocolComparer() );
 			protocolHandlers.Add( NetCommandProtocol.Tcp, new TcpCommandProtocolHandler( networkHandler ) );
+			protocolHandlers.Add( NetCommandProtocol.Http, new HttpCommandProtocolHandler( networkHandler ) );
 		}
 
 		internal NetCommandProcessQueue GetRequestQueue()
@@ -96,11 +106,15 @@ namespace BelsaNex.ClientFramework.Net.Command
 		}
 
 		/// <summary>
-		/// Gets the protocol based on the current connection information.
+		/// Gets the protocol based on the current connection information: TCP once the connection
+		/// state handler has enabled it, HTTP before that.
 		/// </summary>
 		public NetCommandProtocol GetCurrentConnectionProtocol()
 		{
-			return NetCommandProtocol.Tcp;
+			TcpConnectionStateHandler stateHandler = networkHandler.GetConnectionStateHandler();
+			if ( stateHandler == null || stateHandler.IsEnabled() )
+				return NetCommandProtocol.Tcp;
+			return NetCommandProtocol.Http;
 		}
 
 		/// <summary>
@@ -183,7 +197,7 @@ namespace BelsaNex.ClientFramework.Net.Command
 		{
 			// Sending stops while disabled, while the one request slot is busy, or during a retry
 			// delay.
-			if ( !enabled || requestQueue.IsFull() || delayCommands )
+			if ( !enabled || !polling || requestQueue.IsFull() || delayCommands )
 				return;
 
 			// Reconnect on a ready connection: the call id counter is reset so numbering starts
@@ -230,8 +244,8 @@ namespace BelsaNex.ClientFramework.Net.Command
 			NetCommandRequest request = requestQueue.CreateRequest( command );
 			if ( request != null )
 			{
-				// handler is assumed non-null here, as only Tcp is ever returned by
-				// GetCurrentConnectionProtocol.
+				// handler is non-null here, as both protocols that GetCurrentConnectionProtocol
+				// returns are registered.
 				if (!handler.Send( request ) )
 				{
 					// The slot is freed after a failed send, but the command stays in the command
@@ -241,10 +255,50 @@ namespace BelsaNex.ClientFramework.Net.Command
 				}
 
 				lagModule.OnCommandAttemptSent();
+				WatchResponse( request );
 				MessageQueue.Invoke(SendRequestEvent, request, new NetRequestEventArgs(request, protocol));
 			}
 
 			return request;
+		}
+
+		public void SetCommandResponseTimeout( long seconds )
+		{
+			commandResponseTimeoutSeconds = seconds;
+		}
+
+		public void EnablePoll()
+		{
+			polling = true;
+			PushNextRequests();
+		}
+
+		public void DisablePoll()
+		{
+			polling = false;
+		}
+
+		private void WatchResponse( NetCommandRequest request )
+		{
+			if ( commandResponseTimeoutSeconds <= 0 )
+				return;
+
+			if ( responseTimer != null )
+				responseTimer.Dispose();
+			responseTimer = new Timer( OnResponseTimeout, request, commandResponseTimeoutSeconds * 1000L, -1 );
+		}
+
+		/// <summary>
+		/// Runs on a thread pool thread; an answered or removed request is left alone.
+		/// </summary>
+		private void OnResponseTimeout( object state )
+		{
+			NetCommandRequest request = (NetCommandRequest) state;
+			if ( request.IsDisposed || requestQueue.GetByRequestId( request.RequestId ) != request )
+				return;
+
+			MessageQueue.Invoke( CommandTimeoutEvent, request );
+			request.RequestFailed();
 		}
 
 		/// <summary>
@@ -430,6 +484,11 @@ namespace BelsaNex.ClientFramework.Net.Command
 			{
 				retryTimer.Dispose();
 				retryTimer = null;
+			}
+			if (responseTimer != null)
+			{
+				responseTimer.Dispose();
+				responseTimer = null;
 			}
 
 			Reset();

@@ -1,6 +1,5 @@
 using System;
 
-using BelsaNex.ClientFramework.Event;
 using BelsaNex.ClientFramework.Net.Event;
 using BelsaNex.ClientFramework.Threading;
 using BelsaNex.ClientFramework.Threading.Messaging;

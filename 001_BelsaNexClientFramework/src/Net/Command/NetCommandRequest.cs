@@ -96,6 +96,10 @@ namespace BelsaNex.ClientFramework.Net.Command {
             return command.Command;
         }
 
+        public string GetApiCommand() {
+            return command.Command;
+        }
+
         /// <summary>
         /// Cached on the first call, so a provider passed later is ignored. The hwid and key fields
         /// go in before the command's own params.

@@ -21,5 +21,6 @@ namespace BelsaNex.ClientFramework.Net.Common
 		public static readonly string   Realm		= "/realm/";
 		public static readonly string   March		= "/march/";
 		public static readonly string   Challenge	= "/challenge/";
+		public static readonly string   Channel		= "/channel/";
 	}
 }

@@ -8,6 +8,11 @@ public enum Error : int
     // Not really an error, used for when there is no error.
     None = 0,
 
+    Success = None,
+
+    // A code the client does not know.
+    Unknown = -1,
+
     // Common codes (both Game and Server)...
 
     // A catastrophic sync error has happened that the client and server cannot recover from.
@@ -187,6 +192,34 @@ public enum Error : int
     ClientUnableToConnect = 20002,
 
     ClientSteamNotConnected = 20003,
+
+    // Raised by the client itself: loading failed, the game was away too long, a debug reload.
+    Domain_Loading = 20004,
+
+    HTTP_GONE = 20005,
+
+    CLIENT_SIMULATION = 20006,
+
+    GENERIC = 20007,
+
+    // Other names the game uses for the codes above.
+    Version = ClientVersionMismatch,
+
+    MaintenanceSuspended = Suspended,
+
+    MaintenancePlayerError = PlayerMaintenance,
+
+    AllianceChatMuted = PlayerChatMuted,
+
+    E_ALLIANCE_MUST_JOIN = AllianceRequired,
+
+    E_ALLIANCE_RALLY_FULL = RallyCapacity,
+
+    E_ALLIANCE_ARMY_ALREADY_MARCHED = UnitsAlreadySent,
+
+    CLIENT_UNKNOW_ERROR = Unknown,
+
+    Disconnect = NetworkError,
 
     // General network error
     NetworkError = 80001,

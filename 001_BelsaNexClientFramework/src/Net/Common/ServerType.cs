@@ -7,7 +7,8 @@ public enum ServerType
 {
     Dev,
     Staging,
-    Live
+    Live,
+    DEV = Dev, STAGING = Staging, LIVE = Live
 }
 
 }

@@ -3,6 +3,7 @@ namespace BelsaNex.ClientFramework.Net.Event {
     /// Kinds of lag notices raised while sending commands.
     /// </summary>
     public enum CommandLagEventType {
-        SendCommandLag, CommandQueueBackLogged, LagResolved
+        SendCommandLag, CommandQueueBackLogged, LagResolved,
+        CommandLagStart = SendCommandLag, CommandLagWarning = CommandQueueBackLogged, CommandLagClear = LagResolved
     }
 }

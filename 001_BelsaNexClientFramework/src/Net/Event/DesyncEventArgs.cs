@@ -1,6 +1,5 @@
 using System;
 using BelsaNex.ClientFramework.Net.Common;
-using BelsaNex.ClientFramework.Net.Common.Desync;
 
 namespace BelsaNex.ClientFramework.Net.Event
 {

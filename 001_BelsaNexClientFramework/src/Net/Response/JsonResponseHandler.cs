@@ -1,11 +1,11 @@
 using System;
 
 using LitJson;
-using BelsaNex.ClientFramework.Event;
 using BelsaNex.ClientFramework.Log;
 using BelsaNex.ClientFramework.Net.Common;
 using BelsaNex.ClientFramework.Net.Event;
 using BelsaNex.ClientFramework.Threading.Messaging;
+using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientFramework.Utils;
 
 namespace BelsaNex.ClientFramework.Net.Response
@@ -31,6 +31,12 @@ namespace BelsaNex.ClientFramework.Net.Response
 		public event Action OnDeauthenticateDelegate;
 
 		/// <summary>
+		/// The server's clock is taken from the first reply carrying a time, and again from the
+		/// next one after TriggerTimeSync.
+		/// </summary>
+		private volatile bool timeSyncRequested = true;
+
+		/// <summary>
 		/// Parses a server response and dispatches any error it contains
 		/// </summary>
 		public JsonResponse HandleResponse( JsonData data )
@@ -43,6 +49,11 @@ namespace BelsaNex.ClientFramework.Net.Response
 			}
 
 			JsonResponse response = new JsonResponse( data );
+			if ( timeSyncRequested && response.time > 0 )
+			{
+				timeSyncRequested = false;
+				TimerManager.Instance().SetServerTime( response.time );
+			}
 			if ( response.error != Error.None )
 			{
 				// Both codes ask the client to sign in again; this fires before any desync event
@@ -77,6 +88,11 @@ namespace BelsaNex.ClientFramework.Net.Response
 			}
 
 			return response;
+		}
+
+		public void TriggerTimeSync()
+		{
+			timeSyncRequested = true;
 		}
 
 		private void ThrowDesync( Error error, bool instantReload, int secondsRemaining )

@@ -8,6 +8,7 @@ namespace BelsaNex.ClientFramework.Net.Tcp {
         UnableToConnect,
         ConnectionDropped,
         ConnectionDisabled,
-        TimeOut
+        TimeOut,
+        RECONNECT = TimeOut
 	}
 }

@@ -3,12 +3,10 @@ using BelsaNex.ClientFramework.Net;
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Net;
-using BelsaNex.Schema;
 using LitJson;
-using BelsaNex.ClientUnity.Account;
 using BelsaNex.ClientUnity.Data.Watcher;
-using BelsaNex.ClientFramework.Net.Messages;
 using BelsaNex.ClientFramework.Net.Common;
+using LibJsonSchema;
 
 namespace BelsaNex.ClientUnity.Data.Interfaces {
   /// <summary>

@@ -1,11 +1,10 @@
-using BelsaNex.ClientFramework.Exception;
 using BelsaNex.ClientFramework.Utils;
 using BelsaNex.ClientUnity.Common;
 using BelsaNex.ClientUnity.Data.Interfaces;
 using BelsaNex.ClientUnity.Data.Utils;
-using BelsaNex.Schema;
 using LitJson;
 using System.Collections.Generic;
+using LibJsonSchema;
 
 namespace BelsaNex.ClientUnity.Data.Parser
 {
@@ -309,8 +308,8 @@ namespace BelsaNex.ClientUnity.Data.Parser
 			if (documentComplexity == null)
 				documentComplexity = schema.GetComplexity();
 
-			List<JsonDocument> documents = schema.GetDocuments();
-			for (int i = 0, imax = documents.Count; i < imax; i++)
+			JsonDocument[] documents = schema.Documents;
+			for (int i = 0, imax = documents.Length; i < imax; i++)
 			{
 				if (documents[i].name.Equals(documentName))
 					return documentComplexity[i];

@@ -4,7 +4,6 @@ using BelsaNex.ClientFramework.Log;
 using BelsaNex.ClientFramework.Net.Tcp;
 using BelsaNex.ClientFramework.Net.Tcp.Packet;
 using BelsaNex.ClientUnity.Core;
-using BelsaNex.ClientUnity.Data.Kingdom;
 
 namespace BelsaNex.ClientUnity.Data.Watcher
 {

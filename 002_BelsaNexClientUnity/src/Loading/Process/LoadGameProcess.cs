@@ -8,7 +8,7 @@ using BelsaNex.ClientUnity.Data.Interfaces;
 using BelsaNex.ClientUnity.Data.Parser;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Loader;
-using BelsaNex.Schema.Parser;
+using LibJsonSchema;
 using LitJson;
 using System;
 using System.Collections;

@@ -1,4 +1,3 @@
-using BelsaNex.ClientFramework.Debugging;
 using UnityEngine;
 
 namespace BelsaNex.ClientUnity.Localization.Loader

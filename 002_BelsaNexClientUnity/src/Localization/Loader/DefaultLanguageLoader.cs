@@ -1,8 +1,5 @@
-using BelsaNex.ClientFramework.Localization.Loader;
-
 using System.IO;
 using BelsaNex.ClientFramework;
-using BelsaNex.ClientFramework.Localization;
 using BelsaNex.ClientFramework.Log;
 using BelsaNex.ClientFramework.Utils;
 using BelsaNex.ClientUnity.Common;

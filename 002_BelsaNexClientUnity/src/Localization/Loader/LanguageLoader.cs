@@ -1,4 +1,3 @@
-using BelsaNex.ClientFramework.Localization;
 using System;
 
 namespace BelsaNex.ClientUnity.Localization.Loader
@@ -7,6 +6,8 @@ namespace BelsaNex.ClientUnity.Localization.Loader
     {
         protected abstract string LoadPrimaryFile(string fileName);
         protected abstract string LoadSecondaryFile(string fileName);
+        public abstract void LoadLanguage(LanguageLoadRequest request);
+        public abstract void LoadLanguageAsync(LanguageLoadRequest request);
 
         public bool LoadInitLanguage(LanguageVersionInfo version)
         {

@@ -1,6 +1,5 @@
 using System.IO;
 using BelsaNex.ClientFramework;
-using BelsaNex.ClientFramework.Localization;
 using BelsaNex.ClientFramework.Log;
 using BelsaNex.ClientUnity.Common;
 using UnityEngine;

@@ -8,7 +8,6 @@ using BelsaNex.ClientFramework.Net.Tcp.Packet;
 using BelsaNex.ClientFramework.Threading.Messaging;
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Data;
-using BelsaNex.ClientUnity.Data.Mold;
 using LitJson;
 
 namespace BelsaNex.ClientUnity.Net.Event

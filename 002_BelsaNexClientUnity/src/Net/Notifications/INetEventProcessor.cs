@@ -1,4 +1,4 @@
-using BelsaNex.ClientFramework.Net.Messages;
+using BelsaNex.ClientUnity.Net.Event;
 
 namespace BelsaNex.ClientUnity.Net.Notifications {
   /// <summary>

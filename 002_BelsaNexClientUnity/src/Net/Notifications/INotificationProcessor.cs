@@ -1,5 +1,5 @@
 using System;
-using BelsaNex.ClientFramework.Net.Messages;
+using BelsaNex.ClientUnity.Net.Event;
 
 namespace BelsaNex.ClientUnity.Net.Notifications {
   /// <summary>

@@ -2,7 +2,8 @@ using System.Collections.Generic;
 
 using LitJson;
 
-using BelsaNex.Schema.Constraints;
+using LibJsonSchema;
+using LibJsonSchema.Constraints;
 
 namespace BelsaNex.Schema {
     public class JsonDocument {

@@ -4,7 +4,6 @@ using BelsaNex.ClientFramework.Log;
 using BelsaNex.ClientFramework.Net.Http;
 using BelsaNex.ClientFramework.Net.Http.Common;
 using BelsaNex.ClientFramework.Net.Response;
-using BelsaNex.ClientFramework.Net.Http.Request;
 using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientFramework.Net.Tcp;
 using BelsaNex.ClientFramework.Net.Tcp.Filter;

@@ -1,4 +1,3 @@
-using BelsaNex.ClientFramework.Net.Http.Request;
 using LitJson;
 using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientFramework.Net.Command.Protocol;

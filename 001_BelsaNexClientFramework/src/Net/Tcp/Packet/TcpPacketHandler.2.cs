@@ -5,7 +5,8 @@ namespace BelsaNex.ClientFramework.Net.Tcp.Packet {
 /// The JSON filter is the one that carries command replies.
 /// </summary>
 public enum TcpPacketType {
-    Binary, Text, Ping, Json
+    Binary, Text, Ping, Json,
+    CommandPacket = Text, MoldPacket = Json
 }
 
 }

@@ -24,6 +24,8 @@ namespace BelsaNex.ClientFramework.Net.Tcp.Packet {
 
 		private Dictionary<TcpPacketType, ITcpPacketFilter> packetHandlers;
 		private readonly TcpPacketWriter writer;
+		private readonly List<EventArgs> heldPackets = new List<EventArgs>();
+		private bool paused;
 		
 		/// <summary>
 		/// A string packet has been recieved - invoked on the main thread
@@ -41,10 +43,11 @@ namespace BelsaNex.ClientFramework.Net.Tcp.Packet {
 			this.packetHandlers = new Dictionary<TcpPacketType, ITcpPacketFilter>(new TcpMessageTypeComparer());
 
 			packetHandlers.Add(TcpPacketType.Json, new JsonTcpPacketFilter());
+			packetHandlers.Add(TcpPacketType.Text, new TextTcpPacketFilter());
 			PingTcpPacketFilter ping = new PingTcpPacketFilter();
 			packetHandlers.Add(TcpPacketType.Ping, ping);
 			// Only the ping filter's event is wired here, so "ping" and "pong" lines are acted on;
-			// JSON results go to whoever subscribes to that filter.
+			// JSON and text results go to whoever subscribes to those filters.
 			ping.PacketReceived += HandlePingPacket;
 
 			reader.PacketReceived += PacketReceived;
@@ -77,7 +80,31 @@ namespace BelsaNex.ClientFramework.Net.Tcp.Packet {
 			return null;
 		}
 
+		/// <summary>
+		/// While paused, received packets are held; unpausing handles them in the order they came.
+		/// </summary>
+		public void SetPaused(bool paused) {
+			lock (heldPackets) {
+				this.paused = paused;
+				if (paused) return;
+				for (int i = 0; i < heldPackets.Count; i++) {
+					HandlePacket(heldPackets[i]);
+				}
+				heldPackets.Clear();
+			}
+		}
+
 		private void PacketReceived(object sender, EventArgs e) {
+			lock (heldPackets) {
+				if (paused) {
+					heldPackets.Add(e);
+					return;
+				}
+			}
+			HandlePacket(e);
+		}
+
+		private void HandlePacket(EventArgs e) {
 			TcpPacketEventArgs packetEvent = e as TcpPacketEventArgs;
 			if (packetEvent == null) return;
 			TcpPacket packet = packetEvent.TextPacket;
@@ -95,8 +122,7 @@ namespace BelsaNex.ClientFramework.Net.Tcp.Packet {
 						string line = lines[i];
 
 						TcpPacketType type = GetPacketType(line);
-						// The filter runs before the string event, and Text lines, which have no
-						// filter, still reach OnStringReceived.
+						// The filter runs before the string event.
 						FilterPacket(type, line);
 
 						if (OnStringReceived != null) {
@@ -106,7 +132,7 @@ namespace BelsaNex.ClientFramework.Net.Tcp.Packet {
 				}
 			}
 			else {
-				// Only Json and Ping are registered in the constructor, so binary packets reach no
+				// No Binary filter is registered in the constructor, so binary packets reach no
 				// filter.
 				FilterPacket(TcpPacketType.Binary, packet.Data);
 			}

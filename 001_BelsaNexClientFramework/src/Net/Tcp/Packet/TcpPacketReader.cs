@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Net.Sockets;
 using BelsaNex.ClientFramework.Net.Event;
 using BelsaNex.ClientFramework.Log;
@@ -30,6 +31,9 @@ namespace BelsaNex.ClientFramework.Net.Tcp.Packet {
 
 		private MemoryStream readBuffer;
 		private int bufferLength = 0;
+		private volatile bool gzipEnabled = false;
+		private int discardedBuffers = 0;
+		private int invalidBuffers = 0;
 
 		/// <summary>
 		/// A packet has been received - invoked on the readers thread
@@ -122,15 +126,23 @@ namespace BelsaNex.ClientFramework.Net.Tcp.Packet {
 			if (readBuffer != null && (readBuffer.Length > 0)) {
 				if (!cancelToken.IsCancelRequest) {
 					
+					string unzipped = null;
+					if (IsGZipBuffer()) {
+						// Compressed data is whole once it unpacks to text ending in a linebreak.
+						unzipped = Unzip();
+						if (unzipped == null || !unzipped.EndsWith("\n")) return;
+					}
 					//Check if the last char is a linebreak, if there isn't it means we dont have the whole packet.
-					if (!IsLastCharLinebreak()) {
+					else if (!IsLastCharLinebreak()) {
 						// Returning here skips the reset below, so partial data stays buffered.
 						// Reads of "pi" then "ng\n" dispatch "ping\n" once.
 						return;
 					}
 					// With no subscriber, a complete batch is discarded.
-					if (PacketReceived != null) {
-						string nextString = GetStringFromBuffer();
+					if (PacketReceived == null) {
+						discardedBuffers++;
+					} else {
+						string nextString = unzipped ?? GetStringFromBuffer();
 
 						TcpTextPacket textPacket = new TcpTextPacket(nextString);
 						PacketReceived(this, new TcpPacketEventArgs(textPacket));
@@ -142,6 +154,7 @@ namespace BelsaNex.ClientFramework.Net.Tcp.Packet {
 			if (readBuffer != null) {
 				readBuffer.Close();
 				readBuffer = null;
+				bufferLength = 0;
 			}
 		}
 
@@ -161,6 +174,62 @@ namespace BelsaNex.ClientFramework.Net.Tcp.Packet {
 				}
 			}
 			return true;
+		}
+
+		public void EnableGZip() {
+			gzipEnabled = true;
+		}
+
+		public void DisableGZip() {
+			gzipEnabled = false;
+		}
+
+		public bool IsGZipEnabled() {
+			return gzipEnabled;
+		}
+
+		/// <summary>
+		/// Bytes read but not yet handed on as a packet.
+		/// </summary>
+		public int GetBufferLength() {
+			return bufferLength;
+		}
+
+		public long GetMemoryStreamLength() {
+			MemoryStream stream = readBuffer;
+			return stream != null ? stream.Length : 0;
+		}
+
+		/// <summary>
+		/// Whole packets dropped because nothing listened.
+		/// </summary>
+		public int GetPreviouslyDiscardedBuffers() {
+			return discardedBuffers;
+		}
+
+		/// <summary>
+		/// Reads of compressed data that could not be unpacked yet.
+		/// </summary>
+		public int GetInvalidBufferCount() {
+			return invalidBuffers;
+		}
+
+		private bool IsGZipBuffer() {
+			byte[] data = readBuffer.GetBuffer();
+			return gzipEnabled && bufferLength > 1 && data[0] == 0x1F && data[1] == 0x8B;
+		}
+
+		private string Unzip() {
+			try {
+				using (GZipStream zip = new GZipStream(new MemoryStream(readBuffer.GetBuffer(), 0, bufferLength), CompressionMode.Decompress))
+				using (StreamReader reader = new StreamReader(zip)) {
+					return reader.ReadToEnd();
+				}
+			}
+			catch (Exception) {
+				invalidBuffers++;
+				return null;
+			}
 		}
 
 		private string GetStringFromBuffer() {

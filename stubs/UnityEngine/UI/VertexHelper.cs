@@ -1,0 +1,53 @@
+// Part of the stand-in for the Unity engine: the vertex and index lists of a UI mesh.
+using System.Collections.Generic;
+
+namespace UnityEngine.UI
+{
+	public class VertexHelper
+	{
+		private readonly List<UIVertex> m_Vertices = new List<UIVertex>();
+		private readonly List<int> m_Indices = new List<int>();
+
+		public int currentVertCount { get { return m_Vertices.Count; } }
+
+		public int currentIndexCount { get { return m_Indices.Count; } }
+
+		public void Clear()
+		{
+			m_Vertices.Clear();
+			m_Indices.Clear();
+		}
+
+		public void PopulateUIVertex(ref UIVertex vertex, int i)
+		{
+			vertex = m_Vertices[i];
+		}
+
+		public void AddVert(Vector3 position, Color32 color, Vector2 uv0)
+		{
+			UIVertex vertex = new UIVertex();
+			vertex.position = position;
+			vertex.color = color;
+			vertex.uv0 = uv0;
+			m_Vertices.Add(vertex);
+		}
+
+		public void AddTriangle(int idx0, int idx1, int idx2)
+		{
+			m_Indices.Add(idx0);
+			m_Indices.Add(idx1);
+			m_Indices.Add(idx2);
+		}
+
+		public void AddUIVertexStream(List<UIVertex> verts, List<int> indices)
+		{
+			m_Vertices.AddRange(verts);
+			m_Indices.AddRange(indices);
+		}
+	}
+
+	public abstract class BaseMeshEffect : EventSystems.UIBehaviour
+	{
+		public abstract void ModifyMesh(VertexHelper vh);
+	}
+}

@@ -1,0 +1,42 @@
+using System.IO;
+using LibJsonSchema;
+using LibJsonSchema.Constraints;
+using Xunit;
+
+namespace Darkzone.Tests.Framework
+{
+	public class SchemaParserTests
+	{
+		private static JsonSchema Parse(string text)
+		{
+			string path = Path.GetTempFileName();
+			try
+			{
+				File.WriteAllText(path, text);
+				return SchemaParser.ParseSchema(path);
+			}
+			finally
+			{
+				File.Delete(path);
+			}
+		}
+
+		[Fact]
+		public void ASchemaIsParsedIntoDocumentsAndAMalformedOneIsRefused()
+		{
+			JsonSchema schema = Parse("{\"player\":{\"name\":[\"str\",3,16],\"city\":[\"doc\",\"city\",\"ALLOW_NULL\"],\"bad\":[\"str\",\"x\"]},"
+				+ "\"city\":{\"tiles\":[\"array\",[\"doc\",\"tile\"]]},\"tile\":{\"x\":[\"int\"]},\"version\":3}");
+
+			Assert.Equal(new[] { "player", "city", "tile" }, System.Array.ConvertAll(schema.Documents, d => d.name));
+			StringConstraint name = (StringConstraint)schema.GetDocument("player").GetConstraintSet("name").constraint;
+			Assert.Equal(3, name.minLength);
+			Assert.Equal(16, name.maxLength);
+			Assert.True(schema.GetDocument("player").GetConstraintSet("city").constraint.allowNull);
+			Assert.Null(schema.GetDocument("player").GetConstraintSet("bad"));
+			Assert.Equal(new[] { 2, 1, 0 }, schema.GetComplexity());
+
+			Assert.Null(Parse("{\"player\":{\"name\":[\"str\",3,16]"));
+			Assert.Null(SchemaParser.ParseSchema(Path.Combine(Path.GetTempPath(), "no-such-schema.json")));
+		}
+	}
+}
