@@ -24,7 +24,7 @@ public class DisplayLoadProgress : MonoBehaviour {
 
 	public void Start() {
 		// Shuffling once at start makes each state map to a random status line for this session;
-		// index 0 still serves the NONE state.
+		// index 0 serves the first state, Version.
 		LoadingTags.Shuffle();
 
 		// If neither language set is loaded yet, text waits for the reload event; otherwise it is
@@ -53,7 +53,7 @@ public class DisplayLoadProgress : MonoBehaviour {
 		LanguageContext.Instance.ReloadLanguage -= OnLanguageInit;
 
 		UpdateTipText();
-		UpdateText(LoadingState.NONE);
+		UpdateText(LoadingState.Version);
 	}
 
 	public void UpdateTipText() {

@@ -21,14 +21,14 @@ public class SupersonicManager : MonoBehaviour
 
 	private void Awake()
 	{
-		// Only Local and Source assign a key; any other server type leaves the static key
+		// Only Dev and Staging assign a key; any other server type leaves the static key
 		// unchanged.
 		switch (GameInformation.Get().GetServerEnvironment().GetServerType())
 		{
-			case ServerType.Local:
+			case ServerType.Dev:
 				appKey = "YOUR_IRONSOURCE_APP_KEY_LOCAL";
 				break;
-			case ServerType.Source:
+			case ServerType.Staging:
 				appKey = "YOUR_IRONSOURCE_APP_KEY_SOURCE";
 				break;
 		}

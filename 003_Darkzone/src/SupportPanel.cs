@@ -7,6 +7,7 @@ using MeltaTro.UI;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using System.Collections;
+using MeltaTro.Data;
 
 /// <summary>
 /// Ticket form that validates the email and message, then posts them with device and player details

@@ -14,7 +14,6 @@ using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Loading;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Loader;
-using BelsaNex.ClientUnity.Log;
 using BelsaNex.ClientUnity.Net;
 using BelsaNex.ClientUnity.Platform;
 using BelsaNex.ClientUnity.UI.Panels;
@@ -27,6 +26,7 @@ using System.Net;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using Ixmerix.KeyChain;
+using BelsaNex.ONE;
 
 public class UnityLoader : MonoBehaviour
 {
@@ -199,7 +199,7 @@ public class UnityLoader : MonoBehaviour
 				networkHandler.commandHandler.EnablePoll();
 				
 				if((DateTime.Now - lastPauseTime).TotalSeconds >= pauseTimeOutSeconds && GameManager.GetSceneManagerHelper().GetScene() != null &&
-				GameManager.GetSceneManagerHelper().GetScene().GetState() == BelsaNex.ClientUnity.Scene.SceneState.Running &&
+				GameManager.GetSceneManagerHelper().GetScene().GetState() == BelsaNex.ClientUnity.Scene.SceneState.Game &&
 				PurchasingManager.instance != null && !PurchasingManager.instance.IsAnyPurchaseInProgress() && !SupersonicManager.IsVideoShowing())
 				{
 					networkHandler.ThrowDesync (Error.HTTP_GONE, true);

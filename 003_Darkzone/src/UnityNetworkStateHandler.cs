@@ -157,7 +157,7 @@ public class UnityNetworkStateHandler : AbstractNetworkStateHandler {
                 activity.ActivityEnded += OnSupportWindowClosed;
                 return;
             }
-        }else if(state == SceneState.Active) {
+        }else if(state == SceneState.Game) {
             UIController controller = UIController.GetUIController();
             if(controller != null) {
                 SupportPanel supportPanel = controller.mainHudPanel.supportPanel;
@@ -204,9 +204,9 @@ public class UnityNetworkStateHandler : AbstractNetworkStateHandler {
             LogUtils.LogWarning("Unable to reload game, session is disposed.");
             return;
         }
-        // A loading manager that has moved past Initiated is reloaded in place only while the
+        // A loading manager that has moved past its first state (Version) is reloaded in place only while the
         // scene is still loading; in every other case the whole game restarts.
-        if(session != null && session.LoadingManager != null && session.LoadingManager.GetCurrentState() != LoadingState.Initiated) {
+        if(session != null && session.LoadingManager != null && session.LoadingManager.GetCurrentState() != LoadingState.Version) {
             if(GameManager.GetSceneManagerHelper().GetScene() != null && GameManager.GetSceneManagerHelper().GetScene().GetState() == SceneState.Loading ){
                 session.LoadingManager.Reload();
             }

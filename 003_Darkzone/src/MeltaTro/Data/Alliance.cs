@@ -7,7 +7,6 @@ using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Prerequisite;
 using BelsaNex.ClientUnity.Data.Interfaces;
-using BelsaNex.ClientUnity.Data.Specification;
 using BelsaNex.Schema.Constraints;
 using MeltaTro.Utils;
 using BelsaNex.ClientUnity.Data.Task;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BelsaNex.ClientFramework.Logging;
 using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientUnity;
 using BelsaNex.ClientUnity.Data;

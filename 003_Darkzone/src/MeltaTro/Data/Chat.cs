@@ -106,7 +106,7 @@ namespace MeltaTro.Data {
             if (!IsContentLengthValid(content)) {
                 return false;
             }
-            if (content.ContainsControlCharacters()) {
+            if (StringUtils.ContainsControlCharacters(content)) {
                 return false;
             }
             return true;

@@ -104,7 +104,7 @@ public class City : GameData, IPowerContributor, IRealmLocation {
 		
 		// Structures go through AddStructure so that each one gets its City back-reference,
 		// storage membership and allowances. The other lists are filled as plain copies.
-		CopyArrayToMethod(city.structures, AddStructure);
+		CopyArrayToMethod<StructureMold, Structure>(city.structures, AddStructure);
 		CopyArrayToList(city.units, units);
 		CopyArrayToList(city.structure_allowances, structureAllowances);
 		CopyArrayToList(city.slots, slots);
@@ -1377,7 +1377,7 @@ public class City : GameData, IPowerContributor, IRealmLocation {
 			foreach (string currency in currencyAffectedArray) {
 				// Each buff is a -0.60 generate modifier from the Nuke source lasting 14400
 				// seconds.
-				Buff nukeCurrencyBuff = Data.Buff.CreateBuff(currency, BuffSourceType.Nuke, 0L, -0.60F, 14400);
+				Buff nukeCurrencyBuff = Buff.CreateBuff(currency, BuffSourceType.Nuke, 0L, -0.60F, 14400);
 				currentPlayer.BuffManager.AddBuff(nukeCurrencyBuff);
 			}
 		}

@@ -1,6 +1,5 @@
 using System;
 using BelsaNex;
-using BelsaNex.ClientFramework.Serialization;
 using BelsaNex.ClientFramework.Threading.Messaging;
 using BelsaNex.ClientUnity;
 using BelsaNex.ClientUnity.Data;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BelsaNex.ClientFramework.Logging;
 using BelsaNex.ClientFramework.Threading.Messaging;
 using BelsaNex.ClientUnity;
 using BelsaNex.ClientUnity.Data;

@@ -1,6 +1,4 @@
 using BelsaNex.ClientUnity.Data;
-using BelsaNex.ClientUnity.Util;
-using BelsaNex.ClientFramework.Util;
 using System;
 
 namespace MeltaTro.Data

@@ -132,11 +132,11 @@ namespace MeltaTro.Data
         private void OnHeroEvent(object sender, EventArgs e)
         {
             HeroEventArgs heroEventArgs = e as HeroEventArgs;
-            // Only the Added and Stationed events change the cache; removals are not handled here.
+            // Only the Recruited and Stationed events change the cache; removals are not handled here.
             if (heroEventArgs == null) { return; }
 
             Hero hero = heroEventArgs.Hero;
-            if (heroEventArgs.EventType == HeroEventArgs.HeroEventType.Added ||
+            if (heroEventArgs.EventType == HeroEventArgs.HeroEventType.Recruited ||
                 heroEventArgs.EventType == HeroEventArgs.HeroEventType.Stationed)
             {
                 if (!Contains(heroes, hero))

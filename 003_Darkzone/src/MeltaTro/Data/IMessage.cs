@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ClientFramework;
 
 namespace MeltaTro.Data
 {

@@ -5,10 +5,8 @@ using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientUnity.Data.Prerequisite;
 using System.Collections.Generic;
 using BelsaNex.ClientUnity.Utils;
-using BelsaNex.ClientUnity.Data.Attribute;
 using System;
 using System.Text;
-using BelsaNex.ClientUnity.Analytics;
 
 namespace MeltaTro.Data
 {
@@ -1045,7 +1043,7 @@ namespace MeltaTro.Data
 			StageStartTime = TimerManager.GetServerTimeSeconds();
 			SetStageCompleteTime(TimerManager.GetServerTimeSeconds() + CalculateMarchDuration());
 
-			FireEvent(recall ? MarchEventArgs.MarchEventType.MarchRecall : MarchEventArgs.MarchEventType.MarchReturn, !playReturnSound);
+			FireEvent(recall ? MarchEventArgs.MarchEventType.MarchRecall : MarchEventArgs.MarchEventType.MarchReturning, !playReturnSound);
 		}
 
 		private int GetScoutMarchSpeed()
@@ -1097,7 +1095,7 @@ namespace MeltaTro.Data
 		/// </summary>
 		private double GetMarchSpeed()
 		{
-			if (Intent == MarchIntent.Scout)
+			if (Intent == MarchIntent.AttackScout)
 			{
 				int scoutMarchSpeed = GetScoutMarchSpeed();
 				return scoutMarchSpeed + scoutMarchSpeed * GetMarchStatValue("march_scout_speed_modifier");

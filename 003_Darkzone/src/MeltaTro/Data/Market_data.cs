@@ -1,8 +1,6 @@
 namespace MeltaTro.Data
 {
 
-	using global::BelsaNex.ClientUnity.Data.Define;
-	using global::MeltaTro.Client;
 	using global::BelsaNex.ClientUnity.Data;
 
 	public class Order : GameData

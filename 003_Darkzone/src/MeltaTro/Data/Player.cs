@@ -4,18 +4,14 @@ using System.Collections.ObjectModel;
 using System.Collections;
 using System.Text.RegularExpressions;
 using BelsaNex.ClientFramework;
-using BelsaNex.ClientFramework.Exceptions;
-using BelsaNex.ClientFramework.Async;
 using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientFramework.Utils;
 using BelsaNex.ClientUnity.Utils;
 using BelsaNex.ClientUnity.Core;
-using BelsaNex.ClientUnity.Commands;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Interfaces;
 using BelsaNex.ClientUnity.Data.Prerequisite;
 using MeltaTro.Analytics;
-using MeltaTro.Audio;
 using MeltaTro.Utils;
 
 using Object = UnityEngine.Object;
@@ -343,7 +339,7 @@ namespace MeltaTro.Data
 			LastBonusDailyTime = player.last_bonus_daily_ts;
 			LastDailyDouble = player.last_daily_double;
 			PurchaseXp = player.purchase_xp;
-			CopyArrayToMethod(player.sales, AddSale);
+			CopyArrayToMethod<SaleMold, Sale>(player.sales, AddSale);
 			CopyArrayToList(player.purchase_levels, purchaseLevels);
 			CopyArrayToList(player.challenge_contrib, challengeContrib);
 			_alliance_tag = player._alliance_tag;
@@ -358,7 +354,7 @@ namespace MeltaTro.Data
 			CopyArrayToList(player.march_carriers, marchCarriers);
 
 			LastMarchId = player.last_march_id;
-			CopyArrayToMethod(player.marches, AddExistingMarch);
+			CopyArrayToMethod<MarchMold, March>(player.marches, AddExistingMarch);
 			CopyArrayToList(player.stationed_units, stationedUnits);
 			CopyArrayToList(player.blocked_players, blockedPlayers);
 			CopyArrayToList(player.conversations, conversations);
@@ -384,14 +380,14 @@ namespace MeltaTro.Data
 			AllianceRank = (AllianceRank)player.alliance_rank;
 			AllianceJoinTime = player.alliance_join_ts;
 
-			CopyArrayToMethod(player.missions, AddMission);
+			CopyArrayToMethod<MissionMold, Mission>(player.missions, AddMission);
 			CopyArrayToList(player.objectives, objectives);
 			CopyArrayToList(player.counters, counters);
 
 			currencySet.AddCurrencies(player.currencies);
 			inventory.AddItems(player.items);
 			buffManager.AddBuffs(player.buffs);
-			CopyArrayToMethod(player.cities, AddCity);
+			CopyArrayToMethod<CityMold, City>(player.cities, AddCity);
 			CopyArrayToList(player.devices, devices);
 			CopyArrayToList(player.friends, friends);
 			CopyArrayToList(player.research, research);
@@ -1111,10 +1107,10 @@ namespace MeltaTro.Data
 			march.Id = NextMarchId();
 			march.SetOwner(this);
 
-			// Only Available and Returning marches can be added. An Available march is started and
+			// Only Staging and Returning marches can be added. A Staging march is started and
 			// a Returning one is recalled. Any other stage is logged and the march is kept in the
 			// list without being started.
-			if (march.Stage == MarchStage.Available)
+			if (march.Stage == MarchStage.Staging)
 			{
 				march.Start();
 			}
@@ -2035,10 +2031,10 @@ namespace MeltaTro.Data
 
 			searchResult(hero.GetStat(subtype));
 
-			IList<HeroSkill> skillList = hero.GetSkills();
+			List<HeroSkill> skillList = hero.GetSkills();
 			skillList.FindStats(searchResult, subtype);
 
-			IList<Item> itemList = hero.equipped;
+			List<Item> itemList = hero.equipped;
 			itemList.FindStats(searchResult, subtype);
 		}
 
@@ -2190,7 +2186,7 @@ namespace MeltaTro.Data
 			{
 				March march = marches[i];
 
-				if (march.Stage != MarchStage.Available && march.Hero != null && march.Hero.Equals(hero))
+				if (march.Stage != MarchStage.Staging && march.Hero != null && march.Hero.Equals(hero))
 				{
 					return march;
 				}
@@ -2204,7 +2200,7 @@ namespace MeltaTro.Data
 			{
 				March march = marches[i];
 
-				if (march.Stage != MarchStage.Available && march.HasHero())
+				if (march.Stage != MarchStage.Staging && march.HasHero())
 				{
 					return march.Hero;
 				}

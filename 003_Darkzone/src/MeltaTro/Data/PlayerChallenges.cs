@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using BelsaNex.ClientFramework;
 using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientUnity.Data;
-using BelsaNex.ClientUnity.Service;
 using UnityEngine;
 
 namespace MeltaTro.Data

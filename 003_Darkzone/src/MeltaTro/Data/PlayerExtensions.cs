@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Data;
-using MeltaTro.Util;
-using BelsaNex.ClientUnity.Chat;
 using BaseNotification = MeltaTro.Data.BaseNotification;
 
 namespace MeltaTro.Data
@@ -150,7 +148,7 @@ namespace MeltaTro.Data
 				return false;
 			}
 
-			RealmCache realmCache = MeltaTro.Network.Message.Provider.RealmController.Get().GetRealmCache(player.realmUID.GetUniqueId());
+			RealmCache realmCache = RealmController.Get().GetRealmCache(player.realmUID.GetUniqueId());
 			if (realmCache == null)
 			{
 				return false;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientUnity;
 using BelsaNex.ClientUnity.Data;
-using MeltaTro.Network.Message.Provider;
-using MeltaTro.Util;
 
 namespace MeltaTro.Data
 {

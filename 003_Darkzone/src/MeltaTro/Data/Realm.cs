@@ -3,7 +3,6 @@ using BelsaNex.ClientUnity.Config.Server;
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Interfaces;
-using BelsaNex.ClientUnity.Data.Table;
 using UnityEngine;
 
 namespace MeltaTro.Data {

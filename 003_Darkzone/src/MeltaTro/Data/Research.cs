@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Interfaces;
-using MeltaTro.Cache;
-using MeltaTro.Messaging;
 
 namespace MeltaTro.Data {
 	public class Research : GameData, IUpgradeable, IStatContainer, INameable, IPowerContributor, IBoost, ILevelable {

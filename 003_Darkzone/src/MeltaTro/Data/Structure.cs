@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using BelsaNex.ClientUnity.Communication.NetworkTypes;
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Interfaces;
 using BelsaNex.ClientUnity.Data.Prerequisite;
 using MeltaTro.Utils;
-using MeltaTro.Utils.TiledImage;
 using UnityEngine;
 
 namespace MeltaTro.Data {
@@ -79,7 +77,7 @@ namespace MeltaTro.Data {
             GameData.CopyArrayToList(structure.units, units);
             GameData.CopyArrayToList(structure.unit_groups, unitGroups);
             // Goes through AddHero so each hero gets its Structure back-reference set.
-            GameData.CopyArrayToMethod(structure.heroes, AddHero);
+            GameData.CopyArrayToMethod<HeroMold, Hero>(structure.heroes, AddHero);
         }
 
         public string Name { get; set; }

@@ -1,4 +1,3 @@
-using BelsaNex.ClientUnity.Communication.NetworkTypes;
 using BelsaNex.ClientUnity.Data;
 
 namespace MeltaTro.Data {

@@ -58,7 +58,7 @@ namespace MeltaTro.Scene {
         private SceneEventListener sceneEventListener = new SceneEventListener();
 
         public override SceneState GetState() {
-            return SceneState.GAME_SCENE;
+            return SceneState.Game;
         }
 
         /// <summary>
@@ -216,7 +216,7 @@ namespace MeltaTro.Scene {
         public static GameScene Get() {
             GameSceneManager gameSceneManager = GameManager.GetSceneManagerHelper();
             IScene scene = gameSceneManager.GetScene();
-            if (scene == null || scene.GetState() != SceneState.GAME_SCENE) {
+            if (scene == null || scene.GetState() != SceneState.Game) {
                 return null;
             }
             return scene as GameScene;

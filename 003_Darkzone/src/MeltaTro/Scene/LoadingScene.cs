@@ -1,8 +1,6 @@
 using BelsaNex.ClientFramework;
 using BelsaNex.ClientUnity;
 using DG.Tweening;
-using Game.Environment;
-using Game.UI;
 using BelsaNex.ClientFramework.Threading.Messaging;
 using System.Collections;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using BelsaNex.Framework.Serialization;
 using BelsaNex.ClientUnity.Data;
 using MeltaTro.Data;
 

@@ -1,4 +1,3 @@
-using BelsaNex.Framework.Serialization;
 using BelsaNex.ClientUnity.Data;
 using System;
 using MeltaTro.Data;

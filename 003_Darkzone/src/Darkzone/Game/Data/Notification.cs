@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using BelsaNex.ClientUnity.Net.Notifications;
 using LitJson;
 
-namespace Darkzone.Game.Data
+namespace BelsaNex.ClientUnity.Data
 {
 	/// <summary>
 	/// Server notification whose details are parallel key and value arrays; key lookups ignore case

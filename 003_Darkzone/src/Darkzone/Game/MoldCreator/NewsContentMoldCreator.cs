@@ -1,8 +1,8 @@
 using System;
-using Darkzone.Game.Data.Json;
+using MeltaTro.Data;
 using BelsaNex.ClientUnity.Data;
 
-namespace Darkzone.Game.MoldCreator
+namespace BelsaNex.ClientUnity.Data
 {
     /// <summary>
     /// Factory registered under "news_content"; creates empty NewsContentMold instances for
@@ -16,6 +16,7 @@ namespace Darkzone.Game.MoldCreator
             return new NewsContentMold();
         }
 
+        public override GameData Convert(JsonGameMold mold) { return (NewsContent)(NewsContentMold)mold; }
         public override Type GetMoldClassType()
         {
             return typeof(NewsContentMold);

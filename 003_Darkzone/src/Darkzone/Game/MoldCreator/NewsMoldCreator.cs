@@ -1,8 +1,8 @@
 using System;
-using Darkzone.Game.Data.Json;
+using MeltaTro.Data;
 using BelsaNex.ClientUnity.Data;
 
-namespace Darkzone.Game.MoldCreator
+namespace BelsaNex.ClientUnity.Data
 {
     /// <summary>
     /// Factory registered under "news"; creates empty NewsMold instances for parsing.
@@ -15,6 +15,7 @@ namespace Darkzone.Game.MoldCreator
             return new NewsMold();
         }
 
+        public override GameData Convert(JsonGameMold mold) { return (News)(NewsMold)mold; }
         public override Type GetMoldClassType()
         {
             return typeof(NewsMold);

@@ -1,8 +1,8 @@
 using System;
-using Darkzone.Game.Data.Json;
+using MeltaTro.Data;
 using BelsaNex.ClientUnity.Data;
 
-namespace Darkzone.Game.MoldCreator
+namespace BelsaNex.ClientUnity.Data
 {
     /// <summary>
     /// Factory registered under "objective_category"; creates empty ObjectiveCategoryMold instances
@@ -16,6 +16,7 @@ namespace Darkzone.Game.MoldCreator
             return new ObjectiveCategoryMold();
         }
 
+        public override GameData Convert(JsonGameMold mold) { return (ObjectiveCategory)(ObjectiveCategoryMold)mold; }
         public override Type GetMoldClassType()
         {
             return typeof(ObjectiveCategoryMold);

@@ -1,8 +1,8 @@
 using System;
-using Darkzone.Game.Data.Json;
+using MeltaTro.Data;
 using BelsaNex.ClientUnity.Data;
 
-namespace Darkzone.Game.MoldCreator
+namespace BelsaNex.ClientUnity.Data
 {
     /// <summary>
     /// Factory registered under "objective_level"; creates empty ObjectiveLevelMold instances for
@@ -16,6 +16,7 @@ namespace Darkzone.Game.MoldCreator
             return new ObjectiveLevelMold();
         }
 
+        public override GameData Convert(JsonGameMold mold) { return (ObjectiveLevel)(ObjectiveLevelMold)mold; }
         public override Type GetMoldClassType()
         {
             return typeof(ObjectiveLevelMold);

@@ -1,8 +1,8 @@
 using System;
-using Darkzone.Game.Data.Json;
+using MeltaTro.Data;
 using BelsaNex.ClientUnity.Data;
 
-namespace Darkzone.Game.MoldCreator
+namespace BelsaNex.ClientUnity.Data
 {
     /// <summary>
     /// Factory registered under "objective"; creates empty ObjectiveMold instances for parsing.
@@ -15,6 +15,7 @@ namespace Darkzone.Game.MoldCreator
             return new ObjectiveMold();
         }
 
+        public override GameData Convert(JsonGameMold mold) { return (Objective)(ObjectiveMold)mold; }
         public override Type GetMoldClassType()
         {
             return typeof(ObjectiveMold);

@@ -1,8 +1,8 @@
-using Darkzone.Game.Data.Json;
+using MeltaTro.Data;
 using BelsaNex.ClientUnity.Data;
 using System;
 
-namespace Darkzone.Game.MoldCreator
+namespace BelsaNex.ClientUnity.Data
 {
     /// <summary>
     /// The key passed to the base selects which server records this creator builds as OrderMold.
@@ -14,6 +14,7 @@ namespace Darkzone.Game.MoldCreator
         /// Create and GetMoldClassType must name the same type, OrderMold.
         /// </summary>
         public override OrderMold Create() { return new OrderMold(); }
+        public override GameData Convert(JsonGameMold mold) { return (Order)(OrderMold)mold; }
         public override Type GetMoldClassType() { return typeof(OrderMold); }
     }
 }

@@ -1,8 +1,8 @@
-using Darkzone.Game.Data.Json;
+using MeltaTro.Data;
 using BelsaNex.ClientUnity.Data;
 using System;
 
-namespace Darkzone.Game.MoldCreator
+namespace BelsaNex.ClientUnity.Data
 {
     /// <summary>
     /// The key passed to the base, "_challenges", keeps its leading underscore; it selects which
@@ -12,6 +12,7 @@ namespace Darkzone.Game.MoldCreator
     {
         public PlayerChallengesMoldCreator() : base("_challenges") { }
         public override PlayerChallengesMold Create() { return new PlayerChallengesMold(); }
+        public override GameData Convert(JsonGameMold mold) { return (PlayerChallenges)(PlayerChallengesMold)mold; }
         public override Type GetMoldClassType() { return typeof(PlayerChallengesMold); }
     }
 }

@@ -1,8 +1,8 @@
-using Darkzone.Game.Data.Json;
+using MeltaTro.Data;
 using BelsaNex.ClientUnity.Data;
 using System;
 
-namespace Darkzone.Game.MoldCreator
+namespace BelsaNex.ClientUnity.Data
 {
     /// <summary>
     /// The key passed to the base selects which server records this creator turns into
@@ -12,6 +12,7 @@ namespace Darkzone.Game.MoldCreator
     {
         public ProductionQueueMoldCreator() : base("production_queue") { }
         public override ProductionQueueMold Create() { return new ProductionQueueMold(); }
+        public override GameData Convert(JsonGameMold mold) { return (ProductionQueue)(ProductionQueueMold)mold; }
         public override Type GetMoldClassType() { return typeof(ProductionQueueMold); }
     }
 }

@@ -1,8 +1,8 @@
-using Darkzone.Game.Data.Json;
+using MeltaTro.Data;
 using BelsaNex.ClientUnity.Data;
 using System;
 
-namespace Darkzone.Game.MoldCreator
+namespace BelsaNex.ClientUnity.Data
 {
     /// <summary>
     /// The key passed to the base selects which server records this creator builds as RealmMold.
@@ -11,6 +11,7 @@ namespace Darkzone.Game.MoldCreator
     {
         public RealmMoldCreator() : base("realm") { }
         public override RealmMold Create() { return new RealmMold(); }
+        public override GameData Convert(JsonGameMold mold) { return (Realm)(RealmMold)mold; }
         public override Type GetMoldClassType() { return typeof(RealmMold); }
     }
 }

@@ -1,8 +1,8 @@
-using Darkzone.Game.Data.Json;
+using MeltaTro.Data;
 using BelsaNex.ClientUnity.Data;
 using System;
 
-namespace Darkzone.Game.MoldCreator
+namespace BelsaNex.ClientUnity.Data
 {
     /// <summary>
     /// The key passed to the base selects which server records this creator builds as
@@ -12,6 +12,7 @@ namespace Darkzone.Game.MoldCreator
     {
         public RequirementMoldCreator() : base("requirement") { }
         public override RequirementMold Create() { return new RequirementMold(); }
+        public override GameData Convert(JsonGameMold mold) { return (Requirement)(RequirementMold)mold; }
         public override Type GetMoldClassType() { return typeof(RequirementMold); }
     }
 }

@@ -1,8 +1,8 @@
-using Darkzone.Game.Data.Json;
+using MeltaTro.Data;
 using BelsaNex.ClientUnity.Data;
 using System;
 
-namespace Darkzone.Game.MoldCreator
+namespace BelsaNex.ClientUnity.Data
 {
     /// <summary>
     /// The key passed to the base selects which server records this creator builds as SaleMold.
@@ -11,6 +11,7 @@ namespace Darkzone.Game.MoldCreator
     {
         public SaleMoldCreator() : base("sale") { }
         public override SaleMold Create() { return new SaleMold(); }
+        public override GameData Convert(JsonGameMold mold) { return (Sale)(SaleMold)mold; }
         public override Type GetMoldClassType() { return typeof(SaleMold); }
     }
 }

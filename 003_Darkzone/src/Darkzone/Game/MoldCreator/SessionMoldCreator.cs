@@ -1,8 +1,8 @@
-using Darkzone.Game.Data.Json;
+using MeltaTro.Data;
 using BelsaNex.ClientUnity.Data;
 using System;
 
-namespace Darkzone.Game.MoldCreator
+namespace BelsaNex.ClientUnity.Data
 {
     /// <summary>
     /// The key passed to the base selects which server records this creator builds as SessionMold.
@@ -11,6 +11,7 @@ namespace Darkzone.Game.MoldCreator
     {
         public SessionMoldCreator() : base("session") { }
         public override SessionMold Create() { return new SessionMold(); }
+        public override GameData Convert(JsonGameMold mold) { return (Session)(SessionMold)mold; }
         public override Type GetMoldClassType() { return typeof(SessionMold); }
     }
 }

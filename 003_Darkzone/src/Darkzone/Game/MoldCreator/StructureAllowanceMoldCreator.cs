@@ -1,8 +1,8 @@
-using Darkzone.Game.Data.Json;
+using MeltaTro.Data;
 using BelsaNex.ClientUnity.Data;
 using System;
 
-namespace Darkzone.Game.MoldCreator
+namespace BelsaNex.ClientUnity.Data
 {
     /// <summary>
     /// The key passed to the base selects which server records this creator turns into a
@@ -12,6 +12,7 @@ namespace Darkzone.Game.MoldCreator
     {
         public StructureAllowanceMoldCreator() : base("structure_allowance") { }
         public override StructureAllowanceMold Create() { return new StructureAllowanceMold(); }
+        public override GameData Convert(JsonGameMold mold) { return (StructureAllowance)(StructureAllowanceMold)mold; }
         public override Type GetMoldClassType() { return typeof(StructureAllowanceMold); }
     }
 }

@@ -1,8 +1,8 @@
-using Darkzone.Game.Data.Json;
+using MeltaTro.Data;
 using BelsaNex.ClientUnity.Data;
 using System;
 
-namespace Darkzone.Game.MoldCreator
+namespace BelsaNex.ClientUnity.Data
 {
     /// <summary>
     /// The key passed to the base selects which server records this creator builds as
@@ -12,6 +12,7 @@ namespace Darkzone.Game.MoldCreator
     {
         public StructureMoldCreator() : base("structure") { }
         public override StructureMold Create() { return new StructureMold(); }
+        public override GameData Convert(JsonGameMold mold) { return (Structure)(StructureMold)mold; }
         public override Type GetMoldClassType() { return typeof(StructureMold); }
     }
 }

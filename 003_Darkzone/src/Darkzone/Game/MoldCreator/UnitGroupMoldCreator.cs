@@ -1,8 +1,8 @@
-using Darkzone.Game.Data.Json;
+using MeltaTro.Data;
 using BelsaNex.ClientUnity.Data;
 using System;
 
-namespace Darkzone.Game.MoldCreator
+namespace BelsaNex.ClientUnity.Data
 {
     /// <summary>
     /// The key passed to the base selects which server records this creator builds as
@@ -12,6 +12,7 @@ namespace Darkzone.Game.MoldCreator
     {
         public UnitGroupMoldCreator() : base("unit_group") { }
         public override UnitGroupMold Create() { return new UnitGroupMold(); }
+        public override GameData Convert(JsonGameMold mold) { return (UnitGroup)(UnitGroupMold)mold; }
         public override Type GetMoldClassType() { return typeof(UnitGroupMold); }
     }
 }

@@ -1,8 +1,8 @@
-using Darkzone.Game.Data.Json;
+using MeltaTro.Data;
 using BelsaNex.ClientUnity.Data;
 using System;
 
-namespace Darkzone.Game.MoldCreator
+namespace BelsaNex.ClientUnity.Data
 {
     /// <summary>
     /// The key passed to the base selects which server records this creator builds as UnitTypeMold.
@@ -11,6 +11,7 @@ namespace Darkzone.Game.MoldCreator
     {
         public UnitTypeMoldCreator() : base("unit_type") { }
         public override UnitTypeMold Create() { return new UnitTypeMold(); }
+        public override GameData Convert(JsonGameMold mold) { return (UnitType)(UnitTypeMold)mold; }
         public override Type GetMoldClassType() { return typeof(UnitTypeMold); }
     }
 }

@@ -2,7 +2,7 @@ using BelsaNex.ClientUnity.Data;
 using LitJson;
 
 
-namespace Darkzone.Game.Data.Json
+namespace BelsaNex.ClientUnity.Data
 {
     /// <summary>
     /// Alliance cache level data read from server JSON: XP needed and the stats it grants.
@@ -31,19 +31,7 @@ namespace Darkzone.Game.Data.Json
             };
         }
 
-        public override GameData Convert()
-        {
-            return (AllianceCacheLevel)this;
-        }
-        
-        public static explicit operator AllianceCacheLevel(AllianceCacheLevelMold mold)
-        {
-            if (mold == null)
-                return null;
-            return new AllianceCacheLevel(mold);
-        }
-
-        protected override void OnParseKey(string key, JsonData value)
+        protected override void OnParseKey(MoldManager moldManager, string key, JsonData value)
         {
             switch (key)
             {
@@ -51,7 +39,7 @@ namespace Darkzone.Game.Data.Json
                     xp_required         = (int)value;
                     break;
                 case "stats":
-                    stats               = value.ParseBaseObjectArray<StatMold>(stats, isMold);
+                    stats               = value.ParseBaseObjectArray<StatMold>(moldManager, isMold);
                     break;
 
                 default:

@@ -1,14 +1,6 @@
 using LitJson;
 
-using BelsaNex.ClientUnity.Data;
-
-using Darkzone.Game;
-using Darkzone.Game.Data;
-using Darkzone.Game.Data.Json;
-
-using BelsaNex.ClientUnity.Exceptions;
-
-namespace Darkzone.Game.Data.Json
+namespace BelsaNex.ClientUnity.Data
 {
     /// <summary>
     /// One alliance member who answered a help request.
@@ -16,6 +8,8 @@ namespace Darkzone.Game.Data.Json
     public class AllianceHelpMold : JsonGameMold
     {
         public long player;
+        public string playerName;
+        public int quantity;
 
         public AllianceHelpMold() : base("alliance_help") {
         }
@@ -26,29 +20,23 @@ namespace Darkzone.Game.Data.Json
 
         protected override object DoClone() {
             return new AllianceHelpMold() {
-                player = player
+                player = player,
+                playerName = playerName,
+                quantity = quantity
             };
         }
 
-        public override GameData Convert() {
-            return (AllianceHelp)this;
-        }
-
-        public static explicit operator AllianceHelp(AllianceHelpMold mold) {
-            if (mold == null) {
-                return null;
-            }
-            return new AllianceHelp(mold);
-        }
-
-        /// <summary>
-        /// Only "player" is read; other keys are ignored.
-        /// </summary>
-        protected override void OnParseKey(string key, JsonData value) {
+        protected override void OnParseKey(MoldManager moldManager, string key, JsonData value) {
             switch (key) {
                 case "player":
 					player = value.GetLong(false);
 					break;
+                case "_player_name":
+                    playerName = value.GetString(false);
+                    break;
+                case "quantity":
+                    quantity = value.GetInt();
+                    break;
             }
         }
     }

@@ -1,0 +1,10 @@
+namespace AssetBundles
+{
+	public enum AssetQuality
+	{
+		Low,
+		Medium,
+		High,
+		Standard = Low
+	}
+}

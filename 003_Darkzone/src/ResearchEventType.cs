@@ -1,0 +1,8 @@
+public enum ResearchEventType
+{
+	ResearchCompleted,
+	ResearchResumed,
+	ResearchStarted,
+	AddResearch,
+	ResearchInstantCompleted
+}

@@ -1,0 +1,5 @@
+public enum ResourceAndCollectableRewardEffectType
+{
+	ShardsSmall,
+	ShardsLarge
+}

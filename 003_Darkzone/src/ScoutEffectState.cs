@@ -1,0 +1,5 @@
+public enum ScoutEffectState
+{
+	Idle,
+	Scouting
+}

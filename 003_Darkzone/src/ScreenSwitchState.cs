@@ -1,0 +1,6 @@
+public enum ScreenSwitchState
+{
+	None,
+	FadeIn,
+	FadeOut
+}

@@ -1,0 +1,8 @@
+public enum SecurableEventType
+{
+	MotherShipStateChanged,
+	AllianceControlUpdated,
+	LaunchNuke,
+	SiloCaptured,
+	SecurablesReceived
+}

@@ -1,0 +1,12 @@
+public enum StructureEventType
+{
+	StructureConstructionStarted,
+	StructureConstructionCompleted,
+	StructureInit,
+	StructureInstantCompleted,
+	StructureUpgradeStarted,
+	StructureConstructionResumed,
+	StructureAdded,
+	StructureConstructionFinished,
+	StructureCreated
+}

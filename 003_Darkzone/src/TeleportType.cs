@@ -1,0 +1,5 @@
+public enum TeleportType
+{
+	TeleportIn,
+	TeleportOut
+}

@@ -1,0 +1,5 @@
+public enum TerritoryEventType
+{
+	Chunk,
+	Tile
+}

@@ -1,0 +1,6 @@
+public enum TimerButtonState
+{
+	FreeComplete,
+	AllianceHelp,
+	Speedup
+}

@@ -1,0 +1,10 @@
+public enum TrainState
+{
+	None,
+	Idle,
+	Arrive,
+	Arriving,
+	Wait,
+	Depart,
+	Departing
+}

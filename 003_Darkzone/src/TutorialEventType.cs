@@ -1,0 +1,7 @@
+public enum TutorialEventType
+{
+	Panel,
+	Slot,
+	Click,
+	Reward
+}

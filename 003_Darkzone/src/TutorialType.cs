@@ -1,0 +1,6 @@
+public enum TutorialType
+{
+	Normal,
+	Short,
+	Disabled
+}

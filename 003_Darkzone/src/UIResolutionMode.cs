@@ -1,0 +1,6 @@
+public enum UIResolutionMode
+{
+	PC,
+	HighResolution,
+	Mobile
+}

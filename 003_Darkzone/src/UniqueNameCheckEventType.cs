@@ -1,0 +1,6 @@
+public enum UniqueNameCheckEventType
+{
+	AllianceName,
+	AllianceTag,
+	PlayerName
+}

@@ -1,0 +1,6 @@
+public enum UnitProductionPanelType
+{
+	Troops,
+	Vehicles,
+	Walls
+}

@@ -1,0 +1,6 @@
+public enum VipEventType
+{
+	VipLevelUp,
+	VipPointsChanged,
+	VipTimeChanged
+}

@@ -1,0 +1,6 @@
+public enum WorldLoadStage
+{
+	Init,
+	Loading,
+	Loaded
+}

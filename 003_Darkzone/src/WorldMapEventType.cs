@@ -1,0 +1,9 @@
+public enum WorldMapEventType
+{
+	SpawnDestroyedCity,
+	RemoveLocation,
+	MoveCity,
+	DestroyedCity,
+	TriggerTerritoryUpdate,
+	TriggerWorldUpdate
+}

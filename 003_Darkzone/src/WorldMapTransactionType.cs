@@ -1,0 +1,5 @@
+public enum WorldMapTransactionType
+{
+	DeleteCity,
+	DeleteLocation
+}
