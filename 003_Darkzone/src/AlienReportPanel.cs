@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BelsaNex.ClientUnity.Audio.Panel;
 using BelsaNex.ClientUnity.Data;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,9 +7,6 @@ using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using BelsaNex.ClientUnity.Activity;
 using MeltaTro.Data;
-using BelsaNex.ClientUnity.Constants;
-using BelsaNex.ClientFramework.Mold.Data;
-using BelsaNex.ClientFramework.Network.Client;
 
 /// <summary>
 /// Scouting report for one hostile location. setLocationData must run before the panel is enabled,

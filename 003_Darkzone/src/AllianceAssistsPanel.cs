@@ -1,11 +1,8 @@
-using ClientUnity.Data.Alliance;
-using ClientUnity.Data.Json;
-using ClientUnity.Data.Task;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
-using BelsaNex.Schema;
+using LibJsonSchema;
 using MeltaTro.Data;
 using System.Collections.Generic;
 using System;
@@ -345,7 +342,7 @@ public class AllianceAssistsPanel : WindowPanel
         {
             return 0;
         }
-        List<JsonDocument> schemaDocument = schema.GetDocuments ();
+        JsonDocument[] schemaDocument = schema.Documents;
         int helpCount = 0;
         foreach (JsonDocument document in schemaDocument)
         {

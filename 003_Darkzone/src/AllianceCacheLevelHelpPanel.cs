@@ -1,9 +1,6 @@
 using BelsaNex.ClientUnity.Activity;
-using ClientUnity.Data.Json.Document.Mold;
-using ClientUnity.Data.Json;
 using UnityEngine.UI;
 using MeltaTro.Data;
-using ClientUnity.Data.Alliance;
 
 /// <summary>
 /// Help popup whose only action is closing it.

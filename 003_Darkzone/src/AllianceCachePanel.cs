@@ -1,4 +1,3 @@
-using ClientUnity.Data.Alliance;
 using BelsaNex.ClientUnity.Data.Task;
 using BelsaNex.ClientUnity.Data.Utils;
 using BelsaNex.ClientUnity.Localization;

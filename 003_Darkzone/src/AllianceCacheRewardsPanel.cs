@@ -1,5 +1,3 @@
-using ClientUnity.Data.Alliance;
-using ClientUnity.Data.Json;
 using BelsaNex.ClientUnity.Data;
 using System.Collections.Generic;
 using System;

@@ -10,8 +10,6 @@ using BelsaNex.ClientUnity.Data.Task;
 using LitJson;
 using MeltaTro.Data;
 using System;
-using BelsaNex.ClientUnity.Net.Command;
-using MeltaTro.Net.Command;
 
 /// <summary>
 /// Shares a notification into the player's alliance chat.

@@ -8,8 +8,6 @@ using BelsaNex.ClientUnity.Data.Task;
 using LitJson;
 using MeltaTro.Data;
 using System;
-using BelsaNex.ClientUnity.Net.Command;
-using MeltaTro.Net.Command;
 
 /// <summary>
 /// Asks the server whether an alliance tag is already taken; results arrive through
@@ -73,7 +71,7 @@ public class AllianceCheckTagTask : BaseTask
 
         // Invalid input is reported as "not existing" with the invalid flag set; other failures
         // raise no event.
-        if (request.Error == NetCommandError.InvalidInput)
+        if (request.Error == Error.SwearFilterFailure)
         {
             UniqueNameCheckEventArgs argsToSend = new UniqueNameCheckEventArgs(UniqueNameCheckEventType.AllianceTag, false, true);
             MessageQueue.Invoke(ResultsReceived, null, argsToSend);

@@ -4,7 +4,6 @@ using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientFramework.Net.Common;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Task;
-using BelsaNex.ClientUnity.Net.Command;
 using LitJson;
 using MeltaTro.Data;
 

@@ -4,11 +4,9 @@ using BelsaNex.ClientFramework.Net.Common;
 using MeltaTro.Data;
 using MeltaTro.Analytics;
 using LitJson;
-using BelsaNex.ClientUnity.Data.Extensions;
 using BelsaNex.ClientUnity.Data.Prerequisite;
 using BelsaNex.ClientUnity.Data.Task;
 using MeltaTro.Utils;
-using BelsaNex.ClientUnity.Net.Command;
 
 /// <summary>
 /// Creates a new alliance led by the current player and charges the premium creation cost.

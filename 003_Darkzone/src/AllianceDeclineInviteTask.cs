@@ -4,7 +4,6 @@ using BelsaNex.ClientFramework.Net.Common;
 using BelsaNex.ClientUnity.Data.Prerequisite;
 using BelsaNex.ClientUnity.Data.Task;
 using MeltaTro.Data;
-using BelsaNex.ClientUnity.Net.Command;
 
 /// <summary>
 /// Declines a pending invite from the given alliance.

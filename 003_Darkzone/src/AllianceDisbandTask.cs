@@ -4,7 +4,6 @@ using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientFramework.Net.Common;
 using BelsaNex.ClientUnity.Data.Task;
 using MeltaTro.Data;
-using BelsaNex.ClientUnity.Net.Command;
 
 /// <summary>
 /// Disbands the player's alliance if the player has the "disband" permission.

@@ -88,7 +88,7 @@ public class AllianceHelpAllTask : BaseTask {
         AllianceHelpMold help = new AllianceHelpMold() {
             player = player.UniqueId
         };
-        return help;
+        return (AllianceHelp) help;
     }
 
 }

@@ -98,7 +98,7 @@ public class AllianceHelpSingleTask : BaseTask {
         AllianceHelpMold help = new AllianceHelpMold() {
             player = player.UniqueId
         };
-        return help;
+        return (AllianceHelp) help;
     }
 
 }

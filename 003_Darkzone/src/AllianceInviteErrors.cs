@@ -97,7 +97,7 @@ public static class AllianceInviteErrors
         BelsaNex.ClientFramework.Net.Command.NetCommandRequest request = (BelsaNex.ClientFramework.Net.Command.NetCommandRequest)sender;
         // InvalidInput from the server is shown as the already-invited message; every other error
         // gets the generic invite failure text.
-        if (request.Error == Server.Common.Net.Services.RequestService.Error.InvalidInput)
+        if (request.Error == BelsaNex.ClientFramework.Net.Common.Error.AllianceAlreadyInvited)
         {
             NotificationBox.Show(FailedTitle.GetScriptLanguageEntry(), AlreadyInvitedError.GetScriptLanguageEntry());
         }

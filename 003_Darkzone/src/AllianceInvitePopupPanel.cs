@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using MeltaTro.Data;
-using MeltaTro.UI.Windows;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;

@@ -1,4 +1,5 @@
 using BelsaNex.ClientFramework.Net.Command;
+using LitJson;
 using BelsaNex.ClientFramework.Net.Common;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Task;

@@ -124,7 +124,7 @@ public class AllianceKickConfirmationPanel : WindowPanel
         }
 
         // Do not show an error message for this failure because it will be displayed by the server.
-        if (request.Error == CommandError.AllianceLowRankError)
+        if (request.Error == BelsaNex.ClientFramework.Net.Common.Error.AllianceLowRankError)
         {
             return;
         }

@@ -331,7 +331,7 @@ public class AllianceMemberMenuPanel : WindowPanel
         }
     
         // Ignore if this request failed due to authorization error, request is retried
-        if (request.Error == HttpCode.HTTP_CLIENT_AUTHORIZATION_ERROR)
+        if (request.Error == BelsaNex.ClientFramework.Net.Common.Error.ReLoginRequired)
         {
             return;
         }

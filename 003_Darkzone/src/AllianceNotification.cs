@@ -1,8 +1,27 @@
-using Darkzone.Game.Data;
+using BelsaNex.ClientUnity.Data;
 using Darkzone.Localization;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using UnityEngine;
+/// <summary>
+/// Base for the alliance notifications: the member who acted, by player_uid and player_name.
+/// </summary>
+public class AllianceNotification : MeltaTro.Data.BaseNotification
+{
+	public long playerUid;
+	public string playerName;
+
+	public AllianceNotification(Notification notification) : base(notification)
+	{
+		playerUid = ParseLong("player_uid");
+		playerName = ParseString("player_name");
+	}
+
+	public sealed override NotificationType NotificationType
+	{
+		get { return NotificationType.Alliance; }
+	}
+}
 /// <summary>
 /// Each alliance notification pairs a title key with an info key; the Translate attribute gives the
 /// default English text for each key.

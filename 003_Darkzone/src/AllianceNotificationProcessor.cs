@@ -12,7 +12,7 @@ public class AllianceNotificationProcessor : INotificationProcessor {
 
 	public event EventHandler OnNotificationProcessed;
 
-	public void HandleNotification(object sender, BelsaNex.ClientUnity.Net.AbstractNotificationEvent abstractEvent) {
+	public void HandleNotification(object sender, BelsaNex.ClientUnity.Net.Event.AbstractNotificationEvent abstractEvent) {
 
 		NetworkNotificationEvent networkEvent = (NetworkNotificationEvent) abstractEvent;
 		HandleAlliance((AllianceNotification) networkEvent.BaseNotification);
@@ -356,7 +356,7 @@ public class AllianceNotificationProcessor : INotificationProcessor {
 		
 		// Victory and annihilation both end the rally and remove it. Any other outcome keeps it
 		// and sends its march back.
-		if(notification.outcome == CombatOutcome.Victory || notification.outcome == CombatOutcome.DefeatAnnihilation) {
+		if(notification.outcome == CombatOutcome.VictoryAnnihilation || notification.outcome == CombatOutcome.VictoryPower || notification.outcome == CombatOutcome.DefeatAnnihilation) {
 			// If we win or if we lose by getting annihilated, we should complete the rally
 			Rally rally = CompleteRally(notification.ownerUid);
 			if(rally != null) {
@@ -399,7 +399,7 @@ public class AllianceNotificationProcessor : INotificationProcessor {
 	private void HandleInteractRally(Player player, InteractRallyNPCAllianceNotification notification) {
 		HandleRallyCombat(player, notification);
 		
-		if(notification.outcome == CombatOutcome.Victory || notification.outcome == CombatOutcome.DefeatAnnihilation) {
+		if(notification.outcome == CombatOutcome.VictoryAnnihilation || notification.outcome == CombatOutcome.VictoryPower || notification.outcome == CombatOutcome.DefeatAnnihilation) {
 			// If we win or if we lose by getting annihilated, we should complete the rally
 			Rally rally = CompleteRally(notification.ownerUid);
 			if(rally != null) {

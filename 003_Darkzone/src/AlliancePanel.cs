@@ -1,6 +1,7 @@
 using System;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Net;
+using BelsaNex.ClientUnity.Net.Event;
 using MeltaTro.Data;
 using UnityEngine;
 using UnityEngine.UI;

@@ -94,7 +94,7 @@ public class AllianceRallyCache
         NetCommandRequest request = sender as NetCommandRequest;
         // A blocked command keeps the task pending, so a later retry or response is still handled
         // by this cache.
-        if (request.Error == NetError.CommandBlocked)
+        if (request.Error == BelsaNex.ClientFramework.Net.Common.Error.CommandBlocked)
         {
             return;
         }

@@ -8,9 +8,6 @@ using BelsaNex.ClientFramework.Utils;
 using BelsaNex.ClientUnity.Localization.Translate;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Task;
-using BelsaNex.Library.Data;
-using Task = MeltaTro.Data.Task;
-using BelsaNex.Library.Game;
 
 using MeltaTro.Utils;
 using MeltaTro.UI;
@@ -96,7 +93,7 @@ public class AllianceRenamePanel : WindowPanel
         cachedItem = player.Inventory.Get(itemSubtype);
         if(cachedItem == null)
         {
-            cachedItem = MoldManager.Get().GetMold<ItemMold>(itemSubtype);
+            cachedItem = (Item) MoldManager.Get().GetMold<ItemMold>(itemSubtype);
         }
         return cachedItem;
     }
@@ -205,7 +202,7 @@ public class AllianceRenamePanel : WindowPanel
         Item rename = cachedItem != null ? cachedItem : UpdateItem();
         // This fails only when the player can neither pay nor already owns a rename item. Either
         // one is enough to go on.
-        if (!CostExtensions.CheckCostsMet(rename.GetCosts(), Player.GetCurrentPlayer()) && rename.Quantity <= 0)
+        if (!CostExtensions.CheckCostsMet(rename.GetCosts(0), Player.GetCurrentPlayer()) && rename.Quantity <= 0)
         {
             notEnoughMoneyLitePanel.gameObject.SetActive(true);
             return false;
@@ -311,7 +308,7 @@ public class AllianceRenamePanel : WindowPanel
 
         // Desynced requests and cancelled requests play only the error sound. Every other failure
         // also shows the localized server error.
-        if (!request.IsDesynced && request.Error != ServerCodes.SERVER_REQUEST_CANCELLED)
+        if (!request.IsDesynced && request.Error != BelsaNex.ClientFramework.Net.Common.Error.SERVER_REQUEST_CANCELLED)
         {
             NotificationBox.Show(LanguageContext.GetScriptLanguageEntry("error_text"), ErrorDescriptions.Instance.Get(request.Error), NotificationStyle.Error, NotificationBoxDisplayType.Ok, new NotificationButtonStyle[] { NotificationButtonStyle.DefaultButtonOk });
         }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using BelsaNex.ClientFramework.Net.Command;
-using BelsaNex.ClientFramework.Protocols.World.Map;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Data.Task;
 using BelsaNex.ClientUnity.Localization;
@@ -14,7 +13,6 @@ using MeltaTro.Utils;
 
 using UnityEngine;
 using UnityEngine.UI;
-using BelsaNex.Library.Data;
 
 /// <summary>
 /// One settings menu row. With no required permission the row is always enabled. Without the
@@ -311,7 +309,7 @@ public class AllianceSettingsMenuPanel : WindowPanel
     {
         NetCommandRequest request = sender as NetCommandRequest;
 
-        if (!request.IsDesynced && request.Error != ServerCodes.SERVER_REQUEST_CANCELLED)
+        if (!request.IsDesynced && request.Error != BelsaNex.ClientFramework.Net.Common.Error.SERVER_REQUEST_CANCELLED)
         {
             NotificationBox.Show(LanguageContext.GetScriptLanguageEntry("error_text"), ErrorDescriptions.Instance.Get(request.Error), NotificationStyle.Error, NotificationBoxDisplayType.Ok, new NotificationButtonStyle[] { NotificationButtonStyle.DefaultButtonOk });
         }

@@ -1,4 +1,3 @@
-using Assets.Scripts.Game_Objects;
 using MeltaTro.Data;
 
 public class AllyUpgradeSocialNotification : SocialNotification {

@@ -1,6 +1,5 @@
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
-using BelsaNex.ClientUnity.Utility;
 using System.Collections.Generic;
 using UnityEngine;
 

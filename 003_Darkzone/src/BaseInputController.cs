@@ -4,10 +4,8 @@ using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Scene;
 using BelsaNex.ClientUnity.UI;
 using MeltaTro.UI;
-using MeltaTro.Network;
 using UnityEngine;
 using BelsaNex.ClientUnity.Activity.Panel;
-using BelsaNex.ClientUnity.Util;
 
 /// <summary>
 /// Handles the Android back key, which Unity reports as Escape.
@@ -40,7 +38,7 @@ public class BaseInputController : MonoBehaviour {
 				IScene scene = GameManager.GetSceneManagerHelper().GetScene();
 
 				// If we are in the main menu, quit the app since there is no way to bring up the "quit" dialog otherwise.
-				if ( scene == null || scene.GetState() == SceneState.Initializing ) {
+				if ( scene == null || scene.GetState() == SceneState.Loading ) {
 					Application.Quit();
 				} else {
 					string title = LanguageContext.GetScriptLanguageEntry( InitLanguageDefines.quitTitleTag );

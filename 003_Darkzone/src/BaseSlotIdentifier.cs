@@ -1,3 +1,5 @@
+using MeltaTro.Data;
+
 /// <summary>
 /// An immutable slot identity. The subtype key is worked out from the slot type once, so
 /// identifiers with the same type share one key.

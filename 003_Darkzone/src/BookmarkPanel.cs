@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BelsaNex.ClientFramework.Texture;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Activity.Panel;
 using BelsaNex.ClientUnity.Bookmark;

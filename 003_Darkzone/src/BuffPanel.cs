@@ -197,7 +197,7 @@ public class BuffPanel : WindowPanel
 			var shieldScript = shieldElement.GetComponent<BuffScrollElement>();
 			scrollElements.Add(shieldElement);
 
-			shieldScript.Init(buffMold, LanguageContext.GetScriptLanguageEntry(dummyShieldBuffName), LanguageContext.GetScriptLanguageEntry(dummyShieldBuffDescription));
+			shieldScript.Init((Buff)buffMold, LanguageContext.GetScriptLanguageEntry(dummyShieldBuffName), LanguageContext.GetScriptLanguageEntry(dummyShieldBuffDescription));
 		}
 
 		return buffsList;
@@ -214,7 +214,7 @@ public class BuffPanel : WindowPanel
 			var antiScoutScript = antiScoutElement.GetComponent<BuffScrollElement>();
 			scrollElements.Add(antiScoutElement);
 
-			antiScoutScript.Init(buffMold, LanguageContext.GetScriptLanguageEntry(dummyAntiScoutBuffName), LanguageContext.GetScriptLanguageEntry(dummyAntiScoutBuffDescription));
+			antiScoutScript.Init((Buff)buffMold, LanguageContext.GetScriptLanguageEntry(dummyAntiScoutBuffName), LanguageContext.GetScriptLanguageEntry(dummyAntiScoutBuffDescription));
 		}
 
 		return buffsList;
@@ -231,7 +231,7 @@ public class BuffPanel : WindowPanel
 			var fakeArmyScript = fakeArmyElement.GetComponent<BuffScrollElement>();
 			scrollElements.Add(fakeArmyElement);
 
-			fakeArmyScript.Init(buffMold, LanguageContext.GetScriptLanguageEntry(dummyFakeArmyBuffName), LanguageContext.GetScriptLanguageEntry(dummyFakeArmyBuffDescription));
+			fakeArmyScript.Init((Buff)buffMold, LanguageContext.GetScriptLanguageEntry(dummyFakeArmyBuffName), LanguageContext.GetScriptLanguageEntry(dummyFakeArmyBuffDescription));
 		}
 
 		return buffsList;
@@ -275,7 +275,7 @@ public class BuffPanel : WindowPanel
 		var attackBoostScript = attackBoostElement.GetComponent<BuffScrollElement>();
 		scrollElements.Add(attackBoostElement);
 
-		attackBoostScript.Init(buffMold, LanguageContext.GetScriptLanguageEntry(dummyBuffName), LanguageContext.GetScriptLanguageEntry(dummyBuffDescription));
+		attackBoostScript.Init((Buff)buffMold, LanguageContext.GetScriptLanguageEntry(dummyBuffName), LanguageContext.GetScriptLanguageEntry(dummyBuffDescription));
 		
 
 		return buffsList;
@@ -326,7 +326,7 @@ public class BuffPanel : WindowPanel
 		var debuffScript = debuffElement.GetComponent<BuffScrollElement>();
 		scrollElements.Add(debuffElement);
 
-		debuffScript.Init(buffMold, LanguageContext.GetScriptLanguageEntry(dummyNuclearFalloutName), LanguageContext.GetScriptLanguageEntry(dummyNuclearFalloutDescription));
+		debuffScript.Init((Buff)buffMold, LanguageContext.GetScriptLanguageEntry(dummyNuclearFalloutName), LanguageContext.GetScriptLanguageEntry(dummyNuclearFalloutDescription));
 
 		return buffsList;
 	}

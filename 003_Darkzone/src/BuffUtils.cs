@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BelsaNex.ClientUnity.Localization.Translate;
 using MeltaTro.Data;
-using MeltaTro.Data.Api;
 using UnityEngine;
 
 /// <summary>

@@ -4,9 +4,9 @@ using System.Collections.Generic;
 using System;
 using MeltaTro.UI;
 using BelsaNex.ClientUnity.Localization;
+using BelsaNex.ClientUnity.Localization.Translate;
 using BelsaNex.ClientUnity.Data.Task;
 using BelsaNex.ClientUnity.Data;
-using BelsaNex.ClientUnity.Soundflow;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.UI;
 using UnityEngine;
@@ -46,7 +46,7 @@ public class BuildConfirmController : MonoBehaviour, IConfirmPanelController
 	{
 
 		this.panel = panel;
-		panel.SetBackgroundImage(imageBackground);
+		panel.SetBackgroundImage(imageBackground, 0f);
 
 		GameSession session = GameSession.GetCurrentSession();
 		if (session != null)

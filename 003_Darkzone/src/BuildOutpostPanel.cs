@@ -9,7 +9,6 @@ using BelsaNex.ClientUnity.Localization.Translate;
 using UnityEngine.UI;
 using BelsaNex.ClientUnity.Data;
 using MeltaTro.UI;
-using BelsaNex.Framework.Utils;
 
 /// <summary>
 /// Lets the player build an outpost at a chosen map spot, either by using an owned Mobile Outpost

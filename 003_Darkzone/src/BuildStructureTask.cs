@@ -1,5 +1,4 @@
 using System;
-using BelsaNex.ClientFramework.Constant;
 using BelsaNex.ClientFramework.Net.Common;
 using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientUnity.Data;

@@ -1,6 +1,4 @@
-using Darkzone.Game.Controllers;
-using Darkzone.Game.Data;
-using Darkzone.Game.Data.Json;
+using MeltaTro.Data;
 using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientFramework.Net.Common;
 using BelsaNex.ClientUnity.Data;
@@ -82,7 +80,7 @@ public class BuildTask : BaseTask
             mockHero.UniqueIdObject.SetUniqueId((int) heroResponse["uid"]);
 
             structure.AddHero(mockHero);
-            PlayerController.FireHeroEvent(new HeroEventArgs(mockHero, HeroEventArgs.HeroEventType.Recruited));
+            PlayerEvents.FireHeroEvent(new HeroEventArgs(mockHero, HeroEventArgs.HeroEventType.Recruited));
         }
     }
 
@@ -97,21 +95,21 @@ public class BuildTask : BaseTask
 
         city.AddStructure(structure);
         
-        PlayerController.FireStructureEvent(new StructureEventArgs(structure, StructureEventType.StructureInit));
+        PlayerEvents.FireStructureEvent(new StructureEventArgs(structure, StructureEventType.StructureInit));
         
         if(!instantFinish)
         {
-            PlayerController.FireStructureEvent(new StructureEventArgs(structure, StructureEventType.StructureConstructionStarted));
+            PlayerEvents.FireStructureEvent(new StructureEventArgs(structure, StructureEventType.StructureConstructionStarted));
         }
         else
         {
-            PlayerController.FireStructureEvent(new StructureEventArgs(structure, StructureEventType.StructureInstantCompleted));
+            PlayerEvents.FireStructureEvent(new StructureEventArgs(structure, StructureEventType.StructureInstantCompleted));
         }
 
         UpgradeUtils.BeginUpgrade(structure, instantFinish);
 
         // Increment built counters
-        Player.GetCurrentPlayer().AdjustCounter("built_" + structureSubtype);
+        Player.GetCurrentPlayer().AdjustCounter("built_" + structureSubtype, 1);
 
         return true;
     }

@@ -1,6 +1,7 @@
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using System.Collections.Generic;
+using MeltaTro.Data;
 
 /// <summary>
 /// Maps each StructureType to a localization key for its short and long help text, and resolves

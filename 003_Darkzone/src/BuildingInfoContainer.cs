@@ -1,4 +1,5 @@
 using BelsaNex.ClientUnity;
+using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Localization;
 using UnityEngine;
 using MeltaTro.Data;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using BelsaNex.ClientUnity;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
-using BelsaNex.ClientUnity.Networking.Protocols.Api;
 using BelsaNex.ClientUnity.Activity;
 using UnityEngine;
 using MeltaTro.Data;

@@ -3,9 +3,7 @@ using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Data.Utils;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
-using BelsaNex.ClientUnity.UI.Panel;
 using MeltaTro.Data;
-using MeltaTro.Data.CollectionResources;
 using MeltaTro.Localization;
 using UnityEngine;
 using UnityEngine.UI;
@@ -104,7 +102,7 @@ public class BuildingInfoResearchLab : BuildingInfoBaseClass
 
             researchTimeRemaining.text =
                 "<color=#9AD5FE><b>" +
-                upgradeTimeRemainingMs.GetTimeDurationTextLargeNumbers() +
+                TimeUtils.GetTimeDurationTextLargeNumbers(upgradeTimeRemainingMs) +
                 "</b></color> remaining";
             // Turn on time remaining
             this.researchTimeRemaining.gameObject.SetActive(true);
@@ -171,7 +169,7 @@ public class BuildingInfoResearchLab : BuildingInfoBaseClass
             //
             researchTimeRemaining.text =
                 "<color=#9AD5FE><b>" +
-                upgradeTimeRemainingMs.GetTimeDurationTextLargeNumbers() +
+                TimeUtils.GetTimeDurationTextLargeNumbers(upgradeTimeRemainingMs) +
                 "</b></color> remaining";
         }
         else // stop the invoke 

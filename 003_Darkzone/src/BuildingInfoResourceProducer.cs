@@ -4,7 +4,6 @@ using BelsaNex.ClientUnity.Data.Utils;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using MeltaTro.Data;
-using MeltaTro.Data.CollectionResources;
 using MeltaTro.Localization;
 using UnityEngine;
 using UnityEngine.UI;
@@ -243,7 +242,7 @@ public class BuildingInfoResourceProducer : BuildingInfoBaseClass
         // gives 66. A zero rate shows a zero duration.
         long secondsRemain = totalProductionPerMinute > 0 ? amountRemainInBuilding / totalProductionPerMinute : 0;
         // Multiplying by 60 turns the minute count into seconds before formatting.
-        string productionTimeDurationText = ((long)(int)(secondsRemain * 60)).GetTimeDurationTextLargeNumbers();
+        string productionTimeDurationText = TimeUtils.GetTimeDurationTextLargeNumbers((long)(int)(secondsRemain * 60));
         timeUntilFull.text =
             string.Format(
                 LanguageContext.GetScriptLanguageEntry(timeUntilFullTag),

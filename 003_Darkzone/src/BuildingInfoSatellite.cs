@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Localization;
 using MeltaTro.Data;
-using MeltaTro.Data.CollectionResources;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -50,12 +49,12 @@ public class BuildingInfoSatellite : BuildingInfoBaseClass
         Stat stat = player.CalculateStat("radar_level");
         // The stat values are truncated to whole numbers for display.
         int radarLevel = (int) stat.Value;
-        string radarLevelText = radarLevel.LargeValueFormat();
+        string radarLevelText = ((long)radarLevel).LargeValueFormat();
         radarLevelValue.text = radarLevelText;
 
         stat = player.CalculateStat("scan_range");
         int scanningRange = (int) stat.Value;
-        string scanningRangeText = scanningRange.LargeValueFormat() + " " +
+        string scanningRangeText = ((long)scanningRange).LargeValueFormat() + " " +
                                    LanguageContext.GetScriptLanguageEntry("sectors_text");
         this.scanningDistanceValue.text = scanningRangeText;
         

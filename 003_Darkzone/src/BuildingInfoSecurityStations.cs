@@ -1,7 +1,6 @@
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using MeltaTro.Data;
-using MeltaTro.Data.CollectionResources;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -46,10 +45,10 @@ public class BuildingInfoSecurityStations : BuildingInfoBaseClass
         int capacity = structureLevel.UnitCapacity;
         
         reinforcementCapacity.text = string.Format(LanguageContext.GetScriptLanguageEntry(reinforcementCapacityTag),
-            capacity.LargeValueFormat());
+            ((long)capacity).LargeValueFormat());
 
      
-        string capacityFormatted = capacity.LargeValueFormat();
+        string capacityFormatted = ((long)capacity).LargeValueFormat();
         
         // The housed count is always shown as 0, and the slider is computed from 0 out of the
         // capacity.

@@ -1,7 +1,6 @@
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using MeltaTro.Data;
-using MeltaTro.Data.CollectionResources;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -41,6 +40,6 @@ public class BuildingInfoShelter : BuildingInfoBaseClass
         Structure shelter = player.GetHome().GetStructureByBuildingType(StructureType.Shelter);
         int unitCapacity = shelter.GetUnitCapacity(player);
         this.unitCapacity.text =
-            unitCapacity.LargeValueFormat() + " " + LanguageContext.GetScriptLanguageEntry(shelterUnits);
+            ((long)unitCapacity).LargeValueFormat() + " " + LanguageContext.GetScriptLanguageEntry(shelterUnits);
     }
 }

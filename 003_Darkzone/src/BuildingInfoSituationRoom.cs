@@ -1,7 +1,6 @@
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using MeltaTro.Data;
-using MeltaTro.Data.CollectionResources;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -28,7 +27,7 @@ public class BuildingInfoSituationRoom : BuildingInfoBaseClass
         int capacity = (stat != null) ? (int) stat.Value : 0;
 
         // This reuses the airstrip deployment-capacity text entry as its format.
-        string rallyCapacity = string.Format(LanguageContext.GetScriptLanguageEntry("building_info_airstrip_deployment_capacity"), capacity.LargeValueFormat() );
+        string rallyCapacity = string.Format(LanguageContext.GetScriptLanguageEntry("building_info_airstrip_deployment_capacity"), ((long)capacity).LargeValueFormat() );
         rallyCapacityValue.text = rallyCapacity;
 
     }

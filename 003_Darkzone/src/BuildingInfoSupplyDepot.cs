@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using MeltaTro.Data;
-using MeltaTro.Data.CollectionResources;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using MeltaTro.Data;
-using MeltaTro.Data.CollectionResources;
 using UnityEngine;
 using UnityEngine.UI;
 

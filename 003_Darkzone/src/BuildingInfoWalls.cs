@@ -1,10 +1,6 @@
-using BelsaNex.ClientUnity.Data.Template;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using MeltaTro.Data;
-using MeltaTro.Data.CollectionResources;
-using MeltaTro.Data.ItemMold;
-using MeltaTro.Data.StructureMold;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -50,7 +46,7 @@ public class BuildingInfoWalls : BuildingInfoBaseClass
         
         // get the capacity string
         int capacity = structureLevel.StaticUnitCapacity;
-        string capacityString = capacity.LargeValueFormat();
+        string capacityString = ((long)capacity).LargeValueFormat();
         
         // Place it in the proper tag
         defenseCapacity.text = capacityString;

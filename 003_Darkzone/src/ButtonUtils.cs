@@ -5,16 +5,16 @@ using UnityEngine.UI;
 /// Button.
 /// </summary>
 public static class ButtonUtils {
-	public static void ChangeButtonType(ButtonType type, Button button) {
+	public static void ChangeButtonType(ButtonType buttonType, Button button) {
 		// Plain disabled types switch interaction off. DisabledActive types look disabled but stay
 		// clickable. Every other type takes the active path.
-		if ((type == ButtonType.DisabledSmall) || (type == ButtonType.Disabled) || (
-			    type == ButtonType.StraightEdgeDisabled)) {
-			ChangeToDisabledButtonType(type, button, false);
-		} else if ((type == ButtonType.DisabledActiveSmall) || (type == ButtonType.DisabledActive)) {
-			ChangeToDisabledButtonType(type, button, true);
+		if ((buttonType == ButtonType.DisabledSmall) || (buttonType == ButtonType.Disabled) || (
+			    buttonType == ButtonType.StraightEdgeDisabled) || (buttonType == ButtonType.GrayGloss) || (buttonType == ButtonType.CommunicationsAssistAllDisabled)) {
+			ChangeToDisabledButtonType(buttonType, button, false);
+		} else if ((buttonType == ButtonType.DisabledActiveSmall) || (buttonType == ButtonType.DisabledActive)) {
+			ChangeToDisabledButtonType(buttonType, button, true);
 		} else {
-			ChangeToActiveButtonType(type, button);
+			ChangeToActiveButtonType(buttonType, button);
 		}
 	}
 
@@ -115,6 +115,90 @@ public static class ButtonUtils {
 				break;
 			case ButtonType.StraightEdgeDisabled:
 				spriteName = "button_textfield_disabled";
+				break;
+			case ButtonType.Orange:
+				spriteName = "button_orange_reg";
+				break;
+			case ButtonType.OrangeLarge:
+				spriteName = "button_orange_lg";
+				break;
+			case ButtonType.RedLarge:
+				spriteName = "button_red_lg";
+				break;
+			case ButtonType.GoldGloss:
+				spriteName = "button_gold_gloss";
+				break;
+			case ButtonType.GrayGloss:
+				spriteName = "button_gray_gloss";
+				break;
+			case ButtonType.AllianceEnabled:
+				spriteName = "button_alliance_reg";
+				break;
+			case ButtonType.TinyFantasy:
+				spriteName = "button_tiny_fantasy";
+				break;
+			case ButtonType.BadassBlack:
+				spriteName = "button_badass_black";
+				break;
+			case ButtonType.Tertiary:
+				spriteName = "button_tertiary_reg";
+				break;
+			case ButtonType.CommunicationsAssistAll:
+				spriteName = "button_communications_assistall";
+				break;
+			case ButtonType.CommunicationsAssistAllDisabled:
+				spriteName = "button_communications_assistall_disabled";
+				break;
+			case ButtonType.Action:
+				spriteName = "button_action";
+				break;
+			case ButtonType.Blue:
+				spriteName = "button_blue";
+				break;
+			case ButtonType.BlueButton:
+				spriteName = "button_blue_button";
+				break;
+			case ButtonType.BlueRounded:
+				spriteName = "button_blue_rounded";
+				break;
+			case ButtonType.Danger:
+				spriteName = "button_danger";
+				break;
+			case ButtonType.DefaultInvertedActive:
+				spriteName = "button_default_inverted_active";
+				break;
+			case ButtonType.EmblemOverlayNull:
+				spriteName = "button_emblem_overlay_null";
+				break;
+			case ButtonType.GreenLight:
+				spriteName = "button_green_light";
+				break;
+			case ButtonType.GreyMediumAction:
+				spriteName = "button_grey_medium_action";
+				break;
+			case ButtonType.Highlighted:
+				spriteName = "button_highlighted";
+				break;
+			case ButtonType.Negative:
+				spriteName = "button_negative";
+				break;
+			case ButtonType.NeutralLines:
+				spriteName = "button_neutral_lines";
+				break;
+			case ButtonType.Normal:
+				spriteName = "button_normal";
+				break;
+			case ButtonType.OFF:
+				spriteName = "button_off";
+				break;
+			case ButtonType.OrangeButtonActive:
+				spriteName = "button_orange_button_active";
+				break;
+			case ButtonType.dark_gray:
+				spriteName = "button_dark_gray";
+				break;
+			case ButtonType.gray:
+				spriteName = "button_gray";
 				break;
 			// This throws after ChangeButtonType has already set interactable and the label
 			// colour.

@@ -5,10 +5,10 @@ using UnityEngine.UI;
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Data.Utils;
 using BelsaNex.ClientUnity.Localization;
-using BelsaNex.ClientUnity.UI.Controls;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Activity.Panel;
+using MeltaTro.Data;
 
 //Panel used to purchase Casino chips
 

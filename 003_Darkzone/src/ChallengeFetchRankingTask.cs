@@ -7,7 +7,6 @@ using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Task;
 using LitJson;
 using MeltaTro.Data;
-using UtilJsonData;
 
 /// <summary>
 /// Fetches the realm leaderboard for one challenge, either alliances or players depending on the

@@ -6,7 +6,6 @@ using BelsaNex.ClientUnity.Activity.Panel;
 using BelsaNex.ClientUnity.Localization;
 
 using MeltaTro.Data;
-using MeltaTro.Unity.Analytics;
 
 using UnityEngine;
 using UnityEngine.Events;

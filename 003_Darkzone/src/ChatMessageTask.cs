@@ -4,7 +4,6 @@ using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientUnity.Data.Task;
 using LitJson;
 using MeltaTro.Data;
-using UtilJsonData;
 
 /// <summary>
 /// Sends a chat line or a private message. The local copy is only built from the server reply, so

@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
-using FullSerializer;
 using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientFramework.Net.Common;
 using BelsaNex.ClientUnity.Data.Task;
 using BelsaNex.ClientUnity.Data;
 using LitJson;
 using MeltaTro.Data;
-using UtilJsonData;
 
 /// <summary>
 /// Fetches chat lines newer than lastID for the alliance or a realm. Alliance polls send no realm

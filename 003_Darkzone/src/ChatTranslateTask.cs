@@ -4,7 +4,6 @@ using BelsaNex.ClientUnity.Data.Task;
 using BelsaNex.ClientUnity.Data;
 using LitJson;
 using MeltaTro.Data;
-using UtilJsonData;
 using Utils;
 
 /// <summary>

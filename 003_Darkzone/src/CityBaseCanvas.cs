@@ -1,20 +1,11 @@
 using System;
-using BelsaNex.ClientFramework.Manager;
 using BelsaNex.ClientUnity.Data;
-using BelsaNex.SharedData.Definitions;
 using LibJsonSchema;
 using MeltaTro.Data;
 using MeltaTro.Utils;
 using UnityEngine;
 using UnityEngine.UI;
-using EventType = MeltaTro.Data.EventType;
-using Active_Region = BelsaNex.ClientUnity.Data.Active_Region;
-using AdminOutpost = MeltaTro.Data.AdminOutpost;
-using Directive = MeltaTro.Data.Directive;
 using Location = MeltaTro.Data.Location;
-using MarchType = MeltaTro.Data.MarchType;
-using MysticTower = MeltaTro.Data.MysticTower;
-using Stats = MeltaTro.Data.Stats;
 
 /// <summary>
 /// Base for pooled world-map city markers. SetCity fills a marker and Deactivate releases its event

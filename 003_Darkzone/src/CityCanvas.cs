@@ -1,19 +1,10 @@
-using BelsaNex.ClientFramework.Manager;
 using BelsaNex.ClientUnity.Data;
-using BelsaNex.SharedData.Definitions;
 using LibJsonSchema;
 using MeltaTro.Data;
 using MeltaTro.Utils;
 using UnityEngine;
 using UnityEngine.UI;
-using EventType = MeltaTro.Data.EventType;
-using Active_Region = BelsaNex.ClientUnity.Data.Active_Region;
-using AdminOutpost = MeltaTro.Data.AdminOutpost;
-using Directive = MeltaTro.Data.Directive;
 using Location = MeltaTro.Data.Location;
-using MarchType = MeltaTro.Data.MarchType;
-using MysticTower = MeltaTro.Data.MysticTower;
-using Stats = MeltaTro.Data.Stats;
 
 /// <summary>
 /// City marker that adds shield, anti-scout, rally spinner and title medal on top of the base

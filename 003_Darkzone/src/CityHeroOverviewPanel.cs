@@ -1,11 +1,8 @@
 using System;
-using ClientFramework.Commands.Generated;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
-using BelsaNex.ClientUnity.Lib.Math;
 using DG.Tweening;
 using MeltaTro.Data;
-using MeltaTro.SimpleCommon;
 using MeltaTro.Utils;
 using UnityEngine;
 using UnityEngine.UI;

@@ -65,7 +65,7 @@ public class CitySelectionController : SelectionController {
 		if (selection.HasSlotSelection())
 		{
             // While the HUD is closed the selection stays set but no panel opens.
-            if ( HudStateManager.GetHudState() == HudStateManager.HudState.closed )
+            if ( HudStateManager.GetHudState() == HudState.closed )
             {
                 return;
             }

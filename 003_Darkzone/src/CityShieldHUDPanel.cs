@@ -1,18 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using Hunted;
 using DG.Tweening;
 using MeltaTro.Data;
 using MeltaTro.Utils;
-using MeltaTro.SimpleCommon;
-using ClientFramework.Commands.Generated;
-using MeltaTro.Data.Construction;
-using ClientUnity.Localization;
-using MeltaTro.Render;
 using MeltaTro.Scene;
-using ClientUnity.Scripts.Common;
-using BelsaNex.ClientUnity.Localization.Formatting;
 
 /// <summary>
 /// Shows the shield marker on the city screen while the home city has a shield.

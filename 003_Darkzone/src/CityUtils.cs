@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using MeltaTro.Data;
 
 using BelsaNex.ClientUnity.Activity;
-using BelsaNex.ClientUnity.Chunks;
 using UnityEngine;
 
 public static class CityUtils

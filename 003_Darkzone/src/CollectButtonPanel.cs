@@ -1,6 +1,5 @@
 using BelsaNex.ClientFramework.Time;
 using MeltaTro.Data;
-using MeltaTro.Data.Construction;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
-using Hunted;
 
 /// <summary>
 /// Flies a collected resource icon from a start point to its end point and then destroys itself.

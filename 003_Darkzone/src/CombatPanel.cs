@@ -14,9 +14,7 @@ using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Activity.Panel;
 
 using MeltaTro.Data;
-using MeltaTro.Shared;
 
-using MeltaTro.Scene.Models.Movable;
 
 public class CombatPanel : WindowPanel
 {
@@ -295,7 +293,7 @@ public class CombatPanel : WindowPanel
         MarchResources march = ResourceManager.GetMarchResources();
         if (isAttacker)
         {
-            attackerStyle = (isCurrentPlayerAttacker) ? CombatUnit.CombatUnitStyle.Friendly : CombatUnit.CombatUnitStyle.Enemy;
+            attackerStyle = (isCurrentPlayerAttacker) ? CombatUnit.CombatUnitStyle.Player : CombatUnit.CombatUnitStyle.EnemyPlayer;
 
             attackerImage.sprite = march.iconOutpostBackground;
             attackerImage.material = (isCurrentPlayerAttacker) ? null : march.defenderHueShift;
@@ -311,7 +309,7 @@ public class CombatPanel : WindowPanel
         {
             if (displayData.citySubtype != null)
             {
-                defenderStyle = (isCurrentPlayerAttacker) ? CombatUnit.CombatUnitStyle.Enemy : CombatUnit.CombatUnitStyle.Friendly;
+                defenderStyle = (isCurrentPlayerAttacker) ? CombatUnit.CombatUnitStyle.EnemyPlayer : CombatUnit.CombatUnitStyle.Player;
 
                 switch (EnumUtils.GetCityType(displayData.citySubtype))
                 {
@@ -645,7 +643,7 @@ public class CombatPanel : WindowPanel
 
     private void SpawnCombatUIPrefabs(Transform transform, bool IsAttacker, CombatDisplayUnit displayUnit)
     {
-        GameObject DisplayUnit = UnityUtils.InstantiateFromPrefab(combatUnit.gameObject, transform);
+        GameObject DisplayUnit = UnityUtils.InstantiateFromPrefab(this.combatUnit.gameObject, transform);
         CombatUnit combatUnit = DisplayUnit.GetComponent<CombatUnit>();
         combatUnit.SetCombatUnitData(displayUnit);
         combatUnit.InitVisuals((IsAttacker) ? attackerStyle : defenderStyle);

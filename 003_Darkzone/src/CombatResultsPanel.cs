@@ -8,7 +8,6 @@ using DG.Tweening;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Activity.Panel;
 using BelsaNex.ClientUnity.Data;
-using Stores;
 using UnityEngine;
 using UnityEngine.UI;
 using Sequence = DG.Tweening.Sequence;
@@ -490,7 +489,7 @@ public class CombatResultsPanel : WindowPanel
 		{
 			for (int i = 0; i < locationMold.reward.items.Length; i++)
 			{
-				rewardList.Add(locationMold.reward.items[i]);
+				rewardList.Add((Item)locationMold.reward.items[i]);
 			}
 		}
 	}
@@ -517,7 +516,7 @@ public class CombatResultsPanel : WindowPanel
 			{
 				for (int i = 0; i < locationMold.reward.units.Length; i++)
 				{
-					rewardUnits.Add(locationMold.reward.units[i]);
+					rewardUnits.Add((Unit)locationMold.reward.units[i]);
 				}
 			}
 		}
@@ -537,7 +536,7 @@ public class CombatResultsPanel : WindowPanel
 			{
 				for (int i = 0; i < locationMold.reward.caches.Length; i++)
 				{
-					rewardCache.Add(locationMold.reward.caches[i]);
+					rewardCache.Add((Cache)locationMold.reward.caches[i]);
 				}
 			}
 		}
@@ -557,7 +556,7 @@ public class CombatResultsPanel : WindowPanel
 			{
 				for (int i = 0; i < locationMold.reward.currencies.Length; i++)
 				{
-					rewardCurrency.Add(locationMold.reward.currencies[i]);
+					rewardCurrency.Add((Currency)locationMold.reward.currencies[i]);
 				}
 			}
 		}

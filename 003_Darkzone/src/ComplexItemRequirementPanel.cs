@@ -1,5 +1,4 @@
 using MeltaTro.Data;
-using MeltaTro.Data.ItemMold;
 using MeltaTro.Localization;
 using UnityEngine;
 using UnityEngine.UI;

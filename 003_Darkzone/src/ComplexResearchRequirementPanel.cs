@@ -4,7 +4,6 @@ using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Utils;
 using BelsaNex.ClientUnity.Localization;
 using MeltaTro.Data;
-using MeltaTro.Data.CollectionResources;
 using MeltaTro.Localization;
 using UnityEngine;
 using UnityEngine.UI;
@@ -184,7 +183,7 @@ public class ComplexResearchRequirementPanel : ComplexRequirementBasePanel, IReq
         //
         UIController uiController = UIController.GetUIController();
         // Does nothing without a UI controller or while the HUD is in construction state.
-        if (uiController == null || (uiController.mainHudPanel.hudStateManager.State == HudStateType.ConstructionState))
+        if (uiController == null || (uiController.mainHudPanel.hudStateManager.State == HudState.ConstructionState))
         {
             return;
         }

@@ -27,7 +27,7 @@ public class ComponentCombatAquiredLost : MonoBehaviour {
 	/// isAquired picks the text colour, main for gains and problem colour for losses;
 	/// removeMaterial clears any shader material on the icon.
 	/// </summary>
-	public void SetCurrency(Currency currency, bool isAquired, bool removeMaterial) {
+	public void SetCurrency(Currency currency, bool isAquired, bool removeMaterial = false) {
 		componentType = ComponentType.Currency;
 		string currencyIconSubtype = EnumUtils.GetCurrencySpriteName(EnumUtils.GetCurrencyType(currency.Subtype));
 		Sprite iconSprite = ResourceManager.GetCurrencySpriteResource(currencyIconSubtype);
@@ -45,7 +45,7 @@ public class ComponentCombatAquiredLost : MonoBehaviour {
 		detailsButton.onClick.AddListener(() => OnDetailsClick(currency));
 	}
 
-	public void SetItem(Item item, bool removeMaterial) {
+	public void SetItem(Item item, bool removeMaterial = false) {
 		componentType = ComponentType.Item;
 		icon.sprite = SpriteUtils.GetLargeSprite(EnumUtils.GetItemTypeFromSubtype(item.Subtype));
 		value.text = TextUtils.DisplayShortenedValue(item.Quantity);
@@ -55,7 +55,7 @@ public class ComponentCombatAquiredLost : MonoBehaviour {
 		detailsButton.onClick.AddListener(() => OnDetailsClick(item));
 	}
 
-	public void SetUnit(Unit unit, bool removeMaterial) {
+	public void SetUnit(Unit unit, bool removeMaterial = false) {
 		componentType = ComponentType.Unit;
 		icon.sprite = ResourceManager.GetTroopSpriteResource(EnumUtils.GetTroopSpriteName(unit.Subtype));
 		value.text = TextUtils.DisplayShortenedValue(unit.Quantity);
@@ -65,7 +65,7 @@ public class ComponentCombatAquiredLost : MonoBehaviour {
 		detailsButton.onClick.AddListener(() => OnDetailsClick(unit));
 	}
 
-	public void SetCache(Cache cache, bool removeMaterial) {
+	public void SetCache(Cache cache, bool removeMaterial = false) {
 		// Caches are tagged as Item, so they play the item sound.
 		componentType = ComponentType.Item;
 		icon.sprite = ResourceManager.GetAllianceCacheSpriteResource(EnumUtils.GetAllianceCacheSpriteName(EnumUtils.GetAllianceCacheType(cache.Subtype)));

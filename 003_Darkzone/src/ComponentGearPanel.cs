@@ -6,7 +6,6 @@ using MeltaTro.Data;
 using MeltaTro.Scene;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Activity;
-using MeltaTro.Game;
 using Attribute = MeltaTro.Data.Attribute;
 
 /// <summary>

@@ -59,7 +59,7 @@ public class ComponentGearStat : MonoBehaviour
 		}
 		else
 		{
-			currentValue = TextUtils.DisplayShortenedValue(stat.Value).ToString();
+			currentValue = TextUtils.DisplayShortenedValue((long)stat.Value).ToString();
 		}
 
 		if (!isCrafting && nextStat != null)
@@ -70,7 +70,7 @@ public class ComponentGearStat : MonoBehaviour
 			}
 			else
 			{
-				nextValue = TextUtils.DisplayShortenedValue(nextStat.Value).ToString();
+				nextValue = TextUtils.DisplayShortenedValue((long)nextStat.Value).ToString();
 			}
 		}
 

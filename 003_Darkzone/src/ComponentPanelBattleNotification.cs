@@ -3,9 +3,9 @@ using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using BelsaNex.ClientUnity.Utils;
+using MeltaTro.Data;
 using UnityEngine;
 using System;
-using BelsaNex.ClientUnity.Notifications;
 using UnityEngine.UI;
 
 /// <summary>
@@ -35,6 +35,13 @@ public class ComponentPanelBattleNotification : MonoBehaviour
 
     private CombatDisplayData combatDisplayData;
     private BaseNotification notification;
+
+    public void Awake()
+    {
+        viewBattleButton.onClick.AddListener(OnButtonPress);
+        fullBattleReportButton.onClick.AddListener(OnFullReportPress);
+        shareButton.onClick.AddListener(OnSharePress);
+    }
 
     /// <summary>
     /// Must be called before any button is pressed, since every handler reads these fields.
@@ -98,7 +105,7 @@ public class ComponentPanelBattleNotification : MonoBehaviour
         // so the button stays disabled in that case.
         NetCommandRequest nrq = sender as NetCommandRequest;
         // A missing request or any other error code re-enables sharing so the user can retry.
-        if (nrq == null || nrq.Error != 10002)
+        if (nrq == null || (int)nrq.Error != 10002)
         {
             shareButton.interactable = true;      
         }

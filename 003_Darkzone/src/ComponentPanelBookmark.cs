@@ -1,4 +1,3 @@
-using BelsaNex.ClientFramework.Texture;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;

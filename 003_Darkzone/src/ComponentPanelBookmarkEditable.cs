@@ -1,4 +1,3 @@
-using BelsaNex.ClientFramework.Texture;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Bookmark;
 using BelsaNex.ClientUnity.Core;

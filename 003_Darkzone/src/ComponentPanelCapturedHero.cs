@@ -5,8 +5,6 @@ using BelsaNex.ClientUnity.Data.Task;
 using BelsaNex.ClientUnity.Data.Utils;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
-using BelsaNex.ClientUnity.UI.Buttons;
-using BelsaNex.ClientUnity.Utilities;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

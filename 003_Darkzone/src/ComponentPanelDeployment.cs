@@ -1,18 +1,14 @@
 using System;
 using System.Collections.Generic;
 using BelsaNex.ClientUnity.Activity;
-using MeltaTro.Data.Enum;
 using UnityEngine;
 using UnityEngine.UI;
 using MeltaTro.Data;
 using MeltaTro.Scene;
-using MeltaTro.Scene.MainHud;
-using BelsaNex.ClientFramework.Localization;
 using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientUnity.Activity.Panel;
 using BelsaNex.ClientUnity.Data.Utils;
 using BelsaNex.ClientUnity.Localization;
-using BelsaNex.ClientUnity.World;
 
 
 /// <summary>

@@ -1,7 +1,6 @@
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Activity.Panel;
 using MeltaTro.Data;
-using MeltaTro.Data.Enum;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,3 @@
-using ClientFramework;
-using BelsaNex.ClientFramework.Localization;
 using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientUnity.Localization;
 using MeltaTro.Data;

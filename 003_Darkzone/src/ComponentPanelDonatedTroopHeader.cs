@@ -96,7 +96,7 @@ public class ComponentPanelDonatedTroopHeader : MonoBehaviour
             {
                 return searchPlayer.UniqueId == playerId;
             };
-        Player targetPlayer = AllianceUtils.SearchMember(currentPlayer.allianceUID.GetUniqueId(), predicate);
+        Player targetPlayer = AllianceUtils.SearchMember(currentPlayer.allianceUID.GetUniqueId(), predicate, null);
         
         // A cached member with no cities counts as not loaded, so the lookup still runs.
         if (targetPlayer != null && targetPlayer.GetCities().Count > 0)

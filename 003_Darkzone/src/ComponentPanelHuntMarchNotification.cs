@@ -1,8 +1,6 @@
 using BelsaNex.ClientUnity.Localization.Translate;
-using BelsaNex.ClientUnity.Notifications;
 using BelsaNex.ClientUnity.Utils;
 using MeltaTro.Data;
-using MeltaTro.Data.Task;
 using MeltaTro.Utils;
 using UnityEngine.UI;
 using BelsaNex.ClientUnity.Data.Prerequisite;

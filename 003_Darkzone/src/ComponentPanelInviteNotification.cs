@@ -2,11 +2,9 @@ using System;
 using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Data.Prerequisite;
-using BelsaNex.ClientUnity.Local;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Utils;
 using MeltaTro.Data;
-using MeltaTro.Data.Task;
 using MeltaTro.Utils;
 using UnityEngine;
 using UnityEngine.UI;
@@ -88,7 +86,7 @@ public class ComponentPanelInviteNotification : ComponentPanelBasicNotification
         AllianceEventType eventType = eArgs.EventType;
         switch (eventType)
         {
-            case AllianceEventType.JoinedAlliance:
+            case AllianceEventType.Join:
                 ButtonUtils.ChangeButtonType(ButtonType.Disabled, joinButton);
                 ButtonUtils.ChangeButtonType(ButtonType.Disabled, declineButton);
 
@@ -184,7 +182,7 @@ public class ComponentPanelInviteNotification : ComponentPanelBasicNotification
     {
         var result = AllianceJoinTask.Validation(alliance);
         // Only a successful validation enables join; a full alliance also relabels the button.
-        ButtonType type = result == AllianceJoinTask.ValidationResult.Success? ButtonType.PrimarySuccess : ButtonType.Disabled;
+        ButtonType type = result == AllianceJoinTask.ValidationResult.Success? ButtonType.PrimaryActive : ButtonType.Disabled;
         ButtonUtils.ChangeButtonType(type, joinButton);
 
         if (result == AllianceJoinTask.ValidationResult.MaxMembers)

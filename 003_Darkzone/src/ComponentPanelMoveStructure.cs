@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using BelsaNex.ClientUnity.Localization;
 using System;
 using MeltaTro.Data;
-using BelsaNex.ClientUnity.Midi;
 using BelsaNex.ClientUnity.Data;
 
 /// <summary>

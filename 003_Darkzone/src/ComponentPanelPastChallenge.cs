@@ -8,7 +8,6 @@ using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using MeltaTro.Analytics;
 using MeltaTro.Data;
-using MeltaTro.Visuals.Player.BlackMarket;
 using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientUnity.Activity.Panel;
 

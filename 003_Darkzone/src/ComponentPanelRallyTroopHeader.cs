@@ -1,4 +1,3 @@
-using BelsaNex.ClientUnity.Data.Entities;
 using MeltaTro.Data;
 using MeltaTro.UI;
 using UnityEngine;

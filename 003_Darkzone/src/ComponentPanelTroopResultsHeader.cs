@@ -1,4 +1,3 @@
-using BelsaNex.ClientUnity.Servers;
 using UnityEngine;
 using UnityEngine.UI;
 

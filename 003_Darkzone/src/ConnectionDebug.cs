@@ -13,7 +13,7 @@ public class ConnectionDebug : WindowPanel
     public void OnDisconnect()
     {
         var nh = GameManager.GetNetworkHandlerHelper();
-        nh.tcpHandler.Connection.Disconnect();
+        nh.tcpHandler.Connection.Disconnect(BelsaNex.ClientFramework.Net.Tcp.TcpDisconnectReason.ConnectionDropped);
     }
 
     /// <summary>

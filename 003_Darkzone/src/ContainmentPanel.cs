@@ -1,7 +1,6 @@
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
-using BelsaNex.ClientUnity.Utilities;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

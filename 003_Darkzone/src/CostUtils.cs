@@ -153,7 +153,7 @@ public static class CostUtils {
 		new KeyValue (3000, 4)
 	};
 
-	public static string LargeValueFormat(long quantity) {
+	public static string LargeValueFormat(this long quantity) {
 
         string quantityString;
 

@@ -1,9 +1,6 @@
-using BelsaNex.ClientFramework.Localization;
 using BelsaNex.ClientFramework.Net.Command;
-using BelsaNex.ClientFramework.Performance;
 using BelsaNex.ClientFramework.Threading.Messaging;
 using BelsaNex.ClientUnity.Activity;
-using BelsaNex.ClientUnity.Behaviour;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Utils;
 using BelsaNex.ClientUnity.Localization;
@@ -268,7 +265,7 @@ public class CreateRallyPanel : WindowPanel
 		NetCommandRequest request = sender as NetCommandRequest;
 
 		// not a real error
-		if (request.Error == BelsaNex.ClientFramework.Net.Commands.Commands.Response.Error.RateLimited)
+		if (request.Error == BelsaNex.ClientFramework.Net.Common.Error.RateLimited)
 		{
 			return;
 		}

@@ -5,6 +5,7 @@ using MeltaTro.Data;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Activity;
 using UnityEngine.UI;
+using BelsaNex.ClientUnity.Localization.Translate;
 
 /// <summary>
 /// Calendar of daily login rewards with a large detail view of the selected day; rebuilt from the

@@ -3,14 +3,12 @@ using UnityEngine;
 using MeltaTro.Data;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Activity;
-using MeltaTro.Generated.Config.Data;
 using DG.Tweening;
 using UnityEngine.UI;
-using MeltaTro.Network.Response;
 using Facebook.Unity;
 using MeltaTro.Analytics;
-using MeltaTro.Generated.Config.Data.Extensions;
 using MeltaTro.UI;
+using BelsaNex.ClientUnity.Localization.Translate;
 
 /// <summary>
 /// Popup shown when a daily reward is due; the reward can be doubled once by a rewarded video

@@ -36,7 +36,7 @@ public class DailyShardBoosterRewardPanel : WindowPanel
             return;
         }
 
-        Reward conversionReward = bonusDailyLoginReward;
+        Reward conversionReward = (Reward)bonusDailyLoginReward;
 
         // The first currency of the reward mold is treated as the reward value, so a mold with no
         // currency stops here and the panel is never shown.

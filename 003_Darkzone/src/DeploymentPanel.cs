@@ -1,20 +1,15 @@
 using System;
 using System.Collections.Generic;
-using BelsaNex.ClientUnity.Stores;
 using UnityEngine;
 using UnityEngine.UI;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Localization;
 using MeltaTro.UI;
-using MeltaTro.UI.Objects;
 using MeltaTro.Data;
 using BelsaNex.ClientUnity.Data;
-using BelsaNex.ClientFramework.Data;
 using BelsaNex.ClientUnity.Activity.Panel;
-using BelsaNex.ClientUnity.Analytics;
 using BelsaNex.ClientUnity.Data.Task;
 using BelsaNex.ClientUnity.Localization.Translate;
-using Stores;
 
 /// <summary>
 /// Lists the player's dropships (marches) in a scroll view, with an unlock slot when more carriers

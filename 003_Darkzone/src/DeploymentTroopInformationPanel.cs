@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Localization;
 using MeltaTro.UI;
-using MeltaTro.UI.Objects;
 using MeltaTro.Data;
 using BelsaNex.ClientUnity.Activity;
 

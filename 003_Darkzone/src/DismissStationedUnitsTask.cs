@@ -1,6 +1,5 @@
 using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientFramework.Net.Common;
-using BelsaNex.ClientStore.ValneTor.Data.Prerequisite;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Task;
 using MeltaTro.Data;

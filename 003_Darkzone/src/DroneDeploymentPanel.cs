@@ -1,17 +1,13 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using BelsaNex.ClientFramework.Data;
-using BelsaNex.ClientFramework.Http;
 using BelsaNex.ClientUnity.Data.Task;
 using BelsaNex.ClientUnity.Data.Utils;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Data;
 using MeltaTro.Data;
 using MeltaTro.UI;
-using MeltaTro.UI.Objects;
 using BelsaNex.ClientUnity.Activity;
-using MeltaTro.UI.Event;
 using BelsaNex.ClientUnity.Localization.Translate;
 
 /// <summary>

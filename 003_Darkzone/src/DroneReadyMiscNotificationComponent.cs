@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Activity.Panel;
-using BelsaNex.ClientUnity.Data.ActionParams;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using BelsaNex.ClientUnity.Data.Utils;
@@ -55,9 +54,8 @@ public class DroneReadyMiscNotificationComponent : NotificationComponent<DroneRe
         if (structure != null)
         {
 			uiController.mainHudPanel.droneDeploymentPanel.Init(structure);
-			// alwaysOnTop keeps the panel above whatever activity is open when the card is
-			// pressed.
-			ActivityManager.Show(uiController.mainHudPanel.droneDeploymentPanel, alwaysOnTop: true);
+			// Shown on top of whatever activity is open when the card is pressed.
+			ActivityManager.Show(uiController.mainHudPanel.droneDeploymentPanel, true);
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 
 using BelsaNex.ClientFramework.Net.Common;
 using BelsaNex.ClientFramework.Net.Command;
-using BelsaNex.ClientFramework.Persistence;
 using BelsaNex.ClientFramework.Threading.Messaging;
 
 using BelsaNex.ClientUnity.Data;

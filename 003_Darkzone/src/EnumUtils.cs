@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BelsaNex.ClientUnity.Localization;
-using lib;
 using MeltaTro.Data;
 using UnityEngine;
 
@@ -121,7 +120,7 @@ public static class EnumUtils
         return "icon_trooptransfer";
     }
 
-    public static string GetCurrencyKey(CurrencyType type)
+    public static string GetCurrencyKey(this CurrencyType type)
     {
         // The key is the enum's integer value plus one, so the value 0 becomes "currency1". This
         // is the reverse of the index arithmetic in GetCurrencyType(string, out bool) and relies
@@ -236,12 +235,12 @@ public static class EnumUtils
         return ConstructionType.None;
     }
 
-    public static StructureType GetStructureTypeFromUnit(UnitType unitType)
+    public static StructureType GetStructureTypeFromUnit(this UnitType unitType)
     {
         // A null unit type is logged and treated as a headquarters unit instead of throwing.
         if (unitType == null)
         {
-            lib.LogUtils.LogWarning("unitType is null");
+            LogUtils.LogWarning("unitType is null");
             return StructureType.Headquarters;
         }
         // This matches the unit type's short subtype, such as "light_infantry", not the tiered
@@ -596,7 +595,7 @@ public static class EnumUtils
     /// This is the inverse of GetStructureType. Any case added there needs its twin here, or the
     /// round trip throws.
     /// </summary>
-    public static string GetStructureSubtype(StructureType structureType)
+    public static string GetStructureSubtype(this StructureType structureType)
     {
         switch (structureType)
         {
@@ -926,7 +925,7 @@ public static class EnumUtils
     /// A key that fails to parse yields null here, not the Shards fallback that GetCurrencyType
     /// returns.
     /// </summary>
-    public static  string GetCurrencySpriteName(string currencySubtype)
+    public static  string GetCurrencySpriteName(this string currencySubtype)
     {
         bool failed = false;
         CurrencyType crType = GetCurrencyType(currencySubtype, out failed);
@@ -1431,7 +1430,7 @@ public static class EnumUtils
     /// This throws for any string not listed. GetResearchStructureType depends on this, so it
     /// throws for the same inputs.
     /// </summary>
-    public static ResearchType GetResearchType(string subtype)
+    public static ResearchType GetResearchType(this string subtype)
     {
         switch (subtype)
         {
@@ -1735,7 +1734,7 @@ public static class EnumUtils
     /// This overload matches whole keys exactly and throws on anything else. The out-parameter
     /// overload reads only the last digit and never throws.
     /// </summary>
-    public static CurrencyType GetCurrencyType(string currencyString)
+    public static CurrencyType GetCurrencyType(this string currencyString)
     {
         switch (currencyString)
         {
@@ -2045,7 +2044,7 @@ public static class EnumUtils
     /// This must stay the inverse of GetProductionQueueSubtype. The message joins the subtype
     /// straight onto the text with no space between them.
     /// </summary>
-    public static ProductionQueueType GetProductionQueueType(string subtype)
+    public static ProductionQueueType GetProductionQueueType(this string subtype)
     {
         switch (subtype)
         {
@@ -2537,7 +2536,7 @@ public static class EnumUtils
     {
         switch (objectiveType)
         {
-            case ObjectiveTypeHero.HeroLevelUp:
+            case ObjectiveTypeHero.LevelUp:
                 {
                     return "objective_hero_level_up";
                 }
@@ -4552,7 +4551,7 @@ public static class EnumUtils
     /// dropship's split tier 10, and invaders 1 to 8. The lists in GetLocationSubtypes must hold
     /// the same strings.
     /// </summary>
-    public static WorldLocationBaseType GetWorldLocationBaseType(string subtype)
+    public static WorldLocationBaseType GetWorldLocationBaseType(this string subtype)
     {
         switch (subtype)
         {

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Darkzone.Common;
-using Darkzone.Game.Data;
+using MeltaTro.Data;
 
 using Darkzone.Common.Files;
 using BelsaNex.ClientFramework.Time;

@@ -6,9 +6,9 @@ using BelsaNex.ClientUnity;
 using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
-using Darkzone.Game.Data;
+using MeltaTro.Data;
 using BelsaNex.ClientUnity.Activity;
-using Darkzone.Analytics;
+using MeltaTro.Analytics;
 
 public class EventsHistoryComponentPanel : MonoBehaviour 
 {
@@ -589,7 +589,7 @@ public class EventsHistoryComponentPanel : MonoBehaviour
 					}
 				}
 
-				AnalyticsManager.instance.SendEventCollect((int)challenge.PointSource, contrib.ClaimedTier);
+				AnalyticsEventsManager.Get().SendEventCollect((int)challenge.PointSource, contrib.ClaimedTier);
 			}
 		}
 

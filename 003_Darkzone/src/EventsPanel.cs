@@ -2,13 +2,13 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using BelsaNex.ClientUnity.Activity.Panel;
-using BelsaNex.ClientUnity.Activity.Component;
-using Darkzone.Game.Data;
+using MeltaTro.Data;
 using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientUnity;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
+using BelsaNex.ClientUnity.UI.Panels;
 
 public class EventsPanel : Panel {
 	public Button nextEventButton, currentEventButton;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using MeltaTro.Data;
 
 /// <summary>
 /// Maps each structure kind to the info panel object that describes it.

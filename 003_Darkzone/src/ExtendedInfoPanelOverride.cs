@@ -1,7 +1,6 @@
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Localization;
-using BelsaNex.ClientUnity.Tutorial;
 using MeltaTro.Data;
 using UnityEngine;
 

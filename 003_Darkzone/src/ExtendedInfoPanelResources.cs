@@ -1,6 +1,5 @@
 using BelsaNex.ClientUnity;
 using BelsaNex.ClientUnity.Activity;
-using BelsaNex.ClientUnity.Assets;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;

@@ -6,7 +6,6 @@ using Scripts.Facebook;
 using MeltaTro.UI;
 using MeltaTro.Data;
 using BelsaNex.ClientUnity.Localization;
-using ClientFramework;
 using Facebook.Unity;
 
 public class FacebookMobileLinkAccountComponent : FacebookBaseLinkAccountComponent

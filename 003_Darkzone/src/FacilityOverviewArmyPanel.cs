@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Activity;
-using BelsaNex.ClientUnity.Networking.Common;
-using BelsaNex.ClientUnity.Networking.Presented;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Utils;
-using BelsaNex.ClientUnity.Scheduling;
 using BelsaNex.ClientUnity.Localization.Translate;
 using System;
 using BelsaNex.ClientUnity.Core;

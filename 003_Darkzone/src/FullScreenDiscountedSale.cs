@@ -41,7 +41,7 @@ public class FullScreenDiscountedSale : FullScreenMegaSale
         // The base price comes from the purchase mold named by the discounted subtype with its
         // suffix removed.
         PurchaseMold basePurchase = moldManager.GetMold<PurchaseMold>(BaseMoldSubtype(purchase));
-        PurchasingManager.instance.GetPrice(basePurchase, OnFoundBasePrice, OnBasePriceNotFound);
+        PurchasingManager.instance.GetPrice((Purchase)basePurchase, OnFoundBasePrice, OnBasePriceNotFound);
     }
 
 	protected override void OnFoundPrice(string localisedPrice, float price, string isoCurrencyCode)

@@ -7,7 +7,6 @@ using BelsaNex.ClientUnity.Activity;
 using MeltaTro.Data;
 using System.Collections.Generic;
 using Scripts.Purchasing;
-using Scripts.Components;
 
 /// <summary>
 /// Variant of the normal sale that gives its single loot box a dedicated panel instead of a list

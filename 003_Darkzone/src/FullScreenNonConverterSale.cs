@@ -6,7 +6,6 @@ using BelsaNex.ClientUnity.Activity;
 using MeltaTro.Data;
 using System.Collections.Generic;
 using Scripts.Purchasing;
-using Scripts.Components;
 
 /// <summary>
 /// Layout for style 11. It has the same row order as the mega sale but no bonus label, and it keeps

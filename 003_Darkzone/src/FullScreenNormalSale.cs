@@ -6,7 +6,6 @@ using BelsaNex.ClientUnity.Activity;
 using MeltaTro.Data;
 using System.Collections.Generic;
 using Scripts.Purchasing;
-using Scripts.Components;
 
 /// <summary>
 /// Default layout, and the base for the hero equipment sale. Subclasses change the name colour and

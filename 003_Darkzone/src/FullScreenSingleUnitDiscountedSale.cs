@@ -1,4 +1,3 @@
-using Scripts.Buildings.TrainingCenter;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Localization;
 using MeltaTro.Data;

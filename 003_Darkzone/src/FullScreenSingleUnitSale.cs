@@ -1,7 +1,4 @@
 using MeltaTro.Data;
-using MeltaTro.Networking.Messages.Data;
-using MeltaTro.Networking.Messages.Data.Actions;
-using MeltaTro.Networking.Messages.Data.Actions.Base;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

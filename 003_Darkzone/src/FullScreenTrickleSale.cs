@@ -1,6 +1,4 @@
 using MeltaTro.Data;
-using MeltaTro.Networking.Messages.Data;
-using MeltaTro.Networking.Messages.Data.Actions;
 using BelsaNex.ClientUnity.Localization.Translate;
 using System.Collections.Generic;
 using UnityEngine.UI;

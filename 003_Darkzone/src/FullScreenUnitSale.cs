@@ -1,6 +1,4 @@
 using MeltaTro.Data;
-using MeltaTro.Networking.Messages.Data;
-using MeltaTro.Networking.Messages.Data.Actions;
 using Scripts.Sales;
 using System;
 using System.Collections.Generic;

@@ -1,14 +1,8 @@
 using System;
 using System.IO;
-using GameSparks.Api.Responses;
-using BelsaNex.ClientFramework.Logging;
 using BelsaNex.ClientFramework.Net.Common;
-using BelsaNex.ClientFramework.Net.DataTransferObject;
-using BelsaNex.ClientFramework.Net.GameSparks.Handler;
 using BelsaNex.ClientFramework.Net.Http;
 using BelsaNex.ClientUnity.Core;
-using BelsaNex.ClientUnity.Core.GameServer.GameSession;
-using BelsaNex.ClientUnity.Tutorial;
 
 public class GameInformationStandAlone : GameInformation {
 	public GameInformationStandAlone(IServerEnvironment environment) : base(environment)

@@ -35,6 +35,7 @@ public class GameSession : IGameSession
 
 	public WatcherManager watcherManager;
 	public RealmController realmController;
+	public NetProcessor netProcessor;
 
 	public GameSession(IGameManager gameManager)
 	{
@@ -66,6 +67,8 @@ public class GameSession : IGameSession
 		loadingManager.LoadingCompleted += OnLoadingCompleted;
 		resourceProducer = new ResourceProducer();
 		networkEventHandler = new NetworkEventHandler(gameManager);
+		netProcessor = new NetProcessor(networkEventHandler);
+		networkEventHandler.RegisterPacketHandler(new Darkzone.Net.NetworkRealmEventPacketHandler(networkEventHandler));
 		watcherManager = new WatcherManager(gameManager);
 		networkStatistics = new NetworkStatistics(gameManager.GetNetworkHandler());
 		networkHistory = new NetworkHistory();

@@ -165,7 +165,7 @@ public class GlobalNetworkSelectResourcesPanel : MonoBehaviour
 			{
 				MarchDropshipPanel panel = uiController.marchUI.marchDropshipPanel;
 				panel.PopulatePanel(march);
-				ActivityManager.Show(panel, hideUi: false);
+				ActivityManager.Show(panel);
 			}
 		}
 	}

@@ -1,6 +1,7 @@
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Core;
 using UnityEngine;
+using BelsaNex.ClientUnity.UI.Panels;
 
 /// <summary>
 /// Panel that the goto button opens when hidden and closes when shown.
@@ -13,7 +14,7 @@ public class GotoPanel : Panel
 		// click closes it.
 		if(!isActiveAndEnabled)
 		{
-			BelsaNex.ClientUnity.Activity.ActivityManager.NewActivity(true, this);
+			BelsaNex.ClientUnity.Activity.ActivityManager.NewActivity(this, true);
 		}
 		else
 		{

@@ -1,5 +1,4 @@
 using BelsaNex.ClientUnity.Core;
-using BelsaNex.Shared.Enum;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;

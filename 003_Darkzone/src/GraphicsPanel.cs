@@ -1,6 +1,3 @@
-using BelsaNex.Shared.Constants;
-using Service.Analytics;
-using Service.Data;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -5,8 +5,6 @@ using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
-using BelsaNex.ClientUnity.Translation;
-using BelsaNex.ClientUnity.UI.View;
 using BelsaNex.ClientUnity.Data.Utils;
 using UnityEngine;
 using UnityEngine.UI;

@@ -8,7 +8,6 @@ using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
-using MeltaTro.Audio;
 using MeltaTro.Data;
 using MeltaTro.Scene;
 using UnityEngine;
@@ -512,7 +511,7 @@ public class HeadquartersUpgradePanel : WindowPanel
                     var moldForAllowance = new StructureAllowanceMold();
                     moldForAllowance.quantity = difference;
                     moldForAllowance.target_subtype = loopAllowance.TargetSubtype;
-                    unlockedAllowances.Add(moldForAllowance);
+                    unlockedAllowances.Add((StructureAllowance)moldForAllowance);
                 }
             }
         }

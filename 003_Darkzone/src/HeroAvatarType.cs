@@ -8,5 +8,6 @@ public enum HeroAvatarType
     hero_avatar_male_2,
     hero_avatar_female_2,
     hero_avatar_male_3,
-    hero_avatar_female_3
+    hero_avatar_female_3,
+    none
 }

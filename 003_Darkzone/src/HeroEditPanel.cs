@@ -309,7 +309,7 @@ public class HeroEditPanel : WindowPanel
 		heroNameInput.text = string.Empty;
 		// A desync or a taken name gets no error box here, only the error sound. Other errors show
 		// their description.
-		if (!request.IsDesynced && request.Error != BelsaNex.ClientFramework.Net.Command.CommandResponse.Error.NameAlreadyExists)
+		if (!request.IsDesynced && request.Error != BelsaNex.ClientFramework.Net.Common.Error.NameAlreadyExists)
 		{
 			NotificationBox.Show(LanguageContext.GetScriptLanguageEntry("error_text"), ErrorDescriptions.Instance.Get(request.Error), NotificationStyle.Error, default(NotificationBoxDisplayType), new NotificationButtonStyle[1]
 			{

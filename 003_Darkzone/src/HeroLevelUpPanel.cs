@@ -13,9 +13,7 @@ using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 
 using MeltaTro.Data;
-using MeltaTro.Notifications;
 using MeltaTro.Scene;
-using Sim.AI.PlayerStates;
 
 
 /// <summary>

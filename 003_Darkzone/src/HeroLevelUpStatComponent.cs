@@ -3,8 +3,6 @@ using UnityEngine.UI;
 
 using BelsaNex.ClientUnity.Data;
 
-using MeltaTro.Notifications;
-using Sim.AI.PlayerStates;
 
 
 public class HeroLevelUpStatComponent : MonoBehaviour

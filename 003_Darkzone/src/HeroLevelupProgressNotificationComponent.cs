@@ -4,7 +4,6 @@ using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 
-using MeltaTro.Framework;
 using MeltaTro.Data;
 
 public class HeroLevelupProgressNotificationComponent : NotificationComponent<HeroLevelupProgressNotification>

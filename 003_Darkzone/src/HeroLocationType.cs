@@ -6,5 +6,8 @@ public enum HeroLocationType {
 	PrimaryHeroStructure,
 	Hospital,
 	March,
-	Captured
+	Captured,
+	InvalidPlayer,
+	Unknown = NoHero,
+	None = InvalidPlayer
 }

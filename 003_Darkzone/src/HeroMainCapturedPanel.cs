@@ -9,9 +9,7 @@ using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Activity.Panel;
 using BelsaNex.ClientUnity.Data.Utils;
 using MeltaTro.Data;
-using MeltaTro.Notifications;
 using MeltaTro.UI;
-using Sim.AI.PlayerStates;
 
 
 public class HeroMainCapturedPanel : MonoBehaviour

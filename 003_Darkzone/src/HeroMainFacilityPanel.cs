@@ -2,9 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using MeltaTro.Data;
-using MeltaTro.Notifications;
 using MeltaTro.UI;
-using Sim.AI.PlayerStates;
 
 
 public class HeroMainFacilityPanel : MonoBehaviour

@@ -200,7 +200,7 @@ public class HeroRenamePanel : WindowPanel
 
         // Desynced requests and invalid-name errors show no notification box. The error sound
         // still plays for every failure.
-        if (!request.IsDesynced && (request.Error != ErrorCode.InvalidHeroName))
+        if (!request.IsDesynced && (request.Error != BelsaNex.ClientFramework.Net.Common.Error.InvalidHeroName))
         {
 			NotificationBox.Show(LanguageContext.GetScriptLanguageEntry("error_text"),
 				ErrorDescriptions.Instance.Get(request.Error),

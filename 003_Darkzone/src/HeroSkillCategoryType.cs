@@ -4,5 +4,7 @@
 public enum HeroSkillCategoryType
 {
     General,
-    Invader
+    Invader,
+    Saviors = General,
+    Normal = General
 }

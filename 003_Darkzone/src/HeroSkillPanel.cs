@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using BelsaNex.ClientUnity.Activity;
+using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Task;
 using MeltaTro.Data;
 using MeltaTro.Scene;
 using MeltaTro.Utils;
-using MeltaTro.Tracking;
 using MeltaTro.Localization;
 using BelsaNex.ClientUnity.Activity.Panel;
 
@@ -551,7 +551,7 @@ public class HeroSkillPanel : WindowPanel
 	{
 		UIController uiController = UIController.GetUIController();
 
-		if (theSelectedHeroButton.GetPlayerDisplayerStatsType() == HeroSkillButton.PlayerStatsDisplayType.Double)
+		if (theSelectedHeroButton.GetPlayerDisplayerStatsType() == PlayerDisplayStatsType.empty)
 		{ 
 			GameObject parentReference = uiController.extendedInfoContainer.GetHeroPanel();
 			HeroExtendedInfoPanel extendedInfoScript = parentReference.GetComponent<HeroExtendedInfoPanel>();

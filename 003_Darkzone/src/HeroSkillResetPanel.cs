@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using MeltaTro.Data;
 using MeltaTro.Utils;
-using MeltaTro.Tracking;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Task;

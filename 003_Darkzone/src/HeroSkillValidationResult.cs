@@ -7,5 +7,6 @@ public enum HeroSkillValidationResult
     UpgradeLevelReached,
     RequirementsNotMet,
     NotEnoughSkillPoints,
-    Error
+    Error,
+    Valid = Success
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using BelsaNex.ClientFramework.Data;
 using BelsaNex.ClientUnity.Localization.Translate;
 using BelsaNex.ClientUnity.Localization;
 using MeltaTro.Data;

@@ -7,5 +7,12 @@ public enum HudState
     City,
     RegionMap,
     RegionView,
-    NuclearWorldView
+    NuclearWorldView,
+    closed,
+    ConstructionState,
+    Normal = City,
+    TopView = World,
+    WorldView = World,
+    Main = World,
+    AboveGround = World
 }

@@ -240,10 +240,10 @@ public class HudStateManager : MonoBehaviour
     {
         BelsaNex.ClientUnity.Activity.ActivityManager.Close(false);
 
-        CitySelection selection = CitySelectionController.GetSelectionController().selection;
+        SceneSelection selection = CitySelectionController.GetSelectionController().selection;
         selection.Deselect();
 
-        WorldSelection worldSelection = WorldSelectionController.GetSelectionController().selection;
+        WorldMapSelection worldSelection = WorldSelectionController.GetSelectionController().selection;
         worldSelection.Deselect();
 
         GameSession session = GameSession.GetCurrentSession();

@@ -1,4 +1,3 @@
-using BelsaNex.ClientUnity.Support;
 using MeltaTro.Scene;
 using System;
 using UnityEngine;

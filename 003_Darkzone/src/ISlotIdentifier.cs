@@ -1,3 +1,5 @@
+using MeltaTro.Data;
+
 /// <summary>
 /// Identifies a slot by type, position and a free-form subtype string.
 /// </summary>

@@ -1,6 +1,5 @@
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Data;
-using BelsaNex.ClientUnity.HeroesAndBattleCommanders;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using MeltaTro.Data;

@@ -1,21 +1,14 @@
-using MeltaTro.Data.Constants;
 using MeltaTro.Data;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using BelsaNex.ClientUnity.Audio;
-using BelsaNex.ClientFramework.Enumeration.Audio;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Data.Utils;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using BelsaNex.ClientUnity.Data;
-using BelsaNex.ClientFramework.Data;
-using BelsaNex.ClientFramework.Map.World;
-using BelsaNex.ClientUnity.Data.Map;
-using BelsaNex.ClientUnity.Graphics.Utils;
 
 /// <summary>
 /// Report panel for a deployment heading toward the player. The Init methods only store data;

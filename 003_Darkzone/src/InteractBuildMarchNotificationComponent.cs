@@ -1,5 +1,4 @@
 using BelsaNex.ClientUnity.Data.Utils;
-using BelsaNex.ClientUnity.HeroesAndBattleCommanders;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using BelsaNex.ClientUnity.Utils;

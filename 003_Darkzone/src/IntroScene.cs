@@ -93,7 +93,7 @@ public class IntroScene : AbstractScene
     {
         GameSceneManager gameSceneManager = GameManager.GetSceneManagerHelper();
         IScene scene = gameSceneManager.GetScene();
-        if (scene == null || scene.GetState() != SceneState.INTRO_SCENE)
+        if (scene == null || scene.GetState() != SceneState.Intro)
         {
             return null;
         }
@@ -102,6 +102,6 @@ public class IntroScene : AbstractScene
 
     public override SceneState GetState()
     {
-        return SceneState.INTRO_SCENE;
+        return SceneState.Intro;
     }
 }

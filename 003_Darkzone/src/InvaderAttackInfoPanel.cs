@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Assertions;
 
 using BelsaNex.ClientUnity;
 using BelsaNex.ClientUnity.Activity;

@@ -5,11 +5,7 @@ using System;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Activity;
 using MeltaTro.Data;
-using BelsaNex.ClientUnity.Animation;
 using BelsaNex.ClientUnity.Activity.Panel;
-using MeltaTro.Game;
-using MeltaTro.Services;
-using MeltaTro.Types;
 
 /// <summary>
 /// Window for sending a hero against an invader location. Init must run before the panel is shown,

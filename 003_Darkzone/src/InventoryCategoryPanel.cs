@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using BelsaNex.ClientUnity;
 
 using MeltaTro.Data;
+using MeltaTro.UI;
 
 using UnityEngine;
 using UnityEngine.UI;

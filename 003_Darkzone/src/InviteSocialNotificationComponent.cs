@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 
-using MeltaTro.Framework;
 using MeltaTro.Data;
 
 //Invite

@@ -1,6 +1,4 @@
-using BelsaNex.ClientFramework.Activity;
 using BelsaNex.ClientUnity.Activity;
-using BelsaNex.ClientUnity.Util;
 using MeltaTro.Data;
 
 public static class ItemUtils

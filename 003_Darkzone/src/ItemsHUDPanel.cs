@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using MeltaTro.Data;
-using MeltaTro.Data.Inventory;
 
 /// <summary>
 /// Counts items gained since the counter was last reset and shows them on a badge.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ProjectScripts.GameInput;
 
 /// <summary>
 /// Section header row in the keybindings list.

@@ -1,4 +1,4 @@
-using Darkzone.Game.Data;
+using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using UnityEngine;

@@ -1,16 +1,12 @@
-using ClientUnity.UI;
 using BelsaNex.ClientFramework.Utils;
 using BelsaNex.ClientUnity.Activity;
 using UnityEngine;
 using BelsaNex.ClientUnity.Activity.Panel;
 using BelsaNex.ClientUnity.Localization;
 using MeltaTro.Data;
-using MeltaTro.Data.Land;
 using MeltaTro.Scene;
-using MeltaTro.Scene.Camera;
-using MeltaTro.World;
-using MeltaTro.World.Data;
 using UI.Windows.ShardReactor;
+using LitJson;
 
 /// <summary>
 /// Root of the in-game HUD. It picks the mobile layout and keeps the chat panel in step with world
@@ -196,7 +192,7 @@ public class MainHUDPanel : MonoBehaviour {
 		//Skip nuke if new city or mid transition
 		if (map == null || map.cameraController.IsCameraLocked()) return;
 		
-		if (msg.chat != null && msg.chat.display == ChatDisplayType.System) {
+		if (msg.chat != null && msg.chat.display == (int)ChatDisplayType.System) {
 			string json = msg.chat.content;
 			LitJson.JsonData data = JsonUtils.ConvertToJsonData(json);
 			string source = data.Get("source").GetString();
@@ -305,7 +301,7 @@ public class MainHUDPanel : MonoBehaviour {
         	MeltaTro.ChatSystem.ChatManager manager = session.chatManager;
 			// World chat is swapped out for region views: alliance chat if the player has an
 			// alliance, otherwise messages. Any other active room is left as it is.
-			if (manager.ActiveRoom == ChatRoomType.World) {
+			if (manager.ActiveRoom == ChatRoomType.Realm) {
 				Player player = Player.GetCurrentPlayer();
 				if (player.HasAlliance()) {
 					manager.SetActiveRoom(ChatRoomType.Alliance);	

@@ -3,6 +3,7 @@
 /// </summary>
 public enum MainShopCategoryType
 {
+	None,
 	Speedup,
 	Resource,
 	Buff,

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using BelsaNex.Framework.Sound;
 using MeltaTro.Data;
 
 /// <summary>

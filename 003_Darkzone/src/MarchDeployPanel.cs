@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BelsaNex.ClientFramework.Activity.Panel;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Activity.Panel;
 using BelsaNex.ClientUnity.Data;
@@ -8,7 +7,6 @@ using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using MeltaTro;
 using MeltaTro.Data;
-using MeltaTro.GameLogic;
 using MeltaTro.UI;
 using UnityEngine;
 using UnityEngine.Events;

@@ -6,7 +6,6 @@ using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using BelsaNex.ClientUnity.UI;
 using MeltaTro.Data;
-using MeltaTro.Extensions;
 using MeltaTro.UI;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Data;
-using BelsaNex.ClientUnity.Render;
 using MeltaTro.Data;
 using MeltaTro.Utils;
 using UnityEngine;

@@ -24,5 +24,8 @@ public enum MarchIntent
 	/// </summary>
 	JoinRally,
 	Rally,
-	Hunt
+	Hunt,
+	Origin = AttackScout,
+	RangeExplore = AttackScout,
+	None = -1
 }

@@ -1,10 +1,6 @@
 using MeltaTro.Data;
-using MeltaTro.Data.Utils;
-using BelsaNex.ClientUnity.UI.Scene;
-using BelsaNex.ClientUnity.UI.Panels.Content;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Data.Utils;
-using BelsaNex.ClientUnity.UI.Utils;
 using BelsaNex.ClientUnity.Localization.Translate;
 using MeltaTro.Scene;
 using UnityEngine;

@@ -1,4 +1,6 @@
-using Darkzone.Game.Data;
+using System.Collections.Generic;
+using BelsaNex.ClientUnity.Data;
+using MeltaTro.Data;
 using Darkzone.Localization;
 using BelsaNex.ClientUnity.Data.Utils;
 using BelsaNex.ClientUnity.Localization;
@@ -8,6 +10,156 @@ using UnityEngine.UI;
 using static UnityUtils;
 using static CostUtils;
 using static EnumUtils;
+/// <summary>
+/// A march notification: the march, its owner and target, and the units, currencies and hero it
+/// carries. Units come as "unit_<subtype>" keys and currencies as "currency_<subtype>" keys, each
+/// holding the quantity.
+/// </summary>
+public class MarchNotification : BaseNotification
+{
+	public const string unitsListTitle = MarchNotificationComponent<MarchNotification>.unitsListTitle;
+	public const string rewardsListTitle = MarchNotificationComponent<MarchNotification>.rewardsListTitle;
+
+	public long marchId;
+	public MarchIntent intent;
+	public int startX;
+	public int startY;
+	public int destinationX;
+	public int destinationY;
+	public long ownerUid;
+	public string ownerName;
+	public int ownerIcon;
+	public string allianceTag;
+	public long targetOwnerUid;
+	public string targetOwnerName;
+	public int targetOwnerIcon;
+	public string targetAllianceTag;
+	public string locationSubtype;
+	public string carrierSubtype;
+	public int carrierLevel;
+	public MarchHero hero;
+	public List<Unit> units;
+	public List<Currency> currencies;
+
+	public MarchNotification(Notification notification) : base(notification)
+	{
+		marchId = ParseLong("id");
+		intent = (MarchIntent)ParseInt("intent");
+		startX = ParseInt("start_x");
+		startY = ParseInt("start_y");
+		destinationX = ParseInt("destination_x");
+		destinationY = ParseInt("destination_y");
+		ownerUid = ParseLong("owner_uid");
+		ownerName = ParseString("owner_name");
+		ownerIcon = ParseInt("owner_icon");
+		allianceTag = ParseString("alliance_tag");
+		targetOwnerUid = ParseLong("target_owner_uid");
+		targetOwnerName = ParseString("target_owner_name");
+		targetOwnerIcon = ParseInt("target_owner_icon");
+		targetAllianceTag = ParseString("target_alliance_tag");
+		locationSubtype = ParseString("subtype");
+		carrierSubtype = ParseString("carrier_subtype");
+		carrierLevel = ParseInt("carrier_level");
+		hero = ParseHero("hero_");
+		units = ParseUnits("unit_", ownerUid);
+		currencies = ParseCurrencies("currency_");
+	}
+
+	/// <summary>
+	/// The hero of the given key prefix ("hero_uid", "hero_name", ...); null when no uid is sent.
+	/// </summary>
+	protected MarchHero ParseHero(string prefix)
+	{
+		if (ParseString(prefix + "uid") == null)
+		{
+			return null;
+		}
+		return new MarchHero(ParseLong(prefix + "uid"), ParseString(prefix + "name"), ParseLong(prefix + "xp"), ParseInt(prefix + "icon"));
+	}
+
+	/// <summary>
+	/// One unit for each "&lt;prefix&gt;&lt;subtype&gt;" key, in the order the keys came.
+	/// </summary>
+	protected List<Unit> ParseUnits(string prefix, long owner)
+	{
+		List<Unit> list = new List<Unit>();
+		for (int i = 0; i < notification.Count(); i++)
+		{
+			string key = notification[i];
+			if (key.StartsWith(prefix) && !key.StartsWith("unit_type_"))
+			{
+				Unit unit = Unit.Create(key.Substring(prefix.Length), owner, ParseLong(key));
+				if (unit != null)
+				{
+					list.Add(unit);
+				}
+			}
+		}
+		return list;
+	}
+
+	protected List<Currency> ParseCurrencies(string prefix)
+	{
+		List<Currency> list = new List<Currency>();
+		for (int i = 0; i < notification.Count(); i++)
+		{
+			string key = notification[i];
+			if (key.StartsWith(prefix))
+			{
+				list.Add(Currency.Create(key.Substring(prefix.Length), ParseLong(key)));
+			}
+		}
+		return list;
+	}
+
+	/// <summary>
+	/// The reward of the random reward whose subtype the key holds; null when the key is absent.
+	/// </summary>
+	protected Reward ParseReward(string key)
+	{
+		string rewardSubtype = ParseString(key);
+		if (rewardSubtype == null)
+		{
+			return null;
+		}
+		RandomRewardMold rewardMold = MoldManager.Get().GetMold<RandomRewardMold>(rewardSubtype);
+		return rewardMold != null ? (Reward)rewardMold.reward : null;
+	}
+
+	public void SetMarchNotificationData(ComponentPanelMarchNotification marchNotification, string title, MarchIntent intent, bool reverseCoords)
+	{
+		new MarchNotificationComponent<MarchNotification>().SetMarchNotificationData(this, marchNotification, title, intent, reverseCoords);
+	}
+
+	public long AddUnitList(ComponentPanelMarchNotification marchNotification, List<Unit> unitList)
+	{
+		return new MarchNotificationComponent<MarchNotification>().AddUnitList(marchNotification, unitList);
+	}
+
+	public int AddHero(ComponentPanelMarchNotification marchNotification, MarchHero marchHero)
+	{
+		return new MarchNotificationComponent<MarchNotification>().AddHero(marchNotification, marchHero);
+	}
+
+	public int AddCurrencyRewardList(ComponentPanelMarchNotification marchNotification, List<Currency> currencyList, long quantity)
+	{
+		return new MarchNotificationComponent<MarchNotification>().AddCurrencyRewardList(marchNotification, currencyList, quantity);
+	}
+
+	protected static string DisplayShortenedValue(long value)
+	{
+		return TextUtils.DisplayShortenedValue(value);
+	}
+
+	/// <summary>
+	/// True only when the player's alliance tag equals the given tag.
+	/// </summary>
+	protected static bool IsAllyMarch(string allianceTag)
+	{
+		Player player = Player.GetCurrentPlayer();
+		return player.NetworkAlliance != null && player.NetworkAlliance.Tag != null && player.NetworkAlliance.Tag.Equals(allianceTag);
+	}
+}
 /// <summary>
 /// Shown when units stationed with the player depart; it lists the hero and units and hides the
 /// rewards section.
@@ -329,7 +481,7 @@ public class ReturnMarchNotification : MarchNotification
 		if (currencies != null && currencies.Count > 0 && intent == MarchIntent.Gather)
 		{
 			Currency currency = currencies[0];
-			string resourceAssetName = GetCurrencySpriteName(currency.Subtype);
+			string resourceAssetName = EnumUtils.GetCurrencySpriteName(currency.Subtype);
 			Sprite resource = ResourceManager.GetCurrencySpriteResource(resourceAssetName);
 			marchNotification.SetIntentIcon(resource);
 		}

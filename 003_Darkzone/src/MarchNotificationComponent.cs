@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using MeltaTro.Data;
 using MeltaTro.Localization;
-using MeltaTro.Data.Utils;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
-using BelsaNex.ClientUnity.UI.Utils;
 using BelsaNex.ClientUnity.Data.Utils;
 using UnityEngine;
 using UnityEngine.UI;
@@ -170,7 +168,7 @@ public class MarchNotificationComponent<T> : NotificationComponent<T> where T : 
 	/// reverseCoords indicates whether to set the notification data as the attack was perceived by the player receiving the notification
 	/// or attack was requested and sent by the player receiving the notification, i.e. (destination -> start vs start -> destination)
 	/// </summary>
-	public void SetMarchNotificationData(T notificationData, ComponentPanelMarchNotification marchNotification, string title, MarchIntent intent, bool reverseCoords)
+	public void SetMarchNotificationData(T notificationData, ComponentPanelMarchNotification marchNotification, string title, MarchIntent intent, bool reverseCoords = false)
 	{
 		// Set default text
 		marchNotification.title.text = title;

@@ -1,5 +1,4 @@
 using System;
-using Darkzone.Game.Data;
 
 /// <summary>
 /// Event data for a march notification; the type defaults to MarchNotificationEventType.Default

@@ -6,8 +6,8 @@ using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Net;
+using BelsaNex.ClientUnity.Net.Event;
 using BelsaNex.ClientUnity.Net.Notifications;
-using BelsaNex.ClientUnity.Util;
 using MeltaTro.Data;
 
 /// <inheritdoc />

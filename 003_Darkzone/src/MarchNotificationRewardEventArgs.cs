@@ -1,4 +1,4 @@
-using Darkzone.Game.Data;
+using MeltaTro.Data;
 
 /// <summary>
 /// Adds the reward and whether it is a hero reward to a march notification event.

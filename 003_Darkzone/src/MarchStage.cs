@@ -6,5 +6,8 @@ public enum MarchStage
 	Staging,
 	Marching,
 	Interacting,
-	Returning
+	Returning,
+	None = Staging,
+	Stopped = Staging,
+	Destination = Interacting
 }

@@ -1,7 +1,6 @@
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.UI;
 using BelsaNex.ClientUnity.Data;
-using MeltaTro.Math;
 using MeltaTro.Data;
 using BelsaNex.ClientUnity.Localization;
 using System.Collections.Generic;

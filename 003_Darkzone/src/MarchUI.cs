@@ -1,11 +1,7 @@
 using UnityEngine;
 
 using MeltaTro.Data;
-using MeltaTro.Data.March;
-using MeltaTro.Data.OverWorldMap;
 using MeltaTro.Scene;
-using MeltaTro.Scene.Overclock;
-using MeltaTro.World;
 
 /// <summary>
 /// Holds the march panel references for inspector wiring only. It has no behaviour of its own.

@@ -201,7 +201,7 @@ public class MarchUtils {
             marchPower += unitGroup.GetCurrentPower();
         }
         if (hero != null) {
-            marchPower += hero.GetCurrentLevel().Power;
+            marchPower += ((HeroLevel)hero.GetCurrentLevel()).Power;
         }
         return marchPower;
     }

@@ -46,5 +46,6 @@ public enum MarchValidationResult
 	/// </summary>
 	InsufficientChainAttacks,
 	InsufficientHeroEnergy,
-	MonsterLevelTooHigh
+	MonsterLevelTooHigh,
+	SUCCESS = Success
 }

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 using BelsaNex.ClientUnity.Config.Server;
-using BelsaNex.ClientUnity.Config.Marches;
-using BelsaNex.ClientUnity.Config.Buildings;
 using BelsaNex.ClientUnity.Data.WorldMap;
 using BelsaNex.ClientUnity.Core;
 using MeltaTro.Data;
@@ -221,7 +219,7 @@ public static class MarchValidationUtils {
         }
 
         if (hero != null) {
-            HeroLevel heroLevel = hero.GetCurrentLevel();
+            HeroLevel heroLevel = (HeroLevel)hero.GetCurrentLevel();
             load += heroLevel.GetLoad();
         }
 
@@ -244,7 +242,7 @@ public static class MarchValidationUtils {
         }
 
         if (hero != null) {
-            HeroLevel heroLevel = hero.GetCurrentLevel();
+            HeroLevel heroLevel = (HeroLevel)hero.GetCurrentLevel();
             load += heroLevel.GetLoad();
         }
 
@@ -272,7 +270,7 @@ public static class MarchValidationUtils {
             return false;
         }
 
-        HeroLevel heroLevel = hero.GetCurrentLevel();
+        HeroLevel heroLevel = (HeroLevel)hero.GetCurrentLevel();
 
         // A hero with speed zero or less is logged and treated as unable to march.
         if (heroLevel.GetSpeed() <= 0) {

@@ -572,7 +572,7 @@ public class MedicalBayPanel : WindowPanel
                 GameObject newRequirementElement = Instantiate(currencyCostComponent);
                 // Scale is reset after reparenting so the new widget keeps its prefab size under
                 // the panel.
-                newRequirementElement.transform.SetParent(currencyRequirementPanel);
+                newRequirementElement.transform.SetParent(this.currencyRequirementPanel);
                 newRequirementElement.transform.localScale = Vector3.one;
                 costElements.Add(newRequirementElement);
                 CurrencyRequirementPanel currencyRequirementPanel = newRequirementElement.GetComponent<CurrencyRequirementPanel>();

@@ -102,7 +102,7 @@ public class MeltaTroPanelPresenter : PanelPresenter
     {
         if (animState == AnimState.Opening)
         {
-            animState = AnimState.Nominal;
+            animState = AnimState.Idle;
         }
     }
 

@@ -40,7 +40,7 @@ internal abstract class MenuActionCallback
     protected void OnPlayerUpdateEvent(object sender, EventArgs e)
     {
         PlayerUpdateEventArgs playerEvent = e as PlayerUpdateEventArgs;
-        if (playerEvent.EventType == PlayerUpdateEventType.AllianceMemberUpdate)
+        if (playerEvent.EventType == PlayerUpdateEventType.AllianceMemberRequest)
         {
             HandleAllianceMemberUpdate(playerEvent);
         }

@@ -1,3 +1,5 @@
+using MeltaTro.Data;
+
 /// <summary>
 /// Base for miscellaneous notifications; the type is sealed so subclasses all report Misc.
 /// </summary>

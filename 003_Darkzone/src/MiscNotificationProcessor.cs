@@ -1,16 +1,12 @@
 using BelsaNex.ClientFramework.Threading.Messaging;
 using BelsaNex.ClientUnity.Activity;
-using BelsaNex.ClientUnity.Activity.Activities;
-using BelsaNex.ClientUnity.Activity.Meta;
 using BelsaNex.ClientUnity.Data;
-using BelsaNex.ClientUnity.Data.Dsl.Evaluation;
 using BelsaNex.ClientUnity.Data.Interfaces;
 using BelsaNex.ClientUnity.Net;
+using BelsaNex.ClientUnity.Net.Event;
 using BelsaNex.ClientUnity.Net.Notifications;
 using MeltaTro.Scene;
 using MeltaTro.Data;
-using MeltaTro.ObjectHandler;
-using MeltaTro.UI.Dialog;
 using MeltaTro.Utils;
 using System;
 using System.Collections.Generic;

@@ -104,7 +104,7 @@ public class MotherShipCanvas : MonoBehaviour {
     {
         string allianceName = alliance.networkAllianceName;
         string allianceTag = alliance.networkAllianceTag;
-        string allianceIcon = alliance.networkAllianceIcon;
+        int allianceIcon = alliance.networkAllianceIcon;
 
         statusIcon.sprite = ResourceManager.GetAllianceEmblemResource(allianceIcon);
 

@@ -5,5 +5,7 @@ public enum MothershipStatusType
 {
 	Contested,
 	Secured,
-	Controlled
+	Controlled,
+	None,
+	NoneSecured = Contested
 }

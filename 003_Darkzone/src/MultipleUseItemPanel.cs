@@ -3,14 +3,12 @@ using UnityEngine.UI;
 
 using MeltaTro.Data;
 using MeltaTro.Scene;
-using BelsaNex.ClientFramework.Util;
 
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Activity.Panel;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.UI;
 using MeltaTro.UI;
-using BelsaNex.ClientFramework.GameTimers;
 
 public class MultipleUseItemPanel : WindowPanel
 {

@@ -4,7 +4,6 @@ using BelsaNex.ClientFramework.Net.Event;
 using BelsaNex.ClientFramework.Net.Tcp.Packet;
 using BelsaNex.ClientFramework.Net;
 using BelsaNex.ClientFramework.Utils;
-using BelsaNex.ClientFramework.Net.Tcp.Packet.Event;
 
 /// <summary>
 /// Record all sent and received packets within a session.

@@ -1,9 +1,10 @@
 using System;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Net;
+using BelsaNex.ClientUnity.Net.Event;
 using BelsaNex.ClientUnity.Net.Notifications;
+using MeltaTro.Data;
 using LitJson;
-using MeltaTro.Resources;
 
 /// <summary>
 /// Notification received over the network; only the "data" key is read, all others are ignored.
@@ -68,7 +69,7 @@ public class NetworkNotificationEvent : AbstractNotificationEvent
 		JsonData notificationData = value["notification"];
 		// Id is read before the notification is parsed, so it is kept even if parsing throws
 		// below.
-		Id = CommonJsonDataExtensions.Get(value, "id").GetLong(false);
+		Id = JsonDataUtils.Get(value, "id").GetLong(false);
 
 		// A parse exception is logged and swallowed rather than thrown out of the event pipeline.
 		try

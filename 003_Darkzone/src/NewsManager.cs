@@ -1,10 +1,8 @@
 using System;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Activity.Panel;
-using BelsaNex.ClientUnity.Util;
 using MeltaTro.Data;
 using UnityEngine;
-using Util;
 
 /// <summary>
 /// Opens the news panel once after player init when news newer than the last shown id exists.

@@ -1,3 +1,4 @@
+using MeltaTro.Data;
 using UnityEngine;
 
 using BelsaNex.ClientUnity.Data.Utils;

@@ -3,7 +3,6 @@ using BelsaNex.ClientUnity.Localization.Translate;
 using BelsaNex.ClientUnity.Data.Utils;
 using MeltaTro;
 using MeltaTro.Data;
-using MeltaTro.ScribeModel;
 using MeltaTro.Utils;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using BelsaNex.ObjectPool;
 using MeltaTro.Data;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 using BelsaNex.ClientUnity.Data;
 

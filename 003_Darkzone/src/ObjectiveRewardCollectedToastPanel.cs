@@ -1,4 +1,3 @@
-using MeltaTro.Utility;
 using MeltaTro.Data;
 using System.Collections.Generic;
 using UnityEngine;

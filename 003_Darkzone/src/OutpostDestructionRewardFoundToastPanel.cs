@@ -1,10 +1,10 @@
-using MeltaTro.Utility;
 using MeltaTro.Data;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using BelsaNex.ClientUnity.Localization;
+using BelsaNex.ClientUnity.Localization.Translate;
 
 /// <summary>
 /// One queued outpost destruction reward.

@@ -7,7 +7,6 @@ using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientFramework.Time;
-using BelsaNex.ClientFramework.Web;
 using MeltaTro.Data;
 using MeltaTro.UI;
 using BelsaNex.ClientUnity.UI;

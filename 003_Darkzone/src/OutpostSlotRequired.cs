@@ -3,7 +3,6 @@ using BelsaNex.ClientUnity.Activity.Panel;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using MeltaTro.Data;
-using MeltaTro.Util;
 using UnityEngine;
 using UnityEngine.UI;
 

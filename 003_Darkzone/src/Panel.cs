@@ -3,10 +3,7 @@ using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Activity.Panel;
 using UnityEngine;
 using UnityEngine.UI;
-using BelsaNex.ClientUnity.Debugging;
 using BelsaNex.ClientUnity.Localization;
-using BelsaNex.ClientUnity.Scene.UI;
-using BelsaNex.ClientUnity.Scene.Animate;
 
 public abstract class Panel : MonoBehaviour, IPanel, IResizablePanel
 {

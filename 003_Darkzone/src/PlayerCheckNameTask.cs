@@ -68,9 +68,9 @@ public class PlayerCheckNameTask : BaseTask
     protected override void OnRequestFailed(NetCommandRequest request)
     {
         base.OnRequestFailed(request);
-        // A name the server rejects is reported as not existing and flagged invalid. Other errors
+        // A name the server's filter rejects is reported as not existing and flagged invalid. Other errors
         // raise no event.
-        if (request.Error == NetError.InvalidName)
+        if (request.Error == Error.SwearFilterFailure)
         {
             UniqueNameCheckEventArgs eventArgs = new UniqueNameCheckEventArgs(UniqueNameCheckEventType.PlayerName, false, true);
             MessageQueue.Invoke(ResultsReceived, null, eventArgs);

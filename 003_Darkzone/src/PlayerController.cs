@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BelsaNex.ClientFramework.Net;
-using BelsaNex.ClientFramework.Net.Client;
 using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientFramework.Utils;
 using BelsaNex.ClientUnity.Core;
@@ -11,12 +10,7 @@ using BelsaNex.ClientUnity.Data.Resource;
 using LibJsonSchema;
 using MeltaTro.Analytics;
 using MeltaTro.Data;
-using MeltaTro.GameMessages;
-using MeltaTro.Net.Client;
-using MeltaTro.Tutorial;
 using MeltaTro.Utils;
-using Firebase.Messaging;
-using Stores;
 
 /// <summary>
 /// Keeps the attached player's state in line and is itself a resource generator, so

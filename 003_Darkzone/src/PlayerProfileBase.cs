@@ -18,9 +18,9 @@ using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Task.Action;
 using BelsaNex.ClientUnity.Extensions;
 using BelsaNex.ClientUnity.Resource;
-using Dott.Util;
 using BelsaNex.ClientUnity.World;
 using BelsaNex.ClientUnity.Network.Data;
+using BelsaNex.ClientUnity.Localization.Translate;
 
 /// <summary> 
 /// Base PlayerProfile Class used to display information about a player.

@@ -10,13 +10,11 @@ using BelsaNex.ClientUnity.UI;
 
 using MeltaTro.Data;
 using MeltaTro.Localization;
-using MeltaTro.Task;
 using MeltaTro.UI;
 using MeltaTro.Utils;
 
 using Scripts.UI.Wonder;
 
-using BelsaNex.ClientFramework.Logging;
 using BelsaNex.ClientFramework.Time;
 
 public class PlayerProfileCompact : PlayerProfileBase
@@ -582,7 +580,7 @@ public class PlayerProfileCompact : PlayerProfileBase
         {
             return;
         }
-        else if (request.Error == NetCommandError.AllianceCooldownPeriod)
+        else if (request.Error == BelsaNex.ClientFramework.Net.Common.Error.AllianceCooldownPeriod)
         {
             return;
         }

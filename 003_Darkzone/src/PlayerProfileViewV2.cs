@@ -3,7 +3,6 @@ using MeltaTro.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 using BelsaNex.ClientUnity.Activity;
-using BelsaNex.ClientUnity.Report;
 using BelsaNex.ClientUnity.Activity.Panel;
 using BelsaNex.ClientUnity.Localization;
 using System;

@@ -1,8 +1,6 @@
-using Darkzone.Game.Data;
-using Darkzone.Game.Data.Json;
+using MeltaTro.Data;
 using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientFramework.Net.Common;
-using BelsaNex.ClientFramework.Net.Common.JsonPath;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Task;
 using LitJson;
@@ -50,7 +48,7 @@ public class PlayerReloadEventsData : BaseTask
             return; // Invalid state
         }
 
-        JsonData jsonData = ResultPath.Get(request.JsonData);
+        JsonData jsonData = JsonPath.ResultPath.Get(request.JsonData);
 
         // Challenges
         PlayerChallengesMold challengesMold = null;

@@ -192,7 +192,7 @@ public class PlayerRenamePanel : WindowPanel {
         renamePanel.UpdateState();
         playerNameInput.text = string.Empty;
         // No box is shown for desyncs or internal server errors, but the error sound still plays.
-        if (request.IsDesynced || request.Error == ServerErrorCodes.InternalServerError) {
+        if (request.IsDesynced || request.Error == BelsaNex.ClientFramework.Net.Common.Error.InternalServerError) {
             // no error message when desynced
         } else {
             // non-desynced errors

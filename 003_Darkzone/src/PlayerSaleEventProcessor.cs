@@ -1,4 +1,5 @@
 using BelsaNex.ClientUnity.Net;
+using BelsaNex.ClientUnity.Net.Event;
 using BelsaNex.ClientUnity.Net.Notifications;
 using MeltaTro.Data;
 

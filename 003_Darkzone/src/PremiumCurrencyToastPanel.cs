@@ -1,4 +1,3 @@
-using MeltaTro.Utility;
 using MeltaTro.Data;
 using UnityEngine;
 using DG.Tweening;
@@ -6,6 +5,7 @@ using System;
 using UnityEngine.UI;
 
 using BelsaNex.ClientUnity.Localization;
+using BelsaNex.ClientUnity.Localization.Translate;
 
 /// <summary>
 /// Toast for earned premium currency. Its text is set once in Init, so it shows only the most

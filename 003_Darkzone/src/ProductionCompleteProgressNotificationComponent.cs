@@ -1,12 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
 using BelsaNex.ClientUnity;
-using BelsaNex.ClientUnity.Collections;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
-using BelsaNex.ClientUnity.Configuration;
 using MeltaTro.Data;
-using MeltaTro.Framework;
 
 public class ProductionCompleteProgressNotificationComponent : NotificationComponent<ProductionCompleteProgressNotification>
 {
@@ -52,7 +49,7 @@ public class ProductionCompleteProgressNotificationComponent : NotificationCompo
 	        string info = string.Format(LanguageContext.GetScriptLanguageEntry(constructionCompleteInfo), constructionCompleteText);
             SetBasicIconNotificationData(notificationData, component, LanguageContext.GetScriptLanguageEntry(constructionCompleteTitle), info, actionSprite, unitSprite);
         }
-        else if( productionQueueType == ProductionQueueType.Barracks ){
+        else if( productionQueueType == ProductionQueueType.Infantry ){
             var actionSprite = ResourceManager.GetActionSpriteResource("icon_training");
             
             var trainingCompleteText = MeltaTro.Localization.LanguageContextHelper.GetNameFromMold("unit", notificationData.lastUnitSubtype);

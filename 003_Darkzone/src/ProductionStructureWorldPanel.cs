@@ -1,5 +1,4 @@
 using BelsaNex.ClientUnity.Data.Utils;
-using BelsaNex.ClientUnity.Extensions;
 using BelsaNex.ClientUnity.Localization;
 using MeltaTro.Data;
 using System;

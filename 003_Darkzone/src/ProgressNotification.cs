@@ -1,3 +1,5 @@
+using MeltaTro.Data;
+
 /// <summary>
 /// Base for progress notifications; the type is sealed to Progress.
 /// </summary>

@@ -1,9 +1,9 @@
 using BelsaNex.ClientFramework.Threading.Messaging;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Core;
-using BelsaNex.ClientUnity.Data.Dsl.Evaluation;
 using BelsaNex.ClientUnity.Data.Interfaces;
 using BelsaNex.ClientUnity.Net;
+using BelsaNex.ClientUnity.Net.Event;
 using BelsaNex.ClientUnity.Net.Notifications;
 using MeltaTro.Scene;
 using System;

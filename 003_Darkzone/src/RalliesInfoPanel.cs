@@ -1,10 +1,7 @@
 using BelsaNex.ClientFramework;
-using BelsaNex.ClientFramework.Data;
 using BelsaNex.ClientFramework.Log;
-using BelsaNex.ClientFramework.Localization;
 using BelsaNex.ClientFramework.Threading.Messaging;
 using BelsaNex.ClientUnity.Activity;
-using BelsaNex.ClientUnity.Behaviour.Networking;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Utils;
 using BelsaNex.ClientUnity.Localization;

@@ -1,11 +1,9 @@
 using BelsaNex.ClientFramework;
 using BelsaNex.ClientFramework.Threading.Messaging;
 using BelsaNex.ClientUnity.Activity;
-using BelsaNex.ClientUnity.Behaviour.Networking;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
-using BelsaNex.ClientUnity.Threading.Tasks;
 using BelsaNex.ClientUnity.UI;
 using System;
 using UnityEngine;

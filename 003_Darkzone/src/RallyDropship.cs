@@ -1,5 +1,4 @@
 using MeltaTro.Data;
-using MeltaTro.Math;
 using UnityEngine;
 using UnityEngine.UI;
 

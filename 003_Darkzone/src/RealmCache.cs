@@ -2,14 +2,9 @@ using System;
 using System.Collections.Generic;
 using BelsaNex.ClientFramework.Threading.Messaging;
 using BelsaNex.ClientUnity.Core;
-using BelsaNex.ClientUnity.Data.Enums;
 using BelsaNex.ClientUnity.Data.WorldMap;
-using BelsaNex.ClientUnity.Request.Event;
-using BelsaNex.ClientUnity.Request.Server;
 using MeltaTro.Data;
-using MeltaTro.Territory;
 using UnityEngine;
-using ViewLayer.UI;
 
 /// <summary>
 /// Per-realm cache holding at most MaxGridsCached grids, the realm record, and the lock and supply
@@ -392,7 +387,7 @@ public class RealmCache {
 		if (gridData == null || gridData.territory == null) {
 			return;
 		}
-		RealmTerritory territoryData = gridData.territory;
+		TerritoryChunk territoryData = gridData.territory;
 		territoryData.SetLocked(x, y, locked);
 	}
 

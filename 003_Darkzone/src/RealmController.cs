@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BelsaNex.ClientUnity.Core;
-using MeltaTro.Territory.Algorithms;
-using MeltaTro.Territory.Algorithms.Irregularity;
 using UnityEngine;
 
 public class RealmController {

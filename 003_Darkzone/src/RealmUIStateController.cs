@@ -1,5 +1,6 @@
 using System;
 using BelsaNex.ClientFramework.Net.Command;
+using BelsaNex.ClientFramework.Net.Common;
 using UnityEngine;
 
 using MeltaTro.Data;
@@ -122,9 +123,9 @@ public class RealmUIStateController : MonoBehaviour {
     private void OnRequestFailed(object sender, EventArgs e) {
         NetCommandRequest request = sender as NetCommandRequest;
 
-        // A request that is not a NetCommandRequest, or one that failed with ERR_OVERLAP, keeps
+        // A request that is not a NetCommandRequest, or one that failed with CityBlocked, keeps
         // the task and its spinners in place.
-        if (request == null || request.Error == NetCommandRequest.NetCommandError_Code.ERR_OVERLAP) {
+        if (request == null || request.Error == Error.CityBlocked) {
             return;
         }
         

@@ -204,7 +204,7 @@ public class RecallConfirmPanel : WindowPanel
 		}
 
 		// A cancel by the user shows no message.
-		if (request.Error == NetCommandError.USER_CANCELED)
+		if (request.Error == BelsaNex.ClientFramework.Net.Common.Error.USER_CANCELED)
 		{
 			return;
 		}
@@ -300,14 +300,14 @@ public class RecallConfirmPanel : WindowPanel
 			return;
 		}
 
-		if (request.Error == NetCommandError.USER_CANCELED)
+		if (request.Error == BelsaNex.ClientFramework.Net.Common.Error.USER_CANCELED)
 		{
 			return;
 		}
 
 		DisableSpinner();
 		// No error box is shown for desynced requests or for AssaultRecall_Invalid.
-		if (!request.IsDesynced && request.Error != NetCommandError.AssaultRecall_Invalid)
+		if (!request.IsDesynced && request.Error != BelsaNex.ClientFramework.Net.Common.Error.AssaultRecall_Invalid)
 		{
 			string errorTitle = LanguageContext.GetScriptLanguageEntry("error_text");
 			string errorDetail = ErrorDescriptions.Instance.Get(request.Error);

@@ -101,7 +101,7 @@ public class RecallMarchTask : BaseTask
                 player.Inventory.TakeItem("march_recall", 1);
             }
 
-            march.RecallByPlayer();
+            march.RecallByPlayer(true);
         }
         else
         {

@@ -1,9 +1,6 @@
 using MeltaTro.Data;
-using MeltaTro.Data.Utils;
 using BelsaNex.ClientUnity.Data.Utils;
-using BelsaNex.ClientUnity.UI.Scene;
 using BelsaNex.ClientUnity.Localization;
-using BelsaNex.ClientUnity.UI.Utils;
 using BelsaNex.ClientUnity.Localization.Translate;
 using UnityEngine;
 using UnityEngine.UI;

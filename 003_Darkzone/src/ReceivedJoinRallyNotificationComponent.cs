@@ -1,10 +1,7 @@
 using MeltaTro.Data;
-using MeltaTro.Data.Utils;
 using MeltaTro.Utils;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
-using BelsaNex.ClientUnity.UI.Scene;
-using BelsaNex.ClientUnity.UI.Utils;
 using BelsaNex.ClientUnity.Data.Utils;
 using UnityEngine;
 using UnityEngine.UI;

@@ -101,7 +101,7 @@ public abstract class RecommendedMissionBase : MonoBehaviour
         // Only a completion of the objective subtype currently tracked counts; completions of
         // other objectives are ignored.
         bool isObjectiveComplete = objectiveEventArgs.Objective.Subtype.Equals(currentObjective.objectiveSubtype);
-        if (objectiveEventArgs.EventType == ObjectiveEventType.ObjectiveComplete && isObjectiveComplete) //listen complete events, not gather events
+        if (objectiveEventArgs.EventType == ObjectiveEventArgs.ObjectiveEventType.Complete && isObjectiveComplete) //listen complete events, not gather events
         {
             HandleObjectiveEvent();
         }
@@ -111,7 +111,7 @@ public abstract class RecommendedMissionBase : MonoBehaviour
     {
         ProductionQueueEventArgs productionQueueEventArgs = (ProductionQueueEventArgs)e;
         // Only the start of production matters, since that is when speed-up becomes meaningful.
-        if (productionQueueEventArgs.eventType != ProductionQueueEventType.ProductionQueueStarted)
+        if (productionQueueEventArgs.eventType != ProductionEventType.Started)
         {
             return;
         }

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using com.github.drxaos.minimap;
 
 using UnityEngine;
 
 using Realm = MeltaTro.Data.Realm;
+using RealmVector = MeltaTro.Data.RealmVector;
 
 
 /// <summary>

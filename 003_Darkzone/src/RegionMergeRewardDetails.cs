@@ -2,8 +2,8 @@ using BelsaNex.ClientFramework;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Localization;
-using BelsaNex.ClientUnity.Util;
 using MeltaTro.Data;
+using MeltaTro.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

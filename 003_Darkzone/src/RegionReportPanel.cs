@@ -4,19 +4,14 @@ using UnityEngine.UI;
 using DG.Tweening;
 
 using MeltaTro.Scene;
-using MeltaTro.Scene.Object;
 using MeltaTro.Data;
-using MeltaTro.Protobuf;
-using MeltaTro.Handler;
 
 using BelsaNex.ClientFramework.Utils;
 using BelsaNex.ClientUnity;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Localization;
-using BelsaNex.ClientUnity.Maths;
 using BelsaNex.ClientUnity.UI;
-using BelsaNex.ClientUnity.Util;
 
 /// <summary>
 /// Summary window for one region, filled by Init before it is shown.
@@ -226,7 +221,7 @@ public class RegionReportPanel : WindowPanel
     private void OnInfoClick()
     {
         infoPanel.Init(RegionUtils.IsClosedRegion(realm), realm.Population);
-        ActivityManager.Show(infoPanel, PanelType.WindowPanel, false);
+        ActivityManager.Show(infoPanel, PanelType.Window, false);
     }
 
     /// <summary>

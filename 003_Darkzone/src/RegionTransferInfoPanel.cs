@@ -7,7 +7,6 @@ using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using BelsaNex.ClientUnity.UI;
-using BelsaNex.ClientUnity.Util;
 using Item = MeltaTro.Data.Item;
 using Player = MeltaTro.Data.Player;
 using Realm = MeltaTro.Data.Realm;

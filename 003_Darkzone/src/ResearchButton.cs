@@ -1,16 +1,9 @@
 using System;
 using BelsaNex.ClientUnity.Activity.Panel;
 using BelsaNex.ClientUnity.Data;
-using BelsaNex.ClientUnity.Log;
-using MeltaTro.Market.Data;
 using MeltaTro.Data;
-using MeltaTro.Serialize;
-using MeltaTro.Activity.Panel;
-using MeltaTro.Util;
 using UnityEngine;
 using UnityEngine.UI;
-using BelsaNex.ClientUnity.Util;
-using MeltaTro.Report;
 
 /// <summary>
 /// One node in the research tree. It keeps one of five visual states and resizes itself when

@@ -1,5 +1,3 @@
-using BelsaNex.ClientUnity.Util;
-using MeltaTro.Util;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -279,7 +279,7 @@ public class ResearchConfirmController : MonoBehaviour, IConfirmPanelController
 	{
 		MeltaTro.Data.Player currentPlayer = MeltaTro.Data.Player.GetCurrentPlayer();
 		// The result is discarded; only the call itself runs here.
-		UpgradeUtils.ValidateCosts(currentPlayer, this.levelMold.GetUpgradeCosts(), false, 1L);
+		UpgradeUtils.ValidateCosts(currentPlayer, ((ResearchLevel)this.levelMold).GetUpgradeCosts(), false, 1L);
 		if (instant)
 		{
             button.interactable = true;

@@ -2,15 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using BelsaNex.ClientUnity.Data;
-using BelsaNex.ClientUnity.Log;
-using MeltaTro.Activity.Panel;
-using MeltaTro.Report;
 using MeltaTro.Data;
 using MeltaTro.Scene;
-using MeltaTro.Util;
 using UnityEngine;
 using UnityEngine.UI;
-using BelsaNex.ClientUnity.Util;
 using BelsaNex.ClientUnity.Localization;
 
 public class ResearchExtendedInfoPanel : ExtendedInfoPanel, BelsaNex.ClientUnity.Activity.Panel.IPanel {

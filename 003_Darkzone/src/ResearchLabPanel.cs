@@ -3,7 +3,6 @@ using MeltaTro.Data;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using BelsaNex.ClientUnity.Extensions;
 using BelsaNex.ClientUnity.Localization;
 
 /// <summary>

@@ -1,12 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
 using BelsaNex.ClientUnity;
-using BelsaNex.ClientUnity.Collections;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 
 using MeltaTro.Data;
-using MeltaTro.Framework;
 
 public class ResearchLevelupProgressNotificationComponent : NotificationComponent<ResearchLevelupProgressNotification>
 {

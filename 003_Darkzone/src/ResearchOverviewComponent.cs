@@ -1,16 +1,12 @@
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Utils;
-using BelsaNex.ClientUnity.Networking.Monitor;
-using BelsaNex.ClientUnity.Networking.Service;
-using BelsaNex.ClientUnity.Sound;
 using MeltaTro.Data;
 using MeltaTro.Scene;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using ProgressBar;
 
 public class ResearchOverviewComponent : MonoBehaviour {
 
@@ -170,7 +166,7 @@ public class ResearchOverviewComponent : MonoBehaviour {
 
             if (!playerResearch.IsUpgradedToMax())
             {
-                IUpgradeLevel nextLevel = playerResearch.GetNextLevel();
+                IUpgradeLevel nextLevel = (IUpgradeLevel)playerResearch.GetNextLevel();
                 // The category shows as available when at least one research can be upgraded now,
                 // meeting both its requirements and its costs.
                 if (UpgradeExtensions.ValidateRequirements(playerResearch) &&

@@ -2,8 +2,6 @@ using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Utils;
 using BelsaNex.ClientUnity.Localization;
-using BelsaNex.ClientUnity.Networking.Monitor;
-using BelsaNex.ClientUnity.Sound;
 using MeltaTro.Data;
 using UnityEngine;
 using UnityEngine.Events;

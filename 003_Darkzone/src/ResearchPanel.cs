@@ -4,12 +4,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using BelsaNex.ClientUnity;
 using MeltaTro.Data;
-using BelsaNex.ClientUnity.Analytics;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Localization;
-using BelsaNex.ClientUnity.Localization.Data;
 using BelsaNex.ClientUnity.Activity;
-using BelsaNex.ClientUnity.Audio;
 using BelsaNex.ClientUnity.Data.Utils;
 using BelsaNex.ClientUnity.Activity.Panel;
 

@@ -1,12 +1,9 @@
 using UnityEngine;
 using BelsaNex.ClientUnity;
 using MeltaTro.Data;
-using BelsaNex.ClientUnity.Analytics;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Localization;
-using BelsaNex.ClientUnity.Localization.Data;
 using BelsaNex.ClientUnity.Activity;
-using BelsaNex.ClientUnity.Audio;
 using BelsaNex.ClientUnity.Data.Utils;
 using BelsaNex.ClientUnity.Activity.Panel;
 

@@ -10,7 +10,6 @@ using BelsaNex.ClientUnity.Localization.Translate;
 using MeltaTro.Data;
 using MeltaTro.Scene;
 using MeltaTro.UI;
-using MeltaTro.UI.MainGameContext; 
 
 /// <summary>
 /// Shows the selected research item: picture, name, level progress, unmet requirement and the learn

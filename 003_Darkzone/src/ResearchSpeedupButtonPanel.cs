@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using BelsaNex.ClientUnity.Activity;
 using MeltaTro.Data;
-using MeltaTro.UI.MainGameContext;
 
 /// <summary>
 /// Picks which of speedup, alliance help or free finish to show for the research currently running,

@@ -1,7 +1,6 @@
 using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientUnity;
 using BelsaNex.ClientUnity.Data;
-using BelsaNex.ClientUnity.Shared.Event;
 using MeltaTro.Data;
 using System.Collections.Generic;
 using UnityEngine;
@@ -141,7 +140,7 @@ public static class ResearchUtils
         {
             UpgradeTimer upgradeTimer = timers[i] as UpgradeTimer;
             if (upgradeTimer == null) continue;
-            if (upgradeTimer.GetTimerType() != TimerManager.TimerType.UPGRADE) continue;
+            if (upgradeTimer.GetTimerType() != TimerType.Research) continue;
             if (upgradeTimer.IsCompleted()) continue;
             return (DataResearch) upgradeTimer.GetUpgradeable();
         }
@@ -157,7 +156,7 @@ public static class ResearchUtils
         if (!instantUpgrade && IsPlayerResearching()) return ResearchValidationResult.ResearchInProgress;
 
         Player player = Player.GetCurrentPlayer();
-        IUpgradeLevel nextLevel = research.GetNextLevel();
+        IUpgradeLevel nextLevel = (IUpgradeLevel)research.GetNextLevel();
         if (nextLevel == null) return ResearchValidationResult.UpgradeLevelReached;
 
         if (!research.ValidateRequirements()) return ResearchValidationResult.RequirementsNotMet;
@@ -182,7 +181,7 @@ public static class ResearchUtils
         ResearchValidationResult researchValidationResult = ValidateResearch(research);
         if (researchValidationResult != ResearchValidationResult.Success) return researchValidationResult;
 
-        IUpgradeLevel nextLevel = research.GetNextLevel();
+        IUpgradeLevel nextLevel = (IUpgradeLevel)research.GetNextLevel();
         if (nextLevel == null) return ResearchValidationResult.UpgradeLevelReached;
 
         // Unlike ValidateUpgrade, the queue check comes after the max-level check, so a maxed
@@ -198,7 +197,7 @@ public static class ResearchUtils
         ResearchValidationResult researchValidationResult = ValidateResearch(research);
         if (researchValidationResult != ResearchValidationResult.Success) return researchValidationResult;
 
-        IUpgradeLevel nextLevel = research.GetNextLevel();
+        IUpgradeLevel nextLevel = (IUpgradeLevel)research.GetNextLevel();
         if (nextLevel == null) return ResearchValidationResult.UpgradeLevelReached;
         if (!research.ValidateRequirements()) return ResearchValidationResult.RequirementsNotMet;
         return ResearchValidationResult.Success;

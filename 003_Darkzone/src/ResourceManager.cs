@@ -7,6 +7,7 @@ using MeltaTro.Scene;
 using MeltaTro.UI;
 using BelsaNex.ClientUnity.Scene;
 using BelsaNex.ClientFramework.Log;
+using MeltaTro.Data;
 
 /**
  * Loads, stores, and gives access to resources used by views.

@@ -1,10 +1,7 @@
 using MeltaTro.Data;
-using MeltaTro.Data.Utils;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using BelsaNex.ClientUnity.Data.Utils;
-using BelsaNex.ClientUnity.UI.Scene;
-using BelsaNex.ClientUnity.UI.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,13 +3,10 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using BelsaNex.ClientUnity.Activity.Panel;
-using BelsaNex.ClientUnity.Log;
-using BelsaNex.ClientUnity.Util;
 using BelsaNex.ClientUnity.Localization.Translate;
 using MeltaTro.Data;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Data;
-using BelsaNex.ClientUnity.Map;
 
 /// <summary>
 /// Reward panel for a player who comes back after a long absence or moves to a new region; shows

@@ -1,16 +1,7 @@
 using System;
-using Darkzone.Audio;
-using Darkzone.Common;
-using Darkzone.Common.Map;
-using Darkzone.Game.Contexts;
-using Darkzone.Game.Data;
-using Darkzone.Game.Network;
-using Darkzone.Services;
-using Darkzone.UI.Windows.WorldMap;
+using MeltaTro.Data;
 using BelsaNex.ClientUnity.Activity;
-using BelsaNex.ClientUnity.Analytics;
 using BelsaNex.ClientUnity.Core;
-using BelsaNex.ClientUnity.Services.Building;
 using UnityEngine;
 using BelsaNex;
 
@@ -27,7 +18,7 @@ public class ReturningWatcher
     public ReturningWatcher()
     {
         Player player = Player.GetCurrentPlayer();
-        player.Controller.CityEvent += OnCityEvent;
+        PlayerEvents.Get().CityEvent += OnCityEvent;
     }
 
     private void OnCityEvent(object sender, EventArgs e)

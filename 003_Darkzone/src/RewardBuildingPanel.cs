@@ -3,6 +3,7 @@ using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Data;
 using UnityEngine;
 using UnityEngine.UI;
+using MeltaTro.Data;
 
 /// <summary>
 /// A panel to display info about building rewards.

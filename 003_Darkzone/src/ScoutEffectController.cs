@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.NetworkSystem;
 using MeltaTro.Data;
 using Assets.Scripts.Utils;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using MeltaTro.UI.MainGameContext;
 
 /// <summary>
 /// Init only wires the collapse toggle; ownerUID is not read, and Collapse has no body.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using MeltaTro.UI.MainGameContext;
 
 /// <summary>
 /// Shows the city attack header only while this panel is enabled.

@@ -4,9 +4,7 @@ using UnityEngine.UI;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using MeltaTro.Data;
-using MeltaTro.Interaction;
 using MeltaTro.Localization;
-using MeltaTro.UI.MainGameContext;
 
 public class ScoutingReportCityTilePanel : MonoBehaviour
 {

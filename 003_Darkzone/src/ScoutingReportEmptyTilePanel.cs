@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using MeltaTro.Data;
-using MeltaTro.Interaction;
-using MeltaTro.UI.MainGameContext;
 
 public class ScoutingReportEmptyTilePanel : MonoBehaviour
 {

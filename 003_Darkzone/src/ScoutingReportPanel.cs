@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Activity.Panel;
 using BelsaNex.ClientUnity.Localization;
+using BelsaNex.ClientUnity.Localization.Translate;
 using MeltaTro.Data;
 using MeltaTro.Scene;
 using MeltaTro.Utils;

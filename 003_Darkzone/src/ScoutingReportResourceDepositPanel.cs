@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using MeltaTro.Data;
 using BelsaNex.ClientUnity.Localization;
+using BelsaNex.ClientUnity.Localization.Translate;
 
 /// <summary>
 /// Shows a resource deposit. It reads only the first location currency, so locationCurrencies must

@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using MeltaTro.Data;
 using MeltaTro.Scene;
 using BelsaNex.ClientUnity.Localization;
+using BelsaNex.ClientUnity.Localization.Translate;
 using BelsaNex.ClientUnity.Data;
 using MeltaTro.Utils;
 

@@ -123,7 +123,7 @@ public class ScrollElementAllianceMember : UnityEngine.MonoBehaviour
 
         PlayerProfileCompact profileMenu = controller.playerProfileCompact;
         profileMenu.Init(player);
-        ActivityManager.Show(profileMenu, popup: false);
+        ActivityManager.Show(profileMenu, false);
     }
 
     public bool IsPlayer(Player player)

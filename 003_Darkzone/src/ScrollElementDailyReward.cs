@@ -1,7 +1,6 @@
 using UnityEngine;
 using MeltaTro.Data;
 using BelsaNex.ClientUnity.Localization;
-using MeltaTro.Generated.Config.Data;
 using UnityEngine.UI;
 
 /// <summary>

@@ -9,12 +9,8 @@ using BelsaNex.ClientUnity;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using BelsaNex.ClientUnity.Activity;
-using BelsaNex.ClientUnity.Analytics;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Task;
-using BelsaNex.ClientUnity.Missive.Message;
-using BelsaNex.ClientUnity.Missive.Session;
-using BelsaNex.ClientUnity.Missive.SubscribeConstants;
 using BelsaNex.ClientUnity.UI;
 
 /// <summary>

@@ -3,8 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using MeltaTro.Data;
-using MeltaTro.Proto;
-using BelsaNex.ClientFramework.Localization;
 using BelsaNex.ClientUnity.Localization;
 
 public class ScrollElementVipPurchase : MonoBehaviour {

@@ -1,4 +1,3 @@
-using BelsaNex.ClientFramework.Texture;
 using BelsaNex.ClientFramework.Utils;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Localization;

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using MeltaTro.Data;
 using BelsaNex.ClientUnity.Localization;
-using BelsaNex.ClientUnity.TaskManagement;
 using BelsaNex.ClientUnity.Localization.Translate;
 
 public class SectorScanningPanel : MonoBehaviour 

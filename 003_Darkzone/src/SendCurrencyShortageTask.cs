@@ -1,4 +1,3 @@
-using BelsaNex.ClientFramework.Data;
 using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientFramework.Net.Common;
 using BelsaNex.ClientUnity.Data.Task;

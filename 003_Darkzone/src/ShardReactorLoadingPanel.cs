@@ -223,7 +223,7 @@ public class ShardReactorLoadingPanel : WindowPanel
         }
 
         // A game-closed error leaves friendPollTask set and returns without a retry prompt.
-        if (request.Error == ServerErrors.GameServer_GameClosed)
+        if (request.Error == BelsaNex.ClientFramework.Net.Common.Error.GameServer_GameClosed)
         {
             return;
         }
@@ -242,7 +242,7 @@ public class ShardReactorLoadingPanel : WindowPanel
 
     private void HandleClientSafeError(NetCommandRequest request, EventArgs e)
     {
-        if (request.Error == ServerErrors.GameServer_FbTokenMissingPermission)
+        if (request.Error == BelsaNex.ClientFramework.Net.Common.Error.GameServer_FbTokenMissingPermission)
         {
             // A token missing a permission asks again for permissions, and the same callbacks
             // resume the poll on success.

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using ZenvaLor.World.Tasks;
 using MeltaTro.Data;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Localization;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using MeltaTro.Data;
 using BelsaNex.ClientUnity.Data;
-using MeltaTro.Resources;
 using Scripts.Purchasing;
 using BelsaNex.ClientUnity.Localization;
 using System;
@@ -40,10 +39,10 @@ public class ShopPurchaseDiscountedComponent : ShopPurchaseBundleComponent {
 		// we need the "full price" to calculate the percentage off
 		MoldManager moldManager = MoldManager.Get();
 		PurchaseMold purchaseMold = moldManager.GetMold<PurchaseMold>(BaseMoldSubtype(purchase));
-		PurchasingManager.instance.GetPrice(purchaseMold, OnFoundBasePrice);
+		PurchasingManager.instance.GetPrice((Purchase)purchaseMold, OnFoundBasePrice, () => { });
 
 		purchaseMold = moldManager.GetMold<PurchaseMold>(purchase.Subtype);
-		PurchasingManager.instance.GetPrice(purchaseMold, OnFoundDiscountedPrice);
+		PurchasingManager.instance.GetPrice((Purchase)purchaseMold, OnFoundDiscountedPrice, () => { });
 	}
 
 	void OnFoundBasePrice(string localisedPrice, float price, string isoCurrencyCode) {

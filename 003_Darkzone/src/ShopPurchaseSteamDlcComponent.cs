@@ -3,10 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using MeltaTro.Data;
 using BelsaNex.ClientUnity.Data;
-using MeltaTro.Resources;
 
 using Scripts.Purchasing;
-using Store;
 using BelsaNex.ClientUnity.Activity;
 using Game.Task;
 using BelsaNex.ClientUnity.Localization;

@@ -5,7 +5,6 @@ using MeltaTro.Data;
 using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientUnity.Activity;
 using Game.Task;
-using Store;
 using Scripts.Purchasing;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Localization;

@@ -5,7 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using static BelsaNex.ClientFramework.Platform.Unity.UnityUtils;
+using static UnityUtils;
 
 /// <summary>
 /// Animated silo on the world map: shows which alliance holds it, plays launch and strike

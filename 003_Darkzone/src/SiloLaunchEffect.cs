@@ -1,6 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using static BelsaNex.ClientFramework.Platform.Unity.UnityUtils;
+using static UnityUtils;
 
 /// <summary>
 /// Plays a nuke launch from the silo at (siloX, siloY). With tracking, the camera is locked and

@@ -1,3 +1,5 @@
+using MeltaTro.Data;
+
 public class SlotIdentifier : ISlotIdentifier
 {
     private readonly SlotType slotType;

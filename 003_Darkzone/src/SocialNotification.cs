@@ -4,7 +4,6 @@ using BelsaNex.ClientUnity;
 using BelsaNex.ClientUnity.Utils;
 using MeltaTro.Data;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 using BelsaNex.ClientUnity.Data;

@@ -1,13 +1,13 @@
 using BelsaNex.ClientFramework.Threading.Messaging;
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Net;
+using BelsaNex.ClientUnity.Net.Event;
 using BelsaNex.ClientUnity.Net.Notifications;
 using MeltaTro.Scene;
 using MeltaTro.Utils;
 using MeltaTro.Data;
 using System;
 using System.Collections.Generic;
-using MeltaTro.Data.Enums;
 
 public class SocialNotificationProcessor : INotificationProcessor {
 

@@ -1,4 +1,3 @@
-using DataExtensions;
 using BelsaNex.ClientUnity.Core;
 using MeltaTro.Data;
 using Scripts.AudioUtils;

@@ -1,17 +1,13 @@
-using Common.Logging;
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Data.Utils;
 using BelsaNex.ClientUnity.Localization;
-using BelsaNex.ClientUnity.Network.Core;
-using BelsaNex.ClientUnity.Notification;
-using BelsaNex.ClientUnity.UI.Defines;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using BelsaNex.ClientUnity.Activity;
-using BelsaNex.ClientUnity.Analytics;
+using MeltaTro.Data;
 
 /// <summary>
 /// Panel for speeding up a running timer of a structure, research, production queue or mission with

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
-using BelsaNex.ClientUnity.Alliance;
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Localization;
-using BelsaNex.ClientUnity.Network.Core;
-using BelsaNex.ClientUnity.Notification;
 using MeltaTro.Data;
 using UnityEngine;
 using UnityEngine.UI;

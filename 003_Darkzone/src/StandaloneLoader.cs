@@ -1,25 +1,12 @@
-using BelsaNex.MeltaTro;
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientFramework.Net.Common;
-using BelsaNex.ClientFramework.Net.DataTransferObject;
-using GameSparks.Api.Responses;
-using BelsaNex.ClientUnity.Core.GameServer.GameSession;
 using BelsaNex.ClientFramework.Net;
 using BelsaNex.ClientFramework.Net.Http;
-using BelsaNex.ClientFramework.Net.GameSparks.Handler;
-using BelsaNex.ClientUnity.Core.Inventory.DataTransferObject;
-using BelsaNex.ClientUnity.Core.Inventory;
 using System;
 using DG.Tweening;
-using BelsaNex.ClientFramework.Logging;
 using BelsaNex.ClientUnity.Localization.Loader;
 using BelsaNex.ClientUnity.Localization;
 using System.Threading;
-using BelsaNex.ClientUnity.Tutorial;
-using BelsaNex.ClientFramework.Utility;
-using BelsaNex.ClientFramework.Net.Common.Task;
-using UnityEngine.Serialization;
-using GameSparks.Core;
 using BelsaNex.ClientFramework;
 using BelsaNex.ClientFramework.Threading.Messaging;
 

@@ -1,5 +1,3 @@
-using Darkzone.Game.Containers;
-using Darkzone.Game.Data;
 
 /**
  * @summary Represents all the different game-relevant statistics. Useful for keys in dynamic containers so properties can be more attribute-driven.

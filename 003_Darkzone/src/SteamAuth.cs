@@ -1,11 +1,8 @@
-using ClientUnity.Loot;
 using Game.Task;
 using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientFramework.Utils;
 using BelsaNex.ClientUnity.Localization;
-using BelsaNex.ClientUnity.Util;
 using MeltaTro.Data;
-using MeltaTro.Session;
 using MeltaTro.UI;
 using BelsaNex.ClientUnity.Core;
 using System;
@@ -18,6 +15,7 @@ using BelsaNex.ClientUnity.UI;
 using Steamworks;
 using UnityEngine;
 using Scripts.SteamworkNET;
+using BelsaNex.ClientUnity.Localization.Translate;
 
 
 public class SteamAuthEvent : EventArgs
@@ -283,7 +281,7 @@ public class SteamAuth : MonoBehaviour
         NetCommandRequest command = sender as NetCommandRequest;
         // Null senders, non-command senders and NoError are ignored. Only client-safe errors reach
         // the player, and other errors are just logged.
-        if (command == null || command.Error == ErrorType.NoError) return;
+        if (command == null || command.Error == BelsaNex.ClientFramework.Net.Common.Error.None) return;
         
         if (ErrorUtils.IsClientSafeError(command.Error))
         {

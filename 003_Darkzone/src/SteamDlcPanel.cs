@@ -1,10 +1,8 @@
-using Common.Logging;
 using Game.Task;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Localization;
 using MeltaTro.Data;
-using MeltaTro.Data.Available;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -3,9 +3,7 @@ using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using MeltaTro.Data;
 using MeltaTro.Localization;
-using MeltaTro.Manager;
 using MeltaTro.Scene;
-using MeltaTro.Scene.Topbar;
 using UnityEngine;
 using UnityEngine.UI;
 

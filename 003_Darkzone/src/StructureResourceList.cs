@@ -1,3 +1,5 @@
+using MeltaTro.Data;
+
 public class StructureResourceList : ResourceList {
 	public StructureType structureType;
 

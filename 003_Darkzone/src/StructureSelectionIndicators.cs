@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using MeltaTro.Data;
 
 /// <summary>
 /// Keeps one reusable indicator per selection template and shows at most one of them at a time.

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using MeltaTro.Data;
 
 /// <summary>
 /// Custom EqualityComparer that allows us to use a StructureType as Dictionary key

@@ -1,5 +1,4 @@
 using System;
-using BelsaNex.ClientUnity.Resource;
 using MeltaTro.Data;
 using UnityEngine;
 
@@ -42,7 +41,7 @@ public class StructureUpgradeIndicators
 				if ((structures[i].Subtype.Equals(structureAllowances[j].TargetSubtype)))
 				{
 					Structure structure = structures[i];
-					IUpgradeLevel nextLevel = structure.GetNextLevel();
+					IUpgradeLevel nextLevel = (IUpgradeLevel)structure.GetNextLevel();
 					
 					if (nextLevel == null)
 					{

@@ -1,4 +1,3 @@
-using BelsaNex.ClientUnity.Resource;
 using UnityEngine;
 
 /// <summary>

@@ -5,7 +5,6 @@ using System.Linq;
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Data;
 using MeltaTro.Data;
-using MeltaTro.Data.Api;
 
 public static class StructureUtils
 {
@@ -18,7 +17,7 @@ public static class StructureUtils
 		return ValidateBuild( EnumUtils.GetStructureSubtype( structureType ), slotIdentifier, instantFinish, playSounds );
 	}
 
-	public static StructureValidationResult ValidateBuild( string structureSubtype, ISlotIdentifier slotIdentifier, bool instantFinish, bool playSounds )
+	public static StructureValidationResult ValidateBuild( string structureSubtype, ISlotIdentifier slotIdentifier, bool instantFinish, bool playSounds = false )
 	{
 		City city = Player.GetCurrentHome();
 		return ValidateBuild( city, structureSubtype, slotIdentifier, instantFinish, playSounds );
@@ -103,7 +102,7 @@ public static class StructureUtils
 	/// For upgrades the vacancy and allowance checks are skipped; the engineer check runs only when
 	/// validateBuilder is set.
 	/// </summary>
-	public static StructureValidationResult ValidatePrimaryRequirements( City city, string structureSubtype, ISlotIdentifier slotIdentifier, int level, bool upgrade, bool validateBuilder)
+	public static StructureValidationResult ValidatePrimaryRequirements( City city, string structureSubtype, ISlotIdentifier slotIdentifier, int level = 1, bool upgrade = false, bool validateBuilder = false)
 	{
 		if( !ValidateInput(city, structureSubtype, slotIdentifier))
 		{

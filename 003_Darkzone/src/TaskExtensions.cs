@@ -3,13 +3,8 @@ using System.Collections.Generic;
 using LitJson;
 using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientFramework.Net.Common;
-using BelsaNex.ClientFramework.Net.HTTP;
-using BelsaNex.ClientFramework.Security.Encryption;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Task;
-using BelsaNex.v2.Server;
-using ValneTor.ClientUnity.Presenters.UI;
-using ValneTor.ClientUnity.Views.UI.Tutorial;
 
 /// <summary>
 /// Convenience extensions for Task type classes.

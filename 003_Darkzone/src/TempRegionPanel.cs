@@ -2,18 +2,14 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using MeltaTro.Data;
-using MeltaTro.Protobuf;
-using MeltaTro.Scene.Object;
 
 using BelsaNex.ClientFramework;
 using BelsaNex.ClientFramework.Utils;
 using BelsaNex.ClientUnity;
 using BelsaNex.ClientUnity.Data;
-using BelsaNex.ClientUnity.Util;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.UI;
 
-using MeltaTro.Scene.Object.Units;
 using MeltaTro.Scene;
 
 /// <summary>

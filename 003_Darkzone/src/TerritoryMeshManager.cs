@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using MeltaTro.Application;
 using MeltaTro.Data;
-using MeltaTro.ClientRequests;
-using MeltaTro.ServerRequests;
 
 /// <summary>
 /// Handles all mesh processing and data for territory meshes within a given world

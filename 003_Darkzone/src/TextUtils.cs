@@ -1,11 +1,6 @@
-using BelsaNex.ClientCommon;
 using UnityEngine;
-using Google.Protobuf.Collections;
 using BelsaNex.ClientUnity.Localization;
-using BelsaNex.ClientDirectInterface;
-using BelsaNex.ClientDirectInterface.Structs;
 using BelsaNex.ClientUnity.Localization.Translate;
-using BelsaNex.ClientUnity.Localization.Translate.Extractor;
 using BelsaNex.ClientFramework;
 
 public static class TextUtils

@@ -4,8 +4,6 @@ using MeltaTro.Data;
 using MeltaTro.Scene;
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Localization;
-using BelsaNex.ClientUnity.Scene.Tutorial;
-using BelsaNex.ClientUnity.Tracking;
 
 
 /// <summary>

@@ -1,7 +1,6 @@
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Core;
 using MeltaTro.UI;
-using MeltaTro.Utility;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;

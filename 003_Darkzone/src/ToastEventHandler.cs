@@ -5,13 +5,10 @@ using BelsaNex.ClientUnity.Localization;
 using MeltaTro.Utils;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.UI;
-using BelsaNex.ClientUnity.DataObjects;
-using BelsaNex.ClientUnity.Services;
 using LibJsonSchema;
 using LitJson;
 using BelsaNex.ClientUnity.Data;
 using MeltaTro.UI;
-using BelsaNex.ClientUnity.Util;
 
 // This class we will use to send toast events to any toast panel such as gatherreward.
 // For communication between the HandleEvents.cs file in ClientFramework and the panels

@@ -2,7 +2,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using BelsaNex.ClientUnity.DataObjects;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Activity.Panel;
 using UnityEngine.EventSystems;
@@ -14,9 +13,6 @@ using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.UI;
 using MeltaTro.Utils;
 using BelsaNex.ClientUnity.Utils;
-using BelsaNex.ClientUnity.Util;
-using MeltaTro.Task.MiscAsset;
-using MeltaTro.Task;
 #endregion
 /// <summary>
 /// Receives pointer enter and exit events over the HUD, but both handlers are empty, so the tooltip

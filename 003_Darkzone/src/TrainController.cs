@@ -126,7 +126,7 @@ public class TrainController : MonoBehaviour
     {
         MarchEventArgs args = e as MarchEventArgs;
 
-        if (args.EventType == MarchEventType.March && args.March.Intent == MarchIntent.Delivery)
+        if (args.EventType == MarchEventArgs.MarchEventType.MarchStart && args.March.Intent == MarchIntent.Delivery)
         {
             TriggerTrain();
         }

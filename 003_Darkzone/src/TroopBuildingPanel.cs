@@ -4,14 +4,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using BelsaNex.ClientUnity.Localization.Translate;
 using BelsaNex.ClientUnity.Data.Utils;
-using BelsaNex.ClientUnity.Security;
 using BelsaNex.ClientUnity.Data;
 using MeltaTro.Data;
 using DG.Tweening;
 using MeltaTro.Utils;
 using BelsaNex.ClientUnity.Localization;
-using MeltaTro.GameLogic;
-using BelsaNex.ClientUnity.Tutorial.Models;
 using BelsaNex.ClientUnity.Activity.Panel;
 using BelsaNex.ClientUnity.Activity;
 
@@ -572,9 +569,9 @@ public class TroopBuildingPanel : WindowPanel
     /// </summary>
     private long GetInstantUpgradeCost(long quantity)
     {
-        List<Cost> productionCosts = unit.GetProductionCosts(ignoreReductions: false, quantity);
+        List<Cost> productionCosts = unit.GetProductionCosts(false, quantity);
         long num = UpgradeUtils.GetPremiumCurrencyCosts(productionCosts);
-        num += CostUtils.GetTimeCost(Unit.CalculateProductionTimeSeconds(unit.UnitType, unit.BuildCost, ignoreReductions: false, quantity));
+        num += CostUtils.GetTimeCost(Unit.CalculateProductionTimeSeconds(unit.UnitType, unit.BuildCost, true, quantity, false), true);
         return num;
     }
 
@@ -652,7 +649,7 @@ public class TroopBuildingPanel : WindowPanel
         long num = currentHome.CalculateProductionCapacity(queue);
         num = AdjustCapacityForStaticCapacity(num);
         long num2 = GetProductionFromSlider(trainingSlider.value, num);
-        ProduceUnitTask produceUnitTask = new ProduceUnitTask(structure, unit.Subtype, num2, instantFinish: true);
+        ProduceUnitTask produceUnitTask = new ProduceUnitTask(structure, unit.Subtype, num2, instant: true);
         if (produceUnitTask.Execute())
         {
             string text = string.Empty;
@@ -677,7 +674,7 @@ public class TroopBuildingPanel : WindowPanel
             // still fires.
             if (!UIController.GetUIController().tutorialController.IsTutorialInProgress())
             {
-                GenericToastPanel.ShowToast(text, text2, ToastStyle.Success, wrapLines: true);
+                GenericToastPanel.ShowToast(text, text2, ToastStyle.Success);
             }
             // Refreshes capacity, costs and button states after the instant batch has been added.
             OnSliderValueChange(trainingSlider.value);
@@ -691,7 +688,7 @@ public class TroopBuildingPanel : WindowPanel
         long num = currentHome.CalculateProductionCapacity(queue);
         num = AdjustCapacityForStaticCapacity(num);
         long quantity = GetProductionFromSlider(trainingSlider.value, num);
-        ProduceUnitTask produceUnitTask = new ProduceUnitTask(structure, unit.Subtype, quantity, instantFinish: false);
+        ProduceUnitTask produceUnitTask = new ProduceUnitTask(structure, unit.Subtype, quantity, instant: false);
         // The panel updates only after the task succeeds. It then closes with Back, so the
         // progress coroutine stops when the panel is disabled.
         if (produceUnitTask.Execute())
@@ -768,7 +765,7 @@ public class TroopBuildingPanel : WindowPanel
         num = AdjustCapacityForStaticCapacity(num);
         long num2 = GetProductionFromSlider(trainingSlider.value, num);
         // Unlike the instant price, this time ignores reductions and accounts for hospital queues.
-        return Unit.CalculateProductionTimeSeconds(unit.UnitType, unit.BuildCost, ignoreReductions: true, num2, queue.IsHospital());
+        return Unit.CalculateProductionTimeSeconds(unit.UnitType, unit.BuildCost, false, num2, queue.IsHospital());
     }
 
     private void OnSliderValueChange(float value)
@@ -816,7 +813,7 @@ public class TroopBuildingPanel : WindowPanel
             trainingTimeCounter.text = StringUtils.SafeFormat(LanguageContext.GetScriptLanguageEntry(trainingTime), BelsaNex.ClientUnity.Data.Utils.TimeUtils.GetTimeDurationText(totalTimeToTrain));
         }
         bool flag = false;
-        List<Cost> productionCosts = unit.GetProductionCosts(ignoreReductions: false, productionFromSlider);
+        List<Cost> productionCosts = unit.GetProductionCosts(false, productionFromSlider);
         // Each existing panel is updated by its currency subtype. A currency missing from the cost
         // for this quantity shows 0 and never blocks training.
         for (int i = 0; i < costPanels.Count; i++)

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using BelsaNex.ClientUnity.Util;
 using BelsaNex.ClientUnity.Localization.Translate;
 using BelsaNex.ClientUnity.Activity;
 

@@ -2,7 +2,6 @@ using System;
 using BelsaNex.ClientUnity.Data.Task;
 using BelsaNex.ClientUnity.Localization.Translate;
 using MeltaTro.Analytics;
-using MeltaTro.Art;
 using UnityEngine;
 using UnityEngine.UI;
 using NPM = MeltaTro.Data.Player;

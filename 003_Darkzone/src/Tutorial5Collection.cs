@@ -2,11 +2,9 @@ using System;
 using BelsaNex.ClientUnity.Data.Task;
 using BelsaNex.ClientUnity.Localization.Translate;
 using MeltaTro.Analytics;
-using MeltaTro.Art;
 using UnityEngine;
 using UnityEngine.UI;
 using NPM = MeltaTro.Data.Player;
-using MeltaTro.Data.Services;
 using MeltaTro.Data;
 using BelsaNex.ClientUnity.Data;
 

@@ -9,8 +9,6 @@ using MeltaTro.Data;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Task;
 using BelsaNex.ClientUnity.Localization.Translate;
-using BelsaNex.ClientUnity.Debugging;
-using BelsaNex.ClientUnity.Analytics105;
 using BelsaNex.ClientUnity.Activity;
 
 public class Tutorial6Barracks : TutorialBase 

@@ -5,8 +5,6 @@ using MeltaTro.Data;
 
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Task;
-using BelsaNex.ClientUnity.Reward;
-using BelsaNex.ClientUnity.Analytics105;
 
 public class Tutorial7CommandPost : TutorialBase 
 {

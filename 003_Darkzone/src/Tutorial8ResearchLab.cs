@@ -9,7 +9,6 @@ using BelsaNex.ClientUnity.Localization.Translate;
 using BelsaNex.ClientUnity.UI.Panels;
 using MeltaTro.Analytics;
 using MeltaTro.Data;
-using MeltaTro.Controller;
 using MeltaTro.UI;
 using UnityEngine;
 using UnityEngine.UI;

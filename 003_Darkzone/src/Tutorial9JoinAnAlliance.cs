@@ -3,7 +3,6 @@ using BelsaNex.ClientUnity.Data.Task;
 using BelsaNex.ClientUnity.UI.Panels;
 using MeltaTro.Analytics;
 using MeltaTro.Data;
-using MeltaTro.Controller;
 using UnityEngine;
 
 /// <summary>

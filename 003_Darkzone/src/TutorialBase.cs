@@ -2,7 +2,7 @@ using MeltaTro.Analytics;
 using UnityEngine;
 using BelsaNex.ClientUnity.Activity.Panel;
 using BelsaNex.ClientUnity.UI.Panels;
-using MeltaTro.UI.Panels;
+using MeltaTro.Data;
 
 /// <summary>
 /// Shared state and helpers for tutorial stages; subclasses override Activate, ShowStep and

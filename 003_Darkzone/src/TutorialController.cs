@@ -14,7 +14,6 @@ using MeltaTro.Data;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using DarkzoneEnums;
 
 /// <summary>
 /// Drives new-player onboarding. It picks the first unfinished server-tracked tutorial, shows its

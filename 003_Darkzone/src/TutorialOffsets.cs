@@ -43,11 +43,11 @@ public static class TutorialOffsets
         switch (structureType)
         {
             case StructureType.Headquarters:
-                return (UIController.GetUIController().GetResolutionMode() == UIController.BuildableScreensResolutionMode.Mobile) ? headquartersMobileWorldOffset : headquartersStandaloneWorldOffset;
+                return (UIController.GetUIController().GetResolutionMode() == UIResolutionMode.Mobile) ? headquartersMobileWorldOffset : headquartersStandaloneWorldOffset;
             case StructureType.Wall:
-                return (UIController.GetUIController().GetResolutionMode() == UIController.BuildableScreensResolutionMode.Mobile) ? wallMobileWorldOffset : wallStandaloneWorldOffset;
+                return (UIController.GetUIController().GetResolutionMode() == UIResolutionMode.Mobile) ? wallMobileWorldOffset : wallStandaloneWorldOffset;
             default:
-                return (UIController.GetUIController().GetResolutionMode() == UIController.BuildableScreensResolutionMode.Mobile) ? standardMobileWorldOffset : standardStandaloneWorldOffset;
+                return (UIController.GetUIController().GetResolutionMode() == UIResolutionMode.Mobile) ? standardMobileWorldOffset : standardStandaloneWorldOffset;
         }
         
     }
@@ -61,11 +61,11 @@ public static class TutorialOffsets
         switch (structureType)
         {
             case StructureType.Headquarters:
-                return (UIController.GetUIController().GetResolutionMode() == UIController.BuildableScreensResolutionMode.Mobile) ? headquartersMobileCanvasOffset : headquartersStandaloneCanvasOffset;
+                return (UIController.GetUIController().GetResolutionMode() == UIResolutionMode.Mobile) ? headquartersMobileCanvasOffset : headquartersStandaloneCanvasOffset;
             case StructureType.Wall:
-                return (UIController.GetUIController().GetResolutionMode() == UIController.BuildableScreensResolutionMode.Mobile) ? wallMobileCanvasOffset : wallStandaloneCanvasOffset;
+                return (UIController.GetUIController().GetResolutionMode() == UIResolutionMode.Mobile) ? wallMobileCanvasOffset : wallStandaloneCanvasOffset;
             default: // ALL OTHER CASES I.E. REGULAR OFFSET
-                return (UIController.GetUIController().GetResolutionMode() == UIController.BuildableScreensResolutionMode.Mobile) ? standardMobileCanvasOffset : standardStandaloneCanvasOffset;
+                return (UIController.GetUIController().GetResolutionMode() == UIResolutionMode.Mobile) ? standardMobileCanvasOffset : standardStandaloneCanvasOffset;
         }
        
     }
@@ -76,6 +76,6 @@ public static class TutorialOffsets
     /// </summary>
     public static UnityEngine.Vector2 GetStandardPlotOffset()
     {
-        return (UIController.GetUIController().GetResolutionMode() == UIController.BuildableScreensResolutionMode.Mobile) ? new UnityEngine.Vector2(0, 95) : new UnityEngine.Vector2(0, 120);
+        return (UIController.GetUIController().GetResolutionMode() == UIResolutionMode.Mobile) ? new UnityEngine.Vector2(0, 95) : new UnityEngine.Vector2(0, 120);
     }
 }

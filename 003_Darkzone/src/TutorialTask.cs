@@ -1,7 +1,6 @@
 using BelsaNex.ClientFramework.Net.Common;
 using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientUnity.Data.Task;
-using ValneTor.ClientUnity.Views.UI.Tutorial;
 using BelsaNex.ClientUnity.Data;
 using MeltaTro.Data;
 

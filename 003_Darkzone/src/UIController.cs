@@ -3,6 +3,7 @@ using Assets.Scripts.UI;
 using System.Collections.Generic;
 using MeltaTro.Data;
 using MeltaTro.Scene;
+using MeltaTro.UI;
 
 public class UIController : MonoBehaviour
 {
@@ -12,7 +13,7 @@ public class UIController : MonoBehaviour
     public BaseConfirmPanel baseConfirmPanel;
     public BuildConfirmController buildConfirmController;
     public ResearchConfirmController researchConfirmController;
-    public BuildingInfoPanels buildingInfoContainer;
+    public Assets.Scripts.UI.PanelFactory.BuildingInfoPanels buildingInfoContainer;
     public ExtendedBuildingInfoPanels extendedInfoContainer;
     public WonderPanels wonderPanelContainer;
     public FloatingMessagePanelController floatingMessagePanel;

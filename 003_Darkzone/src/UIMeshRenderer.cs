@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UnityEngine.Rendering;
 
 /// <summary>
 /// Draws a Mesh through the attached CanvasRenderer so it renders inside a UI canvas.

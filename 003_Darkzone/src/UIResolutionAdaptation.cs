@@ -1,4 +1,3 @@
-using BelsaNex.ClientUnity.Camera;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

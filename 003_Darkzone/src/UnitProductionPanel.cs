@@ -4,9 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using MeltaTro.Data;
-using MeltaTro.Proto;
-using BelsaNex.ClientGame.Data;
-using BelsaNex.ClientFramework.Localization;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Activity.Panel;
 using BelsaNex.ClientUnity.Core;

@@ -75,7 +75,7 @@ public class UnityNetworkStateHandler : AbstractNetworkStateHandler {
         String messageTitle = LanguageContext.GetScriptLanguageEntry(InitLanguageDefines.ReconnectTag);
         // March errors never use their specific description and fall back to the generic desync
         // text, as does any error whose description lookup returns null.
-        String messageText = !(ErrorUtils.IsMarchError(error) || error == Error.AlreadyMarching || error == Error.MoveMarchError)
+        String messageText = !ErrorUtils.IsMarchError(error)
                    ? ErrorDescriptions.Instance.Get(error)
                    : null;
 

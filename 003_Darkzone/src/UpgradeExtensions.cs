@@ -1,9 +1,7 @@
 using System;
 
 using BelsaNex.ClientUnity.Data;
-using BelsaNex.ClientUnity.Probe;
 using MeltaTro.Data;
-using MeltaTro.Util;
 
 using System.Collections.Generic;
 
@@ -17,7 +15,7 @@ public static class UpgradeExtensions
     /// The upgradeable itself is not used here; the given level's costs are checked against the
     /// given player.
     /// </summary>
-    public static bool ValidateCosts(this IUpgradeable upgradeable, Player player, IUpgradeLevel level, bool playSounds)
+    public static bool ValidateCosts(this IUpgradeable upgradeable, Player player, IUpgradeLevel level, bool playSounds = false)
     {
 		return UpgradeUtils.ValidateCosts(player, level, playSounds);
     }

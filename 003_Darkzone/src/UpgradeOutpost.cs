@@ -5,9 +5,7 @@ using BelsaNex.ClientUnity.Activity.Panel;
 using BelsaNex.ClientUnity.Data.Task;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
-using BelsaNex.ClientUnity.UI.Component.Toast;
 using MeltaTro.Data;
-using MeltaTro.Util;
 using UnityEngine;
 using UnityEngine.UI;
 

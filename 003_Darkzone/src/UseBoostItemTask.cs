@@ -4,7 +4,6 @@ using BelsaNex.ClientUnity.Data.Prerequisite;
 using BelsaNex.ClientUnity.Config.Server;
 using MeltaTro.Analytics;
 using MeltaTro.Data;
-using MeltaTro.Http;
 
 /// <summary>
 /// A task for using an time boost item on a structure, task or research.

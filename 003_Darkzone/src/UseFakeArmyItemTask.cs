@@ -2,7 +2,6 @@ using BelsaNex.ClientFramework.Net.Command;
 
 using BelsaNex.ClientFramework.Net.Common;
 using MeltaTro.Data;
-using MeltaTro.Http;
 
 /// <summary>
 /// Task to apply a fake army item to the specified city.

@@ -3,7 +3,6 @@ using BelsaNex.ClientFramework.Net.Common;
 using BelsaNex.ClientUnity.Data.Prerequisite;
 using BelsaNex.ClientUnity.Config.Server;
 using MeltaTro.Data;
-using MeltaTro.Http;
 
 /// <summary>
 /// Task to use an item to change a hero's icon.

@@ -3,7 +3,6 @@ using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientFramework.Net.Common;
 using BelsaNex.ClientUnity.Data.Prerequisite;
 using MeltaTro.Data;
-using MeltaTro.Http;
 
 /// <summary>
 /// Task to use an item to rename a hero.

@@ -2,7 +2,6 @@ using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientFramework.Net.Common;
 using BelsaNex.ClientUnity.Data.Prerequisite;
 using MeltaTro.Data;
-using MeltaTro.Http;
 
 /// <summary>
 /// Task to use an item that grants xp to a hero.

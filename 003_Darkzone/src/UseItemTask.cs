@@ -2,7 +2,6 @@ using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientUnity.Data.Task;
 using MeltaTro.Data;
 using BelsaNex.ClientFramework.Net.Common;
-using MeltaTro.Http;
 
 /// <summary>
 /// Task for using an item.

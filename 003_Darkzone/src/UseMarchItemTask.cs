@@ -3,7 +3,6 @@ using BelsaNex.ClientFramework.Net.Common;
 using LitJson;
 using MeltaTro.Analytics;
 using MeltaTro.Data;
-using MeltaTro.Http;
 
 /// <summary>
 /// Task for useing an item on a march

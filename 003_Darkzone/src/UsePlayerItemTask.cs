@@ -1,6 +1,5 @@
 using System;
 using System.Text.RegularExpressions;
-using ClientUnity;
 using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientUnity.Data;
 using LitJson;

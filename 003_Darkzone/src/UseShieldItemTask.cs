@@ -1,7 +1,6 @@
 using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientFramework.Net.Common;
 using MeltaTro.Data;
-using MeltaTro.Http;
 
 /// <summary>
 /// Task to apply a shield item to the specified city.

@@ -6,8 +6,6 @@ using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Activity.Panel;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Localization;
-using BelsaNex.ClientUnity.Resources;
-using BelsaNex.ClientUnity.Util;
 
 using MeltaTro.Data;
 

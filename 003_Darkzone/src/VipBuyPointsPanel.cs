@@ -1,7 +1,6 @@
 using BelsaNex.ClientUnity.Activity;
 using System.Collections.Generic;
 using MeltaTro.Data;
-using BelsaNex.ClientFramework.Localization;
 using BelsaNex.ClientUnity.Activity.Panel;
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Localization;

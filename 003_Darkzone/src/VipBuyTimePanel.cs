@@ -177,7 +177,7 @@ public class VipBuyTimePanel : WindowPanel
             {
                 // Only molds that are also Item instances are listed; other VipTime molds are
                 // skipped.
-                Item itm = mold as Item;
+                Item itm = (Item)mold;
                 if (itm != null) {
                     result.Add(itm);
                 }

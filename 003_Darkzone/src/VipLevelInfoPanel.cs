@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using BelsaNex.ClientFramework.Clients.Stores;
-using BelsaNex.ClientFramework.Data.Mold;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Data.Utils;
 using BelsaNex.ClientUnity.Localization;

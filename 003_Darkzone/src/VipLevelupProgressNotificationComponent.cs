@@ -1,11 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
 using BelsaNex.ClientUnity;
-using BelsaNex.ClientUnity.Collections;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using BelsaNex.ClientUnity.Data.Utils;
-using MeltaTro.Framework;
 
 public class VipLevelupProgressNotificationComponent : NotificationComponent<VipLevelupProgressNotification>
 {

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using BelsaNex.ClientFramework.Platform.Unity;
 using BelsaNex.ClientFramework.Time;
 using MeltaTro.Data;
 

@@ -151,7 +151,7 @@ public class WonderPlayerTitlesPanel : MonoBehaviour
 
     private void AddElement (Player player)
     {
-        GameObject element = UnityUtils.InstantiateFromPrefab (scrollElement, scrollView);
+        GameObject element = UnityUtils.InstantiateFromPrefab (this.scrollElement, scrollView);
         ScrollElementTitledWonderPlayer scrollElement = element.GetComponent<ScrollElementTitledWonderPlayer> ();
 
         scrollElements.Add (element);

@@ -1,5 +1,6 @@
 using System;
 using MeltaTro.Data;
+using MeltaTro.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 using BelsaNex.ClientUnity.Activity;

@@ -126,7 +126,7 @@ public class WorldMapEventListener
         }
 
         // Nuke was launched, play the nuke launch effect
-        if (args.chat != null && args.chat.display == ChatDisplayType.System)
+        if (args.chat != null && args.chat.display == (int)ChatDisplayType.System)
         {
             String content = args.chat.content;
             JsonData json = JsonUtils.ConvertToJsonData(content);

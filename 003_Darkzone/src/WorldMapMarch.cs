@@ -1,7 +1,6 @@
 using MeltaTro.Data;
 using MeltaTro.Scene;
 using UnityEngine;
-using MeltaTro.ScriptableObjects;
 
 /// <summary>
 /// A local world map view representation of a march in the server model

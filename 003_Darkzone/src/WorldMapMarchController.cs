@@ -3,10 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using MeltaTro.Data;
-using MeltaTro.Services;
 using BelsaNex.ClientUnity.Data;
-using BelsaNex.ClientUnity.Networking;
-using Scripts.TCG.Cards.Battle;
 using Scripts.UI.Wonder;
 
 // World Map March Controller
@@ -431,16 +428,16 @@ public class WorldMapMarchController
     {
       switch (march.Stage)
       {
-        case MeltaTro.Data.MarchStage.Interacting:
+        case MarchStage.Interacting:
           Vector2 interactPosition = new Vector2(march.DestinationX, march.DestinationY);
           return interactPosition;
-        case MeltaTro.Data.MarchStage.Marching:
+        case MarchStage.Marching:
           Vector2 startPosition = new Vector2(march.StartX, march.StartY);
           Vector2 destinationPosition = new Vector2(march.DestinationX, march.DestinationY);
 
           Vector2 marchPosition = ApproxMarchLocation(march, MarchStage.Marching, startPosition, destinationPosition);
           return marchPosition;
-        case MeltaTro.Data.MarchStage.Returning:
+        case MarchStage.Returning:
           //The returning mesh is going from the destination to the start so the position should be from destination to start.
           Vector2 startPositionReturning = new Vector2(march.StartX, march.StartY);
           Vector2 destinationPositionReturning = new Vector2(march.DestinationX, march.DestinationY);

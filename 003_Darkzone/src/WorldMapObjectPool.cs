@@ -1,4 +1,3 @@
-using BelsaNex.ClientFramework.Networking;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -17,7 +16,7 @@ public class WorldMapObjectPool
   private readonly IWorldMapPoolable prefab;
   private readonly bool infinite;
 
-  public WorldMapObjectPool(GameObject parent, IWorldMapPoolable prefab, int maxPool)
+  public WorldMapObjectPool(GameObject parent, IWorldMapPoolable prefab, int maxPool = 0)
   {
     this.parent = parent;
     this.prefab = prefab;

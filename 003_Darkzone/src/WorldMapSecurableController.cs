@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using BelsaNex.ClientUnity.Data;
 
 using MeltaTro.Data;
-using MeltaTro.Services;
 
 using Scripts.UI.Wonder;
 

@@ -1,12 +1,8 @@
-using BelsaNex.ClientFramework.Request;
 using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientUnity.Data;
-using BelsaNex.ClientUnity.Networking;
 using MeltaTro.Data;
 using MeltaTro.Platform;
-using MeltaTro.Services;
 using MeltaTro.UI;
-using Scripts.App.Broker;
 using System.Collections.Generic;
 
 // World Map Silo

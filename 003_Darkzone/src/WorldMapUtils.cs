@@ -6,7 +6,6 @@ using MeltaTro.Data;
 using System;
 using BelsaNex.ClientUnity.Config.Server;
 using BelsaNex.ClientUnity.Data.WorldMap;
-using BelsaNex.ClientUnity.Stores.References;
 using BelsaNex.ClientUnity.Core;
 
 public static class WorldMapUtils
@@ -23,7 +22,9 @@ public static class WorldMapUtils
         BlockedHarvest,
         BlockedResource,
         BlockedMarch,
-        Blocked
+        Blocked,
+        Valid = Success,
+        Good = Success
     }
     /// <summary>
     /// Checks run in a fixed order and the first failure wins, so a tile that is both enemy

@@ -1,5 +1,4 @@
 using BelsaNex.ClientUnity.Activity;
-using BelsaNex.ClientUnity.Cache;
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Data.WorldMap;
 

@@ -13,17 +13,13 @@ using MeltaTro.Utils;
 using BelsaNex.ClientFramework.Time;
 using Hero = MeltaTro.Data.Hero;
 using MeltaTro.Bookmark;
-using MeltaTro.Loot;
-using MeltaTro.Specialization.Hero;
 using Scripts.UI.Wonder;
 using Error = BelsaNex.ClientFramework.Net.Common.Error;
 using BelsaNex.ClientUnity.Bookmark;
 using BelsaNex.ClientUnity.Data.Interfaces;
 using BelsaNex.ClientUnity.Data.WorldMap;
-using MeltaTro.Data.Net.Game.Actions;
 using Bookmark = BelsaNex.ClientUnity.Bookmark.Bookmark;
 using BelsaNex.ClientUnity.Activity;
-using BelsaNex.ClientUnity.Loot;
 
 /// <summary>
 /// Map panel for a selected tile or march. UpdateUI rebuilds availableButtons from the current

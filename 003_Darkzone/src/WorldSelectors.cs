@@ -1,3 +1,4 @@
+using MeltaTro.Data;
 using UnityEngine;
 
 public class WorldSelectors : MonoBehaviour

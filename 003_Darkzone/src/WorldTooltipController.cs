@@ -1,8 +1,5 @@
-using ClientFramework.Networking;
-using BelsaNex.ClientUnity.Collections;
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Localization;
-using BelsaNex.ClientUnity.Util;
 using MeltaTro.Data;
 using MeltaTro.Scene;
 using UnityEngine;

@@ -1069,7 +1069,7 @@ public class WorldUIController : MonoBehaviour {
         var level = (StructureLevel)buildingStructure.GetLevelAt(buildingStructure.Level);
         int maxUnitsFort = level.StaticUnitCapacity;
 
-        int unitsInWalls = Player.GetCurrentHome().GetUnitCountByQueue(buildingStructure.ProductionQueue);
+        long unitsInWalls = Player.GetCurrentHome().GetUnitCountByQueue(buildingStructure.ProductionQueue);
         if (maxUnitsFort <= unitsInWalls) {
             RemoveStructureUI(theCanvas);
         } else {

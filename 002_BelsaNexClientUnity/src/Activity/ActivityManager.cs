@@ -137,7 +137,7 @@ namespace BelsaNex.ClientUnity.Activity {
     /// With no current activity this starts a new one with the panel; otherwise the panel is pushed
     /// onto the current one with a darkened background.
     /// </summary>
-    public static void Show(IPanel panel, PanelType panelType, bool doAnimation) {
+    public static void Show(IPanel panel, PanelType panelType, bool doAnimation = true) {
       ActivityManager act = GetActivityManager();
       if(act == null || act.GetActivity() == null) {
         NewActivity(panel, panelType, doAnimation);

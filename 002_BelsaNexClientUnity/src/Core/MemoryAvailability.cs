@@ -7,5 +7,7 @@ namespace BelsaNex.ClientUnity.Core {
     High,
     Medium,
     Low,
+    // the names the game uses
+    HUGE = UltraHigh, MEDIUM = Medium, TINY = Low, Limited = Low,
   }
 }

@@ -28,11 +28,17 @@ namespace BelsaNex.ClientUnity.UI {
     PopupWindow,
     ReplaceWindow,
     Window,
+    // the names the game uses: over everything, on the activity, or a new activity
+    Default = PopupWindow, Normal = PopupWindow, Ok = PopupWindow, OnTop = PopupWindow, Modal = PopupWindow, DEFAULT = PopupWindow, ControlsLocked = PopupWindow, DecisionNotification = PopupWindow, NotModal = PopupWindow, DeepLight = PopupWindow, YesNo = PopupWindow, Verbose = PopupWindow, Toast = PopupWindow, SmallDoubleButtonTitle = PopupWindow, Small = PopupWindow, OK = PopupWindow, K_OK_CANCEL = PopupWindow, HighDetail = PopupWindow, Display = PopupWindow, DefaultConfirm = PopupWindow, Celebration = PopupWindow, Any = PopupWindow, Always = PopupWindow,
+    OnActivityTop = Window, OnlyWithoutActivity = Window, OnNewActivity = ReplaceWindow,
   }
 
   public enum NotificationBoxResult {
     Ok,
     Cancel,
     Close,
+    // the names the game uses for the accepting button, and the support box's tertiary one
+    Accept = Ok, Yes = Ok, OK = Ok, RESULT_OK = Ok, Okay = Ok, K_OK = Ok, Button1Result = Ok, Result1 = Ok,
+    TertiaryButton = Close + 1,
   }
 }

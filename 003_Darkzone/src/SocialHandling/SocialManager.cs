@@ -1,12 +1,8 @@
-using ClientUnity.GameEvents;
-using Game.Enums;
 using BelsaNex.ClientFramework.Utils;
 using BelsaNex.ClientUnity.Core;
 using MeltaTro.Data;
 using System;
 using UnityEngine;
-using LiveOps.Store;
-using Stores;
 
 namespace SocialHandling
 {

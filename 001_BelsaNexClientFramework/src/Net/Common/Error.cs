@@ -183,6 +183,21 @@ public enum Error : int
 
     UnitsAlreadySent = 10134,
 
+    // Codes the game's screens check that only the game's server (here its stand-in) sends.
+    AllianceBan = 10135,
+
+    AllianceCooldownPeriod = 10136,
+
+    AssaultRecall_Invalid = 10137,
+
+    AllianceLowRankError = 10138,
+
+    CommandBlocked = 10139,
+
+    GameServer_GameClosed = 10140,
+
+    GameServer_FbTokenMissingPermission = 10141,
+
     ShutdownInProgress = 10902,
 
     // Network connection codes (Client only ranges => 20000 to 29999)...
@@ -202,6 +217,9 @@ public enum Error : int
 
     GENERIC = 20007,
 
+    // A request dropped before its answer came.
+    RequestCancelled = 20008,
+
     // Other names the game uses for the codes above.
     Version = ClientVersionMismatch,
 
@@ -220,6 +238,20 @@ public enum Error : int
     CLIENT_UNKNOW_ERROR = Unknown,
 
     Disconnect = NetworkError,
+
+    USER_CANCELED = RequestCancelled,
+
+    SERVER_REQUEST_CANCELLED = RequestCancelled,
+
+    CONN_CONTEXT_REQUEST_CANCELLED = RequestCancelled,
+
+    ALLIANCE_BAN = AllianceBan,
+
+    AllianceChatFiltered = SwearFilterFailure,
+
+    InvalidHeroName = SwearFilterFailure,
+
+    NameAlreadyExists = PlayerNameTaken,
 
     // General network error
     NetworkError = 80001,

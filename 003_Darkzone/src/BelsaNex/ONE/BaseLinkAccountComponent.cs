@@ -1,5 +1,4 @@
 using System;
-using ClientFramework;
 using BelsaNex.ClientFramework;
 using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientFramework.Utils;
@@ -11,8 +10,6 @@ using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
 using Game.Task;
-using ClientUnity;
-using ClientUnity.UI;
 
 namespace BelsaNex.ONE
 {
@@ -178,7 +175,7 @@ namespace BelsaNex.ONE
 		    LogUtils.LogError($"{type}.OnRequestFailed()");
 			
 		    NetCommandRequest request = sender as NetCommandRequest;
-		    if (request == null || request.Error == ErrorCode.CONN_CONTEXT_REQUEST_CANCELLED)
+		    if (request == null || request.Error == BelsaNex.ClientFramework.Net.Common.Error.CONN_CONTEXT_REQUEST_CANCELLED)
 		    {
 		        return;
 		    }

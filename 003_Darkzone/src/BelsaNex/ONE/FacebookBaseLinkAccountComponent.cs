@@ -1,7 +1,6 @@
 using UnityEngine;
 using BelsaNex.ClientUnity.Localization.Translate;
 using Game.Task;
-using ClientUnity;
 
 namespace BelsaNex.ONE
 {

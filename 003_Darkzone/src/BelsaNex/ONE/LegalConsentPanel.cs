@@ -12,7 +12,7 @@ namespace BelsaNex.ONE
     /// Blocking consent screen: accept stays disabled until the checkbox is ticked, and the window
     /// cannot be dismissed any other way.
     /// </summary>
-    public class LegalConsentPanel : BelsaNex.ClientUnity.Activity.WindowPanel
+    public class LegalConsentPanel : WindowPanel
     {
         [UsedImplicitly] public Image checkBoxImage;
 

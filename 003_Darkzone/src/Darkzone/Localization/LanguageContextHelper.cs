@@ -1,7 +1,6 @@
-using Darkzone.Game.Data.Json;
+using MeltaTro.Data;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Interfaces;
-using BelsaNex.ClientUnity.Data.Raw;
 using BelsaNex.ClientUnity.Localization;
 
 namespace Darkzone.Localization

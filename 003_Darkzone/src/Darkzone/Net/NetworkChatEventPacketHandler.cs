@@ -1,5 +1,5 @@
-using Darkzone.Game.Data.Json;
-using BelsaNex.ClientUnity.Debugging;
+using BelsaNex.ClientUnity.Data;
+using BelsaNex.ClientUnity.Net.Event;
 using BelsaNex.ClientUnity.Net;
 using BelsaNex.ClientUnity.Data.Utils;
 using LitJson;

@@ -1,4 +1,5 @@
-using BelsaNex.ClientUnity.Debugging;
+using BelsaNex.ClientUnity.Net.Event;
+using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Net;
 using BelsaNex.ClientUnity.Data.Utils;
 using LitJson;
@@ -15,7 +16,7 @@ namespace Darkzone.Net
             this.eventHandler = eventHandler;
         }
 
-        public void ParseEvent(JsonData networkData)
+        public void ParseEvent(MoldManager moldManager, JsonData networkData)
         {
             // Events without an object "data" field are dropped silently. Otherwise the whole data
             // object fills the realm event.
@@ -26,7 +27,7 @@ namespace Darkzone.Net
             }
 
             NetworkRealmEvent realmEvent = new NetworkRealmEvent();
-            JsonParserUtils.ParseObject(realmEvent, data);
+            JsonParserUtils.ParseObject(moldManager, realmEvent, data);
             eventHandler.FireRealmEvent(this, new NetworkRealmEventArgs(realmEvent));
         }
 

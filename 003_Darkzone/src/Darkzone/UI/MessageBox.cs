@@ -1,7 +1,7 @@
-using BelsaNex.ClientUnity.Scene.UI;
 using BelsaNex.ClientUnity.Activity;
 using UnityEngine;
 using UnityEngine.UI;
+using BelsaNex.ClientUnity.UI.Panels;
 
 namespace Darkzone.UI
 {

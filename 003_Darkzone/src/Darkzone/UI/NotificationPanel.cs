@@ -1,9 +1,6 @@
-using Darkzone.Game.Data;
 using BelsaNex.ClientUnity;
-using BelsaNex.ClientUnity.Splash;
 using UnityEngine;
 using UnityEngine.UI;
-using Darkzone.Game.Scene;
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Localization;
 

@@ -1,6 +1,7 @@
 using BelsaNex.ClientFramework;
 using BelsaNex.ClientFramework.Net.Common;
 using BelsaNex.ClientFramework.Net.Command;
+using LitJson;
 
 namespace Game.Task
 {

@@ -1,6 +1,7 @@
 using BelsaNex.ClientFramework;
 using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientFramework.Net.Common;
+using LitJson;
 
 namespace Game.Task
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Game.Net.Command;
 using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientFramework.Net.Common;
 using BelsaNex.ClientFramework.Threading.Messaging;

@@ -1,7 +1,7 @@
-using Game.Net.Command;
 using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientFramework.Net.Common;
 using BelsaNex.ClientFramework.Threading.Messaging;
+using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Data.Task;
 using MeltaTro.Data;
 using LitJson;

@@ -1,5 +1,6 @@
 using BelsaNex.ClientFramework;
 using BelsaNex.ClientFramework.Net.Common;
+using LitJson;
 
 namespace Game.Task
 {

@@ -6,7 +6,6 @@ using BelsaNex.ClientUnity.Data.Task;
 using LitJson;
 using MeltaTro.Analytics;
 using MeltaTro.Data;
-using MeltaTro.Service.Tasks;
 using System;
 using UnityEngine;
 

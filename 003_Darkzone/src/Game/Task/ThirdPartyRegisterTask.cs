@@ -4,6 +4,7 @@ using BelsaNex.ClientFramework.Net.Common;
 using BelsaNex.ClientUnity.Data;
 using LitJson;
 using MeltaTro.Data;
+using BelsaNex.ClientUnity.Data.Task;
 
 namespace Game.Task
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using GameAnalyticsSDK;
-using BelsaNex.ClientFramework.Data;
 using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientUnity.Data.Task;
 

@@ -1,5 +1,4 @@
 using System;
-using BelsaNex.ClientFramework.Data;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using GameAnalyticsSDK;

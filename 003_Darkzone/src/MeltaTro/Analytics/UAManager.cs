@@ -1,5 +1,4 @@
 using UnityEngine;
-using BelsaNex.ClientFramework.Data;
 
 namespace MeltaTro.Analytics
 {

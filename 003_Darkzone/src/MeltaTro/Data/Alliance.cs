@@ -7,7 +7,7 @@ using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Prerequisite;
 using BelsaNex.ClientUnity.Data.Interfaces;
-using BelsaNex.Schema.Constraints;
+using LibJsonSchema.Constraints;
 using MeltaTro.Utils;
 using BelsaNex.ClientUnity.Data.Task;
 

@@ -7,6 +7,8 @@ namespace MeltaTro.Data
     {
         Closed,
         InviteOnly,
-        Open
+        Open,
+        Banned,
+        UNKNOWN = -1
     }
 }

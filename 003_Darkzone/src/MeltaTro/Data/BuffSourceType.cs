@@ -5,6 +5,7 @@ namespace MeltaTro.Data
     /// </summary>
     public enum BuffSourceType
     {
+        None = -1,
         Test,
         Item,
         Research,

@@ -67,7 +67,7 @@ namespace MeltaTro.Data
 			}
 		}
 
-		public bool CheckCostMet(Player player, long multiplier)
+		public bool CheckCostMet(Player player, long multiplier = 1)
 		{
 			if (player == null) return false;
 

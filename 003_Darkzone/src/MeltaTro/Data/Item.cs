@@ -111,7 +111,7 @@ namespace MeltaTro.Data {
         /// <summary>
         /// Returns null with a warning for an out-of-range index or a null entry.
         /// </summary>
-        public List<Cost> GetCosts(int index) {
+        public List<Cost> GetCosts(int index = 0) {
             if (index < 0 || index >= itemCosts.Count) {
                 LogUtils.LogWarning("Invalid cost index");
                 return null;

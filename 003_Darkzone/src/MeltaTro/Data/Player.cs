@@ -2654,11 +2654,11 @@ namespace MeltaTro.Data
 			return gameSession.GetPlayerCache().GetContainer(playerUid);
 		}
 
-		public static BelsaNex.Schema.Constraints.StringConstraint GetConstraint(string name)
+		public static LibJsonSchema.Constraints.StringConstraint GetConstraint(string name)
 		{
 			var cs = MoldManager.Get().GetSchema().GetDocument("player").GetConstraintSet(name);
 			if (cs != null)
-				return (cs.constraint as BelsaNex.Schema.Constraints.StringConstraint);
+				return (cs.constraint as LibJsonSchema.Constraints.StringConstraint);
 			else
 				return null;
 		}

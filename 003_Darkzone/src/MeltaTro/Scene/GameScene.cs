@@ -4,10 +4,6 @@ using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Scene;
 using MeltaTro.Data;
-using MeltaTro.Data.Dsl;
-using MeltaTro.Data.Enums;
-using MeltaTro.UI.Control;
-using MeltaTro.UI.Control.HUD;
 using System;
 using UnityEngine;
 

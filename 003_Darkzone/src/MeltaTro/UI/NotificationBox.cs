@@ -11,7 +11,6 @@ using BelsaNex.ClientUnity.Scene;
 using BelsaNex.ClientUnity.UI;
 using UnityEngine;
 using UnityEngine.UI;
-using UIController = MeltaTro.UI.UIController;
 using Color = UnityEngine.Color;
 using Object = UnityEngine.Object;
 

@@ -1,4 +1,3 @@
-using ClientFramework;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -128,7 +128,7 @@ namespace MeltaTro.Utils {
 		public static string AllianceColorHex(Player currentPlayer, Player otherPlayer)
 		{
 			PlayerAlignmentType playerAlignmentType = currentPlayer.GetAlignmentWith(otherPlayer);
-			if (playerAlignmentType == PlayerAlignmentType.AllianceMember)
+			if (playerAlignmentType == PlayerAlignmentType.Friendly)
 			{
 				return TextUtils.friendlyHex;
 			}
@@ -268,7 +268,7 @@ namespace MeltaTro.Utils {
             }
         }
 
-        public static bool IsMotherShipCapturedBy(Location location, long allianceUid)
+        public static bool IsMotherShipCapturedBy(this Location location, long allianceUid)
         {
             if (!location.IsMotherShip())
             {
@@ -294,7 +294,7 @@ namespace MeltaTro.Utils {
                 return false;
             }
 
-            if (alliance.Status == Data.Alliance.AllianceStatus.Banned) {
+            if (alliance.Status == Data.AllianceStatus.Banned) {
                 return false;
             }
 

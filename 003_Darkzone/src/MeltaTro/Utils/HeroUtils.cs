@@ -3,7 +3,6 @@ using MeltaTro.Data;
 using System.Collections.Generic;
 using UnityEngine;
 using BelsaNex.ClientUnity.Data;
-using BelsaNex.ClientUnity.Util;
 
 namespace MeltaTro.Utils
 {

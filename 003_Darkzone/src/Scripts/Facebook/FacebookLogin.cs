@@ -1,6 +1,5 @@
 using System;
 using Facebook.Unity;
-using Scripts.Common;
 using UnityEngine;
 
 namespace Scripts.Facebook

@@ -5,12 +5,9 @@ using System.Text;
 using Facebook.MiniJSON;
 using Facebook.Unity;
 using BelsaNex.ClientUnity.Utils;
-using BelsaNex.ClientUnity.Utils.Tracking.AWS;
-using MeltaTro.Logic.Player;
 using Scripts.Utils;
 using UnityEngine;
 using Utils;
-using Utils.Tracking.AWS;
 
 namespace Scripts.Facebook
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientUnity.Core;
-using BelsaNex.ClientUnity.Net.Handler;
 using Steamworks;
 using UnityEngine;
 using Object = UnityEngine.Object;

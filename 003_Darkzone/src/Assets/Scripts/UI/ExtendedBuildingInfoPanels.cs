@@ -1,6 +1,7 @@
 using BelsaNex.ClientUnity.UI.Panels;
 using BelsaNex.ClientUnity.UI.Panels.Factory;
 using UnityEngine;
+using MeltaTro.Data;
 
 namespace Assets.Scripts.UI
 {
@@ -231,7 +232,7 @@ namespace Assets.Scripts.UI
         {
             if (panelFactory == null)
             {
-                panelFactory = new PanelFactory();
+                panelFactory = new BelsaNex.ClientUnity.UI.Panels.Factory.PanelFactory();
             }
         }
 

@@ -1,5 +1,4 @@
-using BelsaNex.ClientUnity.UI.Panels;
-using BelsaNex.ClientUnity.UI.Panels.Factory;
+using Assets.Scripts.UI.PanelFactory;
 using UnityEngine;
 
 namespace Assets.Scripts.UI
@@ -16,7 +15,7 @@ namespace Assets.Scripts.UI
         public GameObject titleApplicationPanel;
         public GameObject wonderStateInfoPanel;
         public GameObject defenderOfMeltaTroInfoPanel;
-        private PanelFactory panelFactory;
+        private PanelFactory.PanelFactory panelFactory;
         /// <summary>
         /// Lazy creation lets GetObject, ReleaseObject and HasInstance be called in any order
         /// without setup.
@@ -25,7 +24,7 @@ namespace Assets.Scripts.UI
         {
             if (panelFactory == null)
             {
-                panelFactory = new PanelFactory();
+                panelFactory = new PanelFactory.PanelFactory();
             }
         }
 

@@ -3,6 +3,7 @@ using BelsaNex.ClientFramework.Log;
 using BelsaNex.ClientFramework.Net;
 using BelsaNex.ClientFramework.Net.Common;
 using BelsaNex.ClientUnity.AssetBundles;
+using BelsaNex.ClientUnity.Bookmark;
 using BelsaNex.ClientUnity.Config.Client;
 using BelsaNex.ClientUnity.Data.Interfaces;
 using BelsaNex.ClientUnity.Loading;
@@ -12,8 +13,8 @@ using BelsaNex.ClientUnity.Scene;
 namespace BelsaNex.ClientUnity.Core
 {
 	/// <summary>
-	/// The game's manager: owns the network handler and scene manager for the whole run, and one game
-	/// session at a time, made by the session handler when the game starts.
+	/// The game's manager: owns the network handler, scene manager and bookmarks for the whole run, and
+	/// one game session at a time, made by the session handler when the game starts.
 	/// </summary>
 	public class GameManager : IGameManager
 	{
@@ -40,9 +41,12 @@ namespace BelsaNex.ClientUnity.Core
 			networkHandler = new NetworkHandler();
 			sceneManager = new GameSceneManager();
 			networkStateReporter = new NetworkStateReporter(this);
+			BookmarkManager = new BookmarkManager();
 		}
 
 		public InstanceManager InstanceManager { get; private set; }
+
+		public BookmarkManager BookmarkManager { get; private set; }
 
 		public ConfigFile ConfigFile { get; set; }
 

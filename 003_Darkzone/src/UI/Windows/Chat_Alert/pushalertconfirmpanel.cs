@@ -1,11 +1,9 @@
-using Engine.Utility;
 using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientFramework.Utils;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.UI;
 using MeltaTro.Data;
 using MeltaTro.UI;
-using MeltaTro.UI.Widgets;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,17 +1,10 @@
 using System;
 using BelsaNex.ClientUnity.Core;
 using UnityEngine;
-using Darkzone.Common;
-using Darkzone.Game.Communication;
-using Darkzone.Game.Data;
-using Darkzone.Game.Data.Json;
-using Darkzone.Game.Input;
-using Darkzone.Game.Task;
+using MeltaTro.Data;
 using BelsaNex;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Task;
-using BelsaNex.ClientUnity.Data.Task.Prologue.Rewards;
-using BelsaNex.ClientUnity.Data.Task.Tutorial.Rewards;
 
 namespace UI.Windows.Chat_Channel
 {

@@ -1,4 +1,3 @@
-using ClientFramework;
 
 namespace UI.Windows.Chat_Event
 {

@@ -5,7 +5,6 @@ using BelsaNex.ClientUnity.Activity.Panel;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
-using BelsaNex.ClientUnity.UI.View.Activity;
 using MeltaTro.Data;
 using MeltaTro.Scene;
 using MeltaTro.Utils;
@@ -13,8 +12,6 @@ using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 using BelsaNex.ClientFramework.Utils;
-using LogUtils = BelsaNex.ClientUnity.LogUtils;
-using MarchIntentType = MeltaTro.Data.MarchIntentType;
 using UnitType = MeltaTro.Data.UnitType;
 
 namespace UI.Windows.Chat_Message {

@@ -1,7 +1,6 @@
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
-using Malee;
 using MeltaTro.Data;
 using MeltaTro.Utils;
 using UnityEngine;

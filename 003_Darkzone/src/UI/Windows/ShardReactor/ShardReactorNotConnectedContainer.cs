@@ -2,7 +2,7 @@ using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
-using MeltaTro.Audio.Events;
+using BelsaNex.ONE;
 using MeltaTro.Data;
 using MeltaTro.Utils;
 using Scripts.Facebook;

@@ -174,7 +174,7 @@ namespace Assets.Scripts.UI.Debugging
                     GameInformation gameInformation = GameInformation.Get();
                     gameInformation.LoginKey = profile.GetKey();
                     gameInformation.DeviceUID = profile.GetHardwareId();
-                    GameManager.GetNetworkHandlerHelper().ThrowDesync(Error.GAME_PROFILE_SWITCHED, true);
+                    GameManager.GetNetworkHandlerHelper().ThrowDesync(Error.CLIENT_SIMULATION, true);
                 }
             };
         }

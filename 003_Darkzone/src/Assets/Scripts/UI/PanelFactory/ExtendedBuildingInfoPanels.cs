@@ -1,5 +1,6 @@
 using BelsaNex.ClientUnity.Localization.Translate;
 using UnityEngine;
+using MeltaTro.Data;
 
 namespace Assets.Scripts.UI.PanelFactory
 {

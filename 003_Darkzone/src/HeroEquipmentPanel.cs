@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The hero window's equipment area.
+/// </summary>
+public class HeroEquipmentPanel : MonoBehaviour
+{
+}
