@@ -11,6 +11,7 @@ using MeltaTro.Data;
 /// </summary>
 public class BaseConfirmPanel : StandardPanel
 {
+	public PanelHeader headerPanel;
 	public Text timerText;
 	public Image selectedBackgroundImage;
 	public Image selectedItemImage;

@@ -29,7 +29,7 @@ public class CityShieldHUDPanel : MonoBehaviour {
     {
         CityBuffEventArgs cityBuffEvent = (CityBuffEventArgs) e;
         // Other city buff types are ignored; only shield changes can alter the marker.
-        if (cityBuffEvent.CityBuffType == CityBuffEventType.Shield)
+        if (cityBuffEvent.CityBuffType == CityBuffType.Shield)
         {
             RefreshHUD();
         }

@@ -4,5 +4,6 @@
 public enum CityType
 {
 	home,
-	outpost
+	outpost,
+	FORTRESS = home
 }

@@ -9,5 +9,6 @@ public enum CombatOutcome
     DrawPower,
     VictoryPower,
     DefeatPower,
-    Error
+    Error,
+    None
 }

@@ -364,12 +364,12 @@ public static class CostUtils {
 		new CostTimeBand (180, 3, 0),
 	};
 
-	public static long GetTimeCost(long seconds, bool unit) {
+	public static long GetTimeCost(long seconds, bool unit = false) {
 		return GetTimeCost (seconds, unit ? UnitTimeBands : TimeBands);
 	}
 
     // Alms (formally Alliance) are 25 times the price of GetTimeCost
-	public static long GetTimeAllianceCost(long seconds, bool unit)
+	public static long GetTimeAllianceCost(long seconds, bool unit = false)
 	{
 		// Alliance cost is a flat 25 times the time cost, e.g. 260 becomes 6500.
 		long gemCost = GetTimeCost (seconds, unit ? UnitTimeBands : TimeBands);

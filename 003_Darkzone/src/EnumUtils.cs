@@ -1846,7 +1846,7 @@ public static class EnumUtils
         return null;
     }
 
-    public static string GetHeroThumbnailAvatarSpriteName(HeroAvatarType heroAvatarType)
+    public static string GetHeroThumbnailAvatarSpriteName(this HeroAvatarType heroAvatarType)
     {
         switch (heroAvatarType)
         {
@@ -3953,7 +3953,7 @@ public static class EnumUtils
     /// "research_notes" is accepted as a second name for the armory blueprints item. Several server
     /// strings spell resource as "resoure", and matching is exact.
     /// </summary>
-    public static ItemType GetItemTypeFromSubtype(string subtype)
+    public static ItemType GetItemTypeFromSubtype(this string subtype)
     {
         switch (subtype)
         {

@@ -8,6 +8,7 @@ using BelsaNex.ClientUnity.Loading;
 using BelsaNex.ClientUnity.Net.Event;
 using BelsaNex.ClientUnity.Net.Session;
 using BelsaNex.ClientUnity.Scene;
+using MeltaTro.ChatSystem;
 using MeltaTro.Data;
 
 /// <summary>
@@ -36,6 +37,7 @@ public class GameSession : IGameSession
 	public WatcherManager watcherManager;
 	public RealmController realmController;
 	public NetProcessor netProcessor;
+	public ChatManager chatManager;
 
 	public GameSession(IGameManager gameManager)
 	{
@@ -78,6 +80,7 @@ public class GameSession : IGameSession
 		playerCache = new PlayerSystemCache();
 		toplistCache = new ToplistSystemCache();
 		playerEvents = new PlayerEvents();
+		chatManager = new ChatManager();
 		gameManager.GetSceneManager().SceneStartEvent += OnSceneStart;
 	}
 
@@ -112,10 +115,12 @@ public class GameSession : IGameSession
 	}
 
 	/// <summary>
-	/// Called by the player's controller once the scene is initialised for the player.
+	/// Called by the player's controller once the scene is initialised for the player: the chat rooms
+	/// are set up for the player, then the player's listeners are told.
 	/// </summary>
 	public void OnPlayerInitialised()
 	{
+		chatManager.Init();
 		if (PlayerInitEvent != null)
 		{
 			PlayerInitEvent(this, EventArgs.Empty);
@@ -223,6 +228,7 @@ public class GameSession : IGameSession
 		gameManager.GetSceneManager().SceneStartEvent -= OnSceneStart;
 		loadingManager.LoadingCompleted -= OnLoadingCompleted;
 		loadingManager.Dispose();
+		chatManager.Dispose();
 		SetPlayer(null);
 		resourceProducer.Dispose();
 		networkEventHandler.Dispose();

@@ -1,3 +1,4 @@
+using BelsaNex.ClientUnity.Data;
 /// <summary>
 /// One-time notice about security stations, shown only when the server has no record of this
 /// tutorial yet.

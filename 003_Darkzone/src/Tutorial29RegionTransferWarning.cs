@@ -1,3 +1,4 @@
+using BelsaNex.ClientUnity.Data;
 /// <summary>
 /// One-time region-transfer warning; the server record made by the task keeps it from showing more
 /// than once.

@@ -1,5 +1,6 @@
 using System;
 using MeltaTro.Data;
+using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Data.Task;
 using UnityEngine.UI;
 using UnityEngine;
@@ -247,7 +248,7 @@ public class Tutorial2MainObjective : TutorialBase
     {
         tutorialController.tutorial2TapCollectReward.SetActive(true);
         var objectiveMold = BelsaNex.ClientUnity.Data.MoldManager.Get().GetMold<BelsaNex.ClientUnity.Data.ObjectiveMold>("objective_hydroponicfarm");
-        var collectButton = tutorialController.DisplayObjectiveCollectRewardIndicator(objectiveMold, 1, rewardMessage);
+        var collectButton = tutorialController.DisplayObjectiveCollectRewardIndicator((Objective) objectiveMold, 1, rewardMessage);
         // The highlight follows the button's "Collect Text" child; the lookup depends on that
         // child keeping this name.
         tutorialController.tutorialOverlay.SetTrackedCanvasObject(collectButton.transform.Find("Collect Text").gameObject);

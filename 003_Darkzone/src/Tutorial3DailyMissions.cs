@@ -1,3 +1,4 @@
+using BelsaNex.ClientUnity.Data;
 /// <summary>
 /// One-time daily missions notice; executing the task records it on the server so it shows only
 /// once.

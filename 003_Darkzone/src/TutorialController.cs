@@ -1169,7 +1169,7 @@ public class TutorialController : MonoBehaviour
         return slotPosition;
     }
 
-    public int AddIndicatorToSpecificSlotOrStructure(string plotTapString, string structureTapString, SlotType slotType, StructureType? structureType)
+    public int AddIndicatorToSpecificSlotOrStructure(string plotTapString, string structureTapString, SlotType slotType, StructureType? structureType = null)
     {
         return AddIndicatorToSpecificSlotOrStructure(plotTapString, structureTapString, slotType, structureType,
             Vector3.zero, TutorialOffsets.GetStandardPlotOffset());
@@ -1264,7 +1264,7 @@ public class TutorialController : MonoBehaviour
     /// Hiding the overlay also drops its tracked object, so a stale target is not followed next
     /// time. The block argument is not applied here.
     /// </summary>
-    public void UpdateTutorialOverlay(bool overlay, bool block, bool spotlight, bool mask)
+    public void UpdateTutorialOverlay(bool overlay, bool block, bool spotlight, bool mask = false)
     {
         if (tutorialOverlay != null)
         {

@@ -24,6 +24,11 @@ public class TutorialEventSlotArgs : TutorialEventArgs
 		return slotType == type && isSelected;
 	}
 
+	public bool Validate(SlotType type, bool selected)
+	{
+		return slotType == type && isSelected == selected;
+	}
+
 	public bool Validate(SlotType type, int position, bool selected)
 	{
 		return slotType == type && slotPosition == position && isSelected == selected;

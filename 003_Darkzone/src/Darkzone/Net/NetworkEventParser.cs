@@ -1,6 +1,7 @@
 using BelsaNex.ClientUnity.Data.Utils;
 using BelsaNex.ClientUnity.Net;
 using LitJson;
+using BelsaNex.ClientUnity.Net.Event;
 
 namespace Darkzone.Net
 {

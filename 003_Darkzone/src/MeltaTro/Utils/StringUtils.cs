@@ -9,7 +9,7 @@ namespace MeltaTro.Utils
 {
     public static class StringUtils
     {            
-        public static string FirstLetterUpperCase(string str)
+        public static string FirstLetterUpperCase(this string str)
         {
             // Expects at least one character: an empty string throws on str[0] and null throws.
             // For example, "hELLO" becomes "Hello".
