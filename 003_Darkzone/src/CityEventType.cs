@@ -15,4 +15,10 @@ public enum CityEventType
 	CityPlacedInRealm,
 	CityTeleported,
 	CityRelocated,
+	Relocated = CityRelocated,
+	Created = OutpostCreated,
+	Complete = OutpostCreated,
+	UpdateOutpostPanel = OutpostUpgraded,
+	CityDemolish = DemolishComplete,
+	CityDemolishedByEnemy = DestroyedOutpost,
 }

@@ -3,6 +3,7 @@ using BelsaNex.ClientUnity.Data.Task;
 using MeltaTro.Data;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientFramework.Time;
+using BelsaNex.ClientFramework.Net.Common;
 
 /// <summary>
 /// Grants the daily bonus reward named by the player's BonusDailyReward mold.

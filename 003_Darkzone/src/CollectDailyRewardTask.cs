@@ -3,6 +3,7 @@ using BelsaNex.ClientUnity.Data.Task;
 using MeltaTro.Data;
 using BelsaNex.ClientFramework.Utils;
 using BelsaNex.ClientFramework.Time;
+using BelsaNex.ClientFramework.Net.Common;
 
 /// <summary>
 /// Grants the daily reward locally, along with VIP points and streak counters.

@@ -4,6 +4,7 @@ using BelsaNex.ClientUnity.Data.Task;
 using MeltaTro.Data;
 using LitJson;
 using BelsaNex.ClientFramework.Threading.Messaging;
+using BelsaNex.ClientFramework.Net.Common;
 
 /// <summary>
 /// Collects the periodic reward. The server chooses which reward in the list is granted.

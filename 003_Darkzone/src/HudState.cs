@@ -14,5 +14,7 @@ public enum HudState
     TopView = World,
     WorldView = World,
     Main = World,
-    AboveGround = World
+    AboveGround = World,
+    WORLD_MAP = World,
+    Map = World
 }

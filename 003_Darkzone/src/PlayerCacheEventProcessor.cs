@@ -3,6 +3,7 @@ using BelsaNex.ClientUnity.Net;
 using BelsaNex.ClientUnity.Net.Notifications;
 using MeltaTro.Data;
 using UnityEngine;
+using BelsaNex.ClientUnity.Net.Event;
 
 public class PlayerCacheEventProcessor : INetEventProcessor
 {

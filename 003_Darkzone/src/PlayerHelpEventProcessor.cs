@@ -2,6 +2,7 @@ using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Net;
 using BelsaNex.ClientUnity.Net.Notifications;
 using MeltaTro.Data;
+using BelsaNex.ClientUnity.Net.Event;
 
 /// <summary>
 /// Records a helper on a known alliance help request; when the request belongs to the current

@@ -4,6 +4,7 @@ using MeltaTro.Data;
 using UnityEngine;
 using BelsaNex.ClientUnity.Data;
 using System.Collections.Generic;
+using BelsaNex.ClientUnity.Net.Event;
 
 /// <summary>
 /// Files a chat message under a conversation keyed by the other party's id, creating the
@@ -38,9 +39,9 @@ public class PlayerMessageEventProcessor : INetEventProcessor
         // If we don't, make one
         if (conversation == null)
         {
-            conversation = MoldManager.Get().GetMold<ConversationMold>("conversation");
+            conversation = (Conversation)MoldManager.Get().GetMold<ConversationMold>("conversation");
             conversation.Target = targetUID;
-            conversation.AddMessage(message);
+            conversation.AddMessage((Message)message);
             // The conversation is added before its name is known, so it may briefly show without a
             // name or icon.
             player.AddConversation(conversation);
@@ -65,7 +66,7 @@ public class PlayerMessageEventProcessor : INetEventProcessor
         // If we do, add the message to the conversation
         else
         {
-            Message mess = message;
+            Message mess = (Message)message;
             conversation.AddMessage(mess);
             PlayerEvents.FireConversationEvent(new ConversationMessageEventArgs(mess, conversation));
         }

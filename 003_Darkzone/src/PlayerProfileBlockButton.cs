@@ -25,15 +25,15 @@ public class PlayerProfileBlockButton : MonoBehaviour
     {
         icon.color = isEnabled ? Color.white : TextUtils.inactiveColor;
         var buttonType = isEnabled ? ButtonType.Normal : ButtonType.EmblemOverlayNull;
-        background.sprite = ButtonUtils.GetSprite(type: buttonType);
+        background.sprite = ButtonUtils.GetSprite(buttonType: buttonType);
 
         if (isEnabled)
         {
-            ButtonUtils.StandardSettings(b : button);
+            ButtonUtils.StandardSettings(button : button);
         }
         else
         {
-            ButtonUtils.DisabledSettings(b : button);
+            ButtonUtils.DisabledSettings(button : button);
         }
     }
 

@@ -1,6 +1,7 @@
 using BelsaNex.ClientUnity.Net;
 using BelsaNex.ClientUnity.Net.Notifications;
 using MeltaTro.Data;
+using BelsaNex.ClientUnity.Net.Event;
 
 /// <summary>
 /// Grants a pushed reward, shows a toast for it and fires a reward event. Missing event data is

@@ -7,6 +7,7 @@ using BelsaNex.ClientUnity.Net;
 using BelsaNex.ClientUnity.Localization.Translate;
 using BelsaNex.ClientUnity.Localization;
 using static MeltaTro.Data.AllianceHelpRequest;
+using BelsaNex.ClientUnity.Net.Event;
 
 /// <summary>
 /// Timed banner driven by Invoke: SlideOut and SlideIn reschedule each other, and each reschedule

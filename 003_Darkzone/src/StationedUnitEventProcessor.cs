@@ -3,6 +3,7 @@ using BelsaNex.ClientUnity.Net.Notifications;
 using MeltaTro.Data;
 using System;
 using System.Collections.Generic;
+using BelsaNex.ClientUnity.Net.Event;
 
 /// <summary>
 /// Deducts killed units from the stationed groups at the event's player and coordinates, records

@@ -147,9 +147,10 @@ public static class UnityUtils
 	/// </summary>
 	public static void RestartGame()
 	{
-		if (GameManager.Instance != null)
+		IGameManager gameManager = GameClient.GetManager();
+		if (gameManager != null)
 		{
-			GameManager.Instance.StopGame();
+			gameManager.StopGame();
 		}
 		SceneManager.LoadScene(LoginSceneName);
 	}

@@ -22,6 +22,8 @@ namespace UnityEngine.SceneManagement
 		public override int GetHashCode() => m_Name == null ? 0 : m_Name.GetHashCode();
 	}
 
+	public enum LoadSceneMode { Single }
+
 	public static class SceneManager
 	{
 		static readonly Dictionary<string, Type[]> s_RootComponents = new Dictionary<string, Type[]>();

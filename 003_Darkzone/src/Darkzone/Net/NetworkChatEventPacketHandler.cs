@@ -15,7 +15,7 @@ namespace Darkzone.Net
             this.eventHandler = eventHandler;
         }
 
-        public void ParseEvent(JsonData networkData)
+        public void ParseEvent(MoldManager moldManager, JsonData networkData)
         {
             // Events without an object "data" field are dropped without firing anything.
             JsonData data = networkData.Get("data");
@@ -29,7 +29,7 @@ namespace Darkzone.Net
             int uid = data.Get("uid").GetInt();
 
             ChatMold chatMold = new ChatMold();
-            JsonParserUtils.ParseObject(chatMold, data.Get("chat"));
+            JsonParserUtils.ParseObject(moldManager, chatMold, data.Get("chat"));
             eventHandler.FireChatEvent(this, new NetworkChatEventArgs(uid, chatMold));
         }
 

@@ -1,4 +1,3 @@
-using BelsaNex.ClientUnity.UI.Controls;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using BelsaNex.ClientUnity.Data.Task;
 using MeltaTro.Data;
-using MeltaTro.Net.Task;
 
 namespace UI.Windows.Chat_Conversation {
     public class MobileMessageConversationPanel : MessageConversationPanel {

@@ -21,6 +21,7 @@ namespace UI.Windows.Chat_Message {
             Other,
             Admin,
             System,
+            Unknown,
         }
 
         public SourceType sourceType;

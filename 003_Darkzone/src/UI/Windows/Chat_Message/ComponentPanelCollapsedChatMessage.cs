@@ -8,6 +8,7 @@ using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
 using UnityEngine;
 using UnityEngine.UI;
+using LitJson;
 
 namespace UI.Windows.Chat_Message
 {
