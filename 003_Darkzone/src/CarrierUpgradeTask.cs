@@ -46,7 +46,7 @@ public class CarrierUpgradeTask : UpgradeTask
 
         // Validation is run against the target carrier, because that is what the carrier turns
         // into.
-        UnitValidationResult result = UnitUtils.ValidateCarrierUpgrade(targetCarrier, instantUpgrade);
+        UnitValidationResult result = UnitUtils.ValidateCarrierUpgrade(targetCarrier, instantUpgrade, false);
         if (result != UnitValidationResult.Success)
         {
             return false;

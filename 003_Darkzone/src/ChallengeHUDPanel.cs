@@ -9,7 +9,6 @@ using System.Collections;
 using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;
-using MeltaTro.Unity.Popup;
 
 /// <summary>
 /// HUD strip for timed events: shows the live event and its time left, or the next event and a

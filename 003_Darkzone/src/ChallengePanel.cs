@@ -196,8 +196,8 @@ public class ChallengePanel : WindowPanel
 
     public void OpenChallengePanel()
     {
-        // Opened with addToBackList false, so it doesn't join the back list.
-        ActivityManager.NewActivity(gameObject.GetComponent<ChallengePanel>(), addToBackList:false);
+        // Opened as a new activity, without the opening animation.
+        ActivityManager.NewActivity(gameObject.GetComponent<ChallengePanel>(), false);
     }
 
     private void OnCloseButtonClick()

@@ -41,7 +41,7 @@ public class ChallengeRewardPanel : WindowPanel
     /// the panel is disabled, or the grant in OnDisable receives a stale or null reward.
     /// </summary>
     public void InitChallengeRewardPanel(Challenge challenge, ChallengeContrib challengeContrib, List<Currency> rewardCurrencies,
-        List<Item> rewardItems, List<Cache> rewardCaches, Currency leaderboardCurrency, List<Unit> unitList)
+        List<Item> rewardItems, List<Cache> rewardCaches, Currency leaderboardCurrency, List<Unit> unitList = null)
     {
         challengeFullReward = new RewardMold();
         List<CurrencyMold>  challengeCurrencyList = new List<CurrencyMold>();
@@ -272,7 +272,7 @@ public class ChallengeRewardPanel : WindowPanel
 
         if (player != null)
         {
-            player.Controller.GrantReward(challengeFullReward, RewardSource.ChallengePosition);
+            player.Controller.GrantReward((Reward)challengeFullReward, RewardSource.ChallengePosition);
         }
 
         UnityUtils.ClearGameObjectList(spawnedRewardPrefabs);

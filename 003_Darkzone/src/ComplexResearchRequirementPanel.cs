@@ -134,7 +134,7 @@ public class ComplexResearchRequirementPanel : ComplexRequirementBasePanel, IReq
                 : string.Empty;
             // no level attribute for item
             
-            descriptionText.text = qty + "item".GetNameFromMold(requirement.TargetSubtype);
+            descriptionText.text = qty + LanguageContextHelper.GetNameFromMold("item", requirement.TargetSubtype);
         }
         else if (requirement.Subtype.Equals("research"))
         {
@@ -150,7 +150,7 @@ public class ComplexResearchRequirementPanel : ComplexRequirementBasePanel, IReq
             backgroundImage.enabled = true;
 
             // Display text is research name and level
-            string researchName = "research".GetNameFromMold( this.requirement.TargetSubtype);
+            string researchName = LanguageContextHelper.GetNameFromMold("research", this.requirement.TargetSubtype);
             // A level of 0 or less shows the name alone.
             if (requirement.Level > 0)
             {

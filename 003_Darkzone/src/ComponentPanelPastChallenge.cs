@@ -517,7 +517,7 @@ public class ComponentPanelPastChallenge : MonoBehaviour
 				Unit currency = unitList[0];
 
 				long amount = currency.Quantity;
-				UnitType type = currency.Subtype;
+				string type = currency.Subtype;
 
                 comp.SetRank(TextUtils.SafeGetRankColour(i), rankString, amount, type);
             }
@@ -853,7 +853,7 @@ public class ComponentPanelPastChallenge : MonoBehaviour
 			Unit currency = unitList[0];
 
 			long amount = currency.Quantity;
-			UnitType type = currency.Subtype;
+			string type = currency.Subtype;
 
 			rankHeader.SetRank(color, rankString, amount, type);
 		}

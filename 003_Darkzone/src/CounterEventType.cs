@@ -4,5 +4,6 @@
 public enum CounterEventType
 {
     Created,
-    Updated
+    Updated,
+    Added = Created
 }

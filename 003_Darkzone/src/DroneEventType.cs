@@ -7,4 +7,5 @@ public enum DroneEventType
     Returned,
     Collected,
     Available,
+    None = -1,
 }

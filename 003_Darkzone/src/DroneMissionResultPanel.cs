@@ -134,7 +134,7 @@ public class DroneMissionResultPanel : WindowPanel
         rewards.items = itemMolds.ToArray();
         rewards.units = unitMolds.ToArray();
 
-        return rewards;
+        return (Reward)rewards;
     }
 
     private UnitMold MakeUnitMold(string subtype, long quantity)

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Darkzone.Common;
 using MeltaTro.Data;
 
-using Darkzone.Common.Files;
 using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;

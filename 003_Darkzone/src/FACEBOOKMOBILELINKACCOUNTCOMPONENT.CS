@@ -1,3 +1,4 @@
+using BelsaNex.ONE;
 using System.Collections.Generic;
 using UnityEngine;
 using Game.Task;

@@ -1,3 +1,4 @@
+using BelsaNex.ONE;
 using Game.Task;
 using UnityEngine;
 using MeltaTro.UI;

@@ -1,3 +1,4 @@
+using BelsaNex.ONE;
 using UnityEngine;
 using Social = UnityEngine.Social;
 using Game.Task;

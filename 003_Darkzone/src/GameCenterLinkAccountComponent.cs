@@ -1,3 +1,4 @@
+using BelsaNex.ONE;
 using System;
 using System.Collections.Generic;
 using BelsaNex.ClientUnity.Localization;

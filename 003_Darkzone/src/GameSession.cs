@@ -71,6 +71,7 @@ public class GameSession : IGameSession
 		networkEventHandler = new NetworkEventHandler(gameManager);
 		netProcessor = new NetProcessor(networkEventHandler);
 		networkEventHandler.RegisterPacketHandler(new Darkzone.Net.NetworkRealmEventPacketHandler(networkEventHandler));
+		networkEventHandler.RegisterPacketHandler(new Darkzone.Net.NetworkChatEventPacketHandler(networkEventHandler));
 		watcherManager = new WatcherManager(gameManager);
 		networkStatistics = new NetworkStatistics(gameManager.GetNetworkHandler());
 		networkHistory = new NetworkHistory();

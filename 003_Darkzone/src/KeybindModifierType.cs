@@ -13,5 +13,6 @@ public enum KeybindModifierType
 	/// <summary>
 	/// Sentinel used as a count or array size; it is never a real modifier.
 	/// </summary>
-	MAX_SIZE
+	MAX_SIZE,
+	COUNT = MAX_SIZE
 }

@@ -47,5 +47,6 @@ public enum KeybindType
 	/// <summary>
 	/// Sentinel count; it is never bound to a key.
 	/// </summary>
-	MAX_SIZE
+	MAX_SIZE,
+	ENUM_LENGTH = MAX_SIZE
 }

@@ -1,3 +1,4 @@
+using BelsaNex.ONE;
 using UnityEngine;
 using Game.Task;
 using MeltaTro.Data;

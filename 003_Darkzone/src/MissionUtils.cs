@@ -6,7 +6,6 @@ using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Activity.Panel;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Localization;
-using BelsaNex.ClientUnity.Popup;
 using MeltaTro.Data;
 using UnityEngine;
 using UTNotifications;

@@ -52,7 +52,7 @@ public class NewsArticleSectionComponent : MonoBehaviour
         }
 
         // Subtypes other than Bullets and Text leave only the subheader shown.
-        switch (content.Subtype.GetNewsContentType())
+        switch (EnumUtils.GetNewsContentType(content.Subtype))
         {
             case NewsContentType.Bullets:
                 text.gameObject.SetActive(false);

@@ -9,7 +9,8 @@ public class ObjectiveEventArgs : EventArgs
     public enum ObjectiveEventType
     {
         Complete,
-        Collect
+        Collect,
+        Update = Complete
     }
 
     public ObjectiveEventArgs(Objective objective, Reward reward, ObjectiveEventType eventType)

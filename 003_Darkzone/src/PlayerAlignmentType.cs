@@ -5,5 +5,6 @@ public enum PlayerAlignmentType
 {
 	Friendly,
 	Enemy,
-	NonAggression
+	NonAggression,
+	Alliance = Friendly
 }

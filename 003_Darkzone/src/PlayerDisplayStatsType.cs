@@ -42,5 +42,11 @@ public enum PlayerDisplayStatsType
 	/// </summary>
 	no_display_stat,
 	inverse,
-	hero_speed
+	hero_speed,
+	/// <summary>
+	/// A research shown with its attack stats, or its defense stats, on the stats panel.
+	/// </summary>
+	attack_stats,
+	stat_defense,
+	None = empty
 }

@@ -232,6 +232,11 @@ public class PlayerEvents
 		Raise(e => e.WorldMapEvent, null, args);
 	}
 
+	public static void FireFriendEvent(Scripts.Events.FriendEventArgs args)
+	{
+		Raise(e => e.FriendEvent, null, args);
+	}
+
 	public static void FireMarchEvent(MarchEventArgs args)
 	{
 		Raise(e => e.MarchEvent, null, args);

@@ -35,7 +35,7 @@ public class PlayerHelpEventProcessor : INetEventProcessor
             helper.player = helpAnswerEvent.PlayerUID;
             helper.playerName = helpAnswerEvent.PlayerName;
 
-            helpRequest.helpers.Add(helper);
+            helpRequest.helpers.Add((AllianceHelp)helper);
             // Only the owner's timers carry this request id, so timers are boosted just for the
             // player's own requests.
             if (helpRequest.Player == player.UniqueId)
@@ -43,13 +43,13 @@ public class PlayerHelpEventProcessor : INetEventProcessor
                 UpdatePlayerTimer(player, helpRequest);
 
                 PlayerEvents.FireAllianceEvent(new AlliancePlayerHelpRequestEventArgs(
-                    alliance, AllianceEventType.PlayerHelpRequest, helpRequest,
+                    alliance, AllianceEventType.HelpResponseReceived, helpRequest,
                     helpAnswerEvent.PlayerUID, helpAnswerEvent.PlayerName, helpAnswerEvent.HelpPlayerUid));
             }
             else
             {
                 PlayerEvents.FireAllianceEvent(new AlliancePlayerHelpRequestEventArgs(
-                    alliance, AllianceEventType.PlayerHelpRequest, helpRequest,
+                    alliance, AllianceEventType.HelpResponseReceived, helpRequest,
                     helpAnswerEvent.PlayerUID, helpAnswerEvent.PlayerName, helpAnswerEvent.HelpPlayerUid));
             }
         }

@@ -5,22 +5,13 @@ using UnityEngine.EventSystems;
 using BelsaNex.ClientUnity.Localization;
 using MeltaTro.Data;
 using BelsaNex.ClientUnity.Activity;
-using BelsaNex.ClientUnity.Activity.State;
 using BelsaNex.ClientUnity.Activity.Panel;
-using BelsaNex.ClientUnity.Activity.Window;
-using BelsaNex.ClientUnity.DataTable;
 using BelsaNex.ClientUnity.UI;
-using MeltaTro.Util;
 using MeltaTro.Utils;
-using BelsaNex.ClientUnity.Task;
 using MeltaTro.UI;
 using BelsaNex.ClientUnity.Core;
-using BelsaNex.ClientUnity.Task.Action;
-using BelsaNex.ClientUnity.Extensions;
-using BelsaNex.ClientUnity.Resource;
-using BelsaNex.ClientUnity.World;
-using BelsaNex.ClientUnity.Network.Data;
 using BelsaNex.ClientUnity.Localization.Translate;
+using StructureData = MeltaTro.Data.Structure;
 
 /// <summary> 
 /// Base PlayerProfile Class used to display information about a player.

@@ -383,7 +383,7 @@ public class PlayerProfileExpanded : PlayerProfileBase
             allianceName.color = color;
 
             allianceRank.text = MeltaTro.Localization.LanguageContextHelper.GetAllianceRankNameFromMold(targetPlayer.AllianceRank.Subtype);
-            allianceEmblem.sprite = MeltaTro.Managers.ResourceManager.GetAllianceEmblemResource(targetPlayer.NetworkAlliance.Icon);
+            allianceEmblem.sprite = ResourceManager.GetAllianceEmblemResource(targetPlayer.NetworkAlliance.Icon);
         }
     }
 

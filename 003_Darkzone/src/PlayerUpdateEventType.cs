@@ -4,5 +4,6 @@
 public enum PlayerUpdateEventType
 {
 	AllianceMemberRequest,
-	PlayerRequest
+	PlayerRequest,
+	LookupPlayer = AllianceMemberRequest
 }

@@ -1,3 +1,4 @@
+using BelsaNex.ClientUnity.Data;
 using MeltaTro.Data;
 using System;
 

@@ -8,5 +8,7 @@ public enum ProductionEventType
 	UnitQueued,
 	UnitCompleted,
 	UnitsProduced,
-	Ended
+	Ended,
+	UnitsQueued = UnitQueued,
+	Added = UnitQueued
 }

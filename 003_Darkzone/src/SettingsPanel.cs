@@ -8,8 +8,6 @@ using BelsaNex.ClientUnity.UI;
 using Scripts.Purchasing;
 using MeltaTro.UI;
 using MeltaTro.Data;
-using MeltaTro.Communication.Client;
-using MeltaTro.Static;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;

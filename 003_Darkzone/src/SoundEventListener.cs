@@ -109,7 +109,7 @@ public class SoundEventListener {
 
     void OnCityEvent(object sender, EventArgs e) {
         CityEventArgs args = (CityEventArgs)e;
-        if (args.EventType == CityEventArgs.Event.COLONY_CAPTURED)
+        if (args.EventType == CityEventType.OutpostCreated)
             SoundManager.instance.PlayBuildingOutpostConstructedVoiceFX();
     }
 
@@ -138,7 +138,7 @@ public class SoundEventListener {
             case MarchEventArgs.MarchEventType.MarchReturning:
                 SoundManager.instance.PlayMarchReturningSound(march.Intent);
                 break;
-            case MarchEventArgs.MarchEventType.MarchStarted:
+            case MarchEventArgs.MarchEventType.MarchStart:
                 // A build march starting plays the outpost-deployed line instead of the generic
                 // march-start sound.
                 if (march.Intent == MarchIntent.Build) {
@@ -259,7 +259,7 @@ public class SoundEventListener {
         if (currentPlayer == null) return;
         ObjectiveEventArgs oeArgs = e as ObjectiveEventArgs;
         if (oeArgs == null) return;
-        if (oeArgs.EventType == ObjectiveEventArgs.Event.Completed) {
+        if (oeArgs.EventType == ObjectiveEventArgs.ObjectiveEventType.Complete) {
             // Each link is null-checked; only objectives whose category subtype is exactly
             // "category6" (case-sensitive) get the completion line.
             if (oeArgs.Objective != null && oeArgs.Objective.Category != null && oeArgs.Objective.Category.Subtype != null && oeArgs.Objective.Category.Subtype.Equals("category6")) {

@@ -25,6 +25,7 @@ public class SteamDlcPanel : WindowPanel
 		Bought,
 		Claimed,
         NotApplicable,
+		Waiting,
 	}
 
 

@@ -1,3 +1,4 @@
+using BelsaNex.ONE;
 using System;
 using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Localization.Translate;

@@ -10,6 +10,7 @@ namespace SocialHandling
         NoFlags = 0,
         CheckObjectives = 1 << 0,
         CheckCounters   = 1 << 1,
-        CompareObjectiveLevel = 1 << 2
+        CompareObjectiveLevel = 1 << 2,
+        CheckObjectivesLevel = CheckObjectives | CompareObjectiveLevel
     }
 }

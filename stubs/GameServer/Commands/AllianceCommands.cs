@@ -1,6 +1,7 @@
 // Stand-in for the game's server (not the real server): the alliance commands. The server keeps the
-// realm's alliances and the players beside the current one (first read from alliances.json), changes them
-// as the commands say, and answers in the form the client's alliance tasks read (AllianceMold, PlayerMold).
+// realm's alliances and the players beside the current one (first read from realm.json, the world's data),
+// changes them as the commands say, and answers in the form the client's alliance tasks read (AllianceMold,
+// PlayerMold).
 using System;
 using System.Collections.Generic;
 using LitJson;
@@ -66,50 +67,43 @@ namespace GameServerStandIn.Commands
 
 		// ---- the world
 
+		/// <summary>
+		/// The realm's alliances and players, from the world's data (realm.json): a player's "alliance" makes
+		/// it a member.
+		/// </summary>
 		private void Load(CommandContext c)
 		{
 			if (loaded)
 				return;
 			loaded = true;
-			JsonData world = c.State.ReadJson("alliances.json");
+			JsonData world = c.State.ReadJson("realm.json");
 			if (world != null && world.ContainsKey("alliances"))
 			{
 				foreach (JsonData seed in world["alliances"])
 				{
-					JsonData alliance = Copy(seed);
-					long uid = Long(alliance, "uid");
-					List<JsonData> list = new List<JsonData>();
-					if (alliance.ContainsKey("members"))
-					{
-						foreach (JsonData member in alliance["members"])
-							list.Add(Member(member, uid, Str(member, "alliance_rank")));
-						alliance.Remove("members");
-					}
-					alliances[uid] = alliance;
-					members[uid] = list;
+					long uid = Long(seed, "uid");
+					alliances[uid] = Copy(seed);
+					members[uid] = new List<JsonData>();
 				}
 			}
 			if (world != null && world.ContainsKey("players"))
 			{
-				foreach (JsonData player in world["players"])
-					unaligned.Add(Copy(player));
+				foreach (JsonData seed in world["players"])
+				{
+					JsonData player = Copy(seed);
+					if (!player.ContainsKey("home_realm") && player.ContainsKey("realm"))
+						player["home_realm"] = player["realm"];
+					long uid = Long(player, "alliance", -1);
+					if (members.ContainsKey(uid))
+						members[uid].Add(player);
+					else
+						unaligned.Add(player);
+				}
 			}
 			// The current player, when its state names an alliance of the world, is one of its members.
 			long own = Long(c.Player, "alliance", -1);
 			if (own >= 0 && members.ContainsKey(own))
 				members[own].Add(Self(c));
-		}
-
-		private JsonData Member(JsonData player, long allianceUid, string rank)
-		{
-			JsonData member = Copy(player);
-			member["alliance"] = allianceUid;
-			JsonData allianceRank = new JsonData();
-			allianceRank["subtype"] = rank;
-			member["alliance_rank"] = allianceRank;
-			if (!member.ContainsKey("home_realm") && member.ContainsKey("realm"))
-				member["home_realm"] = member["realm"];
-			return member;
 		}
 
 		/// <summary>
@@ -610,6 +604,15 @@ namespace GameServerStandIn.Commands
 			JsonData other;
 			if (alliances.TryGetValue(otherUid, out other) && NapOf(other, Long(alliance, "uid")) != null)
 				RemoveFrom(other["nap_alliances"], NapOf(other, Long(alliance, "uid")));
+			// The members learn of it by the alliance notification, by which the client drops the pact.
+			JsonData values = new JsonData();
+			values["source"] = "removed_nap_alliance";
+			values["player_uid"] = Long(c.Player, "uid");
+			values["player_name"] = Str(c.Player, "name");
+			values["nap_alliance_uid"] = otherUid;
+			values["nap_alliance_name"] = Str(nap, "_alliance_name") ?? "";
+			values["nap_alliance_tag"] = Str(nap, "_alliance_tag") ?? "";
+			NotificationCommands.Send(c.State, "alliance", values);
 			return null;
 		}
 

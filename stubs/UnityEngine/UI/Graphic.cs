@@ -23,6 +23,9 @@ namespace UnityEngine.UI
 			return isActiveAndEnabled;
 		}
 
+		// Nothing is drawn: there is no mesh to rebuild.
+		public virtual void SetVerticesDirty() { }
+
 		// The plain mesh of a graphic is the quad of its rect.
 		protected virtual void OnPopulateMesh(VertexHelper vh)
 		{

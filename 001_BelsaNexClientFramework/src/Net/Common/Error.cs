@@ -198,6 +198,8 @@ public enum Error : int
 
     GameServer_FbTokenMissingPermission = 10141,
 
+    RateLimited = 10142,
+
     ShutdownInProgress = 10902,
 
     // Network connection codes (Client only ranges => 20000 to 29999)...

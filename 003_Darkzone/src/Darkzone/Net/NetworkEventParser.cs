@@ -25,7 +25,7 @@ namespace Darkzone.Net
             // become a plain NetworkEvent.
             AbstractNetworkEvent networkEvent = CreateNetworkEvent(eventType);
 
-            JsonParserUtils.ParseObject(networkEvent, eventData);
+            JsonParserUtils.ParseObject(BelsaNex.ClientUnity.Data.MoldManager.Get(), networkEvent, eventData);
 
             return networkEvent;
         }

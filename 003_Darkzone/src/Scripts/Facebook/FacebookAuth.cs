@@ -1,6 +1,7 @@
 #define VERBOSE_LOGS
 
 using System;
+using BelsaNex.ONE;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -8,7 +9,6 @@ using System.Dynamic;
 using System.Linq;
 using System.Text;
 
-using MeltaTro.Context;
 
 using UnityEngine;
 
@@ -438,7 +438,7 @@ namespace Scripts.Facebook
 
 			/* For now we're just catching Facebook events */
 
-			if (args.SocialType != ThirdPartyAccount.FACEBOOK)
+			if (args.SocialType != SocialType.FacebookMobile)
 			{
 				return;
 			}

@@ -22,7 +22,7 @@ namespace UI.Windows.ShardReactor
             if (string.IsNullOrEmpty(player.FacebookId))
             {
                 SetActiveContainer(false, true, false);
-            } else if (!player.HasValidFriends())
+            } else if (!PlayerUtils.HasValidFriends(player))
             {
                 SetActiveContainer(true, false, false);
             }

@@ -33,7 +33,7 @@ namespace UI.Windows.ShardReactor
 
             // The {0} placeholders in the message are filled with the friend platform name;
             // SafeFormat is used so a translation with mismatched placeholders does not throw.
-            messageText.text = ConnectionErrorMessage.GetScriptLanguageEntry().SafeFormat(FriendUtils.GetFriendPlatformString());
+            messageText.text = StringUtils.SafeFormat(ConnectionErrorMessage.GetScriptLanguageEntry(), FriendUtils.GetFriendPlatformString());
 
             // Both icons use the same Facebook sprite regardless of the platform string shown in
             // the text.

@@ -32,7 +32,7 @@ namespace UI.Windows.ShardReactor
             socialIcon.sprite = ResourceManager.GetSocialIcon("FacebookLogoWhiteSmall");
 
             // The platform name fills every {0} in the message, so both mentions read the same.
-            messageText.text = NoFriendsMessage.GetScriptLanguageEntry().SafeFormat(FriendUtils.GetFriendPlatformString());
+            messageText.text = StringUtils.SafeFormat(NoFriendsMessage.GetScriptLanguageEntry(), FriendUtils.GetFriendPlatformString());
         }
 
         #endregion

@@ -36,7 +36,7 @@ namespace UI.Windows.ShardReactor
         {
             unconnectedButton.onClick.AddListener(OnLinkToSocialClick);
 
-            messageText.text = NotConnectedMessage.GetScriptLanguageEntry().SafeFormat(FriendUtils.GetFriendPlatformString());
+            messageText.text = StringUtils.SafeFormat(NotConnectedMessage.GetScriptLanguageEntry(), FriendUtils.GetFriendPlatformString());
 
             socialIcon.sprite = ResourceManager.GetSocialIcon("FacebookLogoWhiteSmall");
         }
