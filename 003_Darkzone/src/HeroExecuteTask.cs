@@ -1,11 +1,13 @@
 using BelsaNex.ClientFramework.Net.Command;
 using BelsaNex.ClientFramework.Net.Common;
 using BelsaNex.ClientUnity.Data.Task;
+using LitJson;
 using MeltaTro.Data;
 
 /// <summary>
 /// Executes an enemy hero held in the player's prison. Heroes below MinimumLevel cannot be
-/// executed.
+/// executed. The server answers the loot taken (data.reward: subtype, quantity), which goes to the
+/// inventory.
 /// </summary>
 public class HeroExecuteTask : BaseTask
 {
@@ -32,6 +34,16 @@ public class HeroExecuteTask : BaseTask
     {
         PlayerEvents.FireHeroEvent(new HeroEventArgs(hero, HeroEventArgs.HeroEventType.ExecutedEnemyHero));
         return true;
+    }
+
+    protected override void OnRequestReceived(NetCommandRequest request)
+    {
+        Player player = Player.GetCurrentPlayer();
+        JsonData reward = request.JsonData?.Get("data")?.Get("reward");
+        if (player != null && reward != null)
+        {
+            player.Inventory.AddItem(reward.Get("subtype").GetString(), (int)reward.Get("quantity").GetLong());
+        }
     }
 
     protected override NetCommand CreateNetCommand()

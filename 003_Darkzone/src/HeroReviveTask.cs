@@ -43,11 +43,8 @@ public class HeroReviveTask : BaseTask
 
     protected override bool OnExecute()
     {
-        if (!HeroUtils.Revive())
-            return false;
-
         Player.GetCurrentPlayer().CurrencySet.Subtract(EnumUtils.GetCurrencyKey(currencyType), cost);
-        return true;
+        return HeroUtils.Revive();
     }
 
     protected override NetCommand CreateNetCommand()

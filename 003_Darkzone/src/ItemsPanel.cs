@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The item store: one button a shop category, each opening the items category panel on the items
-/// of that category.
+/// of that category. Gear and crafting components are kept in the inventory's own tabs.
 /// </summary>
 public class ItemsPanel : WindowPanel
 {
@@ -18,8 +18,6 @@ public class ItemsPanel : WindowPanel
     public Button warButton;
     public Button componentsButton;
     public Button bundlesButton;
-    public Button gearButton;
-    public Button craftingButton;
     public Button closeButton;
 
     private void Awake()
@@ -32,8 +30,6 @@ public class ItemsPanel : WindowPanel
         warButton.onClick.AddListener(() => OnCategoryButtonClick(MainShopCategoryType.War));
         componentsButton.onClick.AddListener(() => OnCategoryButtonClick(MainShopCategoryType.Components));
         bundlesButton.onClick.AddListener(() => OnCategoryButtonClick(MainShopCategoryType.Bundle));
-        gearButton.onClick.AddListener(() => OnCategoryButtonClick(MainShopCategoryType.Gear));
-        craftingButton.onClick.AddListener(() => OnCategoryButtonClick(MainShopCategoryType.Crafting));
         closeButton.onClick.AddListener(() => ActivityManager.Close());
     }
 

@@ -109,7 +109,10 @@ namespace GameServerStandIn
 								server.State.AddSocket(send);
 							break;
 						case "call":
-							send(Call(rest, loggedIn));
+							if (loggedIn)
+								send(Call(rest));
+							else
+								GameServer.Log("call before the login, not answered: " + rest);
 							break;
 						default:
 							GameServer.Log("unknown packet: " + line);
@@ -133,9 +136,10 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// "&lt;id&gt; &lt;command&gt;?&lt;params&gt;"; commands are taken only after the login.
+		/// "&lt;id&gt; &lt;command&gt;?&lt;params&gt;". A call that comes before the login is not answered: the
+		/// client sends its requests again once it is logged in (NetCommandHandler.CancelRequests).
 		/// </summary>
-		private string Call(string text, bool loggedIn)
+		private string Call(string text)
 		{
 			int space = text.IndexOf(' ');
 			int requestId;
@@ -145,12 +149,6 @@ namespace GameServerStandIn
 			int query = call.IndexOf('?');
 			string command = query < 0 ? call : call.Substring(0, query);
 			GameServer.Log("call " + requestId + " " + command);
-			if (!loggedIn)
-			{
-				JsonData data = new JsonData();
-				data["request_id"] = requestId;
-				return Answer.Failure(Answer.ReLoginRequired, "Not logged in", data).ToJson();
-			}
 			return server.Commands.Execute(server.State, requestId, command, new FormParams(query < 0 ? null : call.Substring(query + 1)));
 		}
 

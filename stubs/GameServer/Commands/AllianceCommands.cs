@@ -104,6 +104,23 @@ namespace GameServerStandIn.Commands
 			long own = Long(c.Player, "alliance", -1);
 			if (own >= 0 && members.ContainsKey(own))
 				members[own].Add(Self(c));
+			// An alliance's invite to the player reaches it as a social notification, which it may answer.
+			foreach (JsonData alliance in alliances.Values)
+			{
+				JsonData invite = FindInvite(alliance, Long(c.Player, "uid"));
+				if (invite == null)
+					continue;
+				JsonData sender = FindMember(Long(alliance, "uid"), Long(invite, "sender"));
+				JsonData values = new JsonData();
+				values["source"] = "invite";
+				values["alliance_uid"] = Long(alliance, "uid");
+				values["alliance_name"] = Str(alliance, "name") ?? "";
+				values["alliance_icon"] = Long(alliance, "icon");
+				values["player_uid"] = Long(invite, "sender");
+				values["player_name"] = Str(sender, "name") ?? "";
+				values["responded"] = false;
+				NotificationCommands.Send(c.State, "social", values);
+			}
 		}
 
 		/// <summary>

@@ -1,8 +1,9 @@
 // Stand-in for the game's server (not the real server): the chat commands. The server keeps the chats of
 // each channel (a realm's, by the realm's "channel" in realm.json; an alliance's, by the alliance's uid, its
 // channel), the player's conversations and blocked players (in the player's state, as /player/load gives
-// them), and answers in the form the client's chat tasks read. No machine translator stands behind
-// /channel/translate: the translation it keeps for a language is the chat's own text.
+// them), looks up the other players it knows (realm.json's, alliances.json's), and answers in the form the
+// client's chat tasks read. No machine translator stands behind /channel/translate: the translation it
+// keeps for a language is the chat's own text.
 using System;
 using System.Collections.Generic;
 using LitJson;
@@ -39,6 +40,7 @@ namespace GameServerStandIn.Commands
 			table.Add("/player/delete_conversation", DeleteConversation);
 			table.Add("/player/block", Block);
 			table.Add("/player/unblock", Unblock);
+			table.Add("/player/lookup", Lookup);
 		}
 
 		// ---- channels
@@ -379,6 +381,24 @@ namespace GameServerStandIn.Commands
 				throw new CommandException(Answer.InvalidRequest, "Not blocked: " + target);
 			Drop(c.Player, "blocked_players", index);
 			return null;
+		}
+
+		/// <summary>
+		/// Another player (a chat's sender, a conversation's target), as PlayerLookupTask reads it from
+		/// data.result: the player as the server knows it (PlayerMold keys).
+		/// </summary>
+		private static JsonData Lookup(CommandContext c)
+		{
+			long uid = c.LongParam("lookup_uid");
+			if (uid == Long(c.Player, "uid"))
+				return c.Player;
+			JsonData other = FindPlayer(c, uid);
+			if (other == null)
+				throw new CommandException(LookupNotFound, "No player " + uid);
+			JsonData player = JsonMapper.ToObject(other.ToJson());
+			if (!player.ContainsKey("type"))
+				player["type"] = "player";
+			return player;
 		}
 
 		// ---- helpers

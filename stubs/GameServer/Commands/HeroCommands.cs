@@ -338,7 +338,7 @@ namespace GameServerStandIn.Commands
 
 		/// <summary>
 		/// An enemy hero held in one of the player's prisons leaves it; an executed one must be of level 30
-		/// or above.
+		/// or above, and leaves its loot.
 		/// </summary>
 		private static JsonData TakeCapturedHero(CommandContext c, bool execute)
 		{
@@ -352,9 +352,26 @@ namespace GameServerStandIn.Commands
 					if (execute && HeroLevel(c, hero) < MinimumExecuteLevel)
 						throw new CommandException(Answer.InvalidRequest, "Hero below level " + MinimumExecuteLevel);
 					Remove(List(structure, "heroes"), hero);
+					if (execute)
+						Loot(c, structure);
 					return null;
 				}
 			throw new CommandException(Answer.InvalidRequest, "No captured hero " + uid);
+		}
+
+		/// <summary>
+		/// The first item of the prison level's first execute reward is the loot, answered in data.reward.
+		/// </summary>
+		private static void Loot(CommandContext c, JsonData prison)
+		{
+			JsonData levels = Field(Mold(c, "structure", Str(prison, "subtype")), "levels");
+			int level = Int(prison, "level", 0);
+			JsonData rewards = levels != null && level < levels.Count ? Field(levels[level], "execute_rewards") : null;
+			JsonData items = rewards != null && rewards.Count > 0 ? Field(Field(rewards[0], "reward"), "items") : null;
+			if (items == null || items.Count == 0)
+				return;
+			AddItem(c.Player, (string)items[0]["subtype"], Int(items[0], "quantity", 1), 0);
+			c.Data["reward"] = Item((string)items[0]["subtype"], Int(items[0], "quantity", 1), 0);
 		}
 
 		private static JsonData OwnHero(CommandContext c)

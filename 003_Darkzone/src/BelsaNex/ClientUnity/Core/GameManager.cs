@@ -177,17 +177,12 @@ namespace BelsaNex.ClientUnity.Core
 		}
 
 		/// <summary>
-		/// Ends the session and the connection; the manager is not used after this.
+		/// Ends the session and the connection; the manager stays the instance while the program ends.
 		/// </summary>
 		public void QuitGame()
 		{
 			StopGame();
 			networkHandler.Dispose();
-
-			if (Instance == this)
-			{
-				Instance = null;
-			}
 		}
 	}
 }
