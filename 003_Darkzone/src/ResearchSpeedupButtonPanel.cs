@@ -13,7 +13,7 @@ public class ResearchSpeedupButtonPanel : MonoBehaviour
     public Button allianceHelpButton;
     public Button freeButton;
 
-    public float updateRate;
+    public float updateRate = 1f;
 
     public void Awake()
     {

@@ -18,12 +18,12 @@ namespace BelsaNex.ClientFramework.Utils
 		}
 
 		/// <summary>
-		/// The start of the server's current day.
+		/// The coming midnight: the end of the server's current day.
 		/// </summary>
 		public static long GetMidnight()
 		{
 			long now = TimerManager.GetServerTimeSeconds();
-			return now - now % DaySeconds;
+			return now - now % DaySeconds + DaySeconds;
 		}
 
 		public static long GetMidnightYesterday()

@@ -50,11 +50,12 @@ namespace BelsaNex.ClientUnity.Localization
         }
 
         /// <summary>
-        /// defaultValue is returned when neither the client nor the init file holds the key.
+        /// When neither the client nor the init file holds the key, its Translate default stands in for
+        /// the client file's text; defaultValue is returned when there is none.
         /// </summary>
         public static string GetScriptLanguageEntry(string key, string defaultValue)
         {
-            return instance.GetClientEntry(key) ?? defaultValue;
+            return instance.GetClientEntry(key) ?? instance.GetDefaultText(key) ?? defaultValue;
         }
 
         /// <summary>

@@ -4,6 +4,7 @@
 // PlayerMold).
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using LitJson;
 
 namespace GameServerStandIn.Commands
@@ -31,38 +32,72 @@ namespace GameServerStandIn.Commands
 		private long nextUid = 9000;
 		private JsonData molds;
 
+		// One world a server (the module is made once a command table).
+		private static readonly ConditionalWeakTable<ServerState, AllianceCommands> worlds = new ConditionalWeakTable<ServerState, AllianceCommands>();
+
 		public void Register(CommandTable table)
 		{
-			table.Add("/alliance/check_name", c => CheckTaken(c, "name", "alliance_name"));
-			table.Add("/alliance/check_tag", c => CheckTaken(c, "tag", "alliance_tag"));
-			table.Add("/alliance/create", Create);
-			table.Add("/alliance/search", Search);
-			table.Add("/alliance/recommend", Recommend);
-			table.Add("/alliance/lookup", Lookup);
-			table.Add("/alliance/lookup_members", LookupMembers);
-			table.Add("/alliance/join", Join);
-			table.Add("/alliance/leave", c => Leave(c, false));
-			table.Add("/alliance/disband", c => Leave(c, true));
-			table.Add("/alliance/invite", Invite);
-			table.Add("/alliance/decline", Decline);
-			table.Add("/alliance/promote", c => ChangeRank(c, "promote", 1));
-			table.Add("/alliance/demote", c => ChangeRank(c, "demote", -1));
-			table.Add("/alliance/kick", Kick);
-			table.Add("/alliance/change_leader", ChangeLeader);
-			table.Add("/alliance/edit", Edit);
-			table.Add("/alliance/edit_text", EditText);
-			table.Add("/alliance/item", Rename);
-			table.Add("/alliance/add_nap_alliance", AddNap);
-			table.Add("/alliance/remove_nap_alliance", RemoveNap);
-			table.Add("/alliance/help", c => Help(c, c.LongParam("alliance_help_request_id")));
-			table.Add("/alliance/help_all", c => Help(c, -1));
-			table.Add("/structure/help", c => RequestHelp(c, "structure"));
-			table.Add("/research/help", c => RequestHelp(c, "research"));
-			table.Add("/city/help", c => RequestHelp(c, "production_queue"));
-			table.Add("/alliance/rallies", Rallies);
-			table.Add("/player/claim_caches", ClaimCaches);
-			table.Add("/cache/claim", c => TakeCache(c, true));
-			table.Add("/cache/dismiss", c => TakeCache(c, false));
+			Add(table, "/alliance/check_name", (w, c) => w.CheckTaken(c, "name", "alliance_name"));
+			Add(table, "/alliance/check_tag", (w, c) => w.CheckTaken(c, "tag", "alliance_tag"));
+			Add(table, "/alliance/create", (w, c) => w.Create(c));
+			Add(table, "/alliance/search", (w, c) => w.Search(c));
+			Add(table, "/alliance/recommend", (w, c) => w.Recommend(c));
+			Add(table, "/alliance/lookup", (w, c) => w.Lookup(c));
+			Add(table, "/alliance/lookup_members", (w, c) => w.LookupMembers(c));
+			Add(table, "/alliance/join", (w, c) => w.Join(c));
+			Add(table, "/alliance/leave", (w, c) => w.Leave(c, false));
+			Add(table, "/alliance/disband", (w, c) => w.Leave(c, true));
+			Add(table, "/alliance/invite", (w, c) => w.Invite(c));
+			Add(table, "/alliance/decline", (w, c) => w.Decline(c));
+			Add(table, "/alliance/promote", (w, c) => w.ChangeRank(c, "promote", 1));
+			Add(table, "/alliance/demote", (w, c) => w.ChangeRank(c, "demote", -1));
+			Add(table, "/alliance/kick", (w, c) => w.Kick(c));
+			Add(table, "/alliance/change_leader", (w, c) => w.ChangeLeader(c));
+			Add(table, "/alliance/edit", (w, c) => w.Edit(c));
+			Add(table, "/alliance/edit_text", (w, c) => w.EditText(c));
+			Add(table, "/alliance/item", (w, c) => w.Rename(c));
+			Add(table, "/alliance/add_nap_alliance", (w, c) => w.AddNap(c));
+			Add(table, "/alliance/remove_nap_alliance", (w, c) => w.RemoveNap(c));
+			Add(table, "/alliance/help", (w, c) => w.Help(c, c.LongParam("alliance_help_request_id")));
+			Add(table, "/alliance/help_all", (w, c) => w.Help(c, -1));
+			Add(table, "/structure/help", (w, c) => w.RequestHelp(c, "structure"));
+			Add(table, "/research/help", (w, c) => w.RequestHelp(c, "research"));
+			Add(table, "/city/help", (w, c) => w.RequestHelp(c, "production_queue"));
+			Add(table, "/alliance/rallies", (w, c) => w.Rallies(c));
+			Add(table, "/player/claim_caches", (w, c) => w.ClaimCaches(c));
+			Add(table, "/cache/claim", (w, c) => w.TakeCache(c, true));
+			Add(table, "/cache/dismiss", (w, c) => w.TakeCache(c, false));
+		}
+
+		private static void Add(CommandTable table, string command, Func<AllianceCommands, CommandContext, JsonData> handler)
+		{
+			table.Add(command, c =>
+			{
+				AllianceCommands world = worlds.GetValue(c.State, state => new AllianceCommands());
+				world.Load(c.State);
+				return handler(world, c);
+			});
+		}
+
+		/// <summary>
+		/// For the other commands that describe a player: a member of an alliance of the server's world as the
+		/// world holds it (its alliance, its rank, and the alliance as "_alliance"); null for a player in none.
+		/// </summary>
+		public static JsonData DescribeMember(ServerState state, long playerUid)
+		{
+			AllianceCommands world = worlds.GetValue(state, key => new AllianceCommands());
+			world.Load(state);
+			foreach (KeyValuePair<long, List<JsonData>> entry in world.members)
+			{
+				JsonData member = entry.Value.Find(m => Long(m, "uid") == playerUid);
+				if (member != null)
+				{
+					JsonData described = Copy(member);
+					described["_alliance"] = world.Describe(world.alliances[entry.Key], null);
+					return described;
+				}
+			}
+			return null;
 		}
 
 		// ---- the world
@@ -71,12 +106,12 @@ namespace GameServerStandIn.Commands
 		/// The realm's alliances and players, from the world's data (realm.json): a player's "alliance" makes
 		/// it a member.
 		/// </summary>
-		private void Load(CommandContext c)
+		private void Load(ServerState state)
 		{
 			if (loaded)
 				return;
 			loaded = true;
-			JsonData world = c.State.ReadJson("realm.json");
+			JsonData world = state.ReadJson("realm.json");
 			if (world != null && world.ContainsKey("alliances"))
 			{
 				foreach (JsonData seed in world["alliances"])
@@ -101,13 +136,13 @@ namespace GameServerStandIn.Commands
 				}
 			}
 			// The current player, when its state names an alliance of the world, is one of its members.
-			long own = Long(c.Player, "alliance", -1);
+			long own = Long(state.Player, "alliance", -1);
 			if (own >= 0 && members.ContainsKey(own))
-				members[own].Add(Self(c));
+				members[own].Add(Self(state.Player));
 			// An alliance's invite to the player reaches it as a social notification, which it may answer.
 			foreach (JsonData alliance in alliances.Values)
 			{
-				JsonData invite = FindInvite(alliance, Long(c.Player, "uid"));
+				JsonData invite = FindInvite(alliance, Long(state.Player, "uid"));
 				if (invite == null)
 					continue;
 				JsonData sender = FindMember(Long(alliance, "uid"), Long(invite, "sender"));
@@ -119,27 +154,26 @@ namespace GameServerStandIn.Commands
 				values["player_uid"] = Long(invite, "sender");
 				values["player_name"] = Str(sender, "name") ?? "";
 				values["responded"] = false;
-				NotificationCommands.Send(c.State, "social", values);
+				NotificationCommands.Send(state, "social", values);
 			}
 		}
 
 		/// <summary>
 		/// The current player as the alliance's other members see it.
 		/// </summary>
-		private JsonData Self(CommandContext c)
+		private JsonData Self(JsonData player)
 		{
 			JsonData self = new JsonData();
 			foreach (string key in new[] { "uid", "name", "power", "realm", "home_realm", "alliance", "alliance_rank", "title" })
 			{
-				if (c.Player.ContainsKey(key))
-					self[key] = c.Player[key];
+				if (player.ContainsKey(key))
+					self[key] = player[key];
 			}
 			return self;
 		}
 
 		private JsonData OwnAlliance(CommandContext c)
 		{
-			Load(c);
 			JsonData alliance;
 			long uid = Long(c.Player, "alliance", -1);
 			if (uid < 0 || !alliances.TryGetValue(uid, out alliance))
@@ -149,7 +183,6 @@ namespace GameServerStandIn.Commands
 
 		private JsonData Find(CommandContext c, string param)
 		{
-			Load(c);
 			JsonData alliance;
 			if (!alliances.TryGetValue(c.LongParam(param), out alliance))
 				throw new CommandException(LookupNotFound, "No alliance " + c.Param(param));
@@ -237,7 +270,8 @@ namespace GameServerStandIn.Commands
 			allianceRank["subtype"] = rank;
 			c.Player["alliance_rank"] = allianceRank;
 			c.Player["alliance_join_ts"] = Answer.Now();
-			members[uid].Add(Self(c));
+			members[uid].Add(Self(c.Player));
+			c.Player["_alliance"] = Describe(alliance, c);
 		}
 
 		private void Exit(CommandContext c)
@@ -253,7 +287,6 @@ namespace GameServerStandIn.Commands
 
 		private JsonData CheckTaken(CommandContext c, string key, string param)
 		{
-			Load(c);
 			c.Data["exists"] = Taken(key, c.Param(param));
 			return null;
 		}
@@ -270,7 +303,6 @@ namespace GameServerStandIn.Commands
 
 		private JsonData Create(CommandContext c)
 		{
-			Load(c);
 			if (Long(c.Player, "alliance", -1) >= 0)
 				throw new CommandException(Answer.InvalidRequest, "The player is in an alliance already");
 			string name = c.Param("alliance_name");
@@ -306,7 +338,6 @@ namespace GameServerStandIn.Commands
 
 		private JsonData Search(CommandContext c)
 		{
-			Load(c);
 			long realm = c.LongParam("realm_uid");
 			string text = c.Param("alliance_name_tag_search");
 			List<JsonData> found = new List<JsonData>();
@@ -326,7 +357,6 @@ namespace GameServerStandIn.Commands
 		/// </summary>
 		private JsonData Recommend(CommandContext c)
 		{
-			Load(c);
 			long realm = Long(c.Player, "home_realm", Long(c.Player, "realm"));
 			List<JsonData> found = new List<JsonData>();
 			foreach (JsonData alliance in alliances.Values)
@@ -743,8 +773,8 @@ namespace GameServerStandIn.Commands
 		// ---- caches
 
 		/// <summary>
-		/// Each cache claimed draws a random reward of the game data (data.results: cache_id, cache_quantity,
-		/// subtype, quantity).
+		/// Each cache claimed draws one of the game data's random rewards (data.results: cache_id,
+		/// cache_quantity, subtype, quantity).
 		/// </summary>
 		private JsonData ClaimCaches(CommandContext c)
 		{
@@ -779,8 +809,19 @@ namespace GameServerStandIn.Commands
 			JsonData rewards = Subtypes(c, "random_reward");
 			if (rewards == null || rewards.Count == 0)
 				throw new CommandException(Answer.InvalidRequest, "No random reward in the game data");
-			List<string> subtypes = new List<string>(rewards.Keys);
-			string subtype = subtypes[new Random().Next(subtypes.Count)];
+			// Drawn by each random reward's chance.
+			double total = 0;
+			foreach (string key in rewards.Keys)
+				total += Chance(rewards[key]);
+			double draw = new Random().NextDouble() * total;
+			string subtype = null;
+			foreach (string key in rewards.Keys)
+			{
+				subtype = key;
+				draw -= Chance(rewards[key]);
+				if (draw < 0)
+					break;
+			}
 			int cacheQuantity = cache.ContainsKey("quantity") ? (int)Long(cache, "quantity") : 1;
 			Grant(c, Mold(c, "random_reward", subtype), cacheQuantity);
 			JsonData result = new JsonData();
@@ -789,6 +830,11 @@ namespace GameServerStandIn.Commands
 			result["subtype"] = subtype;
 			result["quantity"] = 1;
 			return result;
+		}
+
+		private static double Chance(JsonData randomReward)
+		{
+			return randomReward.ContainsKey("chance") ? double.Parse(randomReward["chance"].ToString(), System.Globalization.CultureInfo.InvariantCulture) : 1;
 		}
 
 		/// <summary>

@@ -103,11 +103,31 @@ namespace GameServerStandIn.Commands
 				if (kind == "currency")
 					AddCurrency(c.Player, TrimItemSubtype(subtype, out value), QuantityFromString(subtype) * quantity);
 				else if (kind == "vip_points")
-					c.Player["vip_points"] = Long(c.Player, "vip_points") + QuantityFromString(subtype) * quantity;
+					AddVipPoints(c, QuantityFromString(subtype) * quantity);
 				else if (kind == "high_spin")
 					c.Player["high_spin_enabled"] = true;
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// A VIP level reached gives its reward (the player default's vip_levels, by points_required).
+		/// </summary>
+		private static void AddVipPoints(CommandContext c, long points)
+		{
+			JsonData levels = Field(Mold(c, "player", null), "vip_levels");
+			long before = Long(c.Player, "vip_points");
+			c.Player["vip_points"] = before + points;
+			int oldLevel = 0, newLevel = 0;
+			for (int i = 0; levels != null && i < levels.Count; i++)
+			{
+				if (before >= Long(levels[i], "points_required"))
+					oldLevel = i;
+				if (before + points >= Long(levels[i], "points_required"))
+					newLevel = i;
+			}
+			if (newLevel > oldLevel)
+				Give(c.Player, Field(levels[newLevel], "reward"), 1);
 		}
 
 		private static JsonData UpgradeItem(CommandContext c)

@@ -11,7 +11,7 @@ namespace UnityEngine
 {
 	internal static class Engine
 	{
-		const int MaxWireDepth = 3;
+		const int MaxPlainDepth = 10, ArrayLength = 4;
 		const BindingFlags Declared = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
 		sealed class InvokeEntry
@@ -122,9 +122,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		internal static Component AddComponent(GameObject go, Type type, bool wired) => AddComponent(go, type, wired ? 1 : -1);
-
-		static Component AddComponent(GameObject go, Type type, int wireDepth)
+		internal static Component AddComponent(GameObject go, Type type, bool wired)
 		{
 			if (typeof(Transform).IsAssignableFrom(type))
 				return go.transform;
@@ -136,11 +134,11 @@ namespace UnityEngine
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
 					if (t != null && FindComponent(go, t) == null)
-						AddComponent(go, t, wireDepth);
+						AddComponent(go, t, wired);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.Attach(go);
 			go.m_Components.Add(c);
-			if (wireDepth < 0)
+			if (!wired)
 			{
 				if (go.activeInHierarchy)
 					AwakeAndEnable(c);
@@ -148,20 +146,26 @@ namespace UnityEngine
 			}
 			bool building = go.m_Building;
 			go.m_Building = true;
-			Wire(c, c, go, wireDepth);
+			s_Chain.Add(c);
+			Wire(c, go, 0);
+			s_Chain.RemoveAt(s_Chain.Count - 1);
 			go.m_Building = building;
 			if (go.activeInHierarchy)
 				Activate(go);
 			return c;
 		}
 
-		// a component that a placeholder (a blank prefab or scene object) is asked for and lacks
+		// a component that a placeholder (a blank prefab or scene object) is asked for and lacks: the
+		// scene's own if it is of a kind the scene holds once, else added (for an interface or abstract
+		// class, its one concrete type)
 		internal static Component AddPlaceholderComponent(GameObject go, Type type)
 		{
-			if (!go.m_Placeholder || go.m_Destroyed || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract
-				|| type.ContainsGenericParameters || type == typeof(Component))
+			if (!go.m_Placeholder || go.m_Destroyed || !(type.IsInterface || typeof(Component).IsAssignableFrom(type)))
 				return null;
-			return AddComponent(go, type, true);
+			type = Concrete(type);
+			if (type == null || type == typeof(Component) || type.ContainsGenericParameters)
+				return null;
+			return SharedInstance(type, go) ?? AddComponent(go, type, true);
 		}
 
 		// ---- lifecycle ----

@@ -5,6 +5,7 @@ using BelsaNex.ClientFramework.Net.Http.Common;
 using BelsaNex.ClientFramework.Utils;
 using BelsaNex.ClientUnity.Config.Client;
 using BelsaNex.ClientUnity.Core;
+using BelsaNex.ClientUnity.Localization;
 using BelsaNex.ClientUnity.Loading.Response;
 using BelsaNex.ClientUnity.Utils;
 
@@ -61,7 +62,7 @@ namespace BelsaNex.ClientUnity.Loading.Process
 			{
 				if (gameManager.ConfigFile == null)
 				{
-					gameManager.ConfigFile = new ConfigFile();
+					gameManager.ConfigFile = new ConfigFile { Language = LanguageContext.Instance.GetDefaultLanguageCode() };
 				}
 
 				Complete();
@@ -147,7 +148,7 @@ namespace BelsaNex.ClientUnity.Loading.Process
 		private void SaveVersions()
 		{
 			HttpVersionResponse response = state.GetVersionResponse();
-			ConfigFile configFile = gameManager.ConfigFile ?? new ConfigFile();
+			ConfigFile configFile = gameManager.ConfigFile ?? new ConfigFile { Language = LanguageContext.Instance.GetDefaultLanguageCode() };
 			gameManager.ConfigFile = configFile;
 			configFile.AppVersion = response.version;
 			configFile.SchemaVersion = ConfigFile.GetJsonVersionString(response.schema);
