@@ -602,7 +602,34 @@ namespace UnityEngine
 			s_FrameCount = 0;
 		}
 
-		// ---- editor wiring: unset serialized fields filled as a prefab would have them ----
+		// ---- editor wiring ----
+		// A scene or prefab file holds every reference the editor set; the stand-in has no files, so it
+		// sets each unset serialized field (public or [SerializeField]) of a component that it makes
+		// (host scene objects, scene roots, components a placeholder is asked for, clones of placeholder
+		// prefabs) as the scene would have it, in Unity's field order (base class first):
+		// - a game component field whose type a component up the wiring chain has refers to that one (a
+		//   part's reference back to the screen or system it belongs to); a type already on the chain is
+		//   not made again, which bounds the wiring;
+		// - in a scene (not in a prefab, which can't refer to scene objects) a field of a kind the scene
+		//   holds once takes the scene's instance of that exact type, made the first time at the top of
+		//   the scene (a child of its root), not inside the object that first names it: a window (a game
+		//   component that opens and closes itself: public Open(bool) and Close(bool)), a component the
+		//   game reaches through a static accessor of its own type (Get(), instance), or a scene system
+		//   (a game component that holds nothing shown on screen: no UI element, RectTransform, Canvas or
+		//   CanvasGroup, itself or through the game components it holds; a controller, builder, manager);
+		//   a class with several fields of one type gets a part of its own for each;
+		// - else a new child holding the component (a part of the holder); a window's object starts
+		//   closed (inactive), as a scene keeps its windows until they are opened;
+		// - a GameObject field gets a blank child, art (sprites, materials, clips...) a blank asset, a
+		//   string ""; an array of an engine type (components, GameObjects, art, colours, vectors) gets
+		//   ArrayLength elements, made so or default values (a prefab lists a few, and the code indexes
+		//   them); lists, and arrays of the game's own or of plain types, stay empty (the game fills them);
+		//   plain serializable classes are filled the same way, down to Unity's serialization depth limit.
+
+		static readonly List<Component> s_Chain = new List<Component>();
+		static readonly Dictionary<Type, FieldInfo[]> s_Serialized = new Dictionary<Type, FieldInfo[]>();
+		static readonly Dictionary<Type, bool> s_OnScreen = new Dictionary<Type, bool>(), s_Once = new Dictionary<Type, bool>();
+		static readonly Dictionary<Type, Type> s_Concrete = new Dictionary<Type, Type>();
 
 		static bool IsSerializableType(Type t)
 		{
@@ -633,50 +660,144 @@ namespace UnityEngine
 					yield return f;
 		}
 
-		internal static void WireObject(GameObject go)
+		// the fields the inspector shows, base class first
+		static FieldInfo[] SerializedFields(Type type)
 		{
-			go.m_Placeholder = true;
-			foreach (Component c in go.m_Components.ToArray())
-				if (!(c is Transform))
-					Wire(c, c, go, 1);
+			if (s_Serialized.TryGetValue(type, out FieldInfo[] found))
+				return found;
+			List<FieldInfo> fields = new List<FieldInfo>();
+			for (Type t = type; t != null && !IsEngineBase(t); t = t.BaseType)
+				fields.InsertRange(0, Array.FindAll(t.GetFields(Declared), f => IsSerialized(f) && !f.IsDefined(typeof(HideInInspector), true)));
+			return s_Serialized[type] = fields.ToArray();
 		}
 
-		static void Wire(object target, Component owner, GameObject holder, int depth)
+		static bool IsGameComponent(Type t) => t.Assembly != typeof(Engine).Assembly && typeof(MonoBehaviour).IsAssignableFrom(t);
+
+		static bool IsWindow(Type t) =>
+			IsGameComponent(t) && t.GetMethod("Open", new[] { typeof(bool) }) != null && t.GetMethod("Close", new[] { typeof(bool) }) != null;
+
+		static Type ElementType(Type t) =>
+			t.IsArray ? t.GetElementType() : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : t;
+
+		// shows something on screen: a UI element, or a component that holds one
+		static bool OnScreen(Type t)
 		{
-			foreach (FieldInfo f in Fields(target.GetType()))
+			if (s_OnScreen.TryGetValue(t, out bool found))
+				return found;
+			s_OnScreen[t] = false;
+			bool screen = false;
+			for (Type b = t; b != null && !screen; b = b.BaseType)
+				screen = b.Assembly == typeof(Engine).Assembly && (b.Namespace == "UnityEngine.UI" || b.Namespace == "UnityEngine.EventSystems"
+					|| b == typeof(RectTransform) || b == typeof(Canvas) || b == typeof(CanvasGroup));
+			foreach (FieldInfo f in IsGameComponent(t) ? SerializedFields(t) : new FieldInfo[0])
+				screen = screen || (typeof(Component).IsAssignableFrom(ElementType(f.FieldType)) && OnScreen(ElementType(f.FieldType)));
+			return s_OnScreen[t] = screen;
+		}
+
+		// a kind of which a scene holds one
+		static bool Once(Type t)
+		{
+			if (s_Once.TryGetValue(t, out bool found))
+				return found;
+			bool accessor = Array.Exists(t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
+				m => m.ReturnType == t && m.GetParameters().Length == 0)
+				|| Array.Exists(t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly), f => f.FieldType == t);
+			return s_Once[t] = IsGameComponent(t) && (IsWindow(t) || accessor || !OnScreen(t));
+		}
+
+		// the type itself, or for an interface or abstract class its one concrete component type, if one
+		internal static Type Concrete(Type type)
+		{
+			if (!type.IsAbstract && !type.IsInterface)
+				return type;
+			if (s_Concrete.TryGetValue(type, out Type found))
+				return found;
+			Type[] types;
+			try { types = type.Assembly.GetTypes(); }
+			catch (ReflectionTypeLoadException e) { types = Array.FindAll(e.Types, t => t != null); }
+			Type[] concrete = Array.FindAll(types, t => type.IsAssignableFrom(t) && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters);
+			return s_Concrete[type] = concrete.Length == 1 ? concrete[0] : null;
+		}
+
+		static bool InPrefab(GameObject go) => go.m_IsAsset || go.m_Clone;
+
+		static string SceneOf(GameObject go)
+		{
+			GameObject root = go.transform.root.gameObject;
+			return root.m_DontDestroyOnLoad ? null : root.m_Scene;
+		}
+
+		// the scene's instance of a kind that a scene holds once, if the holder is in a scene and one is there
+		static Component SharedInstance(Type type, GameObject holder)
+		{
+			if (InPrefab(holder) || !Once(type))
+				return null;
+			string scene = SceneOf(holder);
+			foreach (GameObject go in s_Objects)
+				if (!go.m_Destroyed && !InPrefab(go) && SceneOf(go) == scene)
+					foreach (Component c in go.m_Components)
+						if (c.GetType() == type && !c.m_Destroyed)
+							return c;
+			return null;
+		}
+
+		static void Wire(object target, GameObject holder, int plainDepth)
+		{
+			foreach (FieldInfo f in SerializedFields(target.GetType()))
 			{
-				if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector), true))
-					continue;
 				object value = f.GetValue(target);
 				if (value is Object o ? (bool)o : value != null)
 				{
-					if (!(value is Object) && !f.FieldType.IsValueType && !(value is IEnumerable) && depth < MaxWireDepth)
-						Wire(value, owner, holder, depth + 1);
+					if (!(value is Object) && !f.FieldType.IsValueType && !(value is IEnumerable) && plainDepth < MaxPlainDepth)
+						Wire(value, holder, plainDepth + 1);
 					continue;
 				}
-				object made = Make(f.FieldType, f.Name, holder, depth);
+				object made = Make(f.FieldType, f.Name, target.GetType(), holder, plainDepth);
 				if (made != null)
 					f.SetValue(target, made);
 			}
 		}
 
-		static object Make(Type type, string name, GameObject holder, int depth)
+		static object Make(Type type, string name, Type holderType, GameObject holder, int plainDepth)
 		{
 			if (type == typeof(string))
 				return "";
 			if (type.IsArray)
-				return Array.CreateInstance(type.GetElementType(), 0);
+			{
+				Type element = type.GetElementType();
+				Array array = Array.CreateInstance(element, element.Assembly == typeof(Engine).Assembly ? ArrayLength : 0);
+				for (int i = 0; i < array.Length && !element.IsValueType; i++)
+				{
+					object item = Make(element, name + " " + i, holderType, holder, plainDepth);
+					if (item == null)
+						return Array.CreateInstance(element, 0);
+					array.SetValue(item, i);
+				}
+				return array;
+			}
 			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
 				return Activator.CreateInstance(type);
 			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
-				if (depth > MaxWireDepth || type.IsAbstract || type == typeof(Component))
+				if (type.IsAbstract || type == typeof(Component))
 					return null;
+				bool once = false;
+				if (type != typeof(GameObject))
+				{
+					for (int i = s_Chain.Count - 1; i >= 0; i--)
+						if (s_Chain[i].GetType() == type || IsGameComponent(type) && i < s_Chain.Count - 1 && type.IsInstanceOfType(s_Chain[i]))
+							return s_Chain[i].GetType() == type && i == s_Chain.Count - 1 ? null : s_Chain[i];
+					once = !InPrefab(holder) && Once(type) && Array.FindAll(SerializedFields(holderType), f => f.FieldType == type).Length < 2;
+					if (once && SharedInstance(type, holder) is Component shared)
+						return shared;
+				}
 				GameObject child = NewBuilding(name);
 				child.m_Placeholder = true;
 				child.m_IsAsset = holder.m_IsAsset;
-				holder.transform.AttachChildRaw(child.transform);
-				object made = type == typeof(GameObject) ? child : (object)AddComponent(child, type, depth + 1);
+				child.m_Clone = holder.m_Clone;
+				child.m_ActiveSelf = !IsWindow(type);
+				(once ? holder.transform.root : holder.transform).AttachChildRaw(child.transform);
+				object made = type == typeof(GameObject) ? child : (object)AddComponent(child, type, true);
 				child.m_Building = false;
 				return made;
 			}
@@ -687,8 +808,8 @@ namespace UnityEngine
 				object made = Activator.CreateInstance(type, true);
 				if (made is Object asset)
 					asset.name = name;
-				else if (depth < MaxWireDepth)
-					Wire(made, null, holder, depth + 1);
+				else if (plainDepth < MaxPlainDepth)
+					Wire(made, holder, plainDepth + 1);
 				return made;
 			}
 			return null;
@@ -734,7 +855,9 @@ namespace UnityEngine
 				foreach (KeyValuePair<Component, Component> p in pairs)
 				{
 					p.Value.gameObject.m_Placeholder = true;
-					Wire(p.Value, p.Value, p.Value.gameObject, 1);
+					s_Chain.Add(p.Value);
+					Wire(p.Value, p.Value.gameObject, 0);
+					s_Chain.RemoveAt(s_Chain.Count - 1);
 				}
 			FinishBuilding(clone);
 			if (clone.activeInHierarchy)
@@ -755,6 +878,7 @@ namespace UnityEngine
 			GameObject go = NewBuilding(source.name);
 			go.m_ActiveSelf = source.m_ActiveSelf;
 			go.m_Placeholder = source.m_Placeholder || source.m_IsAsset;
+			go.m_Clone = go.m_Placeholder || source.m_Clone;
 			go.tag = source.tag;
 			go.layer = source.layer;
 			map[source] = go;
@@ -831,16 +955,74 @@ namespace UnityEngine
 
 		// ---- host-made objects ----
 
+		// the objects of a scene being loaded: all are built before any wakes, as Unity loads a scene
+		static List<GameObject> s_Loading;
+
 		internal static GameObject CreateSceneObject(string name, Type[] components)
 		{
 			GameObject go = NewBuilding(name);
 			go.m_Placeholder = true;
 			foreach (Type t in components)
-				AddComponent(go, t, 1);
-			FinishBuilding(go);
-			if (go.activeInHierarchy)
-				Activate(go);
+				AddComponent(go, t, true);
+			if (s_Loading != null)
+				s_Loading.Add(go);
+			else
+				Wake(go);
 			return go;
+		}
+
+		// the root's own scripts wake first, then each part made for a field after the parts it holds,
+		// so that an Awake finds the scene registered and its own parts awake (the order that the scene
+		// file and the project's script execution order give in Unity)
+		static void Wake(GameObject go)
+		{
+			FinishBuilding(go);
+			foreach (Component c in go.m_Components.ToArray())
+				if (go.activeInHierarchy)
+					AwakeAndEnable(c);
+			foreach (Transform child in go.transform.m_Children.ToArray())
+				WakeParts(child.gameObject);
+		}
+
+		static void WakeParts(GameObject go)
+		{
+			if (!go.activeInHierarchy)
+				return;
+			foreach (Transform child in go.transform.m_Children.ToArray())
+				WakeParts(child.gameObject);
+			foreach (Component c in go.m_Components.ToArray())
+				if (go.activeInHierarchy)
+					AwakeAndEnable(c);
+		}
+
+		// a scene's root behaviours, each on its own root object; the host's scene data runs on each root
+		// once all are built and wired, before any of the scene's objects wakes
+		internal static void LoadScene(Type[] roots, Action<GameObject> sceneData)
+		{
+			s_Loading = new List<GameObject>();
+			try
+			{
+				foreach (Type t in roots)
+					CreateSceneObject(t.Name, new[] { t });
+				foreach (GameObject root in s_Loading.ToArray())
+					try { sceneData?.Invoke(root); }
+					catch (Exception e) { Debug.LogException(e); }
+			}
+			finally
+			{
+				List<GameObject> loaded = s_Loading;
+				s_Loading = null;
+				foreach (GameObject go in loaded)
+					Wake(go);
+			}
+		}
+
+		// OnApplicationPause / OnApplicationFocus to the behaviours of active objects
+		internal static void Broadcast(string message, bool value)
+		{
+			foreach (Behaviour b in s_Behaviours.ToArray())
+				if (b is MonoBehaviour mb && !b.m_Destroyed && b.gameObject.activeInHierarchy)
+					SendMessage(mb, message, value);
 		}
 
 		// a blank prefab asset (Resources, asset bundles): outside the scene until instantiated
@@ -850,7 +1032,7 @@ namespace UnityEngine
 			go.m_Placeholder = true;
 			go.m_IsAsset = true;
 			if (component != null && component != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(component))
-				AddComponent(go, component, -1);
+				AddComponent(go, component, false);
 			go.m_Building = false;
 			return go;
 		}

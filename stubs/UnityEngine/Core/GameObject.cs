@@ -18,6 +18,8 @@ namespace UnityEngine
 		internal bool m_Placeholder;
 		// true while the object is being built (wiring, cloning): no messages until it is done
 		internal bool m_Building;
+		// part of a clone of a placeholder prefab: wired as a prefab, which holds no scene objects
+		internal bool m_Clone;
 		internal string m_Scene;
 		readonly Transform m_Transform;
 

@@ -1,6 +1,7 @@
 // Part of the stand-in for the Unity engine: scenes. No scene files: loading a scene makes the root
 // behaviours that the host registered for its name (Host.RegisterScene), each on its own root object,
-// and destroys the objects of the scene before, less those kept by DontDestroyOnLoad.
+// and destroys the objects of the scene before, less those kept by DontDestroyOnLoad. The roots are all
+// built (and the host's scene data set on them) before any of them wakes.
 using System;
 using System.Collections.Generic;
 
@@ -26,13 +27,13 @@ namespace UnityEngine.SceneManagement
 
 	public static class SceneManager
 	{
-		static readonly Dictionary<string, Type[]> s_RootComponents = new Dictionary<string, Type[]>();
+		static readonly Dictionary<string, (Type[] roots, Action<GameObject> data)> s_RootComponents = new Dictionary<string, (Type[], Action<GameObject>)>();
 		static readonly List<KeyValuePair<string, AsyncOperation>> s_Pending = new List<KeyValuePair<string, AsyncOperation>>();
 		static string s_Active = "";
 
 		public static Scene GetActiveScene() => new Scene(s_Active);
 
-		internal static void Register(string sceneName, Type[] rootComponents) => s_RootComponents[sceneName] = rootComponents;
+		internal static void Register(string sceneName, Type[] rootComponents, Action<GameObject> sceneData) => s_RootComponents[sceneName] = (rootComponents, sceneData);
 
 		// like Unity, the load happens at the start of the next frame (an async one once its
 		// allowSceneActivation is true)
@@ -64,9 +65,8 @@ namespace UnityEngine.SceneManagement
 				if (go.transform.parent == null && !go.m_DontDestroyOnLoad)
 					Object.DestroyImmediate(go);
 			s_Active = sceneName;
-			if (s_RootComponents.TryGetValue(sceneName, out Type[] roots))
-				foreach (Type t in roots)
-					Engine.CreateSceneObject(t.Name, new[] { t });
+			if (s_RootComponents.TryGetValue(sceneName, out var scene))
+				Engine.LoadScene(scene.roots, scene.data);
 		}
 
 		internal static void Reset()

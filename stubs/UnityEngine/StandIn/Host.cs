@@ -17,7 +17,13 @@ namespace UnityEngine.StandIn
 		public static GameObject CreateSceneObject(string name, params Type[] components) => Engine.CreateSceneObject(name, components);
 
 		// SceneManager.LoadScene(name)/LoadSceneAsync(name) makes these root behaviours, the same way
-		public static void RegisterScene(string sceneName, params Type[] rootComponents) => SceneManager.Register(sceneName, rootComponents);
+		public static void RegisterScene(string sceneName, params Type[] rootComponents) => SceneManager.Register(sceneName, rootComponents, null);
+
+		// the same, with the scene's data: sceneData runs on each root object once all the scene's roots
+		// are built and wired, before any of its objects wakes (as Unity reads a scene file before Awake);
+		// scene objects that it makes with CreateSceneObject wake with the scene
+		public static void RegisterScene(string sceneName, Action<GameObject> sceneData, params Type[] rootComponents) =>
+			SceneManager.Register(sceneName, rootComponents, sceneData);
 
 		// one player-loop frame: Start of new behaviours, Update, Invoke timers, coroutines, LateUpdate,
 		// end-of-frame, then pending Destroy
@@ -39,6 +45,11 @@ namespace UnityEngine.StandIn
 					Thread.Sleep(frameMillis);
 			}
 		}
+
+		// the player leaving or coming back to the game (OnApplicationPause), its window losing or
+		// gaining the focus (OnApplicationFocus), sent to the behaviours of active objects
+		public static void ApplicationPause(bool paused) => Engine.Broadcast("OnApplicationPause", paused);
+		public static void ApplicationFocus(bool focused) => Engine.Broadcast("OnApplicationFocus", focused);
 
 		public static bool QuitRequested => s_QuitRequested;
 		internal static void RequestQuit() { s_QuitRequested = true; }

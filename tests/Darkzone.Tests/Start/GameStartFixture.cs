@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using BelsaNex.ClientFramework.Net.Common;
+using BelsaNex.ClientFramework.Net.Event;
+using BelsaNex.ClientUnity.Activity;
+using BelsaNex.ClientUnity.Core;
+using BelsaNex.ClientUnity.Loading;
+using BelsaNex.ONE;
+using GameServerStandIn;
+using MeltaTro.Data;
+using MeltaTro.Scene;
+using Scripts.Purchasing;
+using SocialHandling;
+using UnityEngine.StandIn;
+
+namespace Darkzone.Tests.Start
+{
+	/// <summary>
+	/// Starts the game once for a test class, as the example does: a server stand-in in this process, a new
+	/// install's data folder, the first scene's root objects, and frames until the game scene is reached with
+	/// the player initialised (the legal consent is accepted on the way). A test class takes it as
+	/// IClassFixture&lt;GameStartFixture&gt;; the test assembly runs one test at a time.
+	/// </summary>
+	public class GameStartFixture : IDisposable
+	{
+		public const string GameSceneName = "Game";
+		public const double StartTimeoutSeconds = 60;
+		private const string DataPathSetting = "UNITY_PERSISTENT_DATA_PATH";
+
+		public readonly GameServer Server;
+		public readonly string PersistentDataPath;
+		public readonly List<LoadingState> LoadingStates = new List<LoadingState>();
+		public readonly List<Error> Desyncs = new List<Error>();
+		private readonly string previousDataPath;
+		private LegalConsentPanel tappedConsentPanel;
+		private bool playerInitialised;
+
+		public GameStartFixture() : this(false)
+		{
+		}
+
+		/// <summary>
+		/// With refuseConnections the server stand-in closes the game socket at once; the start then
+		/// stops at the client's desync and the constructor doesn't throw.
+		/// </summary>
+		protected GameStartFixture(bool refuseConnections)
+		{
+			PersistentDataPath = Path.Combine(Path.GetTempPath(), "darkzone-tests", Guid.NewGuid().ToString("N"));
+			previousDataPath = Environment.GetEnvironmentVariable(DataPathSetting);
+			Environment.SetEnvironmentVariable(DataPathSetting, PersistentDataPath);
+			Server = new GameServer().Start();
+			Server.RefuseConnections = refuseConnections;
+			Environment.SetEnvironmentVariable(GameBuildInfo.ServerSetting, Server.Address);
+
+			Host.RegisterScene(GameSceneName, typeof(GameScene), typeof(MusicManager));
+			Host.CreateSceneObject("UnityLoader", typeof(UnityLoader));
+			Host.CreateSceneObject("PurchasingManager", typeof(PurchasingManager));
+			Host.CreateSceneObject("SocialManager", typeof(SocialManager));
+			Host.CreateSceneObject("SoundManager", typeof(SoundManager));
+			Host.CreateSceneObject("MusicManager", typeof(MusicManager));
+			GameManager.Instance.GetNetworkHandler().DesyncEvent += (sender, e) => Desyncs.Add(((DesyncEventArgs)e).error);
+			GameManager.Instance.OnSessionInitEvent += session =>
+			{
+				session.GetLoadingManager().LoadingStateChanged += (sender, e) => LoadingStates.Add(((LoadingStateEvent)e).loadingState);
+				session.PlayerInitEvent += (sender, e) => playerInitialised = true;
+			};
+			Host.CreateSceneObject("LoadingScene", typeof(LoadingScene)).GetComponent<LoadingScene>().levelName = GameSceneName;
+			Host.CreateSceneObject("IronSourceEvents", typeof(IronSourceEvents), typeof(SupersonicManager));
+
+			bool started = RunUntil(() =>
+			{
+				TapThroughConsent();
+				return playerInitialised && GameScene.Get() != null || refuseConnections && Desyncs.Count > 0;
+			}, StartTimeoutSeconds);
+			if (!started && !refuseConnections)
+			{
+				Dispose();
+				throw new InvalidOperationException("The game did not start; loading states: " + string.Join(", ", LoadingStates));
+			}
+		}
+
+		public GameSession Session { get { return GameSession.GetCurrentSession(); } }
+
+		public Player Player { get { return Player.GetCurrentPlayer(); } }
+
+		public GameScene Scene { get { return GameScene.Get(); } }
+
+		/// <summary>
+		/// Runs frames until done() (commands answered, timers run, ...); true if it came in time.
+		/// </summary>
+		public bool RunUntil(Func<bool> done, double timeoutSeconds = 10)
+		{
+			return Host.RunUntil(done, timeoutSeconds);
+		}
+
+		private void TapThroughConsent()
+		{
+			IActivity activity = ActivityManager.GetActivityManager().GetActivity();
+			LegalConsentPanel consentPanel = activity != null ? activity.GetCurrentPanel() as LegalConsentPanel : null;
+			if (consentPanel != null && consentPanel != tappedConsentPanel)
+			{
+				tappedConsentPanel = consentPanel;
+				consentPanel.OnCheckBoxToggle();
+				consentPanel.OnAcceptClicked();
+			}
+		}
+
+		public void Dispose()
+		{
+			Host.Shutdown();
+			Server.Dispose();
+			Environment.SetEnvironmentVariable(GameBuildInfo.ServerSetting, null);
+			Environment.SetEnvironmentVariable(DataPathSetting, previousDataPath);
+			try
+			{
+				Directory.Delete(PersistentDataPath, true);
+			}
+			catch (IOException)
+			{
+			}
+		}
+	}
+}
