@@ -214,7 +214,7 @@ public class ChatExpandedTextAreaPanel : MonoBehaviour
     public void HandleChatPoll(List<Chat> chatMessages)
     {
         RecordAction("HandleChatPoll");
-        receivedChat.Clear();
+        Purge();
         Player currentPlayer = Player.GetCurrentPlayer();
         for (int i = 0; i < chatMessages.Count; i++)
         {

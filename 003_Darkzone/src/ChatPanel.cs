@@ -23,7 +23,6 @@ public class ChatPanel : MonoBehaviour
     {
         chatPanelCollapsed.expandButton.onClick.AddListener(ExpandChatPanel);
         chatPanelExpanded.collapseButton.onClick.AddListener(CollapseChatPanel);
-        chatPanelExpanded.chatInputPanel.chatPanel = this;
         chatPanelCollapsed.ParentAwake();
         chatPanelExpanded.ParentAwake();
         ConversationOpenEvent += chatPanelExpanded.messageRoomPanel.OnConversationPanelStateEvent;

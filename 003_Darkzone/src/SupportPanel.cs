@@ -16,6 +16,10 @@ using MeltaTro.Data;
 public class SupportPanel : WindowPanel
 {
 	public static string supportUrl = "https://www.support.example/ticket.php";
+	/// <summary>
+	/// The setting that points the tickets at another support service (a stand-in on this machine).
+	/// </summary>
+	public const string SupportUrlSetting = "DARKZONE_SUPPORT_URL";
 	[Translate("Support message has been sent! We'll reply to you via email.", true)]
 	public const string supportMessageSentText = "support_message_sent";
 
@@ -129,7 +133,7 @@ public class SupportPanel : WindowPanel
 			}
 		}
 		
-		WWW request = new WWW(supportUrl, form);
+		WWW request = new WWW(Environment.GetEnvironmentVariable(SupportUrlSetting) ?? supportUrl, form);
 			
 		// Yields one frame at a time rather than blocking the main thread while the upload runs.
 		while (!request.isDone)

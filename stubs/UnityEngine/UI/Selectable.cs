@@ -37,14 +37,21 @@ namespace UnityEngine.UI
 
 		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
 
-		public Image image { get { return m_TargetGraphic as Image; } }
+		public Image image { get { return TargetGraphic as Image; } }
 
-		// As a prefab's control has it, the target is the graphic on its own object, an image if it has none.
-		protected override void Awake()
+		// As a prefab's control has it (set when it was made, awake or not), the target is the graphic
+		// on its own object, an image if it has none.
+		Graphic TargetGraphic
 		{
-			if (m_TargetGraphic == null)
-				m_TargetGraphic = GetComponent<Graphic>() ?? gameObject.AddComponent<Image>();
+			get
+			{
+				if (m_TargetGraphic == null && gameObject != null)
+					m_TargetGraphic = GetComponent<Graphic>() ?? gameObject.AddComponent<Image>();
+				return m_TargetGraphic;
+			}
 		}
+
+		protected override void Awake() => _ = TargetGraphic;
 
 		// A canvas group above the control that is not interactable blocks it, up to one that ignores its parents.
 		public virtual bool IsInteractable()

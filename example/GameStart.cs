@@ -1,0 +1,118 @@
+// The program's start, doing Unity's part for the first scene (the example's and the tests'): registers the
+// scenes that the game loads by name with the engine stand-in, creates the first scene's root objects
+// (UnityLoader, the purchasing, social, sound and music managers, the loading scene, the ad SDK's object
+// with the ad manager) with their scene data, and makes the player's taps on the legal consent screen.
+using System;
+using BelsaNex.ClientUnity.Activity;
+using BelsaNex.ClientUnity.Activity.Panel;
+using BelsaNex.ClientUnity.Core;
+using BelsaNex.ONE;
+using MeltaTro.Scene;
+using MeltaTro.UI;
+using Scripts.Purchasing;
+using SocialHandling;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+public static class GameStart
+{
+	public const string GameSceneName = "Game";
+
+	private static LegalConsentPanel tappedConsentPanel;
+
+	/// <summary>
+	/// managerMade runs once UnityLoader has made the game manager, before the loading scene wakes and
+	/// starts the game.
+	/// </summary>
+	public static void Begin(Action<GameManager> managerMade)
+	{
+		Host.RegisterScene(GameSceneName, typeof(GameScene), typeof(MusicManager));
+		Host.RegisterScene(UnityUtils.LoginSceneName, LoginSceneData, typeof(UnityLoader), typeof(PurchasingManager),
+			typeof(SocialManager), typeof(SoundManager), typeof(MusicManager), typeof(LoadingScene), typeof(IronSourceEvents));
+
+		Host.CreateSceneObject("UnityLoader", typeof(UnityLoader));
+		Host.CreateSceneObject("PurchasingManager", typeof(PurchasingManager));
+		Host.CreateSceneObject("SocialManager", typeof(SocialManager));
+		Host.CreateSceneObject("SoundManager", typeof(SoundManager));
+		Host.CreateSceneObject("MusicManager", typeof(MusicManager));
+		managerMade(GameManager.Instance);
+
+		LoadingScene loadingScene = Host.CreateSceneObject("LoadingScene", typeof(LoadingScene)).GetComponent<LoadingScene>();
+		loadingScene.levelName = GameSceneName;
+		loadingScene.GetResourceManager().Add(AddNotificationResources(loadingScene));
+		Host.CreateSceneObject("IronSourceEvents", typeof(IronSourceEvents), typeof(SupersonicManager));
+	}
+
+	/// <summary>
+	/// The panel the player sees: the current panel of the current activity.
+	/// </summary>
+	public static IPanel ShownPanel()
+	{
+		IActivity activity = ActivityManager.GetActivityManager().GetActivity();
+		return activity != null ? activity.GetCurrentPanel() : null;
+	}
+
+	/// <summary>
+	/// The player's taps on the legal consent screen when it is shown: tick the box, then accept. True if
+	/// it tapped.
+	/// </summary>
+	public static bool TapThroughConsent()
+	{
+		LegalConsentPanel consentPanel = ShownPanel() as LegalConsentPanel;
+		if (consentPanel == null || consentPanel == tappedConsentPanel)
+		{
+			return false;
+		}
+		tappedConsentPanel = consentPanel;
+		consentPanel.OnCheckBoxToggle();
+		consentPanel.OnAcceptClicked();
+		return true;
+	}
+
+	/// <summary>
+	/// The first scene's data when UnityUtils.RestartGame loads it again (its roots are the ones Begin
+	/// makes): the loading scene's next scene and notification box resources, the ad manager beside the
+	/// ad SDK's object. The singletons among the roots keep the first ones.
+	/// </summary>
+	private static void LoginSceneData(GameObject root)
+	{
+		foreach (LoadingScene loadingScene in root.GetComponents<LoadingScene>())
+		{
+			loadingScene.levelName = GameSceneName;
+			AddNotificationResources(loadingScene);
+		}
+		if (root.GetComponents<IronSourceEvents>().Length > 0)
+		{
+			root.AddComponent<SupersonicManager>();
+		}
+	}
+
+	/// <summary>
+	/// The loading scene's notification box resources, as its scene file holds them under the scene's
+	/// resource manager: the box prefab (a placeholder), a blank sprite and a colour for each
+	/// NotificationStyle and a blank sprite for each button colour. The client's error boxes need them.
+	/// A resource map registers itself when it wakes; one made after the scene woke is added by the caller.
+	/// </summary>
+	private static NotificationBoxResources AddNotificationResources(AbstractScene scene)
+	{
+		NotificationBoxResources resources = Host.CreateSceneObject("NotificationBoxResources", typeof(NotificationBoxResources)).GetComponent<NotificationBoxResources>();
+		int styles = Enum.GetValues(typeof(NotificationStyle)).Length;
+		resources.resourceName = "notification_panel_resources";
+		resources.notificationBackgrounds = BlankSprites(styles);
+		resources.notificationIcons = BlankSprites(styles);
+		resources.notificationColors = new Color[styles];
+		resources.buttonSprites = BlankSprites(Enum.GetValues(typeof(NotificationBoxButtonColor)).Length);
+		resources.transform.SetParent(scene.GetResourceManager().transform);
+		return resources;
+	}
+
+	private static Sprite[] BlankSprites(int count)
+	{
+		Sprite[] sprites = new Sprite[count];
+		for (int i = 0; i < count; i++)
+		{
+			sprites[i] = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+		}
+		return sprites;
+	}
+}
