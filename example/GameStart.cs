@@ -26,7 +26,7 @@ public static class GameStart
 	/// </summary>
 	public static void Begin(Action<GameManager> managerMade)
 	{
-		Host.RegisterScene(GameSceneName, typeof(GameScene), typeof(MusicManager));
+		Host.RegisterScene(GameSceneName, GameSceneData, typeof(GameScene), typeof(MusicManager), typeof(ToastEventHandler));
 		Host.RegisterScene(UnityUtils.LoginSceneName, LoginSceneData, typeof(UnityLoader), typeof(PurchasingManager),
 			typeof(SocialManager), typeof(SoundManager), typeof(MusicManager), typeof(LoadingScene), typeof(IronSourceEvents));
 
@@ -88,7 +88,35 @@ public static class GameStart
 	}
 
 	/// <summary>
-	/// The loading scene's notification box resources, as its scene file holds them under the scene's
+	/// The game scene's data: its resource maps (the notification box resources, the march resources with
+	/// blank sprites) under the scene's resource manager, and the toast area's timing as the HUD prefab has it.
+	/// </summary>
+	private static void GameSceneData(GameObject root)
+	{
+		foreach (GameScene scene in root.GetComponents<GameScene>())
+		{
+			AddGameSceneData(scene);
+		}
+	}
+
+	private static void AddGameSceneData(GameScene scene)
+	{
+		AddNotificationResources(scene);
+		MarchResources marchResources = Host.CreateSceneObject("MarchResources", typeof(MarchResources)).GetComponent<MarchResources>();
+		marchResources.resourceName = "march_resources";
+		marchResources.transform.SetParent(scene.GetResourceManager().transform);
+
+		ToastAreaPanel toastArea = scene.uiController.mainHudPanel.toastAreaPanel;
+		toastArea.displayTimeSeconds = 1f;
+		toastArea.fadeInTimeFraction = 0.25f;
+		toastArea.fadeOutTimeFraction = 0.25f;
+		toastArea.slideInTimeFraction = 0.25f;
+		toastArea.shortDisplayThreshold = 3;
+		toastArea.shortDisplayTimeSeconds = 0.5f;
+	}
+
+	/// <summary>
+	/// A scene's notification box resources, as its scene file holds them under the scene's
 	/// resource manager: the box prefab (a placeholder), a blank sprite and a colour for each
 	/// NotificationStyle and a blank sprite for each button colour. The client's error boxes need them.
 	/// A resource map registers itself when it wakes; one made after the scene woke is added by the caller.

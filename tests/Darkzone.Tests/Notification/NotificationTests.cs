@@ -13,29 +13,12 @@ using Xunit;
 namespace Darkzone.Tests.Notification
 {
 	/// <summary>
-	/// The game started, with the parts of the game scene the stand-in does not make: the march resources
-	/// the reports draw from (blank sprites, under the scene's resource manager), the toast event handler and
-	/// the toast area's timing.
+	/// The game started; the screens the start opens a moment after it come up (the tests close them as the player does).
 	/// </summary>
 	public class NotificationGameFixture : GameStartFixture
 	{
 		public NotificationGameFixture()
 		{
-			MarchResources marchResources = Host.CreateSceneObject("MarchResources", typeof(MarchResources)).GetComponent<MarchResources>();
-			marchResources.resourceName = "march_resources";
-			Scene.GetResourceManager().Add(marchResources);
-
-			// The game scene's toast event handler, and the toast area's timing as the scene sets it.
-			Host.CreateSceneObject("ToastEventHandler", typeof(ToastEventHandler));
-			ToastAreaPanel toastArea = Scene.uiController.mainHudPanel.toastAreaPanel;
-			toastArea.displayTimeSeconds = 1f;
-			toastArea.fadeInTimeFraction = 0.25f;
-			toastArea.fadeOutTimeFraction = 0.25f;
-			toastArea.slideInTimeFraction = 0.25f;
-			toastArea.shortDisplayThreshold = 3;
-			toastArea.shortDisplayTimeSeconds = 0.5f;
-
-			// The screens the start opens a moment after it come up (the tests close them as the player does).
 			RunUntil(() => false, 0.5);
 		}
 	}

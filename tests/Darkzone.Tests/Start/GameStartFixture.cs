@@ -3,15 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using BelsaNex.ClientFramework.Net.Common;
 using BelsaNex.ClientFramework.Net.Event;
-using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Loading;
-using BelsaNex.ONE;
 using GameServerStandIn;
 using MeltaTro.Data;
 using MeltaTro.Scene;
-using Scripts.Purchasing;
-using SocialHandling;
 using UnityEngine.StandIn;
 
 namespace Darkzone.Tests.Start
@@ -24,7 +20,6 @@ namespace Darkzone.Tests.Start
 	/// </summary>
 	public class GameStartFixture : IDisposable
 	{
-		public const string GameSceneName = "Game";
 		public const double StartTimeoutSeconds = 60;
 		private const string DataPathSetting = "UNITY_PERSISTENT_DATA_PATH";
 
@@ -33,7 +28,6 @@ namespace Darkzone.Tests.Start
 		public readonly List<LoadingState> LoadingStates = new List<LoadingState>();
 		public readonly List<Error> Desyncs = new List<Error>();
 		private readonly string previousDataPath;
-		private LegalConsentPanel tappedConsentPanel;
 		private bool playerInitialised;
 
 		public GameStartFixture() : this(false)
@@ -53,24 +47,21 @@ namespace Darkzone.Tests.Start
 			Server.RefuseConnections = refuseConnections;
 			Environment.SetEnvironmentVariable(GameBuildInfo.ServerSetting, Server.Address);
 
-			Host.RegisterScene(GameSceneName, typeof(GameScene), typeof(MusicManager));
-			Host.CreateSceneObject("UnityLoader", typeof(UnityLoader));
-			Host.CreateSceneObject("PurchasingManager", typeof(PurchasingManager));
-			Host.CreateSceneObject("SocialManager", typeof(SocialManager));
-			Host.CreateSceneObject("SoundManager", typeof(SoundManager));
-			Host.CreateSceneObject("MusicManager", typeof(MusicManager));
-			GameManager.Instance.GetNetworkHandler().DesyncEvent += (sender, e) => Desyncs.Add(((DesyncEventArgs)e).error);
-			GameManager.Instance.OnSessionInitEvent += session =>
+			Arrange(Server);
+
+			GameStart.Begin(manager =>
 			{
-				session.GetLoadingManager().LoadingStateChanged += (sender, e) => LoadingStates.Add(((LoadingStateEvent)e).loadingState);
-				session.PlayerInitEvent += (sender, e) => playerInitialised = true;
-			};
-			Host.CreateSceneObject("LoadingScene", typeof(LoadingScene)).GetComponent<LoadingScene>().levelName = GameSceneName;
-			Host.CreateSceneObject("IronSourceEvents", typeof(IronSourceEvents), typeof(SupersonicManager));
+				manager.GetNetworkHandler().DesyncEvent += (sender, e) => Desyncs.Add(((DesyncEventArgs)e).error);
+				manager.OnSessionInitEvent += session =>
+				{
+					session.GetLoadingManager().LoadingStateChanged += (sender, e) => LoadingStates.Add(((LoadingStateEvent)e).loadingState);
+					session.PlayerInitEvent += (sender, e) => playerInitialised = true;
+				};
+			});
 
 			bool started = RunUntil(() =>
 			{
-				TapThroughConsent();
+				GameStart.TapThroughConsent();
 				return playerInitialised && GameScene.Get() != null || refuseConnections && Desyncs.Count > 0;
 			}, StartTimeoutSeconds);
 			if (!started && !refuseConnections)
@@ -94,16 +85,11 @@ namespace Darkzone.Tests.Start
 			return Host.RunUntil(done, timeoutSeconds);
 		}
 
-		private void TapThroughConsent()
+		/// <summary>
+		/// Sets the server stand-in's state before the client starts (a test class's own fixture overrides it).
+		/// </summary>
+		protected virtual void Arrange(GameServer server)
 		{
-			IActivity activity = ActivityManager.GetActivityManager().GetActivity();
-			LegalConsentPanel consentPanel = activity != null ? activity.GetCurrentPanel() as LegalConsentPanel : null;
-			if (consentPanel != null && consentPanel != tappedConsentPanel)
-			{
-				tappedConsentPanel = consentPanel;
-				consentPanel.OnCheckBoxToggle();
-				consentPanel.OnAcceptClicked();
-			}
 		}
 
 		public void Dispose()
