@@ -21,6 +21,7 @@ namespace GameServerStandIn
 
 		private readonly Dictionary<string, CommandHandler> handlers = new Dictionary<string, CommandHandler>(StringComparer.Ordinal);
 		private readonly Dictionary<string, List<KeyValuePair<string, CommandHandler>>> itemHandlers = new Dictionary<string, List<KeyValuePair<string, CommandHandler>>>(StringComparer.Ordinal);
+		private readonly List<Action<ServerState, JsonData>> playerPreparers = new List<Action<ServerState, JsonData>>();
 
 		public void Add(string command, CommandHandler handler)
 		{
@@ -37,6 +38,20 @@ namespace GameServerStandIn
 			if (!itemHandlers.TryGetValue(command, out list))
 				itemHandlers[command] = list = new List<KeyValuePair<string, CommandHandler>>();
 			list.Add(new KeyValuePair<string, CommandHandler>(itemSubtypePrefix, handler));
+		}
+
+		/// <summary>
+		/// For state that is only right relative to now: runs once the player's state is read, before any command.
+		/// </summary>
+		public void OnPlayerRead(Action<ServerState, JsonData> prepare)
+		{
+			playerPreparers.Add(prepare);
+		}
+
+		public void PreparePlayer(ServerState state, JsonData player)
+		{
+			foreach (Action<ServerState, JsonData> prepare in playerPreparers)
+				prepare(state, player);
 		}
 
 		public bool Has(string command)

@@ -19,6 +19,7 @@ namespace GameServerStandIn
 		{
 			State = new ServerState(new ServerData(dataPath ?? ServerData.DefaultPath()));
 			Commands = CommandTable.CreateDefault();
+			State.PlayerRead = Commands.PreparePlayer;
 		}
 
 		/// <summary>

@@ -15,6 +15,11 @@ namespace GameServerStandIn
 		private readonly List<Action<string>> sockets = new List<Action<string>>();
 		private JsonData player;
 
+		/// <summary>
+		/// Runs once the player's state is read (GameServer sets it to its command modules' preparers).
+		/// </summary>
+		public Action<ServerState, JsonData> PlayerRead;
+
 		public ServerState(ServerData data)
 		{
 			Data = data;
@@ -28,7 +33,11 @@ namespace GameServerStandIn
 			get
 			{
 				if (player == null)
+				{
 					player = ReadJson("player.json");
+					if (PlayerRead != null)
+						PlayerRead(this, player);
+				}
 				return player;
 			}
 		}

@@ -60,9 +60,9 @@ namespace GameServerStandIn.Commands
 			Add(table, "/alliance/remove_nap_alliance", (w, c) => w.RemoveNap(c));
 			Add(table, "/alliance/help", (w, c) => w.Help(c, c.LongParam("alliance_help_request_id")));
 			Add(table, "/alliance/help_all", (w, c) => w.Help(c, -1));
-			Add(table, "/structure/help", (w, c) => w.RequestHelp(c, "structure"));
-			Add(table, "/research/help", (w, c) => w.RequestHelp(c, "research"));
-			Add(table, "/city/help", (w, c) => w.RequestHelp(c, "production_queue"));
+			Add(table, "/structure/request_help", (w, c) => w.RequestHelp(c, "structure"));
+			Add(table, "/research/request_help", (w, c) => w.RequestHelp(c, "research"));
+			Add(table, "/city/request_help", (w, c) => w.RequestHelp(c, "production_queue"));
 			Add(table, "/alliance/rallies", (w, c) => w.Rallies(c));
 			Add(table, "/player/claim_caches", (w, c) => w.ClaimCaches(c));
 			Add(table, "/cache/claim", (w, c) => w.TakeCache(c, true));

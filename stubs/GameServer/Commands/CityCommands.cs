@@ -35,6 +35,8 @@ namespace GameServerStandIn.Commands
 			table.Add("/structure/instant_upgrade", c => UpgradeStructure(c, true));
 			table.Add("/structure/instant_complete", CompleteStructure);
 			table.AddItem("/structure/item", "structure_move", MoveStructure);
+			table.AddItem("/structure/item", "boost_", c => Boost(c, Structure(c).Structure));
+			table.AddItem("/research/item", "boost_", c => Boost(c, Find(List(c.Player, "research"), c.Param("research_subtype"))));
 			table.Add("/structure/collect", c => Collect(c, new List<JsonData> { Structure(c).Structure }));
 			table.Add("/city/collect", c => Collect(c, List(Settled(c, City(c)), "structures")));
 			table.Add("/player/collect", c => Collect(c, null));
@@ -119,6 +121,39 @@ namespace GameServerStandIn.Commands
 			TakeItem(c.Player, c.Param("item_subtype"), 1);
 			found.Structure["position"] = position;
 			return null;
+		}
+
+		/// <summary>
+		/// Speed-up items (boost_&lt;value&gt;&lt;s|m|h|d|w&gt;, the client's ItemUtils.GetSecondsFromSubtype) take their
+		/// time off a running upgrade; one that reaches now finishes it.
+		/// </summary>
+		private static JsonData Boost(CommandContext c, JsonData upgradeable)
+		{
+			if (upgradeable == null || Long(upgradeable, "upgrade_ts") <= 0)
+				throw new CommandException(Sync, "Nothing is upgrading to boost");
+			string item = c.Param("item_subtype");
+			int quantity = c.Params.Get("quantity") != null ? (int)c.LongParam("quantity") : 1;
+			TakeItem(c.Player, item, quantity);
+			upgradeable["upgrade_ts"] = Long(upgradeable, "upgrade_ts") - BoostSeconds(item) * quantity;
+			if (Long(upgradeable, "upgrade_ts") <= Answer.Now())
+				FinishUpgrade(upgradeable);
+			return null;
+		}
+
+		private static long BoostSeconds(string item)
+		{
+			long value;
+			if (!long.TryParse(item.Substring(item.LastIndexOf('_') + 1).TrimEnd('s', 'm', 'h', 'd', 'w'), out value))
+				return 0;
+			switch (item[item.Length - 1])
+			{
+				case 's': return value;
+				case 'm': return value * 60;
+				case 'h': return value * 3600;
+				case 'd': return value * 86400;
+				case 'w': return value * 604800;
+				default: return 0;
+			}
 		}
 
 		/// <summary>

@@ -28,7 +28,7 @@ namespace GameServerStandIn.Commands
 		public void Register(CommandTable table)
 		{
 			table.Add("/player/buy_item", BuyItem);
-			table.Add("/player/item", UseItem);
+			table.AddItem("/player/item", "", UseItem);
 			table.Add("/player/upgrade_item", UpgradeItem);
 			table.Add("/player/disassemble_item", DisassembleItem);
 			table.Add("/player/spin", c => Spin(c, "spin_rewards", false));

@@ -42,6 +42,7 @@ namespace GameServerStandIn.Commands
 			table.Add("/carrier/instant_upgrade", c => UpgradeCarrier(c, true));
 			table.Add("/player/friends_poll", PollFriends);
 			table.Add("/player/friend_collect", CollectFriend);
+			table.OnPlayerRead(PrepareChallenges);
 		}
 
 		// ---- missions (the client names a mission by its place in the player's list)
@@ -422,8 +423,8 @@ namespace GameServerStandIn.Commands
 		}
 
 		/// <summary>
-		/// A finished mission's rewards: each of the mission's rewards for the player's drone tier is won by
-		/// its chance (data.results, data.premium_quantity); the drone then recharges.
+		/// A finished mission's rewards: each of the mission's random rewards for the player's drone tier is won
+		/// by its chance (data.results names the random rewards won; data.premium_quantity); the drone then recharges.
 		/// </summary>
 		private static JsonData CollectDrone(CommandContext c)
 		{
@@ -441,16 +442,11 @@ namespace GameServerStandIn.Commands
 				JsonData randomReward = Over(Mold(c, "random_reward", Str(entry, "subtype")), entry);
 				if (random.NextDouble() * 100 >= (double)Number(randomReward, "chance"))
 					continue;
-				JsonData reward = Field(randomReward, "reward");
-				Grant(c.Player, reward);
-				foreach (string kind in new[] { "currencies", "items" })
-					foreach (JsonData won in List(reward, kind))
-					{
-						JsonData result = new JsonData();
-						result["subtype"] = Str(won, "subtype");
-						result["quantity"] = Long(won, "quantity");
-						results.Add(result);
-					}
+				Grant(c.Player, Field(randomReward, "reward"));
+				JsonData result = new JsonData();
+				result["subtype"] = Str(entry, "subtype");
+				result["quantity"] = 1;
+				results.Add(result);
 			}
 			drone.Remove("target_mission_subtype");
 			drone["complete_ts"] = now + Long(Mold(c, "stat", "drone_recharge_seconds"), "value");
@@ -605,6 +601,17 @@ namespace GameServerStandIn.Commands
 			if (collected >= (limit != null ? Long(limit, "value") : 10))
 				throw new CommandException(Sync, "Daily friend collections used up");
 			friend["last_collected_ts"] = Answer.Now();
+			int level = 1;
+			foreach (JsonData city in List(FindUid(Field(c.State.ReadJson("realm.json"), "players"), Long(friend, "target")), "cities"))
+				foreach (JsonData structure in List(city, "structures"))
+					if (Str(structure, "subtype") == "headquarters")
+						level = Math.Max(Int(structure, "level"), 1);
+			JsonData levels = List(Mold(c, "structure", "headquarters"), "levels");
+			JsonData stat = Mold(c, "stat", "friend_collection_modifier");
+			double modifier = Number(stat, "value") * Number(stat, "modifier");
+			foreach (JsonData currency in List(level < levels.Count ? Field(levels[level], "friend_collect_reward") : null, "currencies"))
+				if (Str(currency, "subtype") == PremiumCurrency)
+					AddCurrency(c.Player, PremiumCurrency, (long)Math.Floor(Long(currency, "quantity") * modifier));
 			return null;
 		}
 

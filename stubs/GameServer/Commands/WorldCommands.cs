@@ -71,6 +71,16 @@ namespace GameServerStandIn.Commands
 				Fill(players, data, "players");
 				Fill(locations, data, "locations");
 				Fill(territory, data, "territory");
+				foreach (JsonData player in players)
+				{
+					JsonData alliance = alliances.Find(a => player.Keys.Contains("alliance") && Long(a, "uid") == Long(player, "alliance"));
+					if (alliance == null)
+						continue;
+					JsonData summary = new JsonData();
+					foreach (string key in new[] { "type", "uid", "realm", "name", "tag" })
+						summary[key] = alliance[key];
+					player["_alliance"] = summary;
+				}
 			}
 
 			private static void Fill(List<JsonData> list, JsonData data, string key)

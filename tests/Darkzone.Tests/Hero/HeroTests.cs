@@ -1,0 +1,311 @@
+using System;
+using System.Linq;
+using BelsaNex.ClientUnity.Activity;
+using LitJson;
+using MeltaTro.Data;
+using MeltaTro.UI;
+using Scripts.Purchasing;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Darkzone.Tests.Hero
+{
+	/// <summary>
+	/// Heroes, items, the inventory and the item store, as the player meets them.
+	/// </summary>
+	public class HeroTests : HeroScreens, IClassFixture<HeroGameFixture>
+	{
+		public HeroTests(HeroGameFixture game) : base(game)
+		{
+		}
+
+		[Fact]
+		public void AnItemBoughtInTheStoreIsPaidInPremiumCurrencyAndJoinsTheInventory()
+		{
+			ScrollElementShopExpanded row = OpenStore(items => items.speedUpButton, "Boost 3M");
+			int held = game.Player.Inventory.Quantity("boost_3m");
+			long premium = Premium;
+
+			Click(row.buyButton);
+
+			Assert.True(game.RunUntil(() => ServerItems("boost_3m") == held + 1));
+			Assert.Equal(held + 1, game.Player.Inventory.Quantity("boost_3m"));
+			Assert.Equal(premium - 10, Premium);
+			Assert.Equal(premium - 10, ServerCurrency("currency1"));
+		}
+
+		[Fact]
+		public void TheInventoryListsItemsByCategoryAndAnAntiScoutItemUsedThereHidesTheHome()
+		{
+			InventoryPanel inventory = OpenInventory(c => c.speedUpButton);
+			ScrollElementInventory boost = Row<ScrollElementInventory>(inventory, r => r.GetItem(), "boost_3m");
+			Assert.Null(Row<ScrollElementInventory>(inventory, r => r.GetItem(), "antiscout_1d"));
+			// A speedup is used on a queue, not from the inventory: its use button only explains that.
+			Click(boost.useButton);
+			Assert.True(boost.litePanel.gameObject.activeSelf);
+
+			Click(inventory.GetComponentInChildren<InventoryCategoryPanel>().warButton.button);
+			Assert.Null(Row<ScrollElementInventory>(inventory, r => r.GetItem(), "boost_3m"));
+			Click(Row<ScrollElementInventory>(inventory, r => r.GetItem(), "antiscout_1d").useButton);
+
+			long homeUid = game.Player.GetHome().GetUniqueId();
+			Assert.True(game.RunUntil(() => Server(p => p["cities"].Cast<JsonData>().First(c => (int)c["uid"] == homeUid)["antiscout_until_ts"]) > 0));
+			Assert.True(game.Player.GetHome().HasAntiScout());
+			Assert.Equal(0, game.Player.Inventory.Quantity("antiscout_1d"));
+			Assert.Equal(0, ServerItems("antiscout_1d"));
+			Assert.Null(Row<ScrollElementInventory>(inventory, r => r.GetItem(), "antiscout_1d"));
+		}
+
+		[Fact]
+		public void GearIsEquippedFromTheInventoryAndUnequippedFromItsView()
+		{
+			InventoryPanel inventory = OpenInventory(c => c.gearButton);
+			MeltaTro.Data.Hero hero = game.Player.GetHero();
+			Func<long> serverEquipped = () => Server(p => new JsonData(OwnHero(p)["equipped"].Count));
+			int held = game.Player.Inventory.Quantity("gear_helmet_1");
+
+			Click(Row<ComponentGearPanel>(inventory, r => r.Gear, "gear_helmet_1").equipButton);
+
+			Assert.True(game.RunUntil(() => serverEquipped() == 1));
+			Assert.Contains(hero.equipped, g => g.Subtype == "gear_helmet_1");
+			Assert.Equal(held - 1, game.Player.Inventory.Quantity("gear_helmet_1"));
+			Assert.Equal(held - 1, ServerItems("gear_helmet_1"));
+
+			ComponentGearPanel worn = inventory.scrollView.GetComponentsInChildren<ComponentGearPanel>().First(r => hero.equipped.Contains(r.Gear));
+			Assert.False(worn.equipButton.gameObject.activeSelf);
+			Click(worn.viewButton);
+			Click(Hud.viewGearPanel.UnequipButton);
+
+			Assert.True(game.RunUntil(() => serverEquipped() == 0));
+			Assert.Empty(hero.equipped);
+			Assert.Equal(held, game.Player.Inventory.Quantity("gear_helmet_1"));
+			Assert.Equal(held, ServerItems("gear_helmet_1"));
+		}
+
+		[Fact]
+		public void ASkillPointRaisesTheHerosSkillUntilThePointsRunOutAndAResetItemGivesThemBack()
+		{
+			Click(Hud.GetCurrentHUD().heroHUDPanel.GetComponent<Button>());
+			Hud.heroPanel.HeroSkillsOnClick();
+			game.RunUntil(() => false, 0.2);
+			HeroSkillPanel panel = Hud.heroPanel.heroSkillPanel;
+			Click(panel.GetComponentsInChildren<HeroSkillButton>().First(b => b.GetHeroSkillType() == HeroSkillType.troop_production_1).GetComponent<Button>());
+			MeltaTro.Data.Hero hero = game.Player.GetHero();
+			int points = hero.GetAvailableSkillPoints(HeroSkillCategoryType.General);
+			Func<int> level = () => hero.GetSkills().FirstOrDefault(s => s.Subtype == "hero_skill_troop_production_1")?.Level ?? 0;
+			int before = level();
+
+			Click(panel.selectedPanelAdd1PointButton);
+
+			Assert.True(game.RunUntil(() => Server(p => Entry(OwnHero(p)["skills"], "hero_skill_troop_production_1")?["level"]) == before + 1));
+			Assert.Equal(before + 1, level());
+			Assert.Equal((points - 1).ToString(), panel.remainingSkillPoints.text);
+
+			Click(panel.selectedPanelAddMaxPointButton);
+			Click(panel.selectedPanelAdd1PointButton);
+			game.RunUntil(() => false, 0.5);
+			Assert.Equal(0, hero.GetAvailableSkillPoints(HeroSkillCategoryType.General));
+			Assert.Equal(before + points, level());
+			Assert.Equal(before + points, Server(p => Entry(OwnHero(p)["skills"], "hero_skill_troop_production_1")?["level"]));
+
+			int resets = game.Player.Inventory.Quantity("hero_skill_reset");
+			Click(panel.skillResetButton);
+			Click(panel.resetPanel.itemHaveButton);
+
+			Assert.True(game.RunUntil(() => Server(p => Entry(OwnHero(p)["skills"], "hero_skill_troop_production_1")?["level"]) == 0));
+			Assert.Equal(0, level());
+			Assert.Equal(before + points, hero.GetAvailableSkillPoints(HeroSkillCategoryType.General));
+			Assert.Equal(resets - 1, game.Player.Inventory.Quantity("hero_skill_reset"));
+			Assert.Equal(resets - 1, ServerItems("hero_skill_reset"));
+		}
+
+		[Fact]
+		public void APremiumPackIsGrantedOnlyWhenTheStoreTakesThePayment()
+		{
+			Hud.shopPanel.OnShopButtonClick();
+			game.RunUntil(() => false, 0.2);
+			ShopPurchaseBaseComponent row = Hud.shopPanel.normalContainer.GetComponentsInChildren<ShopPurchaseBaseComponent>()
+				.First(r => r.productName.text == "SHARD PACK 1");
+			PurchaseFailureReason? failure = null;
+			PurchasingManager.BuyFailed failed = (subtype, reason) => failure = reason;
+			PurchasingManager.instance.OnBuyFailed += failed;
+			long premium = Premium;
+
+			// Billing answers unpaid: the store's failure comes back and nothing is granted.
+			Click(row.buyButton);
+			Assert.True(game.RunUntil(() => failure != null));
+			PurchasingManager.instance.OnBuyFailed -= failed;
+			Assert.Equal(PurchaseFailureReason.PaymentDeclined, failure);
+			Assert.True(row.buyButton.interactable);
+			Assert.Equal(premium, Premium);
+			Assert.Equal(premium, ServerCurrency("currency1"));
+
+			StandInStore.PayNextPurchase(Shop.ProductPrefix + "shard_pack_1");
+			Click(row.buyButton);
+
+			Assert.True(game.RunUntil(() => ServerCurrency("currency1") == premium + 100));
+			Assert.True(game.RunUntil(() => Premium == premium + 100));
+		}
+
+		[Fact]
+		public void GearIsUpgradedWithItsComponentsThenDisassembledForAQuarterOfThem()
+		{
+			InventoryPanel inventory = OpenInventory(c => c.gearButton);
+			Func<int, long> serverHelmets = level => Server(p => new JsonData(p["items"].Cast<JsonData>()
+				.Where(i => (string)i["subtype"] == "gear_helmet_1" && (int)i["level"] == level).Sum(i => (int)i["quantity"])));
+			long helmets = serverHelmets(0);
+			int steel = game.Player.Inventory.Quantity("crafting_steel");
+			Click(Row<ComponentGearPanel>(inventory, r => r.Gear, "gear_helmet_1").viewButton);
+
+			Click(Hud.viewGearPanel.upgradeButton);
+
+			Assert.True(game.RunUntil(() => serverHelmets(1) == 1));
+			Assert.Equal(helmets - 1, serverHelmets(0));
+			Assert.NotNull(game.Player.Inventory.Get("gear_helmet_1", 1));
+			Assert.Equal(steel - 4, game.Player.Inventory.Quantity("crafting_steel"));
+			Assert.Equal(steel - 4, ServerItems("crafting_steel"));
+
+			// Level 2 takes 8 steel and a scope, more than the player holds: the upgrade is refused.
+			Click(Hud.viewGearPanel.backButton);
+			Click(inventory.GetComponentInChildren<InventoryCategoryPanel>().gearButton.button);
+			Click(inventory.scrollView.GetComponentsInChildren<ComponentGearPanel>().First(r => r.Gear.Level == 1).viewButton);
+			Click(Hud.viewGearPanel.upgradeButton);
+			game.RunUntil(() => false, 0.3);
+			Assert.Equal(1, serverHelmets(1));
+			Assert.Equal(0, serverHelmets(2));
+
+			Click(Hud.viewGearPanel.disassembleButton);
+			Click(Hud.viewGearPanel.disassemblePanel.disassembleButton);
+
+			Assert.True(game.RunUntil(() => serverHelmets(1) == 0));
+			Assert.Null(game.Player.Inventory.Get("gear_helmet_1", 1));
+			Assert.Equal(steel - 4 + 2, game.Player.Inventory.Quantity("crafting_steel"));
+			Assert.Equal(steel - 4 + 2, ServerItems("crafting_steel"));
+		}
+
+		[Fact]
+		public void AnEnemyHeroOfLevel30IsExecutedForLootAndAYoungerOneCanOnlyBeReleased()
+		{
+			Hud.containmentPanel.Init();
+			ActivityManager.NewActivity(Hud.containmentPanel);
+			game.RunUntil(() => false, 0.2);
+			Func<string, ComponentPanelCapturedHero> row = name => Hud.containmentPanel.scrollviewTransform
+				.GetComponentsInChildren<ComponentPanelCapturedHero>().FirstOrDefault(r => r.heroNameLabel.text.EndsWith(" " + name));
+			Func<long> prisoners = () => Server(p => new JsonData(p["cities"][0]["structures"].Cast<JsonData>()
+				.First(s => (string)s["subtype"] == "hostilecontainment")["heroes"].Count));
+			long held = prisoners();
+			int steel = game.Player.Inventory.Quantity("crafting_steel");
+
+			Click(row("Scout").killButton);
+			game.RunUntil(() => false, 0.3);
+			Assert.Equal(held, prisoners());
+			Assert.NotNull(row("Scout"));
+
+			Click(row("Raider").killButton);
+			Assert.True(game.RunUntil(() => prisoners() == held - 1));
+			Assert.True(game.RunUntil(() => game.Player.Inventory.Quantity("crafting_steel") == steel + 3));
+			Assert.DoesNotContain(game.Player.GetCapturedHeroes(), h => h.Name == "Raider");
+
+			Click(row("Scout").releaseButton);
+			Assert.True(game.RunUntil(() => prisoners() == held - 2));
+			Assert.Empty(game.Player.GetCapturedHeroes());
+			Assert.Null(row("Scout"));
+		}
+
+		[Fact]
+		public void AChestShowsTheChancesOfItsContentsAndOpenedGivesOneOfThem()
+		{
+			ScrollElementShopLootBox chest = Assert.IsType<ScrollElementShopLootBox>(OpenStore(items => items.bundlesButton, "Bundle Crafting Loot"));
+			chest.OnChanceClick();
+			game.RunUntil(() => false, 0.2);
+			Assert.Equal(new[] { "Crafting Steel (75%)", "Crafting Scope (25%)" }, Hud.LootBoxPercentageInformationPanel.contentsList
+				.GetComponentsInChildren<RewardItemPanel>().Select(r => r.rewardText.text.Substring(r.rewardText.text.IndexOf("Crafting"))));
+
+			InventoryPanel inventory = OpenInventory(c => c.bundlesButton);
+			int chests = game.Player.Inventory.Quantity("bundle_crafting_loot");
+			long steel = ServerItems("crafting_steel"), scopes = ServerItems("crafting_scope");
+
+			Click(Row<ScrollElementInventory>(inventory, r => r.GetItem(), "bundle_crafting_loot").useButton);
+
+			Assert.True(game.RunUntil(() => Hud.lootBoxRewardPanel.itemPanel.GetComponentsInChildren<BundleContentsComponent>(true).Length == 1));
+			Assert.Equal(chests - 1, ServerItems("bundle_crafting_loot"));
+			Assert.Equal(chests - 1, game.Player.Inventory.Quantity("bundle_crafting_loot"));
+			Assert.True(ServerItems("crafting_steel") == steel + 2 ^ ServerItems("crafting_scope") == scopes + 1);
+			Assert.Equal(ServerItems("crafting_steel"), game.Player.Inventory.Quantity("crafting_steel"));
+			Assert.Equal(ServerItems("crafting_scope"), game.Player.Inventory.Quantity("crafting_scope"));
+		}
+
+		[Fact]
+		public void ACombatBoostIsUsedFromTheBuffsWindowAndAnotherBoughtThere()
+		{
+			Hud.buffPanel.OnBuffButtonClick();
+			game.RunUntil(() => false, 0.2);
+			int rows = Hud.buffPanel.buffsTransform.GetComponentsInChildren<BuffScrollElement>().Length;
+			Click(Hud.buffPanel.moreBuffsButton);
+			BuffPurchaseScrollElement boost = Hud.buffPanel.buffPurchasePanel.scrollview.GetComponentsInChildren<BuffPurchaseScrollElement>()
+				.First(e => e.Item.Subtype == "combat_attack_boost_12h");
+			long premium = Premium;
+
+			Click(boost.useButton);
+
+			Assert.True(game.RunUntil(() => ServerItems("combat_attack_boost_12h") == 0));
+			Assert.Equal(0, game.Player.Inventory.Quantity("combat_attack_boost_12h"));
+			Assert.Contains(game.Player.GetBuffManager().GetBuffs(), b => b.Source == (int)BuffSourceType.Item);
+
+			// None left: the row offers to buy one.
+			Assert.True(boost.getButton.gameObject.activeSelf);
+			Click(boost.getButton);
+
+			Assert.True(game.RunUntil(() => ServerItems("combat_attack_boost_12h") == 1));
+			Assert.Equal(1, game.Player.Inventory.Quantity("combat_attack_boost_12h"));
+			Assert.Equal(premium - 50, Premium);
+			Assert.Equal(premium - 50, ServerCurrency("currency1"));
+			Assert.True(boost.useButton.gameObject.activeSelf);
+
+			ActivityManager.Back();
+			game.RunUntil(() => false, 0.2);
+			Assert.True(Hud.buffPanel.buffsTransform.GetComponentsInChildren<BuffScrollElement>().Length > rows);
+		}
+
+		[Fact]
+		public void VipPointsBoughtAndUsedInTheStoreRaiseTheVipLevelWithItsReward()
+		{
+			ScrollElementShopExpanded row = OpenStore(items => items.specialButton, "Vip Points 150");
+			long premium = Premium;
+			Click(row.buyButton);
+			Assert.True(game.RunUntil(() => ServerItems("vip_points_150") == 1));
+
+			Click(row.useButton);
+
+			Assert.True(game.RunUntil(() => Server(p => p["vip_points"]) == 150));
+			Assert.Equal(150, game.Player.VipPoints);
+			Assert.Equal(1, game.Player.GetDisplayVipLevel());
+			Assert.Equal(0, game.Player.Inventory.Quantity("vip_points_150"));
+			Assert.Equal(premium - 20 + 10, Premium);
+			Assert.Equal(premium - 20 + 10, ServerCurrency("currency1"));
+		}
+
+		[Fact]
+		public void ASaleShowsItsBundleFirstInTheShopAndLeavesItOnceBought()
+		{
+			Hud.shopPanel.OnShopButtonClick();
+			game.RunUntil(() => false, 0.2);
+			ShopPurchaseBundleComponent bundle = Assert.IsType<ShopPurchaseBundleComponent>(
+				Hud.shopPanel.normalContainer.GetComponentsInChildren<ShopPurchaseBaseComponent>()[0]);
+			Assert.Equal("STARTER PACK", bundle.productName.text);
+			Assert.Equal(2, bundle.listObject.GetComponentsInChildren<ShopItemData>().Length);
+			long premium = Premium;
+			int boosts = game.Player.Inventory.Quantity("boost_3m");
+
+			StandInStore.PayNextPurchase(Shop.ProductPrefix + "starter_pack");
+			Click(bundle.buyButton);
+
+			Assert.True(game.RunUntil(() => Premium == premium + 200));
+			Assert.Equal(premium + 200, ServerCurrency("currency1"));
+			Assert.Equal(boosts + 5, game.Player.Inventory.Quantity("boost_3m"));
+			Assert.Equal(boosts + 5, ServerItems("boost_3m"));
+			Assert.DoesNotContain(Hud.shopPanel.normalContainer.GetComponentsInChildren<ShopPurchaseBaseComponent>(), r => r.productName.text == "STARTER PACK");
+		}
+	}
+}
