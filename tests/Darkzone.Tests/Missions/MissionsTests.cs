@@ -1,0 +1,445 @@
+using System.Linq;
+using System.Reflection;
+using BelsaNex.ClientUnity.Activity;
+using Darkzone.Tests.Start;
+using UI.Windows.ShardReactor;
+using GameServerStandIn;
+using LitJson;
+using MeltaTro.Data;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Darkzone.Tests.Missions
+{
+	/// <summary>
+	/// The game started for a player past the new-player tutorials, with an airstrip. The HUD's recommended-objective
+	/// banners that subscribed to the scene's init after the scene started get it (each unsubscribes once it has
+	/// it; requests/missions.md, to engine 03:13).
+	/// </summary>
+	public class MissionsGameFixture : GameStartFixture
+	{
+		protected override void Arrange(GameServer server)
+		{
+			lock (server.State.Lock)
+			{
+				server.State.Player["tutorials"] = JsonMapper.ToObject("[{\"subtype\":\"1_build_hq\",\"step\":2},{\"subtype\":\"2_main_objective\",\"step\":3},"
+						+ "{\"subtype\":\"4_level_headquarters\",\"step\":6},{\"subtype\":\"5_resource_collection\",\"step\":2},"
+						+ "{\"subtype\":\"6_barracks_and_troop_production\",\"step\":4},{\"subtype\":\"8_research_lab_and_scouting_skill\",\"step\":3}]");
+				// an airstrip, whose hangar bay holds the carriers
+				server.State.Player["cities"][0]["structures"].Add(JsonMapper.ToObject("{\"subtype\":\"airstrip\",\"uid\":3011,\"position\":0,\"level\":1}"));
+			}
+		}
+
+		public MissionsGameFixture()
+		{
+			System.Delegate sceneInit = (System.Delegate)typeof(GameSession).GetField("SceneInitEvent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Session);
+			foreach (System.Delegate handler in sceneInit.GetInvocationList().Where(h => h.Target is RecommendedMissionBase))
+				handler.DynamicInvoke(Session, System.EventArgs.Empty);
+		}
+	}
+
+	public class MissionsTests : IClassFixture<MissionsGameFixture>
+	{
+		private readonly MissionsGameFixture game;
+
+		public MissionsTests(MissionsGameFixture game)
+		{
+			this.game = game;
+		}
+
+		private static MainHUDPanel Hud { get { return UIController.GetUIController().mainHudPanel; } }
+
+		private long ServerLong(System.Func<JsonData, JsonData> pick)
+		{
+			lock (game.Server.State.Lock)
+			{
+				JsonData value = pick(game.Server.State.Player);
+				return value == null ? -1 : value.IsLong ? (long)value : (int)value;
+			}
+		}
+
+		private long ServerCurrency(string subtype)
+		{
+			return ServerLong(p => p["currencies"].Cast<JsonData>().First(c => (string)c["subtype"] == subtype)["quantity"]);
+		}
+
+		private JsonData ServerMission(string subtype)
+		{
+			lock (game.Server.State.Lock)
+				return game.Server.State.Player["missions"].Cast<JsonData>().FirstOrDefault(m => (string)m["subtype"] == subtype);
+		}
+
+		private static void Prefab<T>(GameObject prefab) where T : Component
+		{
+			if (prefab.GetComponents<T>().Length == 0)
+				prefab.AddComponent<T>();
+		}
+
+		/// <summary>
+		/// The missions window as the HUD's missions button opens it (the scene has it closed), its rows' prefabs
+		/// holding their components.
+		/// </summary>
+		private static MissionPanel OpenMissionPanel()
+		{
+			MissionPanel panel = Hud.missionPanel;
+			Prefab<ComponentPanelMissionDailyAlliance>(panel.dailyAllianceMissionComponent);
+			Prefab<ComponentMissionExpanded>(panel.missionObjectiveComponent);
+			panel.gameObject.SetActive(false);
+			panel.OnMissionButtonClick();
+			Host.Frame();
+			return panel;
+		}
+
+		[Fact]
+		public void AnObjectivesRewardIsClaimedOnce()
+		{
+			MissionPanel panel = OpenMissionPanel();
+			panel.dailyMissionsTabActive.GetComponent<Button>().onClick.Invoke();
+			panel.mainMissionsTabActive.GetComponent<Button>().onClick.Invoke();
+			Host.Frame();
+			ComponentMissionExpanded headquarters = panel.mainMissionsTransform.GetComponentsInChildren<ComponentMissionExpanded>(true)
+				.Single(r => r.GetObjective().Subtype == "objective_headquarters" && r.GetLevel() == 1);
+			Assert.Equal("Upgrade the Headquarters to level 1", headquarters.objectiveHeaderText.text);
+			Assert.True(headquarters.collectButton.gameObject.activeSelf);
+			long alloy = game.Player.CurrencySet.Quantity(CurrencyType.Alloy);
+			long serverAlloy = ServerCurrency("currency6");
+
+			headquarters.collectButton.onClick.Invoke();
+			Assert.True(game.RunUntil(() => ServerObjectiveLevel("objective_headquarters") == 1));
+			Assert.Equal(1, game.Player.GetObjective("objective_headquarters").Level);
+			Assert.Equal(alloy + 100, game.Player.CurrencySet.Quantity(CurrencyType.Alloy));
+			Assert.Equal(serverAlloy + 100, ServerCurrency("currency6"));
+
+			// the list moves on to the next level, not yet reached; a late second claim of the same level is refused
+			// before it reaches the server
+			Assert.DoesNotContain(panel.mainMissionsTransform.GetComponentsInChildren<ComponentMissionExpanded>(true),
+				r => r.gameObject.activeSelf && r.GetObjective().Subtype == "objective_headquarters" && r.GetLevel() == 1);
+			Assert.False(new ObjectiveCollectTask("objective_headquarters", 1).Execute());
+			game.RunUntil(() => false, 0.5);
+			Assert.Equal(1, game.Player.GetObjective("objective_headquarters").Level);
+			Assert.Equal(alloy + 100, game.Player.CurrencySet.Quantity(CurrencyType.Alloy));
+			Assert.Equal(serverAlloy + 100, ServerCurrency("currency6"));
+		}
+
+		private JsonData ServerContribution(long challenge)
+		{
+			lock (game.Server.State.Lock)
+				return game.Server.State.Player["challenge_contrib"].Cast<JsonData>().First(c => (long)c["challenge"] == challenge);
+		}
+
+		[Fact]
+		public void AnEndedChallengesStandingAndRankingsShowAndItsRewardsAreCollectedOnce()
+		{
+			ChallengePanel window = Hud.challengePanel;
+			Prefab<ComponentPanelPastChallenge>(window.pastChallengePanel.challengePrefab);
+			window.gameObject.SetActive(false);
+			window.OpenChallengePanel();
+			Host.Frame();
+			window.pastChallengesButton.GetButton().onClick.Invoke();
+
+			ComponentPanelPastChallenge past = window.pastChallengePanel.challengesScrollView.GetComponentsInChildren<ComponentPanelPastChallenge>(true).Single();
+			Assert.Equal(7001, past.Challenge.UniqueId);
+			Assert.EndsWith("2</b></color>", past.rankText.text);
+			Assert.Equal("1 Rewards to Collect!", window.pastChallengePanel.previousChallengeInformation.text);
+			Assert.True(past.claimReward.gameObject.activeSelf);
+
+			past.rankingListHolder.SetActive(false);
+			past.smallLeaderboard.onClick.Invoke();
+			Assert.True(game.RunUntil(past.IsLeaderboardPopulated));
+			Assert.Equal(new[] { "Raider", "Commander", "Nomad" },
+				past.spawnArea.GetComponentsInChildren<ComponentPanelEventRankPlayer>(true).Select(r => r.rankPlayerName.text));
+
+			long shards = game.Player.CurrencySet.Quantity(CurrencyType.Shards);
+			long serverShards = ServerCurrency("currency1");
+			past.claimReward.onClick.Invoke();
+			Assert.True(game.RunUntil(() => (bool)ServerContribution(7001)["claimed_position"] && (long)ServerContribution(7001)["claimed_tier"] == 1));
+			Assert.Equal(serverShards + 40, ServerCurrency("currency1"));
+
+			// the event's reward panel shows the position and grants what was won when it is closed
+			ChallengeRewardPanel rewardPanel = Hud.challengeRewardPanel;
+			Assert.True(rewardPanel.isActiveAndEnabled);
+			Assert.Equal("2", rewardPanel.positionValue.text);
+			rewardPanel.CollectRewardsButton();
+			Assert.False(rewardPanel.isActiveAndEnabled);
+			Assert.Equal(shards + 40, game.Player.CurrencySet.Quantity(CurrencyType.Shards));
+
+			// the challenge shown again offers no second claim
+			window.currentChallengesButton.GetButton().onClick.Invoke();
+			window.pastChallengesButton.GetButton().onClick.Invoke();
+			Host.Frame();
+			past = window.pastChallengePanel.challengesScrollView.GetComponentsInChildren<ComponentPanelPastChallenge>(true).Single(r => !r.IsDestroyed());
+			Assert.False(past.claimReward.gameObject.activeSelf);
+			Assert.Equal("0 Rewards to Collect!", window.pastChallengePanel.previousChallengeInformation.text);
+		}
+
+		private long ServerObjectiveLevel(string subtype)
+		{
+			return ServerLong(p => p["objectives"].Cast<JsonData>().Where(o => (string)o["subtype"] == subtype).Select(o => o["level"]).FirstOrDefault());
+		}
+
+		[Fact]
+		public void DailyMissionsAreListedStartedAndCollected()
+		{
+			MissionPanel panel = OpenMissionPanel();
+			panel.mainMissionsTabActive.GetComponent<Button>().onClick.Invoke();
+			panel.dailyMissionsTabActive.GetComponent<Button>().onClick.Invoke();
+			Host.Frame();
+
+			ComponentPanelMissionDailyAlliance[] rows = panel.dailyMissionsTransform.GetComponentsInChildren<ComponentPanelMissionDailyAlliance>(true);
+			Assert.Equal(new[] { "Recon Sweep", "Salvage Run" }, rows.Select(r => r.missionName.text).OrderBy(n => n));
+			ComponentPanelMissionDailyAlliance recon = rows.Single(r => r.missionName.text == "Recon Sweep");
+			ComponentPanelMissionDailyAlliance salvage = rows.Single(r => r.missionName.text == "Salvage Run");
+			Mission reconMission = game.Player.GetMissions().Single(m => m.Subtype == "mission_recon_sweep");
+
+			recon.dailyAllianceMissionStartButton.onClick.Invoke();
+			Assert.True(game.RunUntil(() => ServerMission("mission_recon_sweep").ContainsKey("complete_ts")));
+			// one daily mission at a time: the second start is refused
+			salvage.dailyAllianceMissionStartButton.onClick.Invoke();
+			Assert.False(game.Player.GetMissions().Single(m => m.Subtype == "mission_salvage_run").IsStarted());
+
+			long food = game.Player.CurrencySet.Quantity(CurrencyType.Food);
+			long serverFood = ServerCurrency("currency4");
+			Assert.True(game.RunUntil(() => reconMission.IsCompleted() && recon.dailyAllianceMissionStartButtonText.text == "Collect Reward", 10));
+			recon.dailyAllianceMissionStartButton.onClick.Invoke();
+
+			Assert.True(game.RunUntil(() => ServerMission("mission_recon_sweep") == null));
+			Assert.Equal(food + 200, game.Player.CurrencySet.Quantity(CurrencyType.Food));
+			Assert.Equal(serverFood + 200, ServerCurrency("currency4"));
+			Assert.DoesNotContain(reconMission, game.Player.GetMissions());
+
+			// the alliance missions are listed behind the blocker of a player without an alliance
+			panel.allianceMissionsTabActive.GetComponent<Button>().onClick.Invoke();
+			Host.Frame();
+			Assert.Equal(new[] { "Alliance Supply Drop" }, panel.allianceMissionsTransform.GetComponentsInChildren<ComponentPanelMissionDailyAlliance>(true).Select(r => r.missionName.text));
+			Assert.True(panel.allianceMissionsBlocker.activeSelf);
+		}
+
+		[Fact]
+		public void ADronesFinishedMissionIsCollectedAndANewOneStarted()
+		{
+			SlotSelectionPanel plot = Hud.GetCurrentHUD().plotPanel;
+			DroneDeploymentPanel panel = Hud.droneDeploymentPanel;
+			panel.gameObject.SetActive(false);
+			plot.ShowPanel(plot.DroneFromHighest);
+			Host.Frame();
+			Assert.True(panel.missionResultPanel.activeSelf);
+			Structure uplink = game.Player.GetHome().GetHighestLevelStructureByBuildingType(StructureType.SatelliteUplink);
+			long food = game.Player.CurrencySet.Quantity(CurrencyType.Food);
+			long serverFood = ServerCurrency("currency4");
+
+			panel.collectRewardButton.onClick.Invoke();
+			Assert.True(game.RunUntil(() => GameStart.ShownPanel() == Hud.droneMissionResultPanel));
+			Assert.Equal(food + 100, game.Player.CurrencySet.Quantity(CurrencyType.Food));
+			Assert.Equal(serverFood + 100, ServerCurrency("currency4"));
+			Assert.True(panel.missionSelectionPanel.activeSelf);
+
+			// a 16-hour collect
+			panel.radioButtons[1].onClick.Invoke();
+			panel.dispatchButton.onClick.Invoke();
+			Assert.True(game.RunUntil(() => ServerDrone(uplink).ContainsKey("target_mission_subtype") && (string)ServerDrone(uplink)["target_mission_subtype"] == "collect_16h"));
+			Assert.True(panel.missionProgressPanel.activeSelf);
+			Assert.Equal(Drone.DroneState.OnMission, uplink.Drone.GetState());
+			// one mission at a time: a second dispatch is refused before it reaches the server
+			Assert.False(new StartDroneTask(uplink, "collect_8h").Execute());
+		}
+
+		[Fact]
+		public void TheNewsOpensFromTheSettingsWithItsArticles()
+		{
+			NewsPanel news = Hud.newsPanel;
+			Prefab<NewsArticleComponent>(news.newsItemPrefab);
+			Prefab<NewsPipComponent>(news.pipPrefab);
+			news.gameObject.SetActive(false);
+			Hud.settingsPanel.NewsButton();
+			Host.Frame();
+
+			Assert.Equal(news, GameStart.ShownPanel());
+			NewsArticleComponent article = news.scrollview.GetComponentsInChildren<NewsArticleComponent>(true).Single();
+			Assert.Equal("Welcome, Commander", article.articleHeader.text);
+			Assert.Equal(new[] { "The darkness spreads", "New this week" },
+				article.scrollview.GetComponentsInChildren<NewsArticleSectionComponent>(true).Select(s => s.header.text));
+			// past the last article the news stays where it is
+			float position = news.scrollRect.horizontalNormalizedPosition;
+			news.CycleNewsRight();
+			Assert.Equal(position, news.scrollRect.horizontalNormalizedPosition);
+			news.ClosePanel();
+			Assert.NotEqual(news, GameStart.ShownPanel());
+		}
+
+		private JsonData ServerCarrier()
+		{
+			lock (game.Server.State.Lock)
+				return game.Server.State.Player["march_carriers"][0];
+		}
+
+		[Fact]
+		public void ACarriersClassIsChangedWithTheItemAndTheCarrierUpgraded()
+		{
+			HangerBayPanel hangar = Hud.hangarBayPanel;
+			Prefab<ComponentPanelDropship>(hangar.scrollComponent);
+			Prefab<CurrencyRequirementPanel>(hangar.upgradePanel.currencyCostComponent);
+			Prefab<HangarDropshipStatPanel>(hangar.upgradePanel.statPrefab);
+			hangar.changeClassPanel.alternateClassPanels = new[] { "ClassOption1", "ClassOption2" }
+				.Select(n => Host.CreateSceneObject(n, typeof(HangarClassOptionPanel))).ToArray();
+			foreach (Component window in new Component[] { hangar, hangar.changeClassPanel, hangar.upgradePanel })
+				window.gameObject.SetActive(false);
+			SlotSelectionPanel plot = Hud.GetCurrentHUD().plotPanel;
+			plot.ShowPanel(plot.HangarbayByHighest);
+			Host.Frame();
+			Assert.Equal(hangar, GameStart.ShownPanel());
+			Carrier carrier = game.Player.GetMarchCarriers()[0];
+
+			// the class changed with the one change item held
+			hangar.changeClassButton.onClick.Invoke();
+			HangarClassOptionPanel speed = hangar.changeClassPanel.alternateClassPanels.Select(o => o.GetComponent<HangarClassOptionPanel>()).Single(o => o.Carrier.Subtype == "speed");
+			speed.clickableButton.onClick.Invoke();
+			hangar.changeClassPanel.useButton.onClick.Invoke();
+			Assert.True(game.RunUntil(() => (string)ServerCarrier()["subtype"] == "speed"));
+			Assert.Equal("speed", carrier.Subtype);
+			Assert.Equal(0, game.Player.Inventory.Quantity("carrier_change"));
+			Assert.Equal(hangar, GameStart.ShownPanel());
+			// without another item the change is offered for premium currency only
+			hangar.changeClassButton.onClick.Invoke();
+			Assert.False(hangar.changeClassPanel.useButton.gameObject.activeSelf);
+			Assert.True(hangar.changeClassPanel.buyAndUseButton.gameObject.activeSelf);
+			hangar.changeClassPanel.OnBackButtonClick();
+
+			long alloy = game.Player.CurrencySet.Quantity(CurrencyType.Alloy);
+			hangar.upgradeButton.onClick.Invoke();
+			hangar.upgradePanel.upgradeButton.onClick.Invoke();
+			Assert.True(game.RunUntil(() => (int)ServerCarrier()["level"] == 2));
+			Assert.Equal(2, carrier.Level);
+			Assert.Equal(alloy - 200, game.Player.CurrencySet.Quantity(CurrencyType.Alloy));
+		}
+
+		private JsonData ServerDrone(Structure structure)
+		{
+			lock (game.Server.State.Lock)
+				return game.Server.State.Player["cities"][0]["structures"].Cast<JsonData>().First(s => (long)s["uid"] == structure.GetUidObject().GetUniqueId())["drone"];
+		}
+	}
+
+	/// <summary>
+	/// The rewards a returning player meets at the start: the daily reward, shown as the scene comes up.
+	/// </summary>
+	public class DailyRewardTests : IClassFixture<MissionsGameFixture>
+	{
+		private readonly MissionsGameFixture game;
+
+		public DailyRewardTests(MissionsGameFixture game)
+		{
+			this.game = game;
+		}
+
+		[Fact]
+		public void TheDailyRewardIsShownAtTheStartCollectedOnceAndNotDoubledWithoutAVideo()
+		{
+			DailyRewardPanel panel = UIController.GetUIController().mainHudPanel.dailyRewardPanel;
+			Assert.True(game.RunUntil(() => GameStart.ShownPanel() == panel));
+			long alloy = game.Player.CurrencySet.Quantity(CurrencyType.Alloy);
+
+			// no video to watch: the player is told, and the reward stays single
+			panel.OnWatchVideo();
+			MeltaTro.UI.NotificationBox box = null;
+			Assert.True(game.RunUntil(() => (box = GameStart.ShownPanel() as MeltaTro.UI.NotificationBox) != null));
+			box.closeButton.onClick.Invoke();
+			Assert.True(game.RunUntil(() => GameStart.ShownPanel() == panel));
+
+			panel.OnCollectClick();
+			Assert.True(game.RunUntil(() => ServerLong(p => p["last_daily_reward_ts"]) > 0));
+			Assert.Equal(alloy + 200, game.Player.CurrencySet.Quantity(CurrencyType.Alloy));
+			Assert.NotEqual(panel, GameStart.ShownPanel());
+			Assert.False(game.Player.CanOpenDailyRewardPanel());
+			Assert.True(game.Player.GetNextDailyRewardTime() > 0);
+		}
+
+		private long ServerLong(System.Func<JsonData, JsonData> pick)
+		{
+			lock (game.Server.State.Lock)
+				return (long)pick(game.Server.State.Player);
+		}
+	}
+
+	/// <summary>
+	/// The missions' game for a player whose account is linked to the social platform.
+	/// </summary>
+	public class ShardReactorGameFixture : MissionsGameFixture
+	{
+		protected override void Arrange(GameServer server)
+		{
+			base.Arrange(server);
+			lock (server.State.Lock)
+				server.State.Player["facebook_id"] = "fb-commander";
+		}
+	}
+
+	public class ShardReactorTests : IClassFixture<ShardReactorGameFixture>
+	{
+		private const string LocalUserSetting = "SDK_LOCAL_USER";
+		private readonly ShardReactorGameFixture game;
+
+		public ShardReactorTests(ShardReactorGameFixture game)
+		{
+			this.game = game;
+		}
+
+		private JsonData ServerFriend(long uid)
+		{
+			lock (game.Server.State.Lock)
+				return game.Server.State.Player["friends"].Cast<JsonData>().FirstOrDefault(f => (long)f["target"] == uid);
+		}
+
+		private long ServerShards()
+		{
+			lock (game.Server.State.Lock)
+				return (long)game.Server.State.Player["currencies"].Cast<JsonData>().First(c => (string)c["subtype"] == "currency1")["quantity"];
+		}
+
+		[Fact]
+		public void TheFriendsPolledAfterTheSignInAreListedAndTheirShardsClaimed()
+		{
+			string previousUser = System.Environment.GetEnvironmentVariable(LocalUserSetting);
+			try
+			{
+				MainHUDPanel hud = UIController.GetUIController().mainHudPanel;
+				ShardCondenserPanel reactor = hud.shardReactorMainPanel;
+				ShardReactorLoadingPanel loading = hud.shardReactorLoadingPanel;
+				if (reactor.friendPrefab.GetComponents<ShardCondenserFriendElement>().Length == 0)
+					reactor.friendPrefab.AddComponent<ShardCondenserFriendElement>();
+				reactor.gameObject.SetActive(false);
+				loading.gameObject.SetActive(false);
+
+				// the shard condenser plot's action, signed out of the social platform and its sign-in refused: the
+				// player may retry
+				Facebook.Unity.FB.LogOut();
+				System.Environment.SetEnvironmentVariable(LocalUserSetting, null);
+				ActivityManager.Show(loading);
+				game.RunUntil(() => false, 0.5);
+				Assert.Equal(loading, GameStart.ShownPanel());
+				Assert.True(loading.retryButton.gameObject.activeSelf);
+
+				System.Environment.SetEnvironmentVariable(LocalUserSetting, "fb-commander:Commander");
+				loading.retryButton.onClick.Invoke();
+				Assert.True(game.RunUntil(() => GameStart.ShownPanel() == reactor));
+
+				ShardCondenserFriendElement nomad = reactor.activePlayerContent.GetComponentsInChildren<ShardCondenserFriendElement>(true).Single();
+				Assert.Equal(1003, nomad.Friend.Target);
+				Assert.True(game.RunUntil(() => nomad.claimButton.shardValueText.text == "20"));
+				long shards = game.Player.CurrencySet.Quantity(CurrencyType.Shards);
+				long serverShards = ServerShards();
+				nomad.claimButton.claimButton.onClick.Invoke();
+				Assert.True(game.RunUntil(() => (long)ServerFriend(1003)["last_collected_ts"] > 0));
+				Assert.Equal(serverShards + 20, ServerShards());
+				Assert.True(game.RunUntil(() => game.Player.CurrencySet.Quantity(CurrencyType.Shards) == shards + 20));
+				Assert.Equal(reactor.claimedPlayerContent.transform, nomad.transform.parent);
+				Assert.True(nomad.claimButton.claimedContainer.activeSelf);
+			}
+			finally
+			{
+				System.Environment.SetEnvironmentVariable(LocalUserSetting, previousUser);
+			}
+		}
+	}
+}
