@@ -7,6 +7,7 @@ using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Activity.Panel;
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ONE;
+using MeltaTro.Data;
 using MeltaTro.Scene;
 using MeltaTro.UI;
 using Scripts.Purchasing;
@@ -26,7 +27,8 @@ public static class GameStart
 	/// </summary>
 	public static void Begin(Action<GameManager> managerMade)
 	{
-		Host.RegisterScene(GameSceneName, GameSceneData, typeof(GameScene), typeof(MusicManager), typeof(ToastEventHandler));
+		Host.RegisterScene(GameSceneName, GameSceneData, typeof(GameScene), typeof(MusicManager), typeof(ToastEventHandler),
+			typeof(NewsManager));
 		Host.RegisterScene(UnityUtils.LoginSceneName, LoginSceneData, typeof(UnityLoader), typeof(PurchasingManager),
 			typeof(SocialManager), typeof(SoundManager), typeof(MusicManager), typeof(LoadingScene), typeof(IronSourceEvents));
 
@@ -88,8 +90,12 @@ public static class GameStart
 	}
 
 	/// <summary>
-	/// The game scene's data: its resource maps (the notification box resources, the march resources with
-	/// blank sprites) under the scene's resource manager, and the toast area's timing as the HUD prefab has it.
+	/// The game scene's data: its resource maps under the scene's resource manager (the notification box
+	/// resources with blank sprites; the march, tile selection, structure, silo and effect resources, their
+	/// prefabs blank placeholders), the toast area's timing as the HUD prefab has it, the city's plots, and
+	/// the cameras: the world and city cameras are the objects of the world and city selections, and the
+	/// city camera has a camera controller of its own (the scene's other one moves the world camera).
+	/// The maps wake with the scene's resource manager, before the objects that take their prefabs.
 	/// </summary>
 	private static void GameSceneData(GameObject root)
 	{
@@ -102,9 +108,11 @@ public static class GameStart
 	private static void AddGameSceneData(GameScene scene)
 	{
 		AddNotificationResources(scene);
-		MarchResources marchResources = Host.CreateSceneObject("MarchResources", typeof(MarchResources)).GetComponent<MarchResources>();
-		marchResources.resourceName = "march_resources";
-		marchResources.transform.SetParent(scene.GetResourceManager().transform);
+		AddResourceMap<MarchResources>(scene, "march_resources");
+		AddResourceMap<TileSelectionResources>(scene, "tile_info_panel_resources");
+		AddResourceMap<StructureUpgradeResource>(scene, "structure_resources");
+		AddResourceMap<SiloWorldResources>(scene, "silo_world_resources");
+		AddResourceMap<EffectMap>(scene, "effect_resources").effects = new[] { Resources.Load<GameObject>("HQ Upgrade Effect") };
 
 		ToastAreaPanel toastArea = scene.uiController.mainHudPanel.toastAreaPanel;
 		toastArea.displayTimeSeconds = 1f;
@@ -113,6 +121,50 @@ public static class GameStart
 		toastArea.slideInTimeFraction = 0.25f;
 		toastArea.shortDisplayThreshold = 3;
 		toastArea.shortDisplayTimeSeconds = 0.5f;
+
+		AddCityPlots(scene);
+
+		HudStateManager hud = scene.uiController.mainHudPanel.hudStateManager;
+		hud.worldCamera = scene.worldSelectionController.GetComponent<Camera>();
+		hud.cityCamera = scene.citySelectionController.GetComponent<Camera>();
+		CameraController cityCameraController = hud.cityCamera.gameObject.AddComponent<CameraController>();
+		cityCameraController.cityBounds = new Rect(-2000f, -2000f, 4000f, 4000f);
+		cityCameraController.defaultCityView = new Vector3(10f, 0f, 10f);
+	}
+
+	private static T AddResourceMap<T>(GameScene scene, string resourceName) where T : AbstractResourceMap
+	{
+		T map = Host.CreateSceneObject(typeof(T).Name, typeof(T)).GetComponent<T>();
+		map.resourceName = resourceName;
+		map.transform.SetParent(scene.GetResourceManager().transform);
+		return map;
+	}
+
+	/// <summary>
+	/// The city scene's plots: a SlotInstance under the scene's slot controller for each position of each
+	/// slot of the player's home city (the scene has one plot for each place the city may build on).
+	/// </summary>
+	private static void AddCityPlots(GameScene scene)
+	{
+		Player player = Player.GetCurrentPlayer();
+		if (player == null || player.GetHome() == null)
+		{
+			return;
+		}
+		foreach (Slot slot in player.GetHome().GetSlots())
+		{
+			foreach (SlotType type in Enum.GetValues(typeof(SlotType)))
+			{
+				for (int position = 0; EnumUtils.GetSlotKey(type) == slot.Subtype && position < slot.Quantity; position++)
+				{
+					SlotInstance plot = Host.CreateSceneObject(type + " Slot " + position, typeof(SlotInstance)).GetComponent<SlotInstance>();
+					plot.slotType = type;
+					plot.slotPosition = position;
+					plot.slotController = scene.slotController;
+					plot.transform.SetParent(scene.slotController.transform);
+				}
+			}
+		}
 	}
 
 	/// <summary>

@@ -25,6 +25,10 @@ public static class Program
 			server = new GameServer().Start(GameServer.PortFromSettings());
 			server.RefuseConnections = Array.IndexOf(args, "--refuse") >= 0;
 			Environment.SetEnvironmentVariable(GameBuildInfo.ServerSetting, server.Address);
+			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(SupportPanel.SupportUrlSetting)))
+			{
+				Environment.SetEnvironmentVariable(SupportPanel.SupportUrlSetting, server.Address + "/support/ticket");
+			}
 		}
 		try
 		{

@@ -425,7 +425,7 @@ public class MarchDropshipPanel : WindowPanel
                 // when the intent needs no troops.
                 ActivityManager.Show(panel);
             }
-            else if (march.Intent == MarchIntent.AttackMarch || march.Intent == MarchIntent.Hunt)
+            else if (march.Intent == MarchIntent.AttackScout || march.Intent == MarchIntent.Hunt)
             {
                 var panel = uiController.marchUI.marchConfirmPanel;
                 panel.PopulatePanel(march);

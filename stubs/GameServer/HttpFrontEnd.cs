@@ -79,6 +79,12 @@ namespace GameServerStandIn
 					else
 						Send(context, 200, "application/octet-stream", file);
 				}
+				else if (path == "/support/ticket")
+				{
+					lock (server.State.SupportTickets)
+						server.State.SupportTickets.Add(form);
+					Send(context, 200, "text/plain", Encoding.UTF8.GetBytes(form.Get("email") != null && form.Get("info") != null ? "0" : "1"));
+				}
 				else if (routes.TryGetValue(path, out route))
 				{
 					Send(context, 200, "application/json", Encoding.UTF8.GetBytes(route(request, form).ToJson()));

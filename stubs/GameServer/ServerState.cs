@@ -11,6 +11,8 @@ namespace GameServerStandIn
 	{
 		public readonly ServerData Data;
 		public readonly object Lock = new object();
+		// the support tickets the game's support screen posted (its setting DARKZONE_SUPPORT_URL points here)
+		public readonly List<FormParams> SupportTickets = new List<FormParams>();
 		private readonly Dictionary<string, string> loginCodes = new Dictionary<string, string>();
 		private readonly List<Action<string>> sockets = new List<Action<string>>();
 		private JsonData player;

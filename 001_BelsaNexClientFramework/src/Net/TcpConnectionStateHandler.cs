@@ -159,12 +159,13 @@ namespace BelsaNex.ClientFramework.Net
 		}
 		
 		// <summary>
-		// Enables the TCP connection and allows re-connection if it
-		// is disconnected.
+		// Enables the TCP connection and its commands, and allows
+		// re-connection if it is disconnected.
 		// </summary>
 		public void EnableTcp ()
 		{
 			restoreConnection = true;
+			networkHandler.commandHandler.SetEnabled (true);
 		}
 		
 		// <summary>

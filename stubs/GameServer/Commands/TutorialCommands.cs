@@ -18,7 +18,8 @@ namespace GameServerStandIn.Commands
 		/// </summary>
 		private static JsonData StepUp(CommandContext context)
 		{
-			JsonData tutorial = Tutorial(context, out int last);
+			int last;
+			JsonData tutorial = Tutorial(context, out last);
 			if ((int)tutorial["step"] < last)
 				tutorial["step"] = (int)tutorial["step"] + 1;
 			return tutorial;
@@ -29,7 +30,8 @@ namespace GameServerStandIn.Commands
 		/// </summary>
 		private static JsonData Complete(CommandContext context)
 		{
-			JsonData tutorial = Tutorial(context, out int last);
+			int last;
+			JsonData tutorial = Tutorial(context, out last);
 			if ((int)tutorial["step"] < last)
 				tutorial["step"] = last;
 			return tutorial;

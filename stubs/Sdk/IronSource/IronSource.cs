@@ -98,6 +98,7 @@ public class IronSourceEvents : MonoBehaviour
 	private void Awake()
 	{
 		Instance = this;
+		DontDestroyOnLoad(gameObject);
 	}
 
 	private void OnDestroy()

@@ -585,9 +585,11 @@ namespace UnityEngine
 			foreach (Behaviour b in s_Behaviours.ToArray())
 				if (!b.m_Destroyed && b is MonoBehaviour mb)
 					SendMessage(mb, "OnApplicationQuit", null);
-			foreach (GameObject go in s_Objects.ToArray())
-				if (!go.m_Destroyed && go.transform.parent == null)
-					DestroyNow(go);
+			// the active scene is unloaded first, then the objects kept across scenes
+			foreach (bool kept in new[] { false, true })
+				foreach (GameObject go in s_Objects.ToArray())
+					if (!go.m_Destroyed && go.transform.parent == null && go.m_DontDestroyOnLoad == kept)
+						DestroyNow(go);
 			s_Objects.Clear();
 			s_Behaviours.Clear();
 			s_PendingStart.Clear();
@@ -914,7 +916,7 @@ namespace UnityEngine
 			{
 				if (f.IsStatic || f.IsLiteral)
 					continue;
-				Type ft = f.FieldType;
+				Type ft = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
 				bool engineState = f.DeclaringType.Assembly == typeof(Engine).Assembly && !f.IsInitOnly
 					&& (ft.IsValueType || ft == typeof(string) || typeof(Object).IsAssignableFrom(ft));
 				if (engineState || IsSerialized(f))
@@ -972,8 +974,9 @@ namespace UnityEngine
 		}
 
 		// the root's own scripts wake first, then each part made for a field after the parts it holds,
-		// so that an Awake finds the scene registered and its own parts awake (the order that the scene
-		// file and the project's script execution order give in Unity)
+		// so that an Awake finds the scene registered and its own parts awake; the root's scripts start
+		// last, so that what its Start announces finds its parts started (the order that the scene file
+		// and the project's script execution order give in Unity)
 		static void Wake(GameObject go)
 		{
 			FinishBuilding(go);
@@ -982,6 +985,14 @@ namespace UnityEngine
 					AwakeAndEnable(c);
 			foreach (Transform child in go.transform.m_Children.ToArray())
 				WakeParts(child.gameObject);
+			StartLast(go);
+		}
+
+		static void StartLast(GameObject go)
+		{
+			foreach (Component c in go.m_Components)
+				if (c is Behaviour b && s_PendingStart.Remove(b))
+					s_PendingStart.Add(b);
 		}
 
 		static void WakeParts(GameObject go)
@@ -996,7 +1007,8 @@ namespace UnityEngine
 		}
 
 		// a scene's root behaviours, each on its own root object; the host's scene data runs on each root
-		// once all are built and wired, before any of the scene's objects wakes
+		// once all are built and wired, before any of the scene's objects wakes; the first root, the
+		// scene's own behaviour, starts after all the scene's other objects
 		internal static void LoadScene(Type[] roots, Action<GameObject> sceneData)
 		{
 			s_Loading = new List<GameObject>();
@@ -1014,6 +1026,8 @@ namespace UnityEngine
 				s_Loading = null;
 				foreach (GameObject go in loaded)
 					Wake(go);
+				if (loaded.Count > 0)
+					StartLast(loaded[0]);
 			}
 		}
 

@@ -39,14 +39,14 @@ namespace UnityEngine.UI
 
 		public Image image { get { return TargetGraphic as Image; } }
 
-		// As a prefab's control has it (set when it was made, awake or not), the target is the graphic
-		// on its own object, an image if it has none.
+		// As a prefab's control has it (set when it was made, awake or not), the target is the image on
+		// its own object, else its other graphic, else a new image.
 		Graphic TargetGraphic
 		{
 			get
 			{
 				if (m_TargetGraphic == null && gameObject != null)
-					m_TargetGraphic = GetComponent<Graphic>() ?? gameObject.AddComponent<Image>();
+					m_TargetGraphic = GetComponent<Image>() ?? GetComponent<Graphic>() ?? gameObject.AddComponent<Image>();
 				return m_TargetGraphic;
 			}
 		}

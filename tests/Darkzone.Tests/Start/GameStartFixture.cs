@@ -46,6 +46,7 @@ namespace Darkzone.Tests.Start
 			Server = new GameServer().Start();
 			Server.RefuseConnections = refuseConnections;
 			Environment.SetEnvironmentVariable(GameBuildInfo.ServerSetting, Server.Address);
+			Environment.SetEnvironmentVariable(SupportPanel.SupportUrlSetting, Server.Address + "/support/ticket");
 
 			Arrange(Server);
 
@@ -97,6 +98,7 @@ namespace Darkzone.Tests.Start
 			Host.Shutdown();
 			Server.Dispose();
 			Environment.SetEnvironmentVariable(GameBuildInfo.ServerSetting, null);
+			Environment.SetEnvironmentVariable(SupportPanel.SupportUrlSetting, null);
 			Environment.SetEnvironmentVariable(DataPathSetting, previousDataPath);
 			try
 			{

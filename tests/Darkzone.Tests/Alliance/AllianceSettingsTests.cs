@@ -1,0 +1,205 @@
+using System.Linq;
+using Darkzone.Tests.Start;
+using MeltaTro.Data;
+using MeltaTro.UI;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Darkzone.Tests.Alliance
+{
+	/// <summary>
+	/// The leader's settings, from the alliance's information screen: a new name and tag (bought with the
+	/// rename item), the description and the bulletin board, and the non-aggression pacts.
+	/// </summary>
+	public class AllianceSettingsTests : IClassFixture<SilentOrderLeaderStart>
+	{
+		private readonly SilentOrderLeaderStart game;
+		private readonly AllianceInformationPanel information;
+
+		public AllianceSettingsTests(SilentOrderLeaderStart game)
+		{
+			this.game = game;
+			information = UIController.GetUIController().allianceRecommendPanel.allianceInformationPanelScript;
+			OpenOwnAlliance();
+			// The screen shows the alliance once the server has answered its lookup.
+			Assert.True(game.RunUntil(() => game.Session.GetAllianceSystemCache().GetContainer(503).GetCachedAllianceWithoutLookup() != null));
+		}
+
+		[Fact]
+		public void Renaming_RefusesATakenTag_ThenBuysAndUsesTheRenameItem()
+		{
+			AllianceSettingsMenuPanel settings = Settings();
+			settings.editNameAndTagButton.button.onClick.Invoke();
+			AllianceRenamePanel rename = settings.changeNamePanel;
+			Assert.True(game.RunUntil(() => rename.isActiveAndEnabled));
+			Host.Frame();
+
+			Enter(rename.allianceNameInput, "Quiet Order");
+			Enter(rename.allianceTagInput, "IRW");
+			Assert.True(game.RunUntil(() => !rename.allianceTagInput.IsUnique() && rename.allianceNameInput.IsUnique()));
+			rename.renamePanel.buyItemButton.onClick.Invoke();
+			Assert.True(rename.notUniqueTagLitePanel.gameObject.activeSelf);
+
+			Enter(rename.allianceTagInput, "QUIE");
+			Assert.True(game.RunUntil(() => rename.allianceTagInput.IsUnique()));
+			rename.renamePanel.buyItemButton.onClick.Invoke();
+			Assert.True(game.RunUntil(() => Own().Name == "Quiet Order"));
+			Assert.Equal("QUIE", Own().Tag);
+			Assert.True(game.RunUntil(() => information.allianceName.text.Contains("Quiet Order")));
+		}
+
+		[Fact]
+		public void TheDescriptionAndTheBulletinBoard_AreEdited()
+		{
+			AllianceSettingsMenuPanel settings = Settings();
+			settings.editDescriptionButton.button.onClick.Invoke();
+			AllianceDescriptionChangePanel description = settings.changeDescriptionPanel;
+			Assert.True(game.RunUntil(() => description.isActiveAndEnabled));
+			Host.Frame();
+
+			// An empty description is refused, in a box the player closes.
+			description.descriptionInput.text = "";
+			description.confirmButton.onClick.Invoke();
+			ConfirmBox();
+			Assert.Equal("No new members", Own().Description);
+
+			description.descriptionInput.text = "Quiet, and ready";
+			description.confirmButton.onClick.Invoke();
+			Assert.Equal("Quiet, and ready", Own().Description);
+
+			Assert.True(game.RunUntil(() => information.isActiveAndEnabled));
+			information.motdEdit.onClick.Invoke();
+			AllianceEditBulletinBoardPanel bulletin = information.allianceEditBulletinBoardPanel;
+			Assert.True(game.RunUntil(() => bulletin.isActiveAndEnabled));
+			bulletin.inputField.text = "Muster at dawn";
+			bulletin.OnSaveClick();
+			Assert.True(game.RunUntil(() => information.motdText.text == "Muster at dawn"));
+			Assert.True(game.RunUntil(() => Server("/alliance/lookup", "lookup_uid=503").Contains("\"motd\":\"Muster at dawn\"")));
+			Assert.Contains("\"description\":\"Quiet, and ready\"", Server("/alliance/lookup", "lookup_uid=503"));
+		}
+
+		[Fact]
+		public void APact_IsMade_RefusedOverTheLimit_AndEnded()
+		{
+			AllianceJoinPanel iron = View("wolves");
+			iron.joinButton.onClick.Invoke();
+			ConfirmBox();
+			Assert.True(game.RunUntil(() => Own().HasNapAlliance(501)));
+
+			// One pact is the limit: another is refused.
+			AllianceJoinPanel red = View("red");
+			red.joinButton.onClick.Invoke();
+			Assert.True(red.maxPactsLitePanel.activeSelf);
+
+			OpenOwnAlliance();
+			information.napButton.onClick.Invoke();
+			AllianceNapPanel pacts = UIController.GetUIController().mainHudPanel.allianceNapPanel;
+			ScrollElementAllianceNap pact = null;
+			Assert.True(game.RunUntil(() => (pact = pacts.scrollView.GetComponentsInChildren<ScrollElementAllianceNap>().FirstOrDefault()) != null));
+			pact.OnRemoveAllianceClick();
+			Assert.True(game.RunUntil(() => !Own().HasNapAlliance(501)));
+		}
+
+		[Fact]
+		public void Inviting_RefusedWhileTheAllianceIsClosed_ThenSent()
+		{
+			PlayerProfileCompact profile = NomadsProfile();
+			profile.neutralCanInviteInviteToAllianceButton.onClick.Invoke();
+			Assert.DoesNotContain("\"target\":1003", Server("/alliance/lookup", "lookup_uid=503"));
+
+			profile.closeButton.onClick.Invoke();
+			BelsaNex.ClientUnity.Activity.ActivityManager.Close(false);
+			OpenOwnAlliance();
+			AllianceSettingsMenuPanel settings = Settings();
+			settings.allianceJoinSettingsButton.button.onClick.Invoke();
+			AllianceChangeStatusPanel status = settings.changeStatusPanel;
+			Assert.True(game.RunUntil(() => status.isActiveAndEnabled));
+			status.closedToggle.isOn = false;
+			status.openToggle.isOn = true;
+			status.confirmButton.onClick.Invoke();
+			Assert.Equal(AllianceStatus.Open, Own().Status);
+
+			NomadsProfile().neutralCanInviteInviteToAllianceButton.onClick.Invoke();
+			Assert.True(game.RunUntil(() => Server("/alliance/lookup", "lookup_uid=503").Contains("\"target\":1003")));
+			Assert.Contains("\"status\":2", Server("/alliance/lookup", "lookup_uid=503"));
+		}
+
+		/// <summary>
+		/// Nomad's profile, from the rankings' player power list as its category button opens it.
+		/// </summary>
+		private PlayerProfileCompact NomadsProfile()
+		{
+			RankingsPanel rankings = UIController.GetUIController().mainHudPanel.rankingsPanel;
+			rankings.Init(1, RealmTopListType.PlayerPower);
+			BelsaNex.ClientUnity.Activity.ActivityManager.Show(rankings, false);
+			LeaderboardRankPlayer nomad = null;
+			Assert.True(game.RunUntil(() => (nomad = rankings.scrollingTransform.GetComponentsInChildren<LeaderboardRankPlayer>().FirstOrDefault(row => row.playerNameText.text.Contains("Nomad"))) != null));
+			nomad.OnViewPlayerButtonPress();
+			PlayerProfileCompact profile = UIController.GetUIController().playerProfileCompact;
+			Assert.True(game.RunUntil(() => profile.isActiveAndEnabled));
+			return profile;
+		}
+
+		/// <summary>
+		/// The HUD's alliance button: a press closes the alliance windows open, the next opens the member's own.
+		/// </summary>
+		private void OpenOwnAlliance()
+		{
+			AllianceRecommendedPanel recommended = UIController.GetUIController().allianceRecommendPanel;
+			Assert.True(game.RunUntil(() =>
+			{
+				if (!information.isActiveAndEnabled)
+					recommended.OnAllianceButtonClick();
+				return information.isActiveAndEnabled;
+			}));
+		}
+
+		private AllianceSettingsMenuPanel Settings()
+		{
+			information.settingsButton.onClick.Invoke();
+			AllianceSettingsMenuPanel settings = information.allianceSettingsMenuPanel;
+			Assert.True(game.RunUntil(() => settings.isActiveAndEnabled));
+			return settings;
+		}
+
+		private MeltaTro.Data.Alliance Own()
+		{
+			return game.Player.NetworkAlliance;
+		}
+
+		private AllianceJoinPanel View(string search)
+		{
+			AllianceRecommendedPanel recommended = UIController.GetUIController().allianceRecommendPanel;
+			recommended.Init();
+			BelsaNex.ClientUnity.Activity.ActivityManager.NewActivity(recommended, true);
+			recommended.searchField.text = search;
+			recommended.OnSearchButtonClick();
+			ScrollElementAlliance row = null;
+			Assert.True(game.RunUntil(() => (row = recommended.scrollView.GetComponentsInChildren<ScrollElementAlliance>().FirstOrDefault(r => r.allianceName.text.ToLower().Contains(search))) != null));
+			row.allianceView.onClick.Invoke();
+			AllianceJoinPanel join = recommended.allianceJoinPanelScript;
+			Assert.True(game.RunUntil(() => join.joinButton.interactable));
+			return join;
+		}
+
+		private void ConfirmBox()
+		{
+			NotificationBox box = null;
+			Assert.True(game.RunUntil(() => (box = UnityEngine.Object.FindObjectOfType<NotificationBox>()) != null));
+			box.buttonPanel.GetComponentsInChildren<Button>().Last().onClick.Invoke();
+		}
+
+		private string Server(string command, string parameters)
+		{
+			lock (game.Server.State.Lock)
+				return game.Server.Commands.Execute(game.Server.State, 0, command, new GameServerStandIn.FormParams(parameters));
+		}
+
+		private static void Enter(InputFieldCustomised input, string text)
+		{
+			input.text = text;
+			input.onEndEdit.Invoke(text);
+		}
+	}
+}

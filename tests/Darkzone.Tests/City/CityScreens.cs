@@ -1,0 +1,201 @@
+using System;
+using BelsaNex.ClientUnity.Activity;
+using BelsaNex.ClientUnity.Core;
+using Darkzone.Tests.Start;
+using GameServerStandIn;
+using LitJson;
+using MeltaTro.Data;
+using MeltaTro.Scene;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Darkzone.Tests.CityArea
+{
+	/// <summary>
+	/// The game started for a player past the tutorials (the city's screens act differently while one
+	/// runs), with the parts of the city's screens that their prefabs hold and the stand-in does not make:
+	/// the plot panel's action buttons, the confirm panel's requirement rows, the research categories.
+	/// </summary>
+	public class CityGameFixture : GameStartFixture
+	{
+		/// <summary>
+		/// Food enough for the tests' builds, training and healing, short of the barracks' level 2 (300).
+		/// </summary>
+		private const long Food = 250;
+
+		private static readonly string[] Tutorials =
+		{
+			"1_build_hq", "2_main_objective", "3_daily_mission", "4_level_headquarters", "5_resource_collection",
+			"6_barracks_and_troop_production", "7_command_post_and_hero_skills", "8_research_lab_and_scouting_skill",
+			"9_join_an_alliance", "10_world_map", "11_vip", "12_hangar_bay", "13_world_map", "15_factory",
+			"16_operations", "17_satellite_uplink", "18_medical_bay", "19_global_network", "20_hostile_containment",
+			"21_engineering", "22_security_stations", "23_recommended_reinforce", "25_link_account",
+			"29_region_transfer_warning",
+		};
+
+		public CityGameFixture()
+		{
+			CloseScreens();
+			AddPlotButtons();
+			BaseConfirmPanel confirm = UIController.GetUIController().baseConfirmPanel;
+			confirm.complexRequirementStructurePrefab = Prefab(typeof(ComplexStructureRequirementPanel));
+			confirm.complexRequirementResearchPrefab = Prefab(typeof(ComplexResearchRequirementPanel));
+			ResearchOverviewPanel research = UIController.GetUIController().researchOverviewPanel;
+			research.offensiveComponent.categoryType = ResearchCategoryType.Offensive;
+			research.defensiveComponent.categoryType = ResearchCategoryType.Defensive;
+			research.operationsComponent.categoryType = ResearchCategoryType.Operations;
+			research.droneComponent.categoryType = ResearchCategoryType.Drone;
+			research.efficiencyComponent.categoryType = ResearchCategoryType.Special;
+			research.specializedComponent.categoryType = ResearchCategoryType.Specialized;
+		}
+
+		/// <summary>
+		/// A prefab whose component the screens look up through an interface (which a blank placeholder can't
+		/// give): made once, cloned where the screen instantiates it.
+		/// </summary>
+		public static GameObject Prefab(Type component)
+		{
+			return Host.CreateSceneObject(component.Name, component);
+		}
+
+		/// <summary>
+		/// A player past the tutorials, with less food.
+		/// </summary>
+		protected override void Arrange(GameServer server)
+		{
+			lock (server.State.Lock)
+			{
+				FinishTutorials(server.State.Player);
+				SetCurrency(server.State.Player, "currency4", Food);
+			}
+		}
+
+		/// <summary>
+		/// A part of a screen that its prefab holds on a child object the screen names only as a GameObject.
+		/// </summary>
+		public static T Part<T>(Component screen, ref GameObject container) where T : Component
+		{
+			T[] parts = container.GetComponents<T>();
+			T part = parts.Length > 0 ? parts[0] : null;
+			if (part == null)
+			{
+				part = Host.CreateSceneObject(typeof(T).Name, typeof(T)).GetComponent<T>();
+				part.transform.SetParent(screen.transform);
+				part.gameObject.SetActive(false);
+				container = part.gameObject;
+			}
+			return part;
+		}
+
+		private static void SetCurrency(JsonData player, string subtype, long quantity)
+		{
+			foreach (JsonData currency in player["currencies"])
+			{
+				if ((string)currency["subtype"] == subtype)
+				{
+					currency["quantity"] = quantity;
+				}
+			}
+		}
+
+		private static void FinishTutorials(JsonData player)
+		{
+			JsonData tutorials = new JsonData();
+			tutorials.SetJsonType(JsonType.Array);
+			foreach (string subtype in Tutorials)
+			{
+				JsonData tutorial = new JsonData();
+				tutorial["subtype"] = subtype;
+				tutorial["step"] = 99;
+				tutorials.Add(tutorial);
+			}
+			player["tutorials"] = tutorials;
+		}
+
+		public City Home { get { return Player.GetHome(); } }
+
+		public SlotSelectionPanel Plot { get { return UIController.GetUIController().mainHudPanel.GetCurrentHUD().plotPanel; } }
+
+		/// <summary>
+		/// Closes the screens open now (the start opens some), as the player closes them.
+		/// </summary>
+		public void CloseScreens()
+		{
+			for (int i = 0; i < 10 && ActivityManager.HasActivity(); i++)
+			{
+				ActivityManager.Close(false);
+				Host.Frame();
+			}
+		}
+
+		/// <summary>
+		/// The plot panel's buttons, one for each action, as its prefab has them (Awake collects them).
+		/// </summary>
+		private void AddPlotButtons()
+		{
+			SlotSelectionPanel plot = Plot;
+			foreach (SlotButtonType type in Enum.GetValues(typeof(SlotButtonType)))
+			{
+				GameObject button = new GameObject(type + " Button");
+				button.transform.SetParent(plot.transform);
+				button.AddComponent<Button>();
+				Image icon = button.AddComponent<Image>();
+				SlotButtonIdentifier identifier = button.AddComponent<SlotButtonIdentifier>();
+				identifier.buttonType = type;
+				identifier.buttonIcon = icon;
+			}
+			bool shown = plot.gameObject.activeSelf;
+			plot.gameObject.SetActive(true);
+			plot.Awake();
+			plot.gameObject.SetActive(shown);
+		}
+
+		/// <summary>
+		/// The research tree's places for these research types (ResearchButtonSimple, as the research panels'
+		/// prefab has them): each makes its research button in its category's panel.
+		/// </summary>
+		public void ResearchTree(params ResearchType[] types)
+		{
+			foreach (ResearchType type in types)
+			{
+				ResearchPanel panel = ResearchUtils.GetResearchPanel(type);
+				if (panel.GetButton(type) != null)
+				{
+					continue;
+				}
+				GameObject place = Host.CreateSceneObject(type.ToString(), typeof(ResearchButtonSimple));
+				place.transform.SetParent(panel.transform);
+				place.GetComponent<ResearchButtonSimple>().researchType = type;
+			}
+			Host.Frame();
+		}
+
+		/// <summary>
+		/// Taps a plot: the city's selection shows the plot panel over it.
+		/// </summary>
+		public SlotSelectionPanel Tap(SlotType type, int position)
+		{
+			CloseScreens();
+			CitySelectionController.GetSelectionController().selection.SetSelectedObject(Scene.slotController.Get(type, position).gameObject);
+			Host.Frame();
+			return Plot;
+		}
+
+		/// <summary>
+		/// Clicks one of the plot panel's buttons; opens: the screen it shows.
+		/// </summary>
+		public void Click(SlotButtonType type, Component opens = null)
+		{
+			Button button = Plot.GetButton(type);
+			Assert.True(button.gameObject.activeSelf, type + " is not offered");
+			button.onClick.Invoke();
+			Host.Frame();
+			if (opens != null)
+			{
+				Assert.Same(opens, GameStart.ShownPanel());
+			}
+		}
+	}
+}
