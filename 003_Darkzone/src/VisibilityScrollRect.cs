@@ -71,7 +71,8 @@ public class VisibilityScrollRect : ScrollRect
 	public void LateUpdate()
 	{
 		bool requested = updateRequested;
-		if (!requested && verticalNormalizedPosition == lastPosition)
+		// a row in view that left the content (swapped or freed) makes the view change too
+		if (!requested && verticalNormalizedPosition == lastPosition && !visibleContents.Exists(row => row == null || row.parent != content))
 		{
 			return;
 		}

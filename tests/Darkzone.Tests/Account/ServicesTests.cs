@@ -1,5 +1,5 @@
 using System.Linq;
-using BelsaNex.ClientUnity.Activity;
+using Darkzone.Tests.Start;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
@@ -9,11 +9,11 @@ namespace Darkzone.Tests.Account
 	/// <summary>
 	/// The outside services the player reaches: the rewarded video and the support desk.
 	/// </summary>
-	public class ServicesTests : IClassFixture<AccountGameFixture>
+	public class ServicesTests : IClassFixture<GameStartFixture>
 	{
-		private readonly AccountGameFixture game;
+		private readonly GameStartFixture game;
 
-		public ServicesTests(AccountGameFixture game)
+		public ServicesTests(GameStartFixture game)
 		{
 			this.game = game;
 		}

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Reflection;
 using Darkzone.Tests.Start;
 using UI.Windows.Chat_Conversation;
@@ -54,7 +53,6 @@ namespace Darkzone.Tests.Chat
 		private static ChatExpandedTextAreaPanel ChatArea(ChatExpandedTextAreaPanel declared)
 		{
 			ChatExpandedTextAreaPanel area = Wired<ChatExpandedTextAreaPanel>(declared);
-			area.scrollRect = Wired<ChatScrollRect>(area.scrollRect);
 			area.scrollView = area.scrollRect.content.gameObject;
 			((RectTransform)area.scrollRect.transform).sizeDelta = new Vector2(700f, 1400f);
 			area.chatPlayerPrefab.GetComponent<ComponentMessageChat>().sourceType = ComponentMessage.SourceType.Player;
@@ -64,26 +62,6 @@ namespace Darkzone.Tests.Chat
 			area.placeholderPrefab = new GameObject("GUI Placeholder", typeof(LayoutElement));
 			area.placeholderPrefab.SetActive(false);
 			return area;
-		}
-
-		/// <summary>
-		/// Until VisibilityScrollRect sees a row in view leave the content (requests/chat.md, to engine 03:13):
-		/// such a row makes the next frame's view check run, as Unity's per-frame check would.
-		/// </summary>
-		private sealed class ChatScrollRect : VisibilityScrollRect
-		{
-			private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
-			private static readonly FieldInfo VisibleContents = typeof(VisibilityScrollRect).GetField("visibleContents", Private);
-			private static readonly FieldInfo LastPosition = typeof(VisibilityScrollRect).GetField("lastPosition", Private);
-
-			public new void LateUpdate()
-			{
-				if (((List<Transform>)VisibleContents.GetValue(this)).Exists(row => row == null || row.parent != content))
-				{
-					LastPosition.SetValue(this, float.NaN);
-				}
-				base.LateUpdate();
-			}
 		}
 
 		/// <summary>

@@ -55,6 +55,7 @@ namespace MeltaTro.Analytics
 			if (instance == null)
 			{
 				instance = new AnalyticsEventsManager();
+				instance.AddAnalyticsHandler(new GameAnalyticsHandler());
 			}
 
 			return instance;
