@@ -33,6 +33,10 @@ public static class GameStart
 			typeof(SocialManager), typeof(SoundManager), typeof(MusicManager), typeof(LoadingScene), typeof(IronSourceEvents));
 
 		Host.CreateSceneObject("UnityLoader", typeof(UnityLoader));
+		GameObject assetBundles = Host.CreateSceneObject("AssetBundleInitialiser");
+		assetBundles.SetActive(false);
+		assetBundles.AddComponent<AssetBundles.AssetBundleInitialiser>().baseAssetBundleUrl = GameInformation.Get().GetServerEnvironment().GetNetworkDestination();
+		assetBundles.SetActive(true);
 		Host.CreateSceneObject("PurchasingManager", typeof(PurchasingManager));
 		Host.CreateSceneObject("SocialManager", typeof(SocialManager));
 		Host.CreateSceneObject("SoundManager", typeof(SoundManager));
@@ -92,9 +96,11 @@ public static class GameStart
 	/// <summary>
 	/// The game scene's data: its resource maps under the scene's resource manager (the notification box
 	/// resources with blank sprites; the march, tile selection, structure, silo and effect resources, their
-	/// prefabs blank placeholders), the toast area's timing as the HUD prefab has it, the city's plots, and
-	/// the cameras: the world and city cameras are the objects of the world and city selections, and the
-	/// city camera has a camera controller of its own (the scene's other one moves the world camera).
+	/// prefabs blank placeholders; the march path prefab's sizes and its four materials), the toast area's
+	/// timing and the HUD layouts' timer strip (a TimerPanel; the expanded timer panel closed) as the HUD prefab
+	/// has them, the city's plots, and the cameras: the world and city cameras are the
+	/// objects of the world and city selections, and the city camera has a camera controller of its own (the
+	/// scene's other one moves the world camera).
 	/// The maps wake with the scene's resource manager, before the objects that take their prefabs.
 	/// </summary>
 	private static void GameSceneData(GameObject root)
@@ -109,7 +115,11 @@ public static class GameStart
 	{
 		AddNotificationResources(scene);
 		AddResourceMap<MarchResources>(scene, "march_resources");
-		AddResourceMap<TileSelectionResources>(scene, "tile_info_panel_resources");
+		MarchMesh marchPath = AddResourceMap<TileSelectionResources>(scene, "tile_info_panel_resources").marchPrefab;
+		marchPath.elementSize = 10f;
+		marchPath.arrowDistance = 25f;
+		marchPath.arrowWidth = 5f;
+		marchPath.meshRenderer.materials = new[] { new Material((Shader)null), new Material((Shader)null), new Material((Shader)null), new Material((Shader)null) };
 		AddResourceMap<StructureUpgradeResource>(scene, "structure_resources");
 		AddResourceMap<SiloWorldResources>(scene, "silo_world_resources");
 		AddResourceMap<EffectMap>(scene, "effect_resources").effects = new[] { Resources.Load<GameObject>("HQ Upgrade Effect") };
@@ -123,6 +133,12 @@ public static class GameStart
 		toastArea.shortDisplayTimeSeconds = 0.5f;
 
 		AddCityPlots(scene);
+
+		foreach (PlatformSpecificHUD layout in new[] { scene.uiController.mainHudPanel.standaloneHUD, scene.uiController.mainHudPanel.mobileHUD })
+		{
+			layout.timerPanel.GetComponent<TimerPanel>();
+			layout.expandedTimerPanel.SetActive(false);
+		}
 
 		HudStateManager hud = scene.uiController.mainHudPanel.hudStateManager;
 		hud.worldCamera = scene.worldSelectionController.GetComponent<Camera>();

@@ -48,10 +48,7 @@ public class TimerPanel : MonoBehaviour
 
     public void OnDestroy()
     {
-        IGameSession session = GameManager.GetGameSessionHelper ();
-        if (session == null || session.IsDisposed)
-            return;
-
+        // TimerManager outlives the session, so this unsubscribes even after the session ended.
         TimerManager tm = TimerManager.Instance();
         if (tm != null)
         {

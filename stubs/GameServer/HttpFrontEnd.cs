@@ -1,5 +1,5 @@
 // Stand-in for the game's server (not the real server): the HTTP paths that the client's loading chain
-// and TcpConnectionStateHandler call (version, config, the data files, the device login).
+// and TcpConnectionStateHandler call (version, config, the data files, the device login, the asset bundles).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,6 +14,7 @@ namespace GameServerStandIn
 	public class HttpFrontEnd : IDisposable
 	{
 		public const string FilesPath = "/files/";
+		public const string BundlesPath = "/bundles/";
 		public const string LanguageFile = "en-US.json";
 
 		private readonly GameServer server;
@@ -71,6 +72,7 @@ namespace GameServerStandIn
 				GameServer.Log("HTTP " + request.HttpMethod + " " + path);
 
 				Func<HttpListenerRequest, FormParams, JsonData> route;
+				byte[] bundle = path.StartsWith(BundlesPath, StringComparison.Ordinal) ? server.State.Data.Read(path.Substring(1)) : null;
 				if (path.StartsWith(FilesPath, StringComparison.Ordinal))
 				{
 					byte[] file = ServeFile(Uri.UnescapeDataString(path.Substring(FilesPath.Length)));
@@ -84,6 +86,10 @@ namespace GameServerStandIn
 					lock (server.State.SupportTickets)
 						server.State.SupportTickets.Add(form);
 					Send(context, 200, "text/plain", Encoding.UTF8.GetBytes(form.Get("email") != null && form.Get("info") != null ? "0" : "1"));
+				}
+				else if (bundle != null)
+				{
+					Send(context, 200, "application/octet-stream", bundle);
 				}
 				else if (routes.TryGetValue(path, out route))
 				{

@@ -3,15 +3,20 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
+using BelsaNex.ClientUnity.AssetBundles;
 using BelsaNex.ClientUnity.Core;
 
 namespace AssetBundles
 {
-	public class AssetBundleInitialiser : MonoBehaviour
+	public class AssetBundleInitialiser : MonoBehaviour, IAssetBundleManager
 	{
 		public string baseAssetBundleUrl = null;
 
 		public AssetQuality AssetQuality { get { return assetQuality; } }
+		public ManagerState State { get; private set; }
+		public DownloadPermission DownloadPermission { get; private set; }
+		public event DownloadPermissionConfirmation ReceivedDownloadPermission;
+		public event CompletedState CompletedState;
 		public static AssetBundleInitialiser Instance { get { return instance; } }
 		
 		private QualityRequirements androidSpecRequirements = new QualityRequirements(1250L, 1750L, 1280, 720);
@@ -23,6 +28,8 @@ namespace AssetBundles
 		private string texturePostfix = null;
 
 		private List<AssetBundleType> loadedManifestTypes = new List<AssetBundleType>(2);
+		private List<AssetBundleType> unpackedManifestTypes = new List<AssetBundleType>(2);
+		private Dictionary<ManagerState, bool> completedStates = new Dictionary<ManagerState, bool>();
 
 		private void Awake()
 		{
@@ -52,8 +59,8 @@ namespace AssetBundles
 						QualityRequirements qualityRequirements = GetPlatformRequirements(Application.platform);
 						assetQuality = GetQualityLevel(qualityRequirements);
 
-						//Do this last, this step will try to init the asset bundle manifests at the end
-						DownloadManifests();
+						// The loading chain's asset steps download the manifests once the player may download
+						gameManager.SetAssetBundleManager(this);
 					}
 				);
 			}
@@ -236,6 +243,10 @@ namespace AssetBundles
 			yield return StartCoroutine(manifestLoadingRequest);
 
 			loadedManifestTypes.Add(assetBundleType);
+			if (manifestLoadingRequest.GetAsset<AssetBundleManifest>() != null)
+			{
+				unpackedManifestTypes.Add(assetBundleType);
+			}
 
 			LogUtils.Log("Manifest loading complete [assetBundleType=" + assetBundleType + "]");
 		}
@@ -265,6 +276,71 @@ namespace AssetBundles
 		public bool IsManifestLoaded(AssetBundleType assetBundleType)
 		{
 			return loadedManifestTypes.Contains(assetBundleType);
+		}
+
+		BelsaNex.ClientUnity.AssetBundles.AssetQuality IAssetBundleManager.AssetQuality
+		{
+			get { return assetQuality == AssetQuality.High ? BelsaNex.ClientUnity.AssetBundles.AssetQuality.High : assetQuality == AssetQuality.Medium ? BelsaNex.ClientUnity.AssetBundles.AssetQuality.Medium : BelsaNex.ClientUnity.AssetBundles.AssetQuality.Low; }
+		}
+
+		/// <summary>
+		/// ManifestDownload gets the player's permission: granted where the sub-managers may fetch bundles
+		/// (a local-area connection), else denied. BundleDownload fetches the manifest bundles and unpacks
+		/// their manifests (AssetUnpacking).
+		/// </summary>
+		public void StartState(ManagerState state)
+		{
+			State = state;
+			if (state == ManagerState.ManifestDownload)
+			{
+				DownloadPermission = Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork ? DownloadPermission.Granted : DownloadPermission.Denied;
+				CompleteState(ManagerState.ManifestDownload, true);
+				if (ReceivedDownloadPermission != null)
+				{
+					ReceivedDownloadPermission(this, DownloadPermission);
+				}
+			}
+			else if (state == ManagerState.BundleDownload)
+			{
+				StartCoroutine(DownloadAndUnpack());
+			}
+		}
+
+		private IEnumerator DownloadAndUnpack()
+		{
+			DownloadManifests();
+			int types = Enum.GetValues(typeof(AssetBundleType)).Length;
+			while (loadedManifestTypes.Count < types)
+			{
+				yield return null;
+			}
+			CompleteState(ManagerState.BundleDownload, true);
+			State = ManagerState.AssetUnpacking;
+			CompleteState(ManagerState.AssetUnpacking, unpackedManifestTypes.Count == types);
+			if (CheckStateSucceeded(ManagerState.AssetUnpacking))
+			{
+				State = ManagerState.Complete;
+			}
+		}
+
+		private void CompleteState(ManagerState state, bool succeeded)
+		{
+			completedStates[state] = succeeded;
+			if (CompletedState != null)
+			{
+				CompletedState(this, state);
+			}
+		}
+
+		public bool CheckStateComplete(ManagerState state)
+		{
+			return completedStates.ContainsKey(state);
+		}
+
+		public bool CheckStateSucceeded(ManagerState state)
+		{
+			bool succeeded;
+			return completedStates.TryGetValue(state, out succeeded) && succeeded;
 		}
 	}
 }

@@ -1,0 +1,58 @@
+using System.Linq;
+using BelsaNex.ClientUnity.Activity;
+using BelsaNex.ClientUnity.Core;
+using MeltaTro.Data;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Darkzone.Tests.World
+{
+	/// <summary>
+	/// A region transfer, from the HUD's region map to a city in another realm (realm 2 of the server stand-in's
+	/// realm.json); a start of its own, as the player leaves the home realm.
+	/// </summary>
+	public class RelocationTests : IClassFixture<WorldGameFixture>
+	{
+		private readonly WorldGameFixture game;
+
+		public RelocationTests(WorldGameFixture game)
+		{
+			this.game = game;
+		}
+
+		[Fact]
+		public void CityIsRelocatedToAnotherRealmChosenOnTheRegionMap()
+		{
+			UIController ui = UIController.GetUIController();
+			HudStateManager hud = ui.mainHudPanel.hudStateManager;
+			hud.Toggle();
+			Assert.True(game.RunUntil(() => hud.State == HudState.World));
+
+			// the region map lists the realms; a tap on realm 2 opens its report, whose visit button shows it
+			ui.mainHudPanel.GetCurrentHUD().regionHUDPanel.OnClick();
+			Region region = null;
+			Assert.True(game.RunUntil(() => (region = UnityEngine.Object.FindObjectsOfType<Region>().FirstOrDefault(r => r.GetRegion() != null && r.GetRegion().UniqueId == 2)) != null));
+			RegionReportPanel report = game.Scene.regionController.regionReportPanel;
+			report.Init(region.GetRegion());
+			ActivityManager.Show(report, true);
+			report.OnVisitClick();
+			Assert.True(game.RunUntil(() => hud.State == HudState.RegionView && RealmController.Get().GetRealmCache(2).GetGridDataFromTile(20, 20) != null));
+
+			WorldActionButton relocate = game.SelectTile(20, 20, WorldActionType.Relocate);
+			Assert.True(relocate.gameObject.activeSelf);
+			relocate.GetComponent<Button>().onClick.Invoke();
+			RelocatePanel panel = ui.mainHudPanel.relocatePanel;
+			Assert.Same(panel, GameStart.ShownPanel());
+			game.Frame();
+
+			// the relocate button waits for the player's tick of the confirmation box
+			panel.firstAgreeButton.onClick.Invoke();
+			Assert.False(panel.relocationButton.interactable);
+			panel.checkboxButton.onClick.Invoke();
+			Assert.True(panel.relocationButton.interactable);
+			panel.relocationButton.onClick.Invoke();
+			Assert.True(game.RunUntil(() => game.Player.realmUID.GetUniqueId() == 2 && game.Player.GetHome().X == 20));
+			Assert.False(game.Player.Inventory.HasItem("city_relocate"));
+		}
+	}
+}

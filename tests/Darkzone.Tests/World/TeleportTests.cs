@@ -1,0 +1,37 @@
+using BelsaNex.ClientUnity.Core;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Darkzone.Tests.World
+{
+	/// <summary>
+	/// A teleport with the item, on a start of its own, as it moves the home city that the other world tests start
+	/// from.
+	/// </summary>
+	public class TeleportTests : IClassFixture<WorldGameFixture>
+	{
+		private readonly WorldGameFixture game;
+
+		public TeleportTests(WorldGameFixture game)
+		{
+			this.game = game;
+		}
+
+		[Fact]
+		public void CityIsTeleportedWithTheItemToAFreeTileOnly()
+		{
+			game.ShowWorldAtHome();
+			// a tile with a city on it offers no teleport
+			Assert.False(game.SelectTile(54, 47, WorldActionType.Teleport).gameObject.activeSelf);
+
+			game.SelectTile(45, 45, WorldActionType.Teleport).GetComponent<Button>().onClick.Invoke();
+			TeleportPanel panel = UIController.GetUIController().mainHudPanel.teleportPanel;
+			Assert.Same(panel, GameStart.ShownPanel());
+			panel.OnTeleportButtonClick();
+			Assert.True(game.RunUntil(() => game.Player.GetHome().X == 45 && game.Player.GetHome().Y == 45));
+			Assert.False(game.Player.Inventory.HasItem("city_teleport"));
+			lock (game.Server.State.Lock)
+				Assert.Equal(45, (int)game.Server.State.Player["cities"][0]["x"]);
+		}
+	}
+}
