@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using LitJson;
+using static GameServerStandIn.JsonFields;
 
 namespace GameServerStandIn.Commands
 {
@@ -609,37 +610,6 @@ namespace GameServerStandIn.Commands
 
 		// ---- JSON helpers
 
-		private static JsonData Field(JsonData data, string key)
-		{
-			return data != null && data.IsObject && data.ContainsKey(key) ? data[key] : null;
-		}
-
-		private static JsonData List(JsonData data, string key)
-		{
-			JsonData list = Field(data, key);
-			if (list == null || !list.IsArray)
-			{
-				list = Array();
-				data[key] = list;
-			}
-			return list;
-		}
-
-		private static JsonData Array()
-		{
-			JsonData array = new JsonData();
-			array.SetJsonType(JsonType.Array);
-			return array;
-		}
-
-		private static JsonData Find(JsonData list, string subtype)
-		{
-			foreach (JsonData entry in list)
-				if (Str(entry, "subtype") == subtype)
-					return entry;
-			return null;
-		}
-
 		private static JsonData FindByUid(JsonData list, long uid)
 		{
 			foreach (JsonData entry in list)
@@ -664,35 +634,6 @@ namespace GameServerStandIn.Commands
 			return false;
 		}
 
-		private static void Remove(JsonData list, JsonData entry)
-		{
-			JsonData kept = Array();
-			foreach (JsonData e in list)
-				if (!ReferenceEquals(e, entry))
-					kept.Add(e);
-			list.Clear();
-			foreach (JsonData e in kept)
-				list.Add(e);
-		}
-
-		private static string Str(JsonData data, string key)
-		{
-			JsonData value = Field(data, key);
-			return value != null && value.IsString ? (string)value : null;
-		}
-
-		private static long Long(JsonData data, string key)
-		{
-			JsonData value = Field(data, key);
-			if (value == null)
-				return 0;
-			if (value.IsLong)
-				return (long)value;
-			if (value.IsInt)
-				return (int)value;
-			return value.IsDouble ? (long)(double)value : 0;
-		}
-
 		private static int Int(JsonData data, string key, int fallback)
 		{
 			return Field(data, key) == null ? fallback : (int)Long(data, key);
@@ -702,12 +643,6 @@ namespace GameServerStandIn.Commands
 		{
 			JsonData value = Field(data, key);
 			return value == null ? 0 : value.IsDouble ? (double)value : Long(data, key);
-		}
-
-		private static bool Bool(JsonData data, string key)
-		{
-			JsonData value = Field(data, key);
-			return value != null && value.IsBoolean && (bool)value;
 		}
 
 		private static long LongParam(CommandContext c, string name, long fallback)

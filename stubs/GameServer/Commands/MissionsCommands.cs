@@ -6,6 +6,7 @@
 using System;
 using System.Collections.Generic;
 using LitJson;
+using static GameServerStandIn.JsonFields;
 
 namespace GameServerStandIn.Commands
 {
@@ -713,30 +714,6 @@ namespace GameServerStandIn.Commands
 
 		// ---- JSON helpers
 
-		private static JsonData Field(JsonData data, string key)
-		{
-			return data != null && data.IsObject && data.ContainsKey(key) ? data[key] : null;
-		}
-
-		private static JsonData List(JsonData data, string key)
-		{
-			JsonData list = Field(data, key);
-			if (list == null || !list.IsArray)
-			{
-				list = Array();
-				if (data != null && data.IsObject)
-					data[key] = list;
-			}
-			return list;
-		}
-
-		private static JsonData Array()
-		{
-			JsonData array = new JsonData();
-			array.SetJsonType(JsonType.Array);
-			return array;
-		}
-
 		private static JsonData Find(JsonData list, string subtype)
 		{
 			foreach (JsonData entry in list)
@@ -758,62 +735,11 @@ namespace GameServerStandIn.Commands
 			return list == null ? null : Find(list, uid, "uid");
 		}
 
-		private static long Quantity(JsonData list, string subtype)
-		{
-			long quantity = 0;
-			foreach (JsonData entry in list)
-				if (Str(entry, "subtype") == subtype)
-					quantity += Long(entry, "quantity");
-			return quantity;
-		}
-
-		private static void Remove(JsonData list, JsonData entry)
-		{
-			JsonData kept = Array();
-			foreach (JsonData e in list)
-				if (!ReferenceEquals(e, entry))
-					kept.Add(e);
-			list.Clear();
-			foreach (JsonData e in kept)
-				list.Add(e);
-		}
-
-		private static string Str(JsonData data, string key)
-		{
-			JsonData value = Field(data, key);
-			return value != null && value.IsString ? (string)value : null;
-		}
-
 		private static double Number(JsonData data, string key)
 		{
 			JsonData value = Field(data, key);
 			return value != null && value.IsDouble ? (double)value : Long(data, key);
 		}
 
-		private static long Long(JsonData data, string key)
-		{
-			JsonData value = Field(data, key);
-			if (value == null)
-				return 0;
-			if (value.IsLong)
-				return (long)value;
-			if (value.IsInt)
-				return (int)value;
-			if (value.IsDouble)
-				return (long)(double)value;
-			long parsed;
-			return value.IsString && long.TryParse((string)value, out parsed) ? parsed : 0;
-		}
-
-		private static int Int(JsonData data, string key)
-		{
-			return (int)Long(data, key);
-		}
-
-		private static bool Bool(JsonData data, string key)
-		{
-			JsonData value = Field(data, key);
-			return value != null && value.IsBoolean && (bool)value;
-		}
 	}
 }
