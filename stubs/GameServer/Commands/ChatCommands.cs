@@ -392,6 +392,9 @@ namespace GameServerStandIn.Commands
 			long uid = c.LongParam("lookup_uid");
 			if (uid == Long(c.Player, "uid"))
 				return c.Player;
+			JsonData member = AllianceCommands.DescribeMember(c.State, uid);
+			if (member != null)
+				return member;
 			JsonData other = FindPlayer(c, uid);
 			if (other == null)
 				throw new CommandException(LookupNotFound, "No player " + uid);
