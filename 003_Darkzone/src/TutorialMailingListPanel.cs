@@ -48,13 +48,17 @@ public class TutorialMailingListPanel : TutorialBaseUIPanel
 	}
 
     /// <summary>
-    /// A valid email does nothing here; an invalid one shows the invalid-email notice and leaves
-    /// the panel open.
+    /// A valid email is sent to the mailing list (the panel closes once the server takes it); an
+    /// invalid one shows the invalid-email notice and leaves the panel open.
     /// </summary>
     private void OnSignUpClick()
     {
         if(emailField.Validate())
         {
+            JoinMailingListTask task = new JoinMailingListTask(emailField.text);
+            task.ResultsReceived += (sender, e) => OnCloseOrBackClick();
+            task.FailureReceived += (sender, e) => emailInUsePanel.gameObject.SetActive(true);
+            task.Execute();
         }
         else
         {

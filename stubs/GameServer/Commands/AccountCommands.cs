@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using LitJson;
+using static GameServerStandIn.JsonFields;
 
 namespace GameServerStandIn.Commands
 {
@@ -164,7 +165,7 @@ namespace GameServerStandIn.Commands
 		private static string AccountField(CommandContext c)
 		{
 			string field = c.Param("type");
-			if (Array.IndexOf(AccountFields, field) < 0)
+			if (System.Array.IndexOf(AccountFields, field) < 0)
 				throw new CommandException(PlayerError, "Unknown account type " + field);
 			return field;
 		}
@@ -262,37 +263,6 @@ namespace GameServerStandIn.Commands
 			if (!copy.ContainsKey("type"))
 				copy["type"] = "player";
 			return copy;
-		}
-
-		private static JsonData Field(JsonData data, string key)
-		{
-			return data != null && data.IsObject && data.ContainsKey(key) ? data[key] : null;
-		}
-
-		private static JsonData List(JsonData data, string key)
-		{
-			JsonData list = Field(data, key);
-			if (list != null && list.IsArray)
-				return list;
-			list = new JsonData();
-			list.SetJsonType(JsonType.Array);
-			if (data != null && data.IsObject)
-				data[key] = list;
-			return list;
-		}
-
-		private static string Str(JsonData data, string key)
-		{
-			JsonData value = Field(data, key);
-			return value != null && value.IsString ? (string)value : null;
-		}
-
-		private static long Long(JsonData data, string key)
-		{
-			JsonData value = Field(data, key);
-			if (value == null)
-				return 0;
-			return value.IsLong ? (long)value : value.IsInt ? (int)value : 0;
 		}
 	}
 }

@@ -108,7 +108,7 @@ namespace Darkzone.Tests.Account
 
 		/// <summary>
 		/// The account tab's link components: Facebook and Google Play linked and unlinked through their
-		/// sign-in services, a refused sign-in links nothing, Game Center is not offered on this platform, and
+		/// sign-in services (the link reaching the analytics service), a refused sign-in links nothing, Game Center is not offered on this platform, and
 		/// the Steam and Amazon components take themselves away on it.
 		/// </summary>
 		[Fact]
@@ -123,6 +123,7 @@ namespace Darkzone.Tests.Account
 			Assert.Equal("fb-7", game.Player.FacebookId);
 			Assert.Equal("fb-7", ServerString("facebook_id"));
 			Assert.Equal("Logged in", facebook.stateText.text);
+			Assert.Contains(GameAnalyticsSDK.GameAnalytics.Events, e => e.EventId == "account_linked:Facebook");
 			facebook.OnConnectClick();
 			Assert.Equal("Your game account has now been disconnected from Facebook!", TakeBox());
 			Assert.Null(game.Player.FacebookId);

@@ -1,6 +1,7 @@
 using System.IO;
 using BelsaNex.ClientUnity.Activity;
 using Darkzone.Tests.Start;
+using MeltaTro.Data;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -40,6 +41,46 @@ namespace Darkzone.Tests.Account
 			string saved = File.ReadAllText(Path.Combine(game.PersistentDataPath, "PlayerPrefs.json"));
 			Assert.Contains("\"MusicEnabled\":0", saved);
 			Assert.Contains("\"SoundFXEnabled\":0", saved);
+		}
+
+		/// <summary>
+		/// The settings' mailing list: an address that isn't one is refused on the panel; a good one is sent,
+		/// the player is on the list with the config's reward, and the settings no longer offer it.
+		/// </summary>
+		[Fact]
+		public void ThePlayerJoinsTheMailingList()
+		{
+			SettingsPanel settings = UIController.GetUIController().mainHudPanel.settingsPanel;
+			settings.OnSettingsButtonClick();
+			Host.Frame();
+			Assert.True(settings.mailingListButton.gameObject.activeSelf);
+			settings.OnOpenMailingList();
+			TutorialMailingListPanel panel = UIController.GetUIController().tutorialController.tutorial28MailingListPanel;
+			Assert.True(game.RunUntil(() => panel.isActiveAndEnabled));
+			Host.Frame();
+			long shards = game.Player.CurrencySet.Quantity(CurrencyType.Shards);
+			// as the scene holds them: the field takes an address, the notices start hidden
+			panel.emailField.contentType = InputFieldCustomised.ContentType.EmailAddress;
+			panel.emailInvalidLitePanel.gameObject.SetActive(false);
+			panel.emailInUsePanel.gameObject.SetActive(false);
+
+			panel.emailField.text = "commander";
+			panel.signUpButton.onClick.Invoke();
+			Assert.True(panel.emailInvalidLitePanel.gameObject.activeSelf);
+			Assert.False(game.Player.MailingList);
+
+			panel.emailField.text = "commander@example.com";
+			panel.signUpButton.onClick.Invoke();
+			Assert.True(game.RunUntil(() => !panel.isActiveAndEnabled));
+			Assert.False(panel.emailInUsePanel.gameObject.activeSelf);
+			Assert.True(game.Player.MailingList);
+			Assert.Equal(shards + 100, game.Player.CurrencySet.Quantity(CurrencyType.Shards));
+			lock (game.Server.State.Lock)
+				Assert.True((bool)game.Server.State.Player["mailing_list"]);
+			settings.OnSettingsButtonClick();
+			Host.Frame();
+			Assert.False(settings.mailingListButton.gameObject.activeSelf);
+			settings.OnSettingsButtonClick();
 		}
 	}
 }
