@@ -86,6 +86,21 @@ namespace Darkzone.Tests.World
 		}
 
 		/// <summary>
+		/// The march as the server stand-in keeps it, or null.
+		/// </summary>
+		public JsonData ServerMarch(long id)
+		{
+			lock (Server.State.Lock)
+			{
+				JsonData marches = Server.State.Player["marches"];
+				for (int i = 0; i < marches.Count; i++)
+					if ((int)marches[i]["id"] == id)
+						return marches[i];
+			}
+			return null;
+		}
+
+		/// <summary>
 		/// Selects the tile on the world map and answers the tile panel's button for the action.
 		/// </summary>
 		public WorldActionButton SelectTile(int x, int y, WorldActionType action)

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using BelsaNex.ClientUnity.Bookmark;
 using BelsaNex.ClientUnity.Core;
-using LitJson;
 using MeltaTro.Data;
 using Scripts.UI.Wonder;
 using UnityEngine.UI;
@@ -36,18 +35,6 @@ namespace Darkzone.Tests.World
 			T[] found = null;
 			Assert.True(game.RunUntil(() => (found = UnityEngine.Object.FindObjectsOfType<T>().Where(which).ToArray()).Length == 1));
 			return found[0];
-		}
-
-		private JsonData ServerMarch(long id)
-		{
-			lock (game.Server.State.Lock)
-			{
-				JsonData marches = game.Server.State.Player["marches"];
-				for (int i = 0; i < marches.Count; i++)
-					if ((int)marches[i]["id"] == id)
-						return marches[i];
-			}
-			return null;
 		}
 
 		[Fact]
@@ -137,7 +124,7 @@ namespace Darkzone.Tests.World
 			ui.marchUI.marchDeployPanel.OnFillClick();
 			ui.marchUI.marchDeployPanel.OnDeployClick();
 			ui.marchUI.marchConfirmPanel.OnConfirmButton();
-			Assert.True(game.RunUntil(() => game.Player.GetMarches().Any(m => m.Intent == MarchIntent.AttackNpc && ServerMarch(m.Id) != null)));
+			Assert.True(game.RunUntil(() => game.Player.GetMarches().Any(m => m.Intent == MarchIntent.AttackNpc && game.ServerMarch(m.Id) != null)));
 			March march = game.Player.GetMarches().Single(m => m.Intent == MarchIntent.AttackNpc);
 			Assert.Equal(MarchStage.Marching, march.Stage);
 			Assert.Equal(0, game.Player.GetHome().GetUnitCountByUnit("tier_1_light_infantry"));
@@ -145,7 +132,7 @@ namespace Darkzone.Tests.World
 			RecallConfirmPanel recall = ui.mainHudPanel.recallConfirmPanel;
 			recall.Init(march);
 			recall.OnRecallButtonPress();
-			Assert.True(game.RunUntil(() => (int)ServerMarch(march.Id)["stage"] == (int)MarchStage.Returning
+			Assert.True(game.RunUntil(() => (int)game.ServerMarch(march.Id)["stage"] == (int)MarchStage.Returning
 				&& game.Player.GetMarches().Single(m => m.Id == march.Id).Stage == MarchStage.Returning));
 		}
 
@@ -161,7 +148,7 @@ namespace Darkzone.Tests.World
 			Assert.Same(ui.marchUI.marchConfirmPanel, GameStart.ShownPanel());
 			ui.marchUI.marchConfirmPanel.OnConfirmButton();
 			Assert.True(game.RunUntil(() => !(GameStart.ShownPanel() is MarchConfirmPanel)
-				&& game.Player.GetMarches().Any(m => m.Intent == MarchIntent.AttackScout && ServerMarch(m.Id) != null)));
+				&& game.Player.GetMarches().Any(m => m.Intent == MarchIntent.AttackScout && game.ServerMarch(m.Id) != null)));
 
 			// a second scout within the scouting delay is refused before the march screens open
 			game.SelectTile(54, 47, WorldActionType.Scout).GetComponent<Button>().onClick.Invoke();
