@@ -29,6 +29,7 @@ namespace GameServerStandIn.Commands
 		private const int IntentAttackScout = 0;
 		private const int IntentDelivery = 7;
 		private const int IntentBuild = 12;
+		private const int IntentHunt = 16;
 
 		private static readonly ConditionalWeakTable<ServerState, Realms> realmsByState = new ConditionalWeakTable<ServerState, Realms>();
 
@@ -331,7 +332,10 @@ namespace GameServerStandIn.Commands
 			List<string> currencyQuantities = context.Params.GetAll("currency_quantities[]");
 			if (unitSubtypes.Count != unitQuantities.Count || currencySubtypes.Count != currencyQuantities.Count)
 				throw new CommandException(Answer.InvalidRequest, "Unpaired lists");
-			if (unitSubtypes.Count == 0 && intent != IntentAttackScout && intent != IntentDelivery)
+			long heroUid = context.Params.Has("hero_uid") ? context.LongParam("hero_uid") : -1;
+			if (intent == IntentHunt && (unitSubtypes.Count > 0 || !HasHero(city, heroUid, Long(player, "uid"))))
+				throw new CommandException(MarchComposition, "A hunt takes the player's hero alone");
+			if (unitSubtypes.Count == 0 && intent != IntentAttackScout && intent != IntentDelivery && intent != IntentHunt)
 				throw new CommandException(MarchComposition, "No units");
 			JsonData units = Array(city, "units");
 			for (int i = 0; i < unitSubtypes.Count; i++)
@@ -360,6 +364,8 @@ namespace GameServerStandIn.Commands
 			march["stage_start_ts"] = Answer.Now();
 			if (carrierId > 0)
 				march["carrier_id"] = carrierId;
+			if (intent == IntentHunt)
+				march["hero_uid"] = heroUid;
 			march["units"] = Move(units, unitSubtypes, unitQuantities);
 			march["currencies"] = Move(currencies, currencySubtypes, currencyQuantities);
 			marches.Add(march);
@@ -485,6 +491,21 @@ namespace GameServerStandIn.Commands
 				if (Long(cities[i], "uid") == cityUid)
 					return cities[i];
 			return null;
+		}
+
+		private static bool HasHero(JsonData city, long heroUid, long ownerUid)
+		{
+			JsonData structures = Array(city, "structures");
+			for (int i = 0; i < structures.Count; i++)
+			{
+				if (!structures[i].Keys.Contains("heroes") || structures[i]["heroes"] == null)
+					continue;
+				JsonData heroes = structures[i]["heroes"];
+				for (int j = 0; j < heroes.Count; j++)
+					if (Long(heroes[j], "uid") == heroUid && Long(heroes[j], "owner") == ownerUid)
+						return true;
+			}
+			return false;
 		}
 
 		private static JsonData FindMarch(JsonData player, long marchId)

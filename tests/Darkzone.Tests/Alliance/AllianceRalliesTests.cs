@@ -1,0 +1,61 @@
+using System.Linq;
+using Darkzone.Tests.CityArea;
+using MeltaTro.Data;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Darkzone.Tests.Alliance
+{
+	/// <summary>
+	/// The alliance's rallies, from the situation room's Rally button: the open rallies of the members
+	/// (Orion's, on the invader) are listed.
+	/// </summary>
+	public class AllianceRalliesTests : IClassFixture<IronWolvesCityStart>
+	{
+		private readonly IronWolvesCityStart game;
+
+		public AllianceRalliesTests(IronWolvesCityStart game)
+		{
+			this.game = game;
+		}
+
+		[Fact]
+		public void TheSituationRoom_ListsTheAlliancesRallies()
+		{
+			RalliesOverviewPanel rallies = UIController.GetUIController().mainHudPanel.ralliesOverviewPanel;
+			rallies.openRallyComponent = CityGameFixture.Prefab(typeof(ComponentPanelOpenRally));
+			rallies.openRallyComponent.AddComponent<LayoutElement>();
+			game.Tap(SlotType.Interior, 6);
+			game.Click(SlotButtonType.Rally, rallies);
+
+			ComponentPanelOpenRally[] open = null;
+			Assert.True(game.RunUntil(() => (open = rallies.scrollView.GetComponentsInChildren<ComponentPanelOpenRally>(true)).Length > 0));
+			Assert.Contains("Orion", open.Single().rallyLeaderName.text);
+			Assert.Equal(1, game.Player.Controller.GetRallyCache().Count());
+		}
+	}
+
+	/// <summary>
+	/// A player of no alliance who opens the situation room's rallies is told to join one first.
+	/// </summary>
+	public class RalliesWithoutAllianceTests : IClassFixture<CityGameFixture>
+	{
+		private readonly CityGameFixture game;
+
+		public RalliesWithoutAllianceTests(CityGameFixture game)
+		{
+			this.game = game;
+		}
+
+		[Fact]
+		public void TheSituationRoom_WithoutAnAlliance_AsksToJoinOne()
+		{
+			game.Tap(SlotType.Interior, 6);
+			game.Click(SlotButtonType.Rally);
+
+			MeltaTro.UI.NotificationBox box = null;
+			Assert.True(game.RunUntil(() => (box = GameStart.ShownPanel() as MeltaTro.UI.NotificationBox) != null, 5));
+			Assert.Contains(box.GetComponentsInChildren<Text>(true), text => text.text.Contains("You must be in an Alliance"));
+		}
+	}
+}
