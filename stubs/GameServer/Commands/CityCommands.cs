@@ -398,6 +398,13 @@ namespace GameServerStandIn.Commands
 			if (Bool(currency, "premium"))
 				return quantity;
 			long[,] bands = Bool(currency, "rare") ? UnitCurrencyBandsRare : UnitCurrencyBandsRegular;
+			return BandPrice(bands, quantity);
+		}
+
+		// The premium price of a quantity: each band's price for each whole band, the smallest band's
+		// price for what is left.
+		internal static long BandPrice(long[,] bands, long quantity)
+		{
 			long price = 0;
 			for (int i = 0; i < bands.GetLength(0); i++)
 				while (quantity >= bands[i, 0])

@@ -537,14 +537,7 @@ namespace GameServerStandIn.Commands
 			if (Bool(currency, "premium"))
 				return quantity;
 			long[,] bands = Bool(currency, "rare") ? CurrencyBandsRare : CurrencyBandsRegular;
-			long price = 0;
-			for (int i = 0; i < bands.GetLength(0); i++)
-				while (quantity >= bands[i, 0])
-				{
-					price += bands[i, 1];
-					quantity -= bands[i, 0];
-				}
-			return quantity > 0 ? price + bands[bands.GetLength(0) - 1, 1] : price;
+			return CityCommands.BandPrice(bands, quantity);
 		}
 
 		// ---- friends (the shard reactor)
