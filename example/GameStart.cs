@@ -15,7 +15,7 @@ using SocialHandling;
 using UnityEngine;
 using UnityEngine.StandIn;
 
-public static class GameStart
+public static partial class GameStart
 {
 	public const string GameSceneName = "Game";
 
@@ -146,7 +146,21 @@ public static class GameStart
 		CameraController cityCameraController = hud.cityCamera.gameObject.AddComponent<CameraController>();
 		cityCameraController.cityBounds = new Rect(-2000f, -2000f, 4000f, 4000f);
 		cityCameraController.defaultCityView = new Vector3(10f, 0f, 10f);
+
+		AddCityScreens(scene);
+		AddHeroScreens(scene);
+		AddWorldScreens(scene);
+		AddAllianceScreens(scene);
+		AddHudScreens(scene);
 	}
+
+	// The screens' scene data, one file beside this one an area (GameStart.City.cs, GameStart.Hero.cs,
+	// GameStart.World.cs, GameStart.Alliance.cs, GameStart.Hud.cs).
+	static partial void AddCityScreens(GameScene scene);
+	static partial void AddHeroScreens(GameScene scene);
+	static partial void AddWorldScreens(GameScene scene);
+	static partial void AddAllianceScreens(GameScene scene);
+	static partial void AddHudScreens(GameScene scene);
 
 	private static T AddResourceMap<T>(GameScene scene, string resourceName) where T : AbstractResourceMap
 	{
