@@ -1,5 +1,6 @@
 using Darkzone.Tests.World;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Darkzone.Tests.Common
@@ -19,14 +20,14 @@ namespace Darkzone.Tests.Common
 		private HudStateManager Hud { get { return UIController.GetUIController().mainHudPanel.hudStateManager; } }
 
 		/// <summary>
-		/// Presses the HUD's world/city button until the view is the one asked for (the first press into the
-		/// world builds its map).
+		/// Presses the HUD's world button (in the city) or city button (in the world) until the view is the one
+		/// asked for (the first press into the world builds its map).
 		/// </summary>
 		private void Show(HudState view)
 		{
 			for (int i = 0; i < 3 && Hud.State != view; i++)
 			{
-				Hud.Toggle();
+				game.Tap((Hud.State == HudState.World ? game.Hud.cityHUDPanel : game.Hud.worldHUDPanel).GetComponent<Button>());
 				game.RunUntil(() => Hud.State == view, 5);
 			}
 			Assert.Equal(view, Hud.State);

@@ -30,13 +30,13 @@ namespace Darkzone.Tests.World
 
 			WorldActionButton harvest = game.SelectTile(52, 52, WorldActionType.Harvest);
 			Assert.True(harvest.gameObject.activeSelf);
-			harvest.GetComponent<Button>().onClick.Invoke();
+			game.Tap(harvest.GetComponent<Button>());
 			Assert.Same(ui.marchUI.marchStartPanel, GameStart.ShownPanel());
-			ui.marchUI.marchStartPanel.Select();
-			ui.marchUI.marchDropshipPanel.Select();
-			ui.marchUI.marchDeployPanel.OnFillClick();
-			ui.marchUI.marchDeployPanel.OnDeployClick();
-			ui.marchUI.marchConfirmPanel.OnConfirmButton();
+			game.Tap(ui.marchUI.marchStartPanel.selectAndContinueButton);
+			game.Tap(ui.marchUI.marchDropshipPanel.assignButton);
+			game.Tap(ui.marchUI.marchDeployPanel.fillMarchButton);
+			game.Tap(ui.marchUI.marchDeployPanel.deployButton);
+			game.Tap(ui.marchUI.marchConfirmPanel.deployButton);
 
 			Assert.True(game.RunUntil(() => game.Player.GetMarches().Any(m => m.Intent == MarchIntent.Gather && game.ServerMarch(m.Id) != null)));
 			March march = game.Player.GetMarches().Single(m => m.Intent == MarchIntent.Gather);

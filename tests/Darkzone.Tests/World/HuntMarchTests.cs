@@ -30,13 +30,16 @@ namespace Darkzone.Tests.World
 
 			WorldActionButton attack = game.SelectTile(45, 51, WorldActionType.Attack);
 			Assert.True(attack.gameObject.activeSelf);
-			attack.GetComponent<Button>().onClick.Invoke();
+			game.Tap(attack.GetComponent<Button>());
 			InvaderAttackPanel invader = ui.mainHudPanel.invaderAttackPanel;
 			Assert.Same(invader, GameStart.ShownPanel());
-			invader.OnDeployHeroClick();
+			// a chain of no hits is not deployed: the player takes the most hits the hero's energy allows
+			Assert.False(invader.attackContainer.deployHeroButton.interactable);
+			game.Tap(invader.attackContainer.addMaxHitsButton);
+			game.Tap(invader.attackContainer.deployHeroButton);
 			Assert.Same(ui.marchUI.marchDropshipPanel, GameStart.ShownPanel());
-			ui.marchUI.marchDropshipPanel.Select();
-			ui.marchUI.marchConfirmPanel.OnConfirmButton();
+			game.Tap(ui.marchUI.marchDropshipPanel.assignButton);
+			game.Tap(ui.marchUI.marchConfirmPanel.deployButton);
 
 			Assert.True(game.RunUntil(() => game.Player.GetMarches().Any(m => m.Intent == MarchIntent.Hunt && game.ServerMarch(m.Id) != null)));
 			March march = game.Player.GetMarches().Single(m => m.Intent == MarchIntent.Hunt);

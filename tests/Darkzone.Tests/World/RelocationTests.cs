@@ -25,32 +25,33 @@ namespace Darkzone.Tests.World
 		{
 			UIController ui = UIController.GetUIController();
 			HudStateManager hud = ui.mainHudPanel.hudStateManager;
-			hud.Toggle();
+			game.Tap(game.Hud.worldHUDPanel.GetComponent<Button>());
 			Assert.True(game.RunUntil(() => hud.State == HudState.World));
 
 			// the region map lists the realms; a tap on realm 2 opens its report, whose visit button shows it
-			ui.mainHudPanel.GetCurrentHUD().regionHUDPanel.OnClick();
+			game.Tap(game.Hud.regionHUDPanel.regionPanelButton);
 			Region region = null;
 			Assert.True(game.RunUntil(() => (region = UnityEngine.Object.FindObjectsOfType<Region>().FirstOrDefault(r => r.GetRegion() != null && r.GetRegion().UniqueId == 2)) != null));
 			RegionReportPanel report = game.Scene.regionController.regionReportPanel;
+			// the tap on the region (the region selection's own opening of its report)
 			report.Init(region.GetRegion());
 			ActivityManager.Show(report, true);
-			report.OnVisitClick();
+			game.Tap(report.visitRegionButton);
 			Assert.True(game.RunUntil(() => hud.State == HudState.RegionView && RealmController.Get().GetRealmCache(2).GetGridDataFromTile(20, 20) != null));
 
 			WorldActionButton relocate = game.SelectTile(20, 20, WorldActionType.Relocate);
 			Assert.True(relocate.gameObject.activeSelf);
-			relocate.GetComponent<Button>().onClick.Invoke();
+			game.Tap(relocate.GetComponent<Button>());
 			RelocatePanel panel = ui.mainHudPanel.relocatePanel;
 			Assert.Same(panel, GameStart.ShownPanel());
 			game.Frame();
 
 			// the relocate button waits for the player's tick of the confirmation box
-			panel.firstAgreeButton.onClick.Invoke();
+			game.Tap(panel.firstAgreeButton);
 			Assert.False(panel.relocationButton.interactable);
-			panel.checkboxButton.onClick.Invoke();
+			game.Tap(panel.checkboxButton);
 			Assert.True(panel.relocationButton.interactable);
-			panel.relocationButton.onClick.Invoke();
+			game.Tap(panel.relocationButton);
 			Assert.True(game.RunUntil(() => game.Player.realmUID.GetUniqueId() == 2 && game.Player.GetHome().X == 20));
 			Assert.False(game.Player.Inventory.HasItem("city_relocate"));
 		}

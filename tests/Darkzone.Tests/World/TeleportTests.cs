@@ -24,10 +24,10 @@ namespace Darkzone.Tests.World
 			// a tile with a city on it offers no teleport
 			Assert.False(game.SelectTile(54, 47, WorldActionType.Teleport).gameObject.activeSelf);
 
-			game.SelectTile(45, 45, WorldActionType.Teleport).GetComponent<Button>().onClick.Invoke();
+			game.Tap(game.SelectTile(45, 45, WorldActionType.Teleport).GetComponent<Button>());
 			TeleportPanel panel = UIController.GetUIController().mainHudPanel.teleportPanel;
 			Assert.Same(panel, GameStart.ShownPanel());
-			panel.OnTeleportButtonClick();
+			game.Tap(panel.UseAndContinuePanel.GetComponentInChildren<Button>());
 			Assert.True(game.RunUntil(() => game.Player.GetHome().X == 45 && game.Player.GetHome().Y == 45));
 			Assert.False(game.Player.Inventory.HasItem("city_teleport"));
 			lock (game.Server.State.Lock)

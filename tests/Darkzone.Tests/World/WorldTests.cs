@@ -56,6 +56,24 @@ namespace Darkzone.Tests.World
 		}
 
 		[Fact]
+		public void TileInfoShowsTheTappedCityResourceAndInvader()
+		{
+			game.ShowWorldAtHome();
+
+			WorldSelectionController.GetSelectionController().selection.SelectTile(new RealmVector(54, 47));
+			TileInfoPanelCity city = Find<TileInfoPanelCity>(p => p.location.text == "[54, 47]");
+			Assert.Contains("Raider", city.title.text);
+			Assert.Contains("IRW", city.allianceTag.text);
+
+			WorldSelectionController.GetSelectionController().selection.SelectTile(new RealmVector(52, 52));
+			TileInfoPanelResource farm = Find<TileInfoPanelResource>(p => true);
+			Assert.Equal("5k", farm.resourceType.text);
+
+			WorldSelectionController.GetSelectionController().selection.SelectTile(new RealmVector(45, 51));
+			Find<TileInfoPanelInvader>(p => p.location.text == "[45, 51]");
+		}
+
+		[Fact]
 		public void TileInfoPanelShowsTheSelectedTileAndBookmarksIt()
 		{
 			game.ShowWorldAtHome();
@@ -65,12 +83,12 @@ namespace Darkzone.Tests.World
 			WorldSelectionController.GetSelectionController().selection.SelectTile(new RealmVector(49, 44));
 			TileInfoPanel panel = Find<TileInfoPanel>(p => p.location.text == "[49, 44]");
 			game.Frame();
-			panel.bookmarkButton.onClick.Invoke();
+			game.Tap(panel.bookmarkButton);
 			Assert.True(bookmarks.ContainsBookmark(game.Player, 49, 44));
 
 			// the same tile again: the panel says it is bookmarked already
 			long count = bookmarks.GetNumBookmarks(game.Player);
-			panel.bookmarkButton.onClick.Invoke();
+			game.Tap(panel.bookmarkButton);
 			Assert.True(panel.alreadyBookmarkedLitePanel.gameObject.activeSelf);
 			Assert.Equal(count, bookmarks.GetNumBookmarks(game.Player));
 		}
@@ -84,26 +102,52 @@ namespace Darkzone.Tests.World
 			bookmarks.AddBookmark(game.Player, new Bookmark(210, 208, null));
 
 			BookmarkPanel panel = Ui.mainHudPanel.bookmarkPanel;
-			panel.OnBookmarkButtonClick();
+			game.Tap(game.Hud.bookmarksPanel.GetComponent<Button>());
 			game.Frame();
-			panel.bookmarksTab.GetButton().onClick.Invoke();
+			game.Tap(panel.bookmarksTab.GetButton());
 			ComponentPanelBookmarkEditable row = Find<ComponentPanelBookmarkEditable>(r => r.GetBookmark() != null && r.GetBookmark().x == 210);
 
-			row.editButton.onClick.Invoke();
+			game.Tap(row.editButton);
 			row.inputBox.text = "Silo watch";
 			row.inputBox.onEndEdit.Invoke(row.inputBox.text);
-			row.okButton.onClick.Invoke();
+			game.Tap(row.okButton);
 			Assert.Equal("Silo watch", bookmarks.GetBookmarks(game.Player).Single(b => b.x == 210).name);
 
-			row.travelButton.onClick.Invoke();
+			game.Tap(row.travelButton);
 			Assert.True(game.RunUntil(() => game.Cache.GetGridData(4, 4) != null));
 
-			panel.OnBookmarkButtonClick();
+			game.Tap(game.Hud.bookmarksPanel.GetComponent<Button>());
 			game.Frame();
-			panel.bookmarksTab.GetButton().onClick.Invoke();
+			game.Tap(panel.bookmarksTab.GetButton());
 			row = Find<ComponentPanelBookmarkEditable>(r => r.GetBookmark() != null && r.GetBookmark().x == 210);
-			row.deleteButton.onClick.Invoke();
+			game.Tap(row.deleteButton);
 			Assert.False(bookmarks.ContainsBookmark(game.Player, 210, 208));
+		}
+
+		[Fact]
+		public void SectorScanListsTheChosenLocationsThatTheServerFinds()
+		{
+			game.ShowWorldAtHome();
+			game.Tap(game.Hud.bookmarksPanel.GetComponent<Button>());
+			SectorScanningPanel scan = Ui.mainHudPanel.bookmarkPanel.sectorScript;
+			game.Frame();
+			// the satellite uplink's level 1 scans 5 sectors
+			Assert.Contains("5 Sectors", scan.infoText.text);
+
+			scan.locationDropdown.value = 3;
+			Assert.Equal("Farm", scan.locationDropdown.captionText.text);
+			scan.levelDropdown.value = 2;
+			Assert.Equal("Level 1", scan.levelDropdown.captionText.text);
+			game.Tap(scan.updateListButton);
+			SectorScanningComponent row = Find<SectorScanningComponent>(r => r.locationCoords.text != "");
+			Assert.Equal("[52, 52]", row.locationCoords.text);
+
+			// no invader of level 2 in the realm
+			scan.locationDropdown.value = 11;
+			scan.levelDropdown.value = 3;
+			game.Tap(scan.updateListButton);
+			Assert.True(game.RunUntil(() => scan.nothingFoundText.gameObject.activeSelf));
+			Assert.Empty(scan.scrollview.GetComponentsInChildren<SectorScanningComponent>());
 		}
 
 		[Fact]
@@ -111,27 +155,31 @@ namespace Darkzone.Tests.World
 		{
 			game.ShowWorldAtHome();
 			UIController ui = Ui;
-			game.SelectTile(47, 53, WorldActionType.Attack).GetComponent<Button>().onClick.Invoke();
+			game.Tap(game.SelectTile(47, 53, WorldActionType.Attack).GetComponent<Button>());
 			Assert.Same(ui.marchUI.marchStartPanel, GameStart.ShownPanel());
-			ui.marchUI.marchStartPanel.Select();
-			ui.marchUI.marchDropshipPanel.Select();
+			game.Tap(ui.marchUI.marchStartPanel.selectAndContinueButton);
+			game.Tap(ui.marchUI.marchDropshipPanel.assignButton);
 
 			// deploying with no units selected is refused on the deploy screen
-			ui.marchUI.marchDeployPanel.OnClearClick();
-			ui.marchUI.marchDeployPanel.OnDeployClick();
-			Assert.IsType<MarchDeployPanel>(GameStart.ShownPanel());
+			MarchDeployPanel deploy = ui.marchUI.marchDeployPanel;
+			game.Tap(deploy.fillMarchButton);
+			game.Tap(deploy.clearButton);
+			game.Tap(deploy.deployButton);
+			Assert.Same(deploy, GameStart.ShownPanel());
+			Assert.True(deploy.noLoadLitePanel.gameObject.activeSelf);
 
-			ui.marchUI.marchDeployPanel.OnFillClick();
-			ui.marchUI.marchDeployPanel.OnDeployClick();
-			ui.marchUI.marchConfirmPanel.OnConfirmButton();
+			game.Tap(deploy.fillMarchButton);
+			game.Tap(deploy.deployButton);
+			game.Tap(ui.marchUI.marchConfirmPanel.deployButton);
 			Assert.True(game.RunUntil(() => game.Player.GetMarches().Any(m => m.Intent == MarchIntent.AttackNpc && game.ServerMarch(m.Id) != null)));
 			March march = game.Player.GetMarches().Single(m => m.Intent == MarchIntent.AttackNpc);
 			Assert.Equal(MarchStage.Marching, march.Stage);
 			Assert.Equal(0, game.Player.GetHome().GetUnitCountByUnit("tier_1_light_infantry"));
 
+			game.Tap(game.SelectMarch(march, WorldActionType.Recall).GetComponent<Button>());
 			RecallConfirmPanel recall = ui.mainHudPanel.recallConfirmPanel;
-			recall.Init(march);
-			recall.OnRecallButtonPress();
+			Assert.Same(recall, GameStart.ShownPanel());
+			game.Tap(recall.recallButton);
 			Assert.True(game.RunUntil(() => (int)game.ServerMarch(march.Id)["stage"] == (int)MarchStage.Returning
 				&& game.Player.GetMarches().Single(m => m.Id == march.Id).Stage == MarchStage.Returning));
 		}
@@ -141,17 +189,17 @@ namespace Darkzone.Tests.World
 		{
 			game.ShowWorldAtHome();
 			UIController ui = Ui;
-			game.SelectTile(54, 47, WorldActionType.Scout).GetComponent<Button>().onClick.Invoke();
+			game.Tap(game.SelectTile(54, 47, WorldActionType.Scout).GetComponent<Button>());
 			Assert.Same(ui.marchUI.marchStartPanel, GameStart.ShownPanel());
-			ui.marchUI.marchStartPanel.Select();
-			ui.marchUI.marchDropshipPanel.Select();
+			game.Tap(ui.marchUI.marchStartPanel.selectAndContinueButton);
+			game.Tap(ui.marchUI.marchDropshipPanel.assignButton);
 			Assert.Same(ui.marchUI.marchConfirmPanel, GameStart.ShownPanel());
-			ui.marchUI.marchConfirmPanel.OnConfirmButton();
+			game.Tap(ui.marchUI.marchConfirmPanel.deployButton);
 			Assert.True(game.RunUntil(() => !(GameStart.ShownPanel() is MarchConfirmPanel)
 				&& game.Player.GetMarches().Any(m => m.Intent == MarchIntent.AttackScout && game.ServerMarch(m.Id) != null)));
 
 			// a second scout within the scouting delay is refused before the march screens open
-			game.SelectTile(54, 47, WorldActionType.Scout).GetComponent<Button>().onClick.Invoke();
+			game.Tap(game.SelectTile(54, 47, WorldActionType.Scout).GetComponent<Button>());
 			Assert.IsNotType<MarchStartPanel>(GameStart.ShownPanel());
 		}
 
@@ -159,9 +207,9 @@ namespace Darkzone.Tests.World
 		public void RealmRankingsAreFetchedForTheChosenCategory()
 		{
 			RankingsCategoryPanel categories = Ui.mainHudPanel.rankingsCategoryPanel;
-			categories.OnRankingsButtonClick();
+			game.Tap(game.Hud.powerHUDPanel.GetComponent<Button>());
 			Assert.Same(categories, GameStart.ShownPanel());
-			categories.GetComponentsInChildren<RankingsCategoryButton>().Single(b => b.toplistType == RealmTopListType.PlayerPower).GetComponent<Button>().onClick.Invoke();
+			game.Tap(categories.GetComponentsInChildren<RankingsCategoryButton>().Single(b => b.toplistType == RealmTopListType.PlayerPower).GetComponent<Button>());
 
 			RankingsPanel rankings = Ui.mainHudPanel.rankingsPanel;
 			Assert.Same(rankings, GameStart.ShownPanel());
@@ -176,19 +224,20 @@ namespace Darkzone.Tests.World
 		{
 			game.ShowWorldAtHome();
 			BookmarkPanel bookmarks = Ui.mainHudPanel.bookmarkPanel;
-			bookmarks.OnBookmarkButtonClick();
+			game.Tap(game.Hud.bookmarksPanel.GetComponent<Button>());
 			game.Frame();
-			bookmarks.bookmarksTab.GetButton().onClick.Invoke();
-			Find<ComponentPanelBookmark>(r => r.bookmarkCoordinates.text == "[275, 275]").travelButton.onClick.Invoke();
+			game.Tap(bookmarks.bookmarksTab.GetButton());
+			game.Tap(Find<ComponentPanelBookmark>(r => r.bookmarkCoordinates.text == "[275, 275]").travelButton);
 			Assert.True(game.RunUntil(() => game.Cache.GetGridDataFromTile(275, 275) != null));
 
-			// the tap on the mothership's tile
-			WonderUtils.ShowMothershipPanel(Realm);
+			// the mothership's tiles are blocked: its tile panel offers the mothership screen, and no march or teleport
+			Assert.False(game.SelectTile(277, 275, WorldActionType.Teleport).gameObject.activeSelf);
+			game.Tap(game.SelectTile(275, 275, WorldActionType.Mothership).GetComponent<Button>());
 			WonderControlledPanel panel = Assert.IsType<WonderControlledPanel>(GameStart.ShownPanel());
 			Assert.True(game.RunUntil(() => panel.playerName.gameObject.activeSelf));
 			Assert.Contains("Raider", panel.playerName.text);
 
-			panel.seeTitlesButton.onClick.Invoke();
+			game.Tap(panel.seeTitlesButton);
 			ScrollElementTitledWonderPlayer[] rows = panel.playerTitlesPanel.scrollView.GetComponentsInChildren<ScrollElementTitledWonderPlayer>();
 			Assert.Contains(rows, r => r.playerName.text.Contains("Orion") && r.GetTitleSubtype() == "the_commando");
 			Assert.DoesNotContain(rows, r => r.playerName.text.Contains("Raider"));
