@@ -16,11 +16,11 @@ public static partial class GameStart
 
 	/// <summary>
 	/// The world's screens: the tile info panel prefab of each tile type, the world tile panel (closed until a
-	/// tile is selected) with its action buttons, the rankings' category buttons (children the panels collect), the sector scan's location
-	/// and level options, and the listeners of the buttons that the scene wires: the march screens' (start,
-	/// dropship, fill, clear, deploy, confirm), recall, teleport, the invader's hero deploy, the region
-	/// report's visit, and the mobile HUD's (the layout the game uses) world, city, bookmarks, rankings and
-	/// region buttons.
+	/// tile is selected) with its action buttons and the rankings' category buttons (children the panels
+	/// collect), the sector scan's location and level options, and the listeners of the buttons that the scene
+	/// wires: the march screens' (start, dropship, fill, clear, deploy, confirm), recall, teleport, the
+	/// invader's hero deploy, the region report's visit, and the mobile HUD's (the layout the game uses)
+	/// world, city, bookmarks, rankings and region buttons.
 	/// </summary>
 	static partial void AddWorldScreens(GameScene scene)
 	{

@@ -60,6 +60,7 @@ namespace Darkzone.Tests.World
 		{
 			game.ShowWorldAtHome();
 
+			// the taps on the tiles (the map's own selection, as a tap makes it)
 			WorldSelectionController.GetSelectionController().selection.SelectTile(new RealmVector(54, 47));
 			TileInfoPanelCity city = Find<TileInfoPanelCity>(p => p.location.text == "[54, 47]");
 			Assert.Contains("Raider", city.title.text);
