@@ -129,11 +129,13 @@ public class AllianceCachePanel : MonoBehaviour
 
     private void OnCollectClicked ()
     {
+        // Taken before the task runs: its claim event makes the list drop this row and unhook it.
+        Action collectClicked = CollectClicked;
         if (OnButtonClicked (AllianceCacheTask.CacheTaskType.Claim))
         {
-            if (CollectClicked != null)
+            if (collectClicked != null)
             {
-                CollectClicked ();
+                collectClicked ();
             }
         }
     }

@@ -22,7 +22,7 @@ namespace Darkzone.Tests.Alliance
 		public void CreatingAnAlliance_RefusesATakenName_ThenFoundsIt()
 		{
 			AllianceRecommendedPanel recommended = UIController.GetUIController().allianceRecommendPanel;
-			recommended.OnAllianceButtonClick();
+			AllianceHud.AllianceButton().onClick.Invoke();
 			recommended.createButton.onClick.Invoke();
 			AllianceCreatePanel create = recommended.allianceCreatePanelScript;
 			Assert.True(game.RunUntil(() => create.isActiveAndEnabled));

@@ -1,6 +1,7 @@
 using System.Linq;
 using Darkzone.Tests.Start;
 using MeltaTro.Data;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Darkzone.Tests.Alliance
@@ -21,8 +22,10 @@ namespace Darkzone.Tests.Alliance
 		[Fact]
 		public void HelpingOneMember_ThenAll_PaysTheAllianceCurrency()
 		{
+			// A member sees the HUD's help button.
 			AllianceHelpPanel help = UIController.GetUIController().mainHudPanel.GetCurrentHUD().allianceHelpPanel;
-			help.OnHelpClicked();
+			Assert.True(help.gameObject.activeInHierarchy);
+			help.GetComponents<Button>().Single().onClick.Invoke();
 			AllianceAssistsPanel assists = help.allianceAssistsPanelScript;
 			Assert.True(game.RunUntil(() => assists.isActiveAndEnabled));
 			ComponentAllianceAssistPanel[] requests = assists.GetComponentsInChildren<ComponentAllianceAssistPanel>();

@@ -7,8 +7,9 @@ using Xunit;
 namespace Darkzone.Tests.Alliance
 {
 	/// <summary>
-	/// The alliance window's tab bar (AlliancePanel, an object of the game scene): its caches tab claims the
-	/// player's caches, its store tab buys for the alliance currency.
+	/// The alliance hub (AlliancePanel, which the game scene holds beside the alliance windows): its caches
+	/// button lists the player's caches, one collected, then the rest claimed, each showing its rewards; its
+	/// store button buys for the alliance currency.
 	/// </summary>
 	public class AllianceHubTests : IClassFixture<IronWolvesMemberStart>
 	{
@@ -18,24 +19,30 @@ namespace Darkzone.Tests.Alliance
 		public AllianceHubTests(IronWolvesMemberStart game)
 		{
 			this.game = game;
-			hub = UnityEngine.Object.FindObjectOfType<AlliancePanel>() ?? Host.CreateSceneObject("AlliancePanel", typeof(AlliancePanel)).GetComponent<AlliancePanel>();
+			hub = UnityEngine.Object.FindObjectOfType<AlliancePanel>();
 		}
 
 		[Fact]
-		public void ClaimingAllCaches_GivesTheirRewards()
+		public void CollectingACache_ThenClaimingTheRest_ShowsTheirRewards()
 		{
 			hub.cacheButton.onClick.Invoke();
 			AllianceCachesPanel caches = hub.allianceCachesPanel;
 			Assert.True(game.RunUntil(() => caches.isActiveAndEnabled));
-			Assert.Single(caches.GetComponentsInChildren<AllianceCachePanel>());
+			AllianceCacheRewardsPanel rewards = caches.cacheRewardsPanel;
+
+			caches.GetComponentsInChildren<AllianceCachePanel>()[0].collectButton.onClick.Invoke();
+			Assert.Single(game.Player.GetCaches());
+			Assert.True(game.RunUntil(() => rewards.isActiveAndEnabled && rewards.mainPanel.activeSelf));
+			Assert.NotEmpty(rewards.GetComponentsInChildren<RewardItemPanel>());
+			Assert.Equal(1, ServerCaches());
+			rewards.okayButton.onClick.Invoke();
+			Assert.True(game.RunUntil(() => !rewards.isActiveAndEnabled));
 
 			caches.claimAllButton.onClick.Invoke();
 			Assert.Empty(game.Player.GetCaches());
-			AllianceCacheRewardsPanel rewards = caches.cacheRewardsPanel;
-			Assert.True(game.RunUntil(() => rewards.mainPanel.activeSelf));
+			Assert.True(game.RunUntil(() => rewards.isActiveAndEnabled && rewards.mainPanel.activeSelf));
 			Assert.NotEmpty(rewards.GetComponentsInChildren<RewardItemPanel>());
-			lock (game.Server.State.Lock)
-				Assert.Equal(0, game.Server.State.Player["caches"].Count);
+			Assert.Equal(0, ServerCaches());
 
 			// With no cache left, claim all sends nothing.
 			rewards.okayButton.onClick.Invoke();
@@ -63,6 +70,12 @@ namespace Darkzone.Tests.Alliance
 			Assert.Equal(0, game.Player.CurrencySet.Get(CurrencyType.Alliance).Quantity);
 			Assert.True(game.RunUntil(() => ServerQuantity("items", "boost_3m") == boosts + 3));
 			Assert.Equal(0, ServerQuantity("currencies", "currency8"));
+		}
+
+		private int ServerCaches()
+		{
+			lock (game.Server.State.Lock)
+				return game.Server.State.Player["caches"].Count;
 		}
 
 		private long ServerQuantity(string list, string subtype)

@@ -1,5 +1,6 @@
 using System.Linq;
 using Darkzone.Tests.Start;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Darkzone.Tests.Alliance
@@ -22,17 +23,18 @@ namespace Darkzone.Tests.Alliance
 		public void DecliningAnInvite_FromTheNotifications()
 		{
 			UIController controller = UIController.GetUIController();
-			controller.allianceRecommendPanel.OnAllianceButtonClick();
+			AllianceHud.AllianceButton().onClick.Invoke();
 			Assert.True(game.RunUntil(() => game.Player.GetNotifications().Any(n => n.Subtype == "social")));
-			controller.allianceRecommendPanel.OnAllianceButtonClick();
+			AllianceHud.AllianceButton().onClick.Invoke();
 
 			// The card asks for the alliance the first time it shows; shown again, it may be answered.
 			NotificationsPanel notifications = controller.mainHudPanel.notificationsPanel;
-			notifications.OnNotificationsButtonClick();
+			Button notificationsButton = controller.mainHudPanel.GetCurrentHUD().notificationsHUDPanel.GetComponents<Button>().Single();
+			notificationsButton.onClick.Invoke();
 			ComponentPanelInviteNotification invite = null;
 			Assert.True(game.RunUntil(() => (invite = Invite(notifications)) != null && game.Session.GetAllianceSystemCache().GetContainer(502).GetCachedAllianceWithoutLookup() != null));
 			notifications.closeButton.onClick.Invoke();
-			notifications.OnNotificationsButtonClick();
+			notificationsButton.onClick.Invoke();
 			Assert.True(game.RunUntil(() => (invite = Invite(notifications)) != null && invite.declineButton.interactable));
 			Assert.Equal(502, invite.Notification.allianceUid);
 			invite.declineButton.onClick.Invoke();

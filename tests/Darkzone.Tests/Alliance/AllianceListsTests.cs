@@ -5,7 +5,8 @@ namespace Darkzone.Tests.Alliance
 {
 	/// <summary>
 	/// The leader's message of the day, from the alliance's information screen: a message longer than the
-	/// schema allows is refused, the window stays open and nothing reaches the server.
+	/// schema allows is refused, the window stays open and nothing reaches the server. The screen shows the
+	/// mothership's button only to the alliance that holds it.
 	/// </summary>
 	public class AllianceListsTests : IClassFixture<SilentOrderLeaderStart>
 	{
@@ -19,21 +20,17 @@ namespace Darkzone.Tests.Alliance
 		[Fact]
 		public void TheMessageOfTheDay_TooLong_IsRefused()
 		{
-			AllianceRecommendedPanel recommended = UIController.GetUIController().allianceRecommendPanel;
-			AllianceInformationPanel information = recommended.allianceInformationPanelScript;
-			Assert.True(game.RunUntil(() =>
-			{
-				if (!information.isActiveAndEnabled)
-					recommended.OnAllianceButtonClick();
-				return information.isActiveAndEnabled;
-			}));
+			AllianceInformationPanel information = UIController.GetUIController().allianceRecommendPanel.allianceInformationPanelScript;
+			AllianceHud.AllianceButton().onClick.Invoke();
 			Assert.True(game.RunUntil(() => information.allianceName.text.Contains("Silent Order") && information.motdEdit.gameObject.activeInHierarchy));
+			// Silent Order holds no mothership: the screen hides its button once the realm's securables come.
+			Assert.True(game.RunUntil(() => !information.mothershipButton.button.gameObject.activeSelf));
 
 			information.motdEdit.onClick.Invoke();
 			AllianceEditBulletinBoardPanel bulletin = information.allianceEditBulletinBoardPanel;
 			Assert.True(game.RunUntil(() => bulletin.isActiveAndEnabled));
 			bulletin.inputField.text = new string('x', 257);
-			bulletin.OnSaveClick();
+			AllianceHud.Save(bulletin).onClick.Invoke();
 			game.RunUntil(() => false, 1);
 
 			Assert.True(bulletin.isActiveAndEnabled);

@@ -1,6 +1,8 @@
+using System.Linq;
 using Darkzone.Tests.Start;
 using GameServerStandIn;
 using LitJson;
+using UnityEngine.UI;
 
 namespace Darkzone.Tests.Alliance
 {
@@ -37,12 +39,22 @@ namespace Darkzone.Tests.Alliance
 	}
 
 	/// <summary>
-	/// A member of Iron Wolves, whose members ask for help.
+	/// A member of Iron Wolves, whose members ask for help, with two caches from them.
 	/// </summary>
 	public class IronWolvesMemberStart : AllianceMemberStart
 	{
 		protected override long AllianceUid { get { return 501; } }
 		protected override string Rank { get { return "member"; } }
+
+		protected override void Arrange(GameServer server)
+		{
+			base.Arrange(server);
+			lock (server.State.Lock)
+			{
+				JsonData caches = server.State.Player["caches"];
+				caches.Add(JsonMapper.ToObject(caches[0].ToJson()));
+			}
+		}
 	}
 
 	/// <summary>
@@ -52,5 +64,24 @@ namespace Darkzone.Tests.Alliance
 	{
 		protected override long AllianceUid { get { return 503; } }
 		protected override string Rank { get { return "leader"; } }
+	}
+
+	/// <summary>
+	/// The alliance's buttons that no screen names, which the player taps.
+	/// </summary>
+	public static class AllianceHud
+	{
+		public static Button AllianceButton()
+		{
+			return UIController.GetUIController().mainHudPanel.GetCurrentHUD().allianceHUDPanel.GetComponents<Button>().Single();
+		}
+
+		/// <summary>
+		/// The bulletin board's save button.
+		/// </summary>
+		public static Button Save(AllianceEditBulletinBoardPanel bulletin)
+		{
+			return bulletin.GetComponentsInChildren<Button>().Single(button => button != bulletin.toggleButton);
+		}
 	}
 }

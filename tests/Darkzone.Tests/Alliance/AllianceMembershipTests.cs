@@ -25,14 +25,12 @@ namespace Darkzone.Tests.Alliance
 		public void FindingAndJoiningAnOpenAlliance_NotAClosedOne_ThenLeavingIt()
 		{
 			AllianceRecommendedPanel recommended = UIController.GetUIController().allianceRecommendPanel;
-			recommended.OnAllianceButtonClick();
+			AllianceHud.AllianceButton().onClick.Invoke();
 			Assert.True(game.RunUntil(() => Rows(recommended).Length == 2));
 			Assert.Equal(new[] { "Iron Wolves", "Red Sun" }, Rows(recommended).Select(row => row.allianceName.text).OrderBy(name => name));
-			// One letter is shorter than any name or tag may be: no search is sent.
+			// One letter is shorter than any name or tag may be: the search button is off.
 			recommended.searchField.text = "I";
-			recommended.OnSearchButtonClick();
-			Assert.False(recommended.loadingSwirl.activeSelf);
-			Assert.Equal(2, Rows(recommended).Length);
+			Assert.False(recommended.searchButton.interactable);
 
 			AllianceJoinPanel join = View(recommended, "silent");
 			Assert.True(game.RunUntil(() => join.allianceName.text == "Silent Order (SLNT)"));
@@ -53,7 +51,7 @@ namespace Darkzone.Tests.Alliance
 			Assert.True(game.RunUntil(() =>
 			{
 				if (!information.isActiveAndEnabled)
-					recommended.OnAllianceButtonClick();
+					AllianceHud.AllianceButton().onClick.Invoke();
 				return information.isActiveAndEnabled;
 			}));
 			information.settingsButton.onClick.Invoke();
@@ -70,7 +68,7 @@ namespace Darkzone.Tests.Alliance
 		private AllianceJoinPanel View(AllianceRecommendedPanel recommended, string search)
 		{
 			recommended.searchField.text = search;
-			recommended.OnSearchButtonClick();
+			recommended.searchButton.onClick.Invoke();
 			ScrollElementAlliance row = null;
 			Assert.True(game.RunUntil(() => (row = Rows(recommended).FirstOrDefault(r => r.allianceName.text.ToLower().Contains(search))) != null));
 			row.allianceView.onClick.Invoke();

@@ -23,8 +23,6 @@ namespace Darkzone.Tests.Alliance
 		public void TheSituationRoom_ListsTheAlliancesRallies()
 		{
 			RalliesOverviewPanel rallies = UIController.GetUIController().mainHudPanel.ralliesOverviewPanel;
-			rallies.openRallyComponent = CityGameFixture.Prefab(typeof(ComponentPanelOpenRally));
-			rallies.openRallyComponent.AddComponent<LayoutElement>();
 			game.Tap(SlotType.Interior, 6);
 			game.Click(SlotButtonType.Rally, rallies);
 

@@ -10,7 +10,8 @@ namespace Darkzone.Tests.Alliance
 {
 	/// <summary>
 	/// The leader's settings, from the alliance's information screen: a new name and tag (bought with the
-	/// rename item), the description and the bulletin board, and the non-aggression pacts.
+	/// rename item), the description and the bulletin board, the non-aggression pacts (made from an
+	/// alliance's screen, which the rankings show), and the invites (sent from a player's profile).
 	/// </summary>
 	public class AllianceSettingsTests : IClassFixture<SilentOrderLeaderStart>
 	{
@@ -73,7 +74,7 @@ namespace Darkzone.Tests.Alliance
 			AllianceEditBulletinBoardPanel bulletin = information.allianceEditBulletinBoardPanel;
 			Assert.True(game.RunUntil(() => bulletin.isActiveAndEnabled));
 			bulletin.inputField.text = "Muster at dawn";
-			bulletin.OnSaveClick();
+			AllianceHud.Save(bulletin).onClick.Invoke();
 			Assert.True(game.RunUntil(() => information.motdText.text == "Muster at dawn"));
 			Assert.True(game.RunUntil(() => Server("/alliance/lookup", "lookup_uid=503").Contains("\"motd\":\"Muster at dawn\"")));
 			Assert.Contains("\"description\":\"Quiet, and ready\"", Server("/alliance/lookup", "lookup_uid=503"));
@@ -82,13 +83,13 @@ namespace Darkzone.Tests.Alliance
 		[Fact]
 		public void APact_IsMade_RefusedOverTheLimit_AndEnded()
 		{
-			AllianceJoinPanel iron = View("wolves");
+			AllianceJoinPanel iron = View("Iron Wolves");
 			iron.joinButton.onClick.Invoke();
 			ConfirmBox();
 			Assert.True(game.RunUntil(() => Own().HasNapAlliance(501)));
 
 			// One pact is the limit: another is refused.
-			AllianceJoinPanel red = View("red");
+			AllianceJoinPanel red = View("Red Sun");
 			red.joinButton.onClick.Invoke();
 			Assert.True(red.maxPactsLitePanel.activeSelf);
 
@@ -97,7 +98,7 @@ namespace Darkzone.Tests.Alliance
 			AllianceNapPanel pacts = UIController.GetUIController().mainHudPanel.allianceNapPanel;
 			ScrollElementAllianceNap pact = null;
 			Assert.True(game.RunUntil(() => (pact = pacts.scrollView.GetComponentsInChildren<ScrollElementAllianceNap>().FirstOrDefault()) != null));
-			pact.OnRemoveAllianceClick();
+			pact.removeButton.onClick.Invoke();
 			Assert.True(game.RunUntil(() => !Own().HasNapAlliance(501)));
 		}
 
@@ -109,7 +110,6 @@ namespace Darkzone.Tests.Alliance
 			Assert.DoesNotContain("\"target\":1003", Server("/alliance/lookup", "lookup_uid=503"));
 
 			profile.closeButton.onClick.Invoke();
-			BelsaNex.ClientUnity.Activity.ActivityManager.Close(false);
 			OpenOwnAlliance();
 			AllianceSettingsMenuPanel settings = Settings();
 			settings.allianceJoinSettingsButton.button.onClick.Invoke();
@@ -126,19 +126,30 @@ namespace Darkzone.Tests.Alliance
 		}
 
 		/// <summary>
-		/// Nomad's profile, from the rankings' player power list as its category button opens it.
+		/// Nomad's profile, from the rankings' player power list, once its lookup has come.
 		/// </summary>
 		private PlayerProfileCompact NomadsProfile()
 		{
-			RankingsPanel rankings = UIController.GetUIController().mainHudPanel.rankingsPanel;
-			rankings.Init(1, RealmTopListType.PlayerPower);
-			BelsaNex.ClientUnity.Activity.ActivityManager.Show(rankings, false);
+			RankingsPanel rankings = Rankings(RealmTopListType.PlayerPower);
 			LeaderboardRankPlayer nomad = null;
 			Assert.True(game.RunUntil(() => (nomad = rankings.scrollingTransform.GetComponentsInChildren<LeaderboardRankPlayer>().FirstOrDefault(row => row.playerNameText.text.Contains("Nomad"))) != null));
-			nomad.OnViewPlayerButtonPress();
+			nomad.GetComponents<Button>().Single().onClick.Invoke();
 			PlayerProfileCompact profile = UIController.GetUIController().playerProfileCompact;
-			Assert.True(game.RunUntil(() => profile.isActiveAndEnabled));
+			Assert.True(game.RunUntil(() => profile.isActiveAndEnabled && profile.playerNameHeaderText.text == "Nomad" && !profile.hqSpinner.gameObject.activeSelf));
 			return profile;
+		}
+
+		/// <summary>
+		/// The rankings of a category, from the HUD's power button and the category's button.
+		/// </summary>
+		private RankingsPanel Rankings(RealmTopListType type)
+		{
+			MainHUDPanel hud = UIController.GetUIController().mainHudPanel;
+			if (!hud.rankingsCategoryPanel.isActiveAndEnabled)
+				hud.GetCurrentHUD().powerHUDPanel.GetComponents<Button>().Single().onClick.Invoke();
+			Assert.True(game.RunUntil(() => hud.rankingsCategoryPanel.isActiveAndEnabled));
+			hud.rankingsCategoryPanel.GetComponentsInChildren<RankingsCategoryButton>().Single(button => button.toplistType == type).GetComponents<Button>().Single().onClick.Invoke();
+			return hud.rankingsPanel;
 		}
 
 		/// <summary>
@@ -146,11 +157,10 @@ namespace Darkzone.Tests.Alliance
 		/// </summary>
 		private void OpenOwnAlliance()
 		{
-			AllianceRecommendedPanel recommended = UIController.GetUIController().allianceRecommendPanel;
 			Assert.True(game.RunUntil(() =>
 			{
 				if (!information.isActiveAndEnabled)
-					recommended.OnAllianceButtonClick();
+					AllianceHud.AllianceButton().onClick.Invoke();
 				return information.isActiveAndEnabled;
 			}));
 		}
@@ -168,18 +178,17 @@ namespace Darkzone.Tests.Alliance
 			return game.Player.NetworkAlliance;
 		}
 
-		private AllianceJoinPanel View(string search)
+		/// <summary>
+		/// An alliance's screen, from its row in the rankings' alliance power list.
+		/// </summary>
+		private AllianceJoinPanel View(string name)
 		{
-			AllianceRecommendedPanel recommended = UIController.GetUIController().allianceRecommendPanel;
-			recommended.Init();
-			BelsaNex.ClientUnity.Activity.ActivityManager.NewActivity(recommended, true);
-			recommended.searchField.text = search;
-			recommended.OnSearchButtonClick();
-			ScrollElementAlliance row = null;
-			Assert.True(game.RunUntil(() => (row = recommended.scrollView.GetComponentsInChildren<ScrollElementAlliance>().FirstOrDefault(r => r.allianceName.text.ToLower().Contains(search))) != null));
-			row.allianceView.onClick.Invoke();
-			AllianceJoinPanel join = recommended.allianceJoinPanelScript;
-			Assert.True(game.RunUntil(() => join.joinButton.interactable));
+			RankingsPanel rankings = Rankings(RealmTopListType.AlliancePower);
+			LeaderboardRankAlliance row = null;
+			Assert.True(game.RunUntil(() => (row = rankings.scrollingTransform.GetComponentsInChildren<LeaderboardRankAlliance>().FirstOrDefault(r => r.allianceNameText.text == name)) != null));
+			row.GetComponents<Button>().Single().onClick.Invoke();
+			AllianceJoinPanel join = UIController.GetUIController().allianceJoinPanel;
+			Assert.True(game.RunUntil(() => join.isActiveAndEnabled && join.allianceName.text.StartsWith(name) && join.joinButton.interactable));
 			return join;
 		}
 
