@@ -1,7 +1,7 @@
 // Stand-in for the game's server (not the real server): the commands of the player's account: the name
 // check and the rename, the accounts of the sign-in services linked to the player (a token of the SDK
 // stand-ins is "local:" and the signed-in user's id), the mailing list and the attribution. The other
-// players it knows are those of realm.json and alliances.json; which player an account is linked to is
+// players it knows are those of realm.json; which player an account is linked to is
 // kept here, seeded from their data.
 using System;
 using System.Collections.Generic;
@@ -238,20 +238,13 @@ namespace GameServerStandIn.Commands
 		// ---- helpers
 
 		/// <summary>
-		/// The players the server knows besides the current one (realm.json's, alliances.json's members).
+		/// The players the server knows besides the current one (realm.json's).
 		/// </summary>
 		private static List<JsonData> OtherPlayers(CommandContext c)
 		{
 			List<JsonData> players = new List<JsonData>();
-			foreach (string file in new[] { "realm.json", "alliances.json" })
-			{
-				JsonData world = c.State.ReadJson(file);
-				foreach (JsonData player in List(world, "players"))
-					players.Add(player);
-				foreach (JsonData alliance in List(world, "alliances"))
-					foreach (JsonData member in List(alliance, "members"))
-						players.Add(member);
-			}
+			foreach (JsonData player in List(c.State.ReadJson("realm.json"), "players"))
+				players.Add(player);
 			players.RemoveAll(p => Long(p, "uid") == Long(c.Player, "uid"));
 			return players;
 		}

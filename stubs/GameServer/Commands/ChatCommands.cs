@@ -1,7 +1,7 @@
 // Stand-in for the game's server (not the real server): the chat commands. The server keeps the chats of
 // each channel (a realm's, by the realm's "channel" in realm.json; an alliance's, by the alliance's uid, its
 // channel), the player's conversations and blocked players (in the player's state, as /player/load gives
-// them), looks up the other players it knows (realm.json's, alliances.json's), and answers in the form the
+// them), looks up the other players it knows (realm.json's), and answers in the form the
 // client's chat tasks read. No machine translator stands behind /channel/translate: the translation it
 // keeps for a language is the chat's own text.
 using System;
@@ -407,28 +407,15 @@ namespace GameServerStandIn.Commands
 		// ---- helpers
 
 		/// <summary>
-		/// A player the server knows besides the current one (realm.json's, alliances.json's), null when none.
+		/// A player the server knows besides the current one (realm.json's), null when none.
 		/// </summary>
 		private static JsonData FindPlayer(CommandContext c, long uid)
 		{
-			foreach (string file in new[] { "realm.json", "alliances.json" })
-			{
-				JsonData world = c.State.ReadJson(file);
-				if (world == null)
-					continue;
-				List<JsonData> players = new List<JsonData>();
-				if (world.ContainsKey("players"))
-					foreach (JsonData player in world["players"])
-						players.Add(player);
-				if (world.ContainsKey("alliances"))
-					foreach (JsonData alliance in world["alliances"])
-						if (alliance.ContainsKey("members"))
-							foreach (JsonData member in alliance["members"])
-								players.Add(member);
-				JsonData found = players.Find(player => Long(player, "uid") == uid);
-				if (found != null)
-					return found;
-			}
+			JsonData world = c.State.ReadJson("realm.json");
+			if (world != null && world.ContainsKey("players"))
+				foreach (JsonData player in world["players"])
+					if (Long(player, "uid") == uid)
+						return player;
 			return null;
 		}
 
