@@ -30,7 +30,9 @@ namespace Darkzone.Tests.Alliance
 			Assert.True(game.RunUntil(() => caches.isActiveAndEnabled));
 			AllianceCacheRewardsPanel rewards = caches.cacheRewardsPanel;
 
-			caches.GetComponentsInChildren<AllianceCachePanel>()[0].collectButton.onClick.Invoke();
+			AllianceCachePanel[] rows = caches.GetComponentsInChildren<AllianceCachePanel>();
+			Assert.Equal(2, rows.Length);
+			rows[0].collectButton.onClick.Invoke();
 			Assert.Single(game.Player.GetCaches());
 			Assert.True(game.RunUntil(() => rewards.isActiveAndEnabled && rewards.mainPanel.activeSelf));
 			Assert.NotEmpty(rewards.GetComponentsInChildren<RewardItemPanel>());
