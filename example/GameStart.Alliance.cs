@@ -1,6 +1,6 @@
 // The game scene's alliance screens as the scene file holds them: the HUD's alliance and help buttons, the
 // alliance hub, the buttons whose listeners the scene wires (in the screens and in the pacts' and the
-// rankings' rows), the serialized values the screens read, and the rankings, the way to other players.
+// rankings' rows), the serialized values the screens read.
 using MeltaTro.Data;
 using MeltaTro.Scene;
 using UnityEditor.Events;
@@ -14,8 +14,8 @@ public static partial class GameStart
 	/// The alliance screens: each HUD layout's alliance button (it opens the alliance windows), whose help
 	/// allies panel (a member sees it) is the HUD's help button; the alliance list's search button, the
 	/// bulletin board's save button; the members' refresh rate; a member's profile with its home realm on a
-	/// row of its own; the pact row's view and remove buttons; and the alliance hub beside the alliance
-	/// windows, its buttons opening them.
+	/// row of its own; the pact row's view and remove buttons; the alliance hub beside the alliance
+	/// windows, its buttons opening them; and the rankings' rows.
 	/// </summary>
 	static partial void AddAllianceScreens(GameScene scene)
 	{
@@ -52,31 +52,12 @@ public static partial class GameStart
 	}
 
 	/// <summary>
-	/// The rankings, the way to other players and alliances: the HUD's power button (it opens the rankings'
-	/// categories), a button for each category, and the rows of a ranked player and alliance, whose tap views
-	/// the player's profile or the alliance. The categories and the power button are the world screens' too:
-	/// what the scene has already is kept.
+	/// The rankings' rows of a ranked player and alliance (the way to other players and alliances): their tap
+	/// views the player's profile or the alliance. The rankings' HUD button and categories are the world
+	/// screens'.
 	/// </summary>
 	private static void AddRankingsViews(MainHUDPanel hud)
 	{
-		RankingsCategoryPanel categories = hud.rankingsCategoryPanel;
-		foreach (PlatformSpecificHUD layout in new[] { hud.standaloneHUD, hud.mobileHUD })
-		{
-			if (layout.powerHUDPanel.GetComponents<Button>().Length == 0)
-			{
-				layout.powerHUDPanel.gameObject.AddComponent<Button>().onClick.AddListener(categories.OnRankingsButtonClick);
-			}
-		}
-		if (categories.GetComponentsInChildren<RankingsCategoryButton>(true).Length == 0)
-		{
-			foreach (RealmTopListType type in System.Enum.GetValues(typeof(RealmTopListType)))
-			{
-				Button button = AddButton(categories.transform, type + " Button");
-				RankingsCategoryButton category = button.gameObject.AddComponent<RankingsCategoryButton>();
-				category.toplistType = type;
-				button.onClick.AddListener(category.OnCategoryButtonClick);
-			}
-		}
 		LeaderboardRankPlayer player = hud.rankingsPanel.spawnablePlayerComponent.GetComponent<LeaderboardRankPlayer>();
 		UnityEventTools.AddPersistentListener(player.gameObject.AddComponent<Button>().onClick, player.OnViewPlayerButtonPress);
 		LeaderboardRankAlliance alliance = hud.rankingsPanel.spawnableAllianceComponent.GetComponent<LeaderboardRankAlliance>();
