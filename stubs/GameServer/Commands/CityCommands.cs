@@ -100,9 +100,10 @@ namespace GameServerStandIn.Commands
 			return null;
 		}
 
+		// Unsettled: a build whose time is already up (a free finish of a 0 s build) is finished here, not refused.
 		private static JsonData CompleteStructure(CommandContext c)
 		{
-			JsonData structure = Structure(c).Structure;
+			JsonData structure = Structure(c, false).Structure;
 			if (Long(structure, "upgrade_ts") <= 0)
 				throw new CommandException(Sync, "Structure " + Long(structure, "uid") + " is not upgrading");
 			FinishUpgrade(structure);
@@ -475,11 +476,11 @@ namespace GameServerStandIn.Commands
 			return null;
 		}
 
-		private static StructureInCity Structure(CommandContext c)
+		private static StructureInCity Structure(CommandContext c, bool settled = true)
 		{
 			long uid = c.LongParam("structure_uid");
 			foreach (JsonData city in List(c.Player, "cities"))
-				foreach (JsonData structure in List(Settled(c, city), "structures"))
+				foreach (JsonData structure in List(settled ? Settled(c, city) : city, "structures"))
 					if (Long(structure, "uid") == uid)
 						return new StructureInCity { City = city, Structure = structure };
 			throw new CommandException(Sync, "No structure " + uid);

@@ -23,7 +23,6 @@ namespace Darkzone.Tests.Alliance
 		public void AskingForHelp_OnTheMedicalBaysHealing_Once()
 		{
 			MedicalBayPanel medicalBay = UIController.GetUIController().mainHudPanel.medicalBayPanel;
-			medicalBay.troopListObject = CityGameFixture.Prefab(typeof(MedicalBayTroopComponent));
 			game.Tap(SlotType.Interior, 1);
 			game.Click(SlotButtonType.Heal, medicalBay);
 			medicalBay.queueAllButton.onClick.Invoke();

@@ -14,9 +14,7 @@ using Xunit;
 namespace Darkzone.Tests.CityArea
 {
 	/// <summary>
-	/// The game started for a player past the tutorials (the city's screens act differently while one
-	/// runs), with the parts of the city's screens that their prefabs hold and the stand-in does not make:
-	/// the plot panel's action buttons, the confirm panel's requirement rows, the research categories.
+	/// The game started for a player past the tutorials (the city's screens act differently while one runs).
 	/// </summary>
 	public class CityGameFixture : GameStartFixture
 	{
@@ -38,17 +36,6 @@ namespace Darkzone.Tests.CityArea
 		public CityGameFixture()
 		{
 			CloseScreens();
-			AddPlotButtons();
-			BaseConfirmPanel confirm = UIController.GetUIController().baseConfirmPanel;
-			confirm.complexRequirementStructurePrefab = Prefab(typeof(ComplexStructureRequirementPanel));
-			confirm.complexRequirementResearchPrefab = Prefab(typeof(ComplexResearchRequirementPanel));
-			ResearchOverviewPanel research = UIController.GetUIController().researchOverviewPanel;
-			research.offensiveComponent.categoryType = ResearchCategoryType.Offensive;
-			research.defensiveComponent.categoryType = ResearchCategoryType.Defensive;
-			research.operationsComponent.categoryType = ResearchCategoryType.Operations;
-			research.droneComponent.categoryType = ResearchCategoryType.Drone;
-			research.efficiencyComponent.categoryType = ResearchCategoryType.Special;
-			research.specializedComponent.categoryType = ResearchCategoryType.Specialized;
 		}
 
 		/// <summary>
@@ -70,23 +57,6 @@ namespace Darkzone.Tests.CityArea
 				FinishTutorials(server.State.Player);
 				SetCurrency(server.State.Player, "currency4", Food);
 			}
-		}
-
-		/// <summary>
-		/// A part of a screen that its prefab holds on a child object the screen names only as a GameObject.
-		/// </summary>
-		public static T Part<T>(Component screen, ref GameObject container) where T : Component
-		{
-			T[] parts = container.GetComponents<T>();
-			T part = parts.Length > 0 ? parts[0] : null;
-			if (part == null)
-			{
-				part = Host.CreateSceneObject(typeof(T).Name, typeof(T)).GetComponent<T>();
-				part.transform.SetParent(screen.transform);
-				part.gameObject.SetActive(false);
-				container = part.gameObject;
-			}
-			return part;
 		}
 
 		private static void SetCurrency(JsonData player, string subtype, long quantity)
@@ -128,48 +98,6 @@ namespace Darkzone.Tests.CityArea
 				ActivityManager.Close(false);
 				Host.Frame();
 			}
-		}
-
-		/// <summary>
-		/// The plot panel's buttons, one for each action, as its prefab has them (Awake collects them).
-		/// </summary>
-		private void AddPlotButtons()
-		{
-			SlotSelectionPanel plot = Plot;
-			foreach (SlotButtonType type in Enum.GetValues(typeof(SlotButtonType)))
-			{
-				GameObject button = new GameObject(type + " Button");
-				button.transform.SetParent(plot.transform);
-				button.AddComponent<Button>();
-				Image icon = button.AddComponent<Image>();
-				SlotButtonIdentifier identifier = button.AddComponent<SlotButtonIdentifier>();
-				identifier.buttonType = type;
-				identifier.buttonIcon = icon;
-			}
-			bool shown = plot.gameObject.activeSelf;
-			plot.gameObject.SetActive(true);
-			plot.Awake();
-			plot.gameObject.SetActive(shown);
-		}
-
-		/// <summary>
-		/// The research tree's places for these research types (ResearchButtonSimple, as the research panels'
-		/// prefab has them): each makes its research button in its category's panel.
-		/// </summary>
-		public void ResearchTree(params ResearchType[] types)
-		{
-			foreach (ResearchType type in types)
-			{
-				ResearchPanel panel = ResearchUtils.GetResearchPanel(type);
-				if (panel.GetButton(type) != null)
-				{
-					continue;
-				}
-				GameObject place = Host.CreateSceneObject(type.ToString(), typeof(ResearchButtonSimple));
-				place.transform.SetParent(panel.transform);
-				place.GetComponent<ResearchButtonSimple>().researchType = type;
-			}
-			Host.Frame();
 		}
 
 		/// <summary>

@@ -152,7 +152,6 @@ namespace Darkzone.Tests.CityArea
 
 			// Past the free finish, the speed-up panel's 3-minute boost item finishes it.
 			SpeedUpPanel speedUp = ui.speedUpPanel;
-			speedUp.panelPrefab = CityGameFixture.Prefab(typeof(ScrollElementShopBoost));
 			long boosts = game.Player.Inventory.Quantity("boost_3m");
 			game.Tap(SlotType.Shelter, 0);
 			game.Click(SlotButtonType.Speedup, speedUp);
@@ -214,7 +213,6 @@ namespace Darkzone.Tests.CityArea
 			ResearchOverviewPanel overview = ui.researchOverviewPanel;
 			game.Tap(SlotType.Interior, 0);
 			game.Click(SlotButtonType.Research, overview);
-			game.ResearchTree(ResearchType.offensive_scouting, ResearchType.operations_construction);
 			long tech = game.Player.CurrencySet.Quantity("currency3");
 
 			overview.offensiveComponent.button.onClick.Invoke();
@@ -272,7 +270,6 @@ namespace Darkzone.Tests.CityArea
 		public void HealingInTheMedicalBayQueuesItsWoundedUnits()
 		{
 			MedicalBayPanel medicalBay = UIController.GetUIController().mainHudPanel.medicalBayPanel;
-			medicalBay.troopListObject = CityGameFixture.Prefab(typeof(MedicalBayTroopComponent));
 			Structure structure = game.Home.GetStructureBySlot("slot7", 1);
 			long wounded = structure.GetTotalUnitCount();
 			Assert.True(wounded > 0);
@@ -290,12 +287,8 @@ namespace Darkzone.Tests.CityArea
 		public void ShelteringUnitsMovesThemIntoTheShelterAndBack()
 		{
 			ShelterPanel panel = UIController.GetUIController().mainHudPanel.shelterPanel;
-			ShelterProtectPanel protect = CityGameFixture.Part<ShelterProtectPanel>(panel, ref panel.protectTroopsContainer);
-			ShelterRecallPanel recall = CityGameFixture.Part<ShelterRecallPanel>(panel, ref panel.recallTroopsContainer);
-			protect.parentPanel = recall.parentPanel = panel;
-			protect.troopPrefab = CityGameFixture.Prefab(typeof(ScrollElementShelterUnit));
-			recall.troopPrefab = CityGameFixture.Prefab(typeof(ScrollElementShelterRecallUnit));
-			panel.moveTroopsToastPrefab = CityGameFixture.Prefab(typeof(BunkerMoveTroopsToastPanel));
+			ShelterProtectPanel protect = Assert.Single(panel.protectTroopsContainer.GetComponents<ShelterProtectPanel>());
+			ShelterRecallPanel recall = Assert.Single(panel.recallTroopsContainer.GetComponents<ShelterRecallPanel>());
 			Structure shelter = game.Home.GetStructureBySlot("slot12", 0);
 			long inCity = game.Home.GetUnitCountByUnit("tier_1_light_infantry");
 			Assert.True(inCity > 0);
@@ -321,16 +314,12 @@ namespace Darkzone.Tests.CityArea
 		public void RecallingUnitsStationedWithAnAllyBringsThemHome()
 		{
 			SecurityStationPanel panel = UIController.GetUIController().mainHudPanel.reinforcementsPanel;
-			panel.spawnHeaderDonatePrefab = CityGameFixture.Prefab(typeof(ComponentPanelDonatedTroopHeader));
-			panel.spawnedUnitPrefab = CityGameFixture.Prefab(typeof(ComponentPanelOutpostTroops));
 			long inCity = game.Home.GetUnitCountByUnit("tier_1_light_infantry");
 			game.Tap(SlotType.Interior, 5);
 			game.Click(SlotButtonType.Reinforcements, panel);
 			panel.donatedTroopsButton.onClick.Invoke();
 			ComponentPanelDonatedTroopHeader station = panel.spawnArea.GetComponentInChildren<ComponentPanelDonatedTroopHeader>();
 			Assert.Equal(5, station.GetUnits()[0].Quantity);
-			// The recall button calls RecallTroops, as the header's prefab wires it.
-			station.recallButton.onClick.AddListener(station.RecallTroops);
 			station.recallButton.onClick.Invoke();
 
 			Assert.Empty(game.Player.stationedUnits);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using BelsaNex.ClientFramework.Net.Common;
@@ -6,6 +7,7 @@ using BelsaNex.ClientFramework.Net.Event;
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Loading;
 using GameServerStandIn;
+using LitJson;
 using MeltaTro.Data;
 using MeltaTro.Scene;
 using UnityEngine.StandIn;
@@ -22,6 +24,7 @@ namespace Darkzone.Tests.Start
 	{
 		public const double StartTimeoutSeconds = 60;
 		private const string DataPathSetting = "UNITY_PERSISTENT_DATA_PATH";
+		private const string Headquarters = "{\"subtype\":\"headquarters\",\"uid\":3001,\"position\":0,\"level\":1}";
 
 		public readonly GameServer Server;
 		public readonly string PersistentDataPath;
@@ -48,6 +51,13 @@ namespace Darkzone.Tests.Start
 			Environment.SetEnvironmentVariable(GameBuildInfo.ServerSetting, Server.Address);
 			Environment.SetEnvironmentVariable(SupportPanel.SupportUrlSetting, Server.Address + "/support/ticket");
 
+			if (!NewPlayer)
+			{
+				lock (Server.State.Lock)
+				{
+					((IList)Server.State.Player["cities"][0]["structures"]).Insert(0, JsonMapper.ToObject(Headquarters));
+				}
+			}
 			Arrange(Server);
 
 			GameStart.Begin(manager =>
@@ -71,6 +81,12 @@ namespace Darkzone.Tests.Start
 				throw new InvalidOperationException("The game did not start; loading states: " + string.Join(", ", LoadingStates));
 			}
 		}
+
+		/// <summary>
+		/// True: the server's new player as it is (no headquarters: tutorial 1 has the player build it); else the
+		/// player has what tutorial 1 builds, its level-1 headquarters (uid 3001), in the server's state.
+		/// </summary>
+		protected virtual bool NewPlayer { get { return false; } }
 
 		public GameSession Session { get { return GameSession.GetCurrentSession(); } }
 

@@ -12,42 +12,10 @@ using Xunit;
 namespace Darkzone.Tests.Tutorial
 {
 	/// <summary>
-	/// The game started for a player whose server state the subclass sets, with the parts of the game scene the
-	/// tutorial's screens need and the stand-in doesn't make: the plot panel's buttons, as its prefab holds them, and
-	/// the confirm panel's buttons with their Image as target graphic (requests/tutorial.md, to engine 03:48).
+	/// The game started for a player whose server state the subclass sets.
 	/// </summary>
 	public abstract class TutorialStart : GameStartFixture
 	{
-		protected TutorialStart()
-		{
-			SlotSelectionPanel plot = UIController.GetUIController().slotSelectionPanel;
-			if (plot.GetComponentsInChildren<SlotButtonIdentifier>(true).Length == 0)
-			{
-				foreach (SlotButtonType type in Enum.GetValues(typeof(SlotButtonType)))
-				{
-					GameObject button = new GameObject(type + " Button");
-					button.transform.SetParent(plot.transform);
-					button.AddComponent<Button>();
-					SlotButtonIdentifier identifier = button.AddComponent<SlotButtonIdentifier>();
-					identifier.buttonType = type;
-					identifier.buttonIcon = button.AddComponent<Image>();
-				}
-				bool shown = plot.gameObject.activeSelf;
-				plot.gameObject.SetActive(true);
-				plot.Awake();
-				plot.gameObject.SetActive(shown);
-			}
-			BaseConfirmPanel confirm = UIController.GetUIController().baseConfirmPanel;
-			FieldInfo target = typeof(Selectable).GetField("m_TargetGraphic", BindingFlags.NonPublic | BindingFlags.Instance);
-			foreach (Button button in new[] { confirm.confirmButton, confirm.confirmInstantButton })
-			{
-				if (target == null || button.image != null)
-					continue;
-				Image[] images = button.GetComponents<Image>();
-				target.SetValue(button, images.Length > 0 ? images[0] : button.gameObject.AddComponent<Image>());
-			}
-		}
-
 		public TutorialController Tutorials { get { return UIController.GetUIController().tutorialController; } }
 
 		/// <summary>
@@ -74,26 +42,11 @@ namespace Darkzone.Tests.Tutorial
 	}
 
 	/// <summary>
-	/// A new player: no tutorial begun, the headquarters' plot empty.
+	/// The server's new player: no tutorial begun, the headquarters' plot empty.
 	/// </summary>
 	public class NewPlayerStart : TutorialStart
 	{
-		protected override void Arrange(GameServer server)
-		{
-			lock (server.State.Lock)
-			{
-				SetTutorials(server.State.Player, "[]");
-				JsonData structures = server.State.Player["cities"][0]["structures"];
-				JsonData kept = new JsonData();
-				kept.SetJsonType(JsonType.Array);
-				for (int i = 0; i < structures.Count; i++)
-				{
-					if ((string)structures[i]["subtype"] != "headquarters")
-						kept.Add(structures[i]);
-				}
-				server.State.Player["cities"][0]["structures"] = kept;
-			}
-		}
+		protected override bool NewPlayer { get { return true; } }
 	}
 
 	/// <summary>
@@ -129,8 +82,9 @@ namespace Darkzone.Tests.Tutorial
 
 		/// <summary>
 		/// Tutorial 1 as a new player meets it: the two welcome screens, the headquarters' plot pointed at (a tap on
-		/// another plot doesn't count), its Build button, the Headquarters in the build list, the confirm button; the
-		/// server records step 1 when the build is confirmed and step 2 once the headquarters stands.
+		/// another plot doesn't count), its Build button, the Headquarters in the build list, the confirm button, then
+		/// the plot's free finish, which the server takes; the server records step 1 when the build is confirmed and
+		/// step 2 once the headquarters stands, and the tutorial's screens are down.
 		/// </summary>
 		[Fact]
 		public void ANewPlayerIsWalkedThroughBuildingTheHeadquarters()
@@ -138,10 +92,11 @@ namespace Darkzone.Tests.Tutorial
 			TutorialController tutorials = game.Tutorials;
 			UIController ui = UIController.GetUIController();
 			Assert.IsType<Tutorial1NewPlayer>(tutorials.GetCurrentTutorial());
+			Assert.Null(game.Player.GetHome().GetStructureByBuildingType(StructureType.Headquarters));
 			Assert.Same(tutorials.tutorial1WelcomeAPanel, GameStart.ShownPanel());
-			tutorials.tutorial1WelcomeAPanel.OnCloseOrBackClick();
+			tutorials.tutorial1WelcomeAPanel.GetComponentInChildren<Button>().onClick.Invoke();
 			Assert.Same(tutorials.tutorial1WelcomeBPanel, GameStart.ShownPanel());
-			tutorials.tutorial1WelcomeBPanel.OnCloseOrBackClick();
+			tutorials.tutorial1WelcomeBPanel.GetComponentInChildren<Button>().onClick.Invoke();
 			Host.Frame();
 			Assert.True(tutorials.tutorialSelectPlotWorldCanvas.gameObject.activeSelf);
 
@@ -167,9 +122,32 @@ namespace Darkzone.Tests.Tutorial
 
 			Assert.True(game.RunUntil(() => tutorials.buildConfirmIndicator.activeSelf));
 			ui.baseConfirmPanel.confirmButton.onClick.Invoke();
-			Assert.True(game.RunUntil(() => game.ServerStep(Tutorial1NewPlayer.tutorialServerString) == 2));
-			Assert.NotNull(game.Player.GetHome().GetStructureByBuildingType(StructureType.Headquarters));
+			Button free = ui.slotSelectionPanel.GetButton(SlotButtonType.VipComplete);
+			Assert.True(free.gameObject.activeSelf);
+			Assert.True(tutorials.vipButtonIndicator.activeSelf);
+			Assert.Same(free.transform, tutorials.vipButtonIndicator.transform.parent);
+			free.onClick.Invoke();
+			Assert.Equal(1, game.Player.GetHome().GetStructureByBuildingType(StructureType.Headquarters).Level);
+			Assert.True(game.RunUntil(() => game.ServerStep(Tutorial1NewPlayer.tutorialServerString) == 2 && ServerHeadquartersLevel() == 1));
 			Assert.False(TutorialController.ValidateTutorial1(game.Player));
+			Assert.False(tutorials.tutorialOverlay.gameObject.activeSelf);
+			Assert.False(tutorials.vipButtonIndicator.activeSelf);
+			// The server took the free finish: no sync error comes back.
+			game.RunUntil(() => game.Desyncs.Count > 0, 1);
+			Assert.Empty(game.Desyncs);
+		}
+
+		private int ServerHeadquartersLevel()
+		{
+			lock (game.Server.State.Lock)
+			{
+				foreach (JsonData structure in game.Server.State.Player["cities"][0]["structures"])
+				{
+					if ((string)structure["subtype"] == "headquarters")
+						return (int)structure["level"];
+				}
+				return -1;
+			}
 		}
 	}
 

@@ -1,0 +1,106 @@
+// The game scene's data of the city's screens (plots, building, research, units) and of the tutorial's.
+using System;
+using BelsaNex.ClientUnity.Data;
+using MeltaTro.Data;
+using MeltaTro.Scene;
+using UnityEditor.Events;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+public static partial class GameStart
+{
+	/// <summary>
+	/// The city's screens as the HUD prefab holds them: the plot panels' action buttons, the confirm panel's
+	/// requirement rows, the research overview's categories and trees, the unit screens' rows and parts, and
+	/// the tutorial's welcome panels' close buttons.
+	/// </summary>
+	static partial void AddCityScreens(GameScene scene)
+	{
+		UIController ui = scene.uiController;
+		AddPlotButtons(ui.mainHudPanel.standaloneHUD.plotPanel);
+		AddPlotButtons(ui.mainHudPanel.mobileHUD.plotPanel);
+		ui.baseConfirmPanel.complexRequirementStructurePrefab = Prefab<ComplexStructureRequirementPanel>().gameObject;
+		ui.baseConfirmPanel.complexRequirementResearchPrefab = Prefab<ComplexResearchRequirementPanel>().gameObject;
+		AddResearchTrees(ui.researchOverviewPanel);
+		AddUnitScreens(ui.mainHudPanel);
+		AddCloseButton(ui.tutorialController.tutorial1WelcomeAPanel, ui.tutorialController.tutorial1WelcomeAPanel.OnCloseOrBackClick);
+		AddCloseButton(ui.tutorialController.tutorial1WelcomeBPanel, ui.tutorialController.tutorial1WelcomeBPanel.OnCloseOrBackClick);
+	}
+
+	/// <summary>
+	/// A panel's close button, wired to its close handler.
+	/// </summary>
+	private static void AddCloseButton(Component panel, UnityAction close)
+	{
+		Button button = Host.CreateSceneObject("Close Button", typeof(Button)).GetComponent<Button>();
+		button.transform.SetParent(panel.transform);
+		UnityEventTools.AddPersistentListener(button.onClick, close);
+	}
+
+	/// <summary>
+	/// A plot panel's buttons, one for each action (the panel collects them when it wakes and shows those that
+	/// the tapped plot offers); the panel is hidden until a plot is tapped.
+	/// </summary>
+	private static void AddPlotButtons(SlotSelectionPanel plot)
+	{
+		plot.gameObject.SetActive(false);
+		foreach (SlotButtonType type in Enum.GetValues(typeof(SlotButtonType)))
+		{
+			GameObject button = Host.CreateSceneObject(type + " Button", typeof(Button), typeof(SlotButtonIdentifier));
+			button.GetComponent<SlotButtonIdentifier>().buttonType = type;
+			button.transform.SetParent(plot.transform);
+		}
+	}
+
+	/// <summary>
+	/// The research overview: each category's button with its category (the categories and their trees in the
+	/// order of ResearchCategoryType), and in each category's tree a place (ResearchButtonSimple) for each
+	/// research of the game data in that category, which makes its research button when the tree first shows.
+	/// </summary>
+	private static void AddResearchTrees(ResearchOverviewPanel research)
+	{
+		ResearchOverviewComponent[] categories = { research.offensiveComponent, research.defensiveComponent, research.operationsComponent,
+			research.droneComponent, research.efficiencyComponent, research.specializedComponent };
+		ResearchPanel[] trees = { research.offensivePanel, research.defensivePanel, research.operationsPanel, research.dronePanel,
+			research.specialPanel, research.specializedPanel };
+		for (int i = 0; i < categories.Length; i++)
+		{
+			categories[i].categoryType = (ResearchCategoryType)i;
+		}
+		foreach (ResearchMold mold in MoldManager.Get().GetMolds<ResearchMold>())
+		{
+			ResearchType type = mold.subtype.GetResearchType();
+			GameObject place = Host.CreateSceneObject(type.ToString(), typeof(ResearchButtonSimple));
+			place.GetComponent<ResearchButtonSimple>().researchType = type;
+			place.transform.SetParent(trees[(int)EnumUtils.GetResearchCategoryType(mold.category.subtype)].transform);
+		}
+	}
+
+	/// <summary>
+	/// The unit screens' parts that the prefab holds and the screens don't name: the shelter's protect and recall
+	/// panels on its two containers, and the security station's stationed group row with its recall button wired
+	/// to RecallTroops. (Their other rows are blank prefabs, given the component that the screen asks for.)
+	/// </summary>
+	private static void AddUnitScreens(MainHUDPanel hud)
+	{
+		hud.shelterPanel.protectTroopsContainer.GetComponent<ShelterProtectPanel>();
+		hud.shelterPanel.recallTroopsContainer.GetComponent<ShelterRecallPanel>();
+		ComponentPanelDonatedTroopHeader station = Prefab<ComponentPanelDonatedTroopHeader>();
+		if (station.recallButton.onClick.GetPersistentEventCount() == 0)
+		{
+			UnityEventTools.AddPersistentListener(station.recallButton.onClick, station.RecallTroops);
+		}
+		hud.reinforcementsPanel.spawnHeaderDonatePrefab = station.gameObject;
+	}
+
+	/// <summary>
+	/// A prefab asset holding T, wired as the editor makes it (a placeholder asset given the component); the same
+	/// asset each time the scene loads, so what it holds is set once.
+	/// </summary>
+	private static T Prefab<T>() where T : Component
+	{
+		return Resources.Load<GameObject>(typeof(T).Name).GetComponent<T>();
+	}
+}
