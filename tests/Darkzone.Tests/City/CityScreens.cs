@@ -22,6 +22,7 @@ namespace Darkzone.Tests.CityArea
 		/// Food enough for the tests' builds, training and healing, short of the barracks' level 2 (300).
 		/// </summary>
 		private const long Food = 250;
+		private const string Farm = "{\"subtype\":\"hydroponicfarm\",\"uid\":3030,\"position\":2,\"level\":1}";
 
 		private static readonly string[] Tutorials =
 		{
@@ -40,7 +41,7 @@ namespace Darkzone.Tests.CityArea
 
 		/// <summary>
 		/// A prefab whose component the screens look up through an interface (which a blank placeholder can't
-		/// give): made once, cloned where the screen instantiates it.
+		/// give): made once, cloned where the screen instantiates it. (Left for the alliance tests' rallies row.)
 		/// </summary>
 		public static GameObject Prefab(Type component)
 		{
@@ -48,7 +49,8 @@ namespace Darkzone.Tests.CityArea
 		}
 
 		/// <summary>
-		/// A player past the tutorials, with less food.
+		/// A player past the tutorials, with less food, and a farm: the recommended objective that the HUD looks for at
+		/// the start is past the farm's.
 		/// </summary>
 		protected override void Arrange(GameServer server)
 		{
@@ -56,6 +58,7 @@ namespace Darkzone.Tests.CityArea
 			{
 				FinishTutorials(server.State.Player);
 				SetCurrency(server.State.Player, "currency4", Food);
+				server.State.Player["cities"][0]["structures"].Add(JsonMapper.ToObject(Farm));
 			}
 		}
 

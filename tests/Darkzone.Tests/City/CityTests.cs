@@ -229,7 +229,16 @@ namespace Darkzone.Tests.CityArea
 			Assert.Equal(tech - 50, game.Player.CurrencySet.Quantity("currency3"));
 			Assert.True(game.RunUntil(() => OnServer(player => Long(Find(player["research"], "subtype", "offensivescouting"), "upgrade_ts") > 0)));
 
+			// Troop training needs scouting done: its confirm shows that research's requirement unmet.
+			Assert.Same(overview.offensivePanel, GameStart.ShownPanel());
+			overview.offensivePanel.GetButton(ResearchType.offensive_troop_training).buttonComponent.onClick.Invoke();
+			Host.Frame();
+			overview.offensivePanel.bottomPanelSelected.doResearchButton.onClick.Invoke();
+			Assert.Single(ui.baseConfirmPanel.complexRequirementPanel.GetComponentsInChildren<ComplexResearchRequirementPanel>());
+			Assert.True(ui.baseConfirmPanel.requirementsNotMetImage.enabled);
+
 			// A second research while one runs is refused.
+			ActivityManager.Back(false);
 			ActivityManager.Back(false);
 			overview.operationsComponent.button.onClick.Invoke();
 			Host.Frame();
