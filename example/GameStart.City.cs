@@ -13,8 +13,8 @@ public static partial class GameStart
 {
 	/// <summary>
 	/// The city's screens as the HUD prefab holds them: the plot panels' action buttons, the confirm panel's
-	/// requirement rows, the research overview's categories and trees, the unit screens' rows and parts, and
-	/// the tutorial's welcome panels' close buttons.
+	/// requirement rows, the research overview's categories and trees, the shelter's and the security station's
+	/// parts, and the close buttons of tutorial 1's welcome panels.
 	/// </summary>
 	static partial void AddCityScreens(GameScene scene)
 	{
@@ -79,9 +79,10 @@ public static partial class GameStart
 	}
 
 	/// <summary>
-	/// The unit screens' parts that the prefab holds and the screens don't name: the shelter's protect and recall
-	/// panels on its two containers, and the security station's stationed group row with its recall button wired
-	/// to RecallTroops. (Their other rows are blank prefabs, given the component that the screen asks for.)
+	/// The unit screens' parts that the screens don't look up by type: the shelter's protect and recall panels on
+	/// its two containers (placeholders, each given the component asked for), and the security station's row of
+	/// a stationed group with its recall button wired to RecallTroops. (Their other rows are blank prefabs, whose
+	/// clones are given the component that the screen asks for.)
 	/// </summary>
 	private static void AddUnitScreens(MainHUDPanel hud)
 	{

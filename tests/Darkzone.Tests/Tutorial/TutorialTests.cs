@@ -1,10 +1,7 @@
-using System;
-using System.Reflection;
 using Darkzone.Tests.Start;
 using GameServerStandIn;
 using LitJson;
 using MeltaTro.Data;
-using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
