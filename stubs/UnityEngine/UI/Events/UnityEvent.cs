@@ -1,5 +1,5 @@
-// Part of the stand-in for the Unity engine: UnityEvent with runtime listeners, and the persistent ones that a
-// scene or prefab file holds (UnityEventTools.AddPersistentListener, as the editor wires them).
+// Part of the stand-in for the Unity engine: UnityEvent with runtime listeners and the persistent ones that a
+// scene or prefab file holds (an object's method, set as the editor does through UnityEventTools).
 using System;
 using System.Collections.Generic;
 
@@ -12,13 +12,13 @@ namespace UnityEngine.Events
 	public abstract class UnityEventBase
 	{
 		private readonly List<Delegate> m_Calls = new List<Delegate>();
-		// serialized: a clone of a prefab calls its own copy of the target
+		// serialized: a prefab's clone gets them with its own objects as targets
 		[SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
-		internal void AddPersistentCall(Object target, string methodName)
-		{
-			m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
-		}
+		internal void AddPersistentCall(Delegate call) =>
+			m_PersistentCalls.Add(new PersistentCall { m_Target = (Object)call.Target, m_MethodName = call.Method.Name });
+
+		public int GetPersistentEventCount() => m_PersistentCalls.Count;
 
 		protected void AddCall(Delegate call)
 		{
@@ -31,11 +31,14 @@ namespace UnityEngine.Events
 			m_Calls.RemoveAll(c => c.Equals(call));
 		}
 
-		// Listeners added or removed while the event runs take effect from the next Invoke, as in Unity; the
-		// persistent ones (of a UnityEvent) come first.
-		protected Delegate[] Calls()
+		// The persistent listeners, then the runtime ones. Listeners added or removed while the event runs
+		// take effect from the next Invoke, as in Unity.
+		protected Delegate[] Calls(Type action)
 		{
-			List<Delegate> calls = m_PersistentCalls.FindAll(call => call.target).ConvertAll(call => Delegate.CreateDelegate(typeof(UnityAction), call.target, call.methodName));
+			List<Delegate> calls = new List<Delegate>();
+			foreach (PersistentCall call in m_PersistentCalls)
+				if (call.m_Target)
+					calls.Add(Delegate.CreateDelegate(action, call.m_Target, call.m_MethodName));
 			calls.AddRange(m_Calls);
 			return calls.ToArray();
 		}
@@ -47,13 +50,6 @@ namespace UnityEngine.Events
 	}
 
 	[Serializable]
-	internal class PersistentCall
-	{
-		public Object target;
-		public string methodName;
-	}
-
-	[Serializable]
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { AddCall(call); }
@@ -61,7 +57,7 @@ namespace UnityEngine.Events
 
 		public void Invoke()
 		{
-			foreach (Delegate call in Calls())
+			foreach (Delegate call in Calls(typeof(UnityAction)))
 				((UnityAction)call)();
 		}
 	}
@@ -73,19 +69,25 @@ namespace UnityEngine.Events
 
 		public void Invoke(T0 arg0)
 		{
-			foreach (Delegate call in Calls())
+			foreach (Delegate call in Calls(typeof(UnityAction<T0>)))
 				((UnityAction<T0>)call)(arg0);
 		}
+	}
+
+	[Serializable]
+	internal class PersistentCall
+	{
+		[SerializeField] internal Object m_Target;
+		[SerializeField] internal string m_MethodName;
 	}
 }
 
 namespace UnityEditor.Events
 {
+	// The editor's way to wire a listener into a scene or prefab file: the program's start stands in for it.
 	public static class UnityEventTools
 	{
-		public static void AddPersistentListener(UnityEngine.Events.UnityEvent unityEvent, UnityEngine.Events.UnityAction call)
-		{
-			unityEvent.AddPersistentCall(call.Target as UnityEngine.Object, call.Method.Name);
-		}
+		public static void AddPersistentListener(UnityEngine.Events.UnityEvent unityEvent, UnityEngine.Events.UnityAction call) =>
+			unityEvent.AddPersistentCall(call);
 	}
 }
