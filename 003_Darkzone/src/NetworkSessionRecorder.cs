@@ -32,9 +32,13 @@ public class NetworkSessionRecorder
 		return instance;
 	}
 
+	/// <summary>
+	/// The recorder of the game manager: a game manager made anew (a new start in the same process) gets
+	/// a recorder of its own.
+	/// </summary>
 	public static NetworkSessionRecorder Start(IGameManager gameManager)
 	{
-		if (instance == null && gameManager != null)
+		if ((instance == null || instance.gameManager != gameManager) && gameManager != null)
 		{
 			instance = new NetworkSessionRecorder(gameManager);
 		}

@@ -26,13 +26,21 @@ namespace Darkzone.Tests.Account
 				return game.Server.State.Player.Keys.Contains(key) ? game.Server.State.Player[key].ToString() : null;
 		}
 
-		private SettingsPanel OpenSettings()
+		/// <summary>
+		/// The settings, opened with the HUD's settings button.
+		/// </summary>
+		internal static SettingsPanel OpenSettings()
 		{
 			SettingsPanel settings = Hud.settingsPanel;
 			if (!settings.isActiveAndEnabled)
-				settings.OnSettingsButtonClick();
+				Hud.GetCurrentHUD().settingsHUDPanel.GetComponent<Button>().onClick.Invoke();
 			Host.Frame();
 			return settings;
+		}
+
+		internal static void Tap(GameObject panel, string button)
+		{
+			panel.transform.Find(button).GetComponent<Button>().onClick.Invoke();
 		}
 
 		private static void EndEdit(InputField field, string text)
@@ -42,18 +50,25 @@ namespace Darkzone.Tests.Account
 		}
 
 		/// <summary>
-		/// From the HUD's settings: a name another player holds is refused before the rename item is bought;
-		/// a free one is bought and used, on the server and in the game; the profile shows the new name.
+		/// From the HUD's settings: a name too short, then a name another player holds, are refused before the
+		/// rename item is bought; a free one is bought and used, on the server and in the game; the profile
+		/// shows the new name.
 		/// </summary>
 		[Fact]
 		public void TheProfileShowsThePlayerWhoIsRenamedWithAFreeName()
 		{
 			SettingsPanel settings = OpenSettings();
-			settings.viewRenamePanelButton();
+			Tap(settings.accountPanel, "Rename");
 			Host.Frame();
 			PlayerRenamePanel rename = Hud.playerRenamePanel;
 			Assert.Equal("Rename Commander", rename.panelHeaderText.text);
 			long shards = game.Player.CurrencySet.Quantity(CurrencyType.Shards);
+
+			EndEdit(rename.playerNameInput, "Ox");
+			rename.renamePanel.buyItemRenameButton.onClick.Invoke();
+			Assert.True(rename.invalidNameLitePanel.gameObject.activeSelf);
+			Assert.Equal(0, game.Player.Inventory.Quantity("player_rename"));
+			Assert.Equal(shards, game.Player.CurrencySet.Quantity(CurrencyType.Shards));
 
 			EndEdit(rename.playerNameInput, "raider");
 			Assert.True(game.RunUntil(() => !rename.playerNameInput.IsUnique()));
@@ -72,7 +87,7 @@ namespace Darkzone.Tests.Account
 			Assert.Equal(0, game.Player.Inventory.Quantity("player_rename"));
 			Assert.True(game.RunUntil(() => !rename.gameObject.activeInHierarchy));
 
-			settings.ViewProfileButton();
+			Tap(settings.accountPanel, "Profile");
 			Host.Frame();
 			PlayerProfileCompact profile = UIController.GetUIController().playerProfileCompact;
 			Assert.Equal("Warlord", profile.playerNameHeaderText.text);
@@ -81,11 +96,12 @@ namespace Darkzone.Tests.Account
 			ActivityManager.Back();
 		}
 
-		private static T LinkComponent<T>(SettingsPanel settings) where T : Component
+		/// <summary>
+		/// The account tab's link components of the type that are left.
+		/// </summary>
+		private static T[] Links<T>(SettingsPanel settings) where T : Component
 		{
-			GameObject link = Host.CreateSceneObject(typeof(T).Name, typeof(T));
-			link.transform.SetParent(settings.accountPanel.transform);
-			return link.GetComponent<T>();
+			return settings.accountPanel.GetComponentsInChildren<T>(true);
 		}
 
 		/// <summary>
@@ -108,47 +124,46 @@ namespace Darkzone.Tests.Account
 
 		/// <summary>
 		/// The account tab's link components: Facebook and Google Play linked and unlinked through their
-		/// sign-in services (the link reaching the analytics service), a refused sign-in links nothing, Game Center is not offered on this platform, and
-		/// the Steam and Amazon components take themselves away on it.
+		/// sign-in services (the link reaching the analytics service), a refused sign-in links nothing; Game
+		/// Center is hidden, and the Steam, Amazon and desktop components take themselves away on this platform.
 		/// </summary>
 		[Fact]
 		public void AccountsAreLinkedAndUnlinkedThroughTheSignInServices()
 		{
 			SettingsPanel settings = OpenSettings();
-			FacebookMobileLinkAccountComponent facebook = LinkComponent<FacebookMobileLinkAccountComponent>(settings);
+			FacebookMobileLinkAccountComponent facebook = Links<FacebookMobileLinkAccountComponent>(settings).Single();
 			Assert.Equal("Log in to connect your account", facebook.stateText.text);
 			SignIn("fb-7:Commander");
-			facebook.OnConnectClick();
+			facebook.linkButton.onClick.Invoke();
 			Assert.Equal("Your game account is now connected to Facebook!", TakeBox());
 			Assert.Equal("fb-7", game.Player.FacebookId);
 			Assert.Equal("fb-7", ServerString("facebook_id"));
 			Assert.Equal("Logged in", facebook.stateText.text);
 			Assert.Contains(GameAnalyticsSDK.GameAnalytics.Events, e => e.EventId == "account_linked:Facebook");
-			facebook.OnConnectClick();
+			facebook.connectedButton.onClick.Invoke();
 			Assert.Equal("Your game account has now been disconnected from Facebook!", TakeBox());
 			Assert.Null(game.Player.FacebookId);
 			Assert.Null(ServerString("facebook_id"));
 
 			// a sign-in that the service refuses links nothing
-			GooglePlayMobileLinkAccountComponent google = LinkComponent<GooglePlayMobileLinkAccountComponent>(settings);
+			GooglePlayMobileLinkAccountComponent google = Links<GooglePlayMobileLinkAccountComponent>(settings).Single();
 			SignIn(null);
-			google.OnConnectClick();
+			google.linkButton.onClick.Invoke();
 			Assert.Equal("Google Sign-In failed. Please try again.", TakeBox());
 			Assert.True(google.linkButton.interactable);
 			SignIn("gp-7:Commander");
-			google.OnConnectClick();
+			google.linkButton.onClick.Invoke();
 			Assert.Equal("Your game account is now connected to Google Play!", TakeBox());
 			Assert.Equal("gp-7", ServerString("googleplay_id"));
-			google.OnConnectClick();
+			google.connectedButton.onClick.Invoke();
 			Assert.Equal("Your game account has now been disconnected from Google Play!", TakeBox());
 			Assert.Null(game.Player.GooglePlayId);
 
-			LinkComponent<GameCenterLinkAccountComponent>(settings).OnConnectClick();
-			Assert.Equal("Game Center is not available on this platform.", TakeBox());
-			SteamLinkAccountComponent steam = LinkComponent<SteamLinkAccountComponent>(settings);
-			LoginWithAmazonLinkAccountComponent amazon = LinkComponent<LoginWithAmazonLinkAccountComponent>(settings);
-			Host.Frame();
-			Assert.True(steam == null && amazon == null);
+			Assert.False(Links<GameCenterLinkAccountComponent>(settings).Single().gameObject.activeSelf);
+			Assert.Empty(Links<SteamLinkAccountComponent>(settings));
+			Assert.Empty(Links<LoginWithAmazonLinkAccountComponent>(settings));
+			Assert.Empty(Links<FacebookStandaloneLinkAccountComponent>(settings));
+			Assert.Empty(Links<GooglePlayStandaloneLinkAccountComponent>(settings));
 			SignIn(null);
 		}
 
@@ -160,10 +175,10 @@ namespace Darkzone.Tests.Account
 		public void AnAccountThatAnotherPlayerHoldsIsMovedWithItsCode()
 		{
 			SettingsPanel settings = OpenSettings();
-			FacebookMobileLinkAccountComponent facebook = LinkComponent<FacebookMobileLinkAccountComponent>(settings);
+			FacebookMobileLinkAccountComponent facebook = Links<FacebookMobileLinkAccountComponent>(settings).Single();
 			SwitchAccountPanel switchPanel = Hud.switchAccountPanel;
 			SignIn("fb-nomad:Nomad");
-			facebook.OnConnectClick();
+			facebook.linkButton.onClick.Invoke();
 			Assert.True(game.RunUntil(() => switchPanel.isActiveAndEnabled));
 			Assert.Equal("Nomad", switchPanel.linkedPlayerNameText.text);
 			Assert.Equal(game.Player.Name, switchPanel.currentPlayerNameText.text);
@@ -171,11 +186,11 @@ namespace Darkzone.Tests.Account
 
 			switchPanel.currentSelected.isOn = true;
 			switchPanel.socialSelected.isOn = false;
-			switchPanel.OnLinkButton();
+			switchPanel.useButton.onClick.Invoke();
 			Assert.Equal("Your game account is now connected to Facebook!", TakeBox());
 			Assert.Equal("fb-nomad", game.Player.FacebookId);
 			Assert.Equal("fb-nomad", ServerString("facebook_id"));
-			facebook.OnConnectClick();
+			facebook.connectedButton.onClick.Invoke();
 			Assert.Equal("Your game account has now been disconnected from Facebook!", TakeBox());
 			SignIn(null);
 		}

@@ -22,12 +22,9 @@ namespace Darkzone.Tests.Account
 		/// </summary>
 		private LanguagePanel OpenLanguageTab()
 		{
-			SettingsPanel settings = UIController.GetUIController().mainHudPanel.settingsPanel;
-			settings.OnSettingsButtonClick();
-			Host.Frame();
+			SettingsPanel settings = AccountTests.OpenSettings();
 			settings.languageTab.GetButton().onClick.Invoke();
-			// the tab's behaviour, as the scene holds it (the stand-in's placeholder gets it when first asked)
-			LanguagePanel language = settings.languagePanel.GetComponent<LanguagePanel>();
+			LanguagePanel language = Assert.Single(settings.languagePanel.GetComponents<LanguagePanel>());
 			Assert.True(game.RunUntil(() => language.englishLanguageToggle.isOn || language.germanLanguageToggle.isOn, 2));
 			return language;
 		}

@@ -37,12 +37,10 @@ namespace Darkzone.Tests.Account
 		[Fact]
 		public void ARewardedVideoThatIsNotWatchedGivesTheSoundBack()
 		{
-			VideoRewardHUDPanel videoReward = Host.CreateSceneObject("VideoRewardHUDPanel", typeof(VideoRewardHUDPanel)).GetComponent<VideoRewardHUDPanel>();
-			videoReward.transform.SetParent(UIController.GetUIController().mainHudPanel.transform);
-			Host.Frame();
+			VideoRewardHUDPanel videoReward = UnityEngine.Object.FindObjectOfType<VideoRewardHUDPanel>();
 			Assert.False(videoReward.videoReward.activeSelf);
 
-			videoReward.OnClickReward();
+			videoReward.videoReward.GetComponent<Button>().onClick.Invoke();
 			Host.Frame();
 			Assert.False(game.Player.Controller.isVideoShowing);
 			Assert.Equal(0.5f, SoundManager.instance.Volume);
@@ -58,19 +56,18 @@ namespace Darkzone.Tests.Account
 		[Fact]
 		public void ASupportTicketIsSent()
 		{
-			SettingsPanel settings = UIController.GetUIController().mainHudPanel.settingsPanel;
-			settings.OnSettingsButtonClick();
-			Host.Frame();
-			settings.OnContactSupport();
+			SettingsPanel settings = AccountTests.OpenSettings();
+			settings.generalTab.GetButton().onClick.Invoke();
+			AccountTests.Tap(settings.generalPanel, "Contact Support");
 			SupportPanel support = settings.supportPanel;
 			Assert.True(game.RunUntil(() => support.isActiveAndEnabled));
 			support.emailInput.text = "commander";
 			support.messageInput.text = "My march is stuck";
-			support.Send();
+			support.submitButton.onClick.Invoke();
 			Assert.Equal("Please check the email address is valid and try again.", TakeBox());
 
 			support.emailInput.text = "commander@example.com";
-			support.Send();
+			support.submitButton.onClick.Invoke();
 			Assert.Equal("Support message has been sent! We'll reply to you via email.", TakeBox());
 			lock (game.Server.State.SupportTickets)
 			{

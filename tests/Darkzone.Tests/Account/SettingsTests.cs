@@ -4,6 +4,7 @@ using Darkzone.Tests.Start;
 using MeltaTro.Data;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Darkzone.Tests.Account
@@ -17,6 +18,11 @@ namespace Darkzone.Tests.Account
 			this.game = game;
 		}
 
+		private static Button SettingsButton()
+		{
+			return UIController.GetUIController().mainHudPanel.GetCurrentHUD().settingsHUDPanel.GetComponent<Button>();
+		}
+
 		/// <summary>
 		/// The HUD's settings: music and interface sounds switched off, shown off and locked, the interface
 		/// sounds muted, and the choice saved to the player's preferences when the settings close.
@@ -24,9 +30,7 @@ namespace Darkzone.Tests.Account
 		[Fact]
 		public void SoundsSwitchedOffAreKept()
 		{
-			SettingsPanel settings = UIController.GetUIController().mainHudPanel.settingsPanel;
-			settings.OnSettingsButtonClick();
-			Host.Frame();
+			SettingsPanel settings = AccountTests.OpenSettings();
 			settings.musicToggle.isOn = false;
 			settings.uiSoundFXToggle.isOn = false;
 			Assert.Equal("Off", settings.musicState.text);
@@ -36,7 +40,7 @@ namespace Darkzone.Tests.Account
 			Assert.True(SoundManager.instance.audioMixer.GetFloat("uiSfxVolume", out volume));
 			Assert.Equal(-80f, volume);
 
-			settings.OnSettingsButtonClick();
+			SettingsButton().onClick.Invoke();
 			Assert.False(settings.isActiveAndEnabled);
 			string saved = File.ReadAllText(Path.Combine(game.PersistentDataPath, "PlayerPrefs.json"));
 			Assert.Contains("\"MusicEnabled\":0", saved);
@@ -50,19 +54,13 @@ namespace Darkzone.Tests.Account
 		[Fact]
 		public void ThePlayerJoinsTheMailingList()
 		{
-			SettingsPanel settings = UIController.GetUIController().mainHudPanel.settingsPanel;
-			settings.OnSettingsButtonClick();
-			Host.Frame();
+			SettingsPanel settings = AccountTests.OpenSettings();
 			Assert.True(settings.mailingListButton.gameObject.activeSelf);
-			settings.OnOpenMailingList();
+			settings.mailingListButton.onClick.Invoke();
 			TutorialMailingListPanel panel = UIController.GetUIController().tutorialController.tutorial28MailingListPanel;
 			Assert.True(game.RunUntil(() => panel.isActiveAndEnabled));
 			Host.Frame();
 			long shards = game.Player.CurrencySet.Quantity(CurrencyType.Shards);
-			// as the scene holds them: the field takes an address, the notices start hidden
-			panel.emailField.contentType = InputFieldCustomised.ContentType.EmailAddress;
-			panel.emailInvalidLitePanel.gameObject.SetActive(false);
-			panel.emailInUsePanel.gameObject.SetActive(false);
 
 			panel.emailField.text = "commander";
 			panel.signUpButton.onClick.Invoke();
@@ -77,10 +75,9 @@ namespace Darkzone.Tests.Account
 			Assert.Equal(shards + 100, game.Player.CurrencySet.Quantity(CurrencyType.Shards));
 			lock (game.Server.State.Lock)
 				Assert.True((bool)game.Server.State.Player["mailing_list"]);
-			settings.OnSettingsButtonClick();
-			Host.Frame();
+			AccountTests.OpenSettings();
 			Assert.False(settings.mailingListButton.gameObject.activeSelf);
-			settings.OnSettingsButtonClick();
+			SettingsButton().onClick.Invoke();
 		}
 	}
 }

@@ -40,7 +40,7 @@ namespace Darkzone.Tests.Chat
 		[Fact]
 		public void AnAllianceMemberStartsInTheAllianceRoomWithItsChatPolled()
 		{
-			ChatPanel chat = MobileChat.Get(game);
+			ChatPanel chat = ChatTests.HudChat;
 			ChatManager manager = game.Session.chatManager;
 			Assert.True(game.RunUntil(() => manager.AllianceChannel != null && manager.AllianceChannel.IsPolled));
 			Assert.Equal(ChatRoomType.Alliance, manager.ActiveRoom);

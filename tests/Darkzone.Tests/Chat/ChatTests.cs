@@ -24,9 +24,14 @@ namespace Darkzone.Tests.Chat
 		public ChatTests(GameStartFixture game)
 		{
 			this.game = game;
-			chat = MobileChat.Get(game);
+			chat = HudChat;
 			Assert.True(game.RunUntil(() => Manager.RealmChannel != null && Manager.RealmChannel.IsPolled));
 		}
+
+		/// <summary>
+		/// The HUD's chat, as the game scene holds it.
+		/// </summary>
+		internal static ChatPanel HudChat { get { return UIController.GetUIController().mainHudPanel.GetCurrentHUD().chatPanel; } }
 
 		private ChatManager Manager { get { return game.Session.chatManager; } }
 
@@ -215,10 +220,12 @@ namespace Darkzone.Tests.Chat
 			profile.blockButton.GetButton().onClick.Invoke();
 			Assert.True(profile.alreadyBlockedLitePanel.gameObject.activeSelf);
 
-			// The scene holds the list closed until the settings open it.
-			BlockedListPanel blocked = UIController.GetUIController().mainHudPanel.blockedListPanel;
-			blocked.gameObject.SetActive(false);
-			UIController.GetUIController().mainHudPanel.settingsPanel.OnOpenBlockList();
+			// The list, from the settings' account tab.
+			MainHUDPanel hud = UIController.GetUIController().mainHudPanel;
+			hud.GetCurrentHUD().settingsHUDPanel.GetComponent<Button>().onClick.Invoke();
+			Frames();
+			hud.settingsPanel.accountPanel.transform.Find("Blocked Players").GetComponent<Button>().onClick.Invoke();
+			BlockedListPanel blocked = hud.blockedListPanel;
 			ScrollComponentBlockedPlayer row = blocked.scrollView.GetComponentsInChildren<ScrollComponentBlockedPlayer>().Single();
 			Assert.Equal("Nomad", row.playerName.text);
 			Frames();

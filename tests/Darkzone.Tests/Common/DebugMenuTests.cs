@@ -1,6 +1,10 @@
 using Assets.Scripts.UI.Debugging;
+using BelsaNex.ClientUnity.Activity;
 using Darkzone.Tests.Start;
-using UnityEngine.StandIn;
+using GameServerStandIn.Commands;
+using LitJson;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Darkzone.Tests.Common
@@ -18,28 +22,61 @@ namespace Darkzone.Tests.Common
 			this.game = game;
 		}
 
+		private static void Tap(Component panel, string button)
+		{
+			panel.transform.Find(button).GetComponent<Button>().onClick.Invoke();
+		}
+
+		private static int Lines(Text text)
+		{
+			return string.IsNullOrEmpty(text.text) ? 0 : text.text.Split('\n').Length;
+		}
+
+		/// <summary>
+		/// A packet from the server: a notification (of a source that the client drops).
+		/// </summary>
+		private void ServerSends()
+		{
+			JsonData values = new JsonData();
+			values["source"] = "no_such_source";
+			NotificationCommands.Send(game.Server.State, "progress", values);
+		}
+
+		/// <summary>
+		/// From the launcher's button: the connection panel sends a network report; the network history shows
+		/// the session's packets and follows the ones that come, also after it is cleared; with one session
+		/// there is none to go back to; paused, it offers to record.
+		/// </summary>
 		[Fact]
 		public void TheDebugMenuOpensTheConnectionAndNetworkHistoryPanels()
 		{
-			DebugMenuLauncher launcher = Host.CreateSceneObject("DebugMenuLauncher", typeof(DebugMenuLauncher)).GetComponent<DebugMenuLauncher>();
-			launcher.ShowDebugMenu();
+			Object.FindObjectOfType<DebugMenuLauncher>().GetComponent<Button>().onClick.Invoke();
 			DebugMenu menu = Assert.IsType<DebugMenu>(GameStart.ShownPanel());
 
-			menu.OpenConnectionDebugPanel();
-			ConnectionDebug connection = Assert.IsType<ConnectionDebug>(GameStart.ShownPanel());
-			connection.OnKick();
+			Tap(menu, "Connection");
+			Tap(Assert.IsType<ConnectionDebug>(GameStart.ShownPanel()), "Kick");
 			game.RunUntil(() => false, 0.5);
+			ActivityManager.Back();
+			Assert.Same(menu, GameStart.ShownPanel());
 
-			menu.OpenNetworkHistoryPanel();
+			Tap(menu, "Network History");
 			NetworkPanelDebug history = Assert.IsType<NetworkPanelDebug>(GameStart.ShownPanel());
 			Assert.Equal("Current Session", history.currentNetworkSessionText.text);
 			Assert.Contains("state", history.networkHistoryText.text);
 			Assert.Equal("Pause", history.pauseButtonText.text);
+			int shown = Lines(history.networkHistoryText);
+			ServerSends();
+			Assert.True(game.RunUntil(() => Lines(history.networkHistoryText) > shown));
+
+			Tap(history, "Clear");
+			Assert.Equal(0, Lines(history.networkHistoryText));
+			ServerSends();
+			Assert.True(game.RunUntil(() => Lines(history.networkHistoryText) > 0));
 
 			// The only session: back goes nowhere.
-			history.Back();
+			history.backArrow.onClick.Invoke();
 			Assert.Equal("Current Session", history.currentNetworkSessionText.text);
-			history.Pause();
+			history.pauseButtonText.GetComponent<Button>().onClick.Invoke();
 			Assert.Equal("Record", history.pauseButtonText.text);
 		}
 	}

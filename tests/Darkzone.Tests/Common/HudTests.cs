@@ -12,9 +12,8 @@ using Xunit;
 namespace Darkzone.Tests.Common
 {
 	/// <summary>
-	/// The city's game (a player past the tutorials, the plots and the plot panel's buttons) with the HUD's
-	/// timer strip as the HUD prefab has it: a TimerPanel on the HUD's timer object, the expanded timers hidden; the
-	/// screens the start opens a moment after it closed.
+	/// The city's game (a player past the tutorials, the plots and the plot panel's buttons), the screens the
+	/// start opens a moment after it closed.
 	/// </summary>
 	public class HudGameFixture : CityGameFixture
 	{
@@ -22,8 +21,6 @@ namespace Darkzone.Tests.Common
 		{
 			RunUntil(() => false, 0.5);
 			CloseScreens();
-			Hud.GetCurrentHUD().timerPanel.GetComponent<TimerPanel>();
-			Hud.GetCurrentHUD().expandedTimerPanel.SetActive(false);
 			Host.Frame();
 		}
 

@@ -167,8 +167,7 @@ namespace Assets.Scripts.UI.Debugging
 
         private void OnPacketAdded(object sender, EventArgs e)
         {
-            string str = networkHistoryText.text;
-            str += '\n' + (string) sender;
+            networkHistoryText.text = ConstructNetworkHistory();
         }
 
         private string ConstructNetworkHistory()
@@ -260,7 +259,9 @@ namespace Assets.Scripts.UI.Debugging
 
         public void ClearHistory()
         {
+            currentNetworkSession.GetNetworkHistory().GetMessageHistory().OnPacketAdded -= OnPacketAdded;
             currentNetworkSession.GetNetworkHistory().Reset();
+            currentNetworkSession.GetNetworkHistory().GetMessageHistory().OnPacketAdded += OnPacketAdded;
             networkHistoryText.text = null;
         }
 
