@@ -33,17 +33,20 @@ namespace Darkzone.Tests.Common
 		}
 
 		/// <summary>
-		/// A packet from the server: a notification (of a source that the client drops).
+		/// A packet from the server: the notification of a building's upgrade.
 		/// </summary>
 		private void ServerSends()
 		{
 			JsonData values = new JsonData();
-			values["source"] = "no_such_source";
+			values["source"] = "structure_levelup";
+			values["subtype"] = "barracks";
+			values["uid"] = 2002;
+			values["level"] = 4;
 			NotificationCommands.Send(game.Server.State, "progress", values);
 		}
 
 		/// <summary>
-		/// From the launcher's button: the connection panel sends a network report; the network history shows
+		/// From the launcher's button: the realm panel shows over the game; the connection panel sends a network report; the network history shows
 		/// the session's packets and follows the ones that come, also after it is cleared; with one session
 		/// there is none to go back to; paused, it offers to record.
 		/// </summary>
@@ -52,6 +55,8 @@ namespace Darkzone.Tests.Common
 		{
 			Object.FindObjectOfType<DebugMenuLauncher>().GetComponent<Button>().onClick.Invoke();
 			DebugMenu menu = Assert.IsType<DebugMenu>(GameStart.ShownPanel());
+			Tap(menu, "Realm");
+			Assert.NotNull(Object.FindObjectOfType<RealmDebugPanel>());
 
 			Tap(menu, "Connection");
 			Tap(Assert.IsType<ConnectionDebug>(GameStart.ShownPanel()), "Kick");

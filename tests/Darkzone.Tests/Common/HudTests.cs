@@ -90,6 +90,19 @@ namespace Darkzone.Tests.Common
 			Assert.True(again.isActiveAndEnabled);
 		}
 
+		/// <summary>
+		/// The city camera zoomed out past its limit, as a pinch leaves it, springs back to the limit (the
+		/// zoom steps through the scene's particle controller).
+		/// </summary>
+		[Fact]
+		public void TheCityCameraZoomedPastItsLimitSpringsBack()
+		{
+			Camera city = game.Hud.hudStateManager.cityCamera;
+			CameraController controller = city.GetComponent<CameraController>();
+			city.orthographicSize = controller.maxZoom + 20f;
+			Assert.True(game.RunUntil(() => Mathf.Abs(city.orthographicSize - controller.maxZoom) <= 0.5f, 5));
+		}
+
 		[Fact]
 		public void TheHudsChatMakesWayForTheScreensItOpensAndForASelectedPlot()
 		{
