@@ -15,22 +15,23 @@ using UnityEngine.UI;
 public static partial class GameStart
 {
 	/// <summary>
-	/// The HUD's parts: the settings button of both layouts (the wiring may give them one), the mobile layout's chat, the video reward
-	/// button, the settings screen and the account screens, the debug menu's launcher (a developer build's
-	/// scene holds it) and the particle controller that the city camera's zoom drives.
+	/// The HUD's parts: the settings button of both layouts (the wiring may give them one), the mobile
+	/// layout's chat, the video reward button, the settings screen and the account screens, the debug menu's
+	/// launcher (a developer build's scene holds it) and the particle controller that the city camera's zoom
+	/// drives.
 	/// </summary>
 	static partial void AddHudScreens(GameScene scene)
 	{
 		MainHUDPanel hud = scene.uiController.mainHudPanel;
 		foreach (Button settingsButton in new[] { hud.standaloneHUD, hud.mobileHUD }.Select(layout => layout.settingsHUDPanel.GetComponent<Button>()).Distinct())
 		{
-			Listen(settingsButton, hud.settingsPanel.OnSettingsButtonClick);
+			WireHudButton(settingsButton, hud.settingsPanel.OnSettingsButtonClick);
 		}
 		AddMobileChat(hud.mobileHUD.chatPanel, hud.standaloneHUD.chatPanel.chatPanelExpanded.messageRoomPanel);
 
 		VideoRewardHUDPanel videoReward = Host.CreateSceneObject("VideoRewardHUDPanel", typeof(VideoRewardHUDPanel)).GetComponent<VideoRewardHUDPanel>();
 		videoReward.transform.SetParent(hud.transform);
-		Listen(videoReward.videoReward.GetComponent<Button>(), videoReward.OnClickReward);
+		WireHudButton(videoReward.videoReward.GetComponent<Button>(), videoReward.OnClickReward);
 
 		AddSettings(scene.uiController);
 		AddDebugMenu();
@@ -43,21 +44,22 @@ public static partial class GameStart
 
 	/// <summary>
 	/// The mobile HUD's chat as its prefab holds it: the mobile message room, conversation and delete
-	/// panels, each layout's room with a conversation list of its own (the wiring shares one); each text area's rows made under its scroll rect's content, which the prefab sizes, its row
-	/// prefabs' source types (the other players' rows translatable), a plain layout element as the row
-	/// placeholder, and the alliance area's room type.
+	/// panels, each layout's room with a conversation list of its own (the wiring shares one); each text
+	/// area's rows made under its scroll rect's content, which the prefab sizes, its row prefabs' source
+	/// types (the other players' rows translatable), a plain layout element as the row placeholder, and the
+	/// alliance area's room type.
 	/// </summary>
 	private static void AddMobileChat(ChatPanel chat, MessageRoomPanel standaloneRoom)
 	{
 		ChatPanelExpanded expanded = chat.chatPanelExpanded;
-		MobileMessageRoomPanel room = Replace<MobileMessageRoomPanel>(expanded.messageRoomPanel);
+		MobileMessageRoomPanel room = ReplaceHudPart<MobileMessageRoomPanel>(expanded.messageRoomPanel);
 		expanded.messageRoomPanel = room;
 		standaloneRoom.conversationListPanel.transform.SetParent(standaloneRoom.transform, false);
 		room.conversationListPanel = Host.CreateSceneObject("conversationListPanel", typeof(ConversationListPanel)).GetComponent<ConversationListPanel>();
 		room.conversationListPanel.transform.SetParent(room.transform, false);
-		room.conversationPanel = Replace<MobileMessageConversationPanel>(room.conversationPanel);
+		room.conversationPanel = ReplaceHudPart<MobileMessageConversationPanel>(room.conversationPanel);
 		room.conversationPanel.otherMessagePrefab.GetComponent<MobileComponentMessageMessageTranslatable>();
-		MobileDeleteMessagesPanel delete = Replace<MobileDeleteMessagesPanel>(room.conversationManagePanel.deleteMessagesPanel);
+		MobileDeleteMessagesPanel delete = ReplaceHudPart<MobileDeleteMessagesPanel>(room.conversationManagePanel.deleteMessagesPanel);
 		Object.DestroyImmediate(delete.managePanel.gameObject);
 		delete.managePanel = room.conversationManagePanel;
 		room.conversationManagePanel.deleteMessagesPanel = delete;
@@ -88,16 +90,16 @@ public static partial class GameStart
 	{
 		MainHUDPanel hud = ui.mainHudPanel;
 		SettingsPanel settings = hud.settingsPanel;
-		AddButton(settings.accountPanel, "Rename", settings.viewRenamePanelButton);
-		AddButton(settings.accountPanel, "Profile", settings.ViewProfileButton);
-		AddButton(settings.accountPanel, "Blocked Players", settings.OnOpenBlockList);
-		AddButton(settings.generalPanel, "Contact Support", settings.OnContactSupport);
-		Listen(settings.supportPanel.submitButton, settings.supportPanel.Send);
-		Listen(settings.mailingListButton, settings.OnOpenMailingList);
+		AddHudButton(settings.accountPanel, "Rename", settings.viewRenamePanelButton);
+		AddHudButton(settings.accountPanel, "Profile", settings.ViewProfileButton);
+		AddHudButton(settings.accountPanel, "Blocked Players", settings.OnOpenBlockList);
+		AddHudButton(settings.generalPanel, "Contact Support", settings.OnContactSupport);
+		WireHudButton(settings.supportPanel.submitButton, settings.supportPanel.Send);
+		WireHudButton(settings.mailingListButton, settings.OnOpenMailingList);
 		settings.languagePanel.GetComponent<LanguagePanel>();
 
 		SwitchAccountPanel switchAccount = hud.switchAccountPanel;
-		Listen(switchAccount.useButton, switchAccount.OnLinkButton);
+		WireHudButton(switchAccount.useButton, switchAccount.OnLinkButton);
 		foreach (BaseLinkAccountComponent link in new BaseLinkAccountComponent[] {
 			Host.CreateSceneObject("FacebookMobileLinkAccountComponent", typeof(FacebookMobileLinkAccountComponent)).GetComponent<FacebookMobileLinkAccountComponent>(),
 			switchAccount.facebookStandaloneLinkAccountComponent, switchAccount.googlePlayMobileLinkAccountComponent,
@@ -105,8 +107,8 @@ public static partial class GameStart
 			Host.CreateSceneObject("LoginWithAmazonLinkAccountComponent", typeof(LoginWithAmazonLinkAccountComponent)).GetComponent<LoginWithAmazonLinkAccountComponent>() })
 		{
 			link.transform.SetParent(settings.accountPanel.transform);
-			Listen(link.linkButton, link.OnConnectClick);
-			Listen(link.connectedButton, link.OnConnectClick);
+			WireHudButton(link.linkButton, link.OnConnectClick);
+			WireHudButton(link.connectedButton, link.OnConnectClick);
 		}
 
 		PlayerRenamePanel rename = hud.playerRenamePanel;
@@ -129,39 +131,42 @@ public static partial class GameStart
 	private static void AddDebugMenu()
 	{
 		DebugMenuLauncher launcher = Host.CreateSceneObject("DebugMenuLauncher", typeof(DebugMenuLauncher), typeof(Button)).GetComponent<DebugMenuLauncher>();
-		Listen(launcher.GetComponent<Button>(), launcher.ShowDebugMenu);
+		WireHudButton(launcher.GetComponent<Button>(), launcher.ShowDebugMenu);
 		DebugMenu menu = launcher.debugMenuPrefab;
-		AddButton(menu.gameObject, "Profiles", menu.OpenProfilePanel);
-		AddButton(menu.gameObject, "Realm", menu.OpenRealmDebugPanel);
-		AddButton(menu.gameObject, "Network History", menu.OpenNetworkHistoryPanel);
-		AddButton(menu.gameObject, "Connection", menu.OpenConnectionDebugPanel);
-		AddButton(menu.gameObject, "Close", menu.Close);
+		AddHudButton(menu.gameObject, "Profiles", menu.OpenProfilePanel);
+		AddHudButton(menu.gameObject, "Realm", menu.OpenRealmDebugPanel);
+		AddHudButton(menu.gameObject, "Network History", menu.OpenNetworkHistoryPanel);
+		AddHudButton(menu.gameObject, "Connection", menu.OpenConnectionDebugPanel);
+		AddHudButton(menu.gameObject, "Close", menu.Close);
 
 		NetworkPanelDebug network = menu.networkPanelPrefab;
-		Listen(network.backArrow, network.Back);
-		Listen(network.forwardArrow, network.Forward);
-		Listen(network.pauseButtonText.gameObject.AddComponent<Button>(), network.Pause);
-		AddButton(network.gameObject, "Clear", network.ClearHistory);
-		AddButton(network.gameObject, "Close", network.Close);
+		WireHudButton(network.backArrow, network.Back);
+		WireHudButton(network.forwardArrow, network.Forward);
+		WireHudButton(network.pauseButtonText.gameObject.AddComponent<Button>(), network.Pause);
+		AddHudButton(network.gameObject, "Clear", network.ClearHistory);
+		AddHudButton(network.gameObject, "Close", network.Close);
 
 		ConnectionDebug connection = menu.connectionPanelPrefab;
-		AddButton(connection.gameObject, "Disconnect", connection.OnDisconnect);
-		AddButton(connection.gameObject, "Desync", connection.OnDesync);
-		AddButton(connection.gameObject, "Error", connection.OnError);
-		AddButton(connection.gameObject, "Kick", connection.OnKick);
+		AddHudButton(connection.gameObject, "Disconnect", connection.OnDisconnect);
+		AddHudButton(connection.gameObject, "Desync", connection.OnDesync);
+		AddHudButton(connection.gameObject, "Error", connection.OnError);
+		AddHudButton(connection.gameObject, "Kick", connection.OnKick);
 	}
 
 	/// <summary>
 	/// A button of the panel, by name, that the scene wires to the handler.
 	/// </summary>
-	private static void AddButton(GameObject panel, string name, UnityAction handler)
+	private static void AddHudButton(GameObject panel, string name, UnityAction handler)
 	{
 		GameObject button = new GameObject(name, typeof(Button));
 		button.transform.SetParent(panel.transform, false);
-		Listen(button.GetComponent<Button>(), handler);
+		WireHudButton(button.GetComponent<Button>(), handler);
 	}
 
-	private static void Listen(Button button, UnityAction handler)
+	/// <summary>
+	/// The listener that the scene file gives the button.
+	/// </summary>
+	private static void WireHudButton(Button button, UnityAction handler)
 	{
 		UnityEventTools.AddPersistentListener(button.onClick, handler);
 	}
@@ -169,7 +174,7 @@ public static partial class GameStart
 	/// <summary>
 	/// The component of the type that the prefab holds in place of the declared one, with its own parts.
 	/// </summary>
-	private static T Replace<T>(Component declared) where T : Component
+	private static T ReplaceHudPart<T>(Component declared) where T : Component
 	{
 		GameObject holder = declared.gameObject;
 		for (int i = holder.transform.childCount - 1; i >= 0; i--)

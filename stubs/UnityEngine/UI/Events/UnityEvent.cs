@@ -1,8 +1,7 @@
-// Part of the stand-in for the Unity engine: UnityEvent with runtime listeners, and the persistent
-// listeners that a scene or prefab file holds (UnityEventTools adds them, as an editor script does).
+// Part of the stand-in for the Unity engine: UnityEvent with runtime listeners and the persistent ones that a
+// scene or prefab file holds (an object's method, set as the editor does through UnityEventTools).
 using System;
 using System.Collections.Generic;
-using UnityEngine.Events;
 
 namespace UnityEngine.Events
 {
@@ -13,6 +12,13 @@ namespace UnityEngine.Events
 	public abstract class UnityEventBase
 	{
 		private readonly List<Delegate> m_Calls = new List<Delegate>();
+		// serialized: a prefab's clone gets them with its own objects as targets
+		[SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
+		internal void AddPersistentCall(Delegate call) =>
+			m_PersistentCalls.Add(new PersistentCall { m_Target = (Object)call.Target, m_MethodName = call.Method.Name });
+
+		public int GetPersistentEventCount() => m_PersistentCalls.Count;
 
 		protected void AddCall(Delegate call)
 		{
@@ -25,10 +31,16 @@ namespace UnityEngine.Events
 			m_Calls.RemoveAll(c => c.Equals(call));
 		}
 
-		// Listeners added or removed while the event runs take effect from the next Invoke, as in Unity.
-		protected Delegate[] Calls()
+		// The persistent listeners, then the runtime ones. Listeners added or removed while the event runs
+		// take effect from the next Invoke, as in Unity.
+		protected Delegate[] Calls(Type action)
 		{
-			return m_Calls.ToArray();
+			List<Delegate> calls = new List<Delegate>();
+			foreach (PersistentCall call in m_PersistentCalls)
+				if (call.m_Target)
+					calls.Add(Delegate.CreateDelegate(action, call.m_Target, call.m_MethodName));
+			calls.AddRange(m_Calls);
+			return calls.ToArray();
 		}
 
 		public void RemoveAllListeners()
@@ -37,33 +49,15 @@ namespace UnityEngine.Events
 		}
 	}
 
-	// a listener as the file holds it: its target object and method; Instantiate copies it, its target
-	// the clone's own object where the target is in the copied tree
-	[Serializable]
-	internal class PersistentCall
-	{
-		[SerializeField] internal Object m_Target;
-		[SerializeField] internal string m_MethodName;
-	}
-
 	[Serializable]
 	public class UnityEvent : UnityEventBase
 	{
-		// kept by RemoveAllListeners and called first, as in Unity
-		[SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
-
 		public void AddListener(UnityAction call) { AddCall(call); }
 		public void RemoveListener(UnityAction call) { RemoveCall(call); }
 
-		internal void AddPersistentCall(Object target, string methodName) =>
-			m_PersistentCalls.Add(new PersistentCall { m_Target = target, m_MethodName = methodName });
-
 		public void Invoke()
 		{
-			foreach (PersistentCall call in m_PersistentCalls.ToArray())
-				if (call.m_Target)
-					((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), call.m_Target, call.m_MethodName))();
-			foreach (Delegate call in Calls())
+			foreach (Delegate call in Calls(typeof(UnityAction)))
 				((UnityAction)call)();
 		}
 	}
@@ -75,22 +69,25 @@ namespace UnityEngine.Events
 
 		public void Invoke(T0 arg0)
 		{
-			foreach (Delegate call in Calls())
+			foreach (Delegate call in Calls(typeof(UnityAction<T0>)))
 				((UnityAction<T0>)call)(arg0);
 		}
+	}
+
+	[Serializable]
+	internal class PersistentCall
+	{
+		[SerializeField] internal Object m_Target;
+		[SerializeField] internal string m_MethodName;
 	}
 }
 
 namespace UnityEditor.Events
 {
+	// The editor's way to wire a listener into a scene or prefab file: the program's start stands in for it.
 	public static class UnityEventTools
 	{
-		// the listener a scene or prefab file holds: call's target must be an object of the scene or prefab
-		public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call)
-		{
-			if (!(call.Target is UnityEngine.Object target))
-				throw new ArgumentException("Could not register callback " + call.Method.Name + ": its target is not a UnityEngine.Object");
-			unityEvent.AddPersistentCall(target, call.Method.Name);
-		}
+		public static void AddPersistentListener(UnityEngine.Events.UnityEvent unityEvent, UnityEngine.Events.UnityAction call) =>
+			unityEvent.AddPersistentCall(call);
 	}
 }
