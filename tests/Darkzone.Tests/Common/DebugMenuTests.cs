@@ -46,9 +46,9 @@ namespace Darkzone.Tests.Common
 		}
 
 		/// <summary>
-		/// From the launcher's button: the realm panel shows over the game; the connection panel sends a network report; the network history shows
-		/// the session's packets and follows the ones that come, also after it is cleared; with one session
-		/// there is none to go back to; paused, it offers to record.
+		/// From the launcher's button: the realm panel shows over the game; the connection panel sends a network
+		/// report; the network history shows the session's packets and follows the ones that come, also after it
+		/// is cleared; with one session there is none to go back to; paused, it offers to record.
 		/// </summary>
 		[Fact]
 		public void TheDebugMenuOpensTheConnectionAndNetworkHistoryPanels()
