@@ -12,9 +12,8 @@ using Xunit;
 namespace Darkzone.Tests.Common
 {
 	/// <summary>
-	/// The city's game (a player past the tutorials, the plots and the plot panel's buttons) with the HUD's
-	/// timer strip as the HUD prefab has it: a TimerPanel on the HUD's timer object, the expanded timers hidden; the
-	/// screens the start opens a moment after it closed.
+	/// The city's game (a player past the tutorials, the plots and the plot panel's buttons), the screens the
+	/// start opens a moment after it closed.
 	/// </summary>
 	public class HudGameFixture : CityGameFixture
 	{
@@ -22,8 +21,6 @@ namespace Darkzone.Tests.Common
 		{
 			RunUntil(() => false, 0.5);
 			CloseScreens();
-			Hud.GetCurrentHUD().timerPanel.GetComponent<TimerPanel>();
-			Hud.GetCurrentHUD().expandedTimerPanel.SetActive(false);
 			Host.Frame();
 		}
 
@@ -91,6 +88,19 @@ namespace Darkzone.Tests.Common
 			Assert.Same(first, again);
 			Assert.Same(headquarters, again.structure);
 			Assert.True(again.isActiveAndEnabled);
+		}
+
+		/// <summary>
+		/// The city camera zoomed out past its limit, as a pinch leaves it, springs back to the limit (the
+		/// zoom steps through the scene's particle controller).
+		/// </summary>
+		[Fact]
+		public void TheCityCameraZoomedPastItsLimitSpringsBack()
+		{
+			Camera city = game.Hud.hudStateManager.cityCamera;
+			CameraController controller = city.GetComponent<CameraController>();
+			city.orthographicSize = controller.maxZoom + 20f;
+			Assert.True(game.RunUntil(() => Mathf.Abs(city.orthographicSize - controller.maxZoom) <= 0.5f, 5));
 		}
 
 		[Fact]
