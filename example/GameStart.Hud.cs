@@ -126,7 +126,7 @@ public static partial class GameStart
 
 	/// <summary>
 	/// The debug menu's launcher, a button that opens the menu; the menu prefab's buttons that open its
-	/// panels, and the buttons of its network history and connection panels.
+	/// panels, its realm panel's prefab saved open, and the buttons of its network history and connection panels.
 	/// </summary>
 	private static void AddDebugMenu()
 	{
@@ -138,6 +138,8 @@ public static partial class GameStart
 		AddHudButton(menu.gameObject, "Network History", menu.OpenNetworkHistoryPanel);
 		AddHudButton(menu.gameObject, "Connection", menu.OpenConnectionDebugPanel);
 		AddHudButton(menu.gameObject, "Close", menu.Close);
+		// The realm panel's prefab is saved open: the menu shows it by instantiating it, with no Open.
+		menu.realmPanelPrefab.gameObject.SetActive(true);
 
 		NetworkPanelDebug network = menu.networkPanelPrefab;
 		WireHudButton(network.backArrow, network.Back);

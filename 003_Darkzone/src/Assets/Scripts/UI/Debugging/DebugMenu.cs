@@ -64,8 +64,8 @@ namespace Assets.Scripts.UI.Debugging
         }
 
         /// <summary>
-        /// Unlike ShowWindow, this only instantiates the panel under the scene canvas and opens it
-        /// itself (the window's prefab is kept closed); it never passes it to ActivityManager.Show.
+        /// Unlike ShowWindow, this only instantiates the panel under the scene canvas and never
+        /// passes it to ActivityManager.Show.
         /// </summary>
         private RealmDebugPanel ShowPanel(RealmDebugPanel prefab, RealmDebugPanel instance)
         {
@@ -78,7 +78,6 @@ namespace Assets.Scripts.UI.Debugging
                 {
                     instance = UnityUtils.InstantiateFromPrefab(prefab, scene.GetCanvas().transform);
                 }
-                instance.gameObject.SetActive(true);
                 return instance;
             }
             // Returning null overwrites the cached field, so the next open with a scene creates a
