@@ -25,7 +25,7 @@ public class InventoryCategoryPanel:MonoBehaviour {
     public InventoryPanel parentPanel;
 
     private InventoryCategoryPanelButton[] buttons;
-    private MainShopCategoryType lastCategory;
+    private MainShopCategoryType lastCategory = MainShopCategoryType.None;
 
     private void Start() {
         buttons = new InventoryCategoryPanelButton[] { speedUpButton, resourcesButton, buffsButton,

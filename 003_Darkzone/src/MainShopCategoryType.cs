@@ -3,7 +3,6 @@
 /// </summary>
 public enum MainShopCategoryType
 {
-	None,
 	Speedup,
 	Resource,
 	Buff,
@@ -13,5 +12,6 @@ public enum MainShopCategoryType
 	Components,
 	Bundle,
 	Gear,
-	Crafting
+	Crafting,
+	None
 }

@@ -13,10 +13,7 @@ using UnityEngine.UI;
 namespace Darkzone.Tests.Hero
 {
 	/// <summary>
-	/// The game started, with what the game scene's prefabs give the hero and item screens: the HUD hero
-	/// button's click (the hero window's OnHeroButtonClick), the general skill tree's placeholder for the
-	/// troop production skill, and the inventory's category tabs. The player holds two helmets and is
-	/// offered the starter pack on sale for a day.
+	/// The game started for a player who holds two helmets and is offered the starter pack on sale for a day.
 	/// </summary>
 	public class HeroGameFixture : GameStartFixture
 	{
@@ -33,31 +30,6 @@ namespace Darkzone.Tests.Hero
 				server.State.Player["sales"] = new JsonData();
 				server.State.Player["sales"].Add(sale);
 			}
-		}
-
-		public HeroGameFixture()
-		{
-			MainHUDPanel hud = Scene.uiController.mainHudPanel;
-			hud.GetCurrentHUD().heroHUDPanel.GetComponent<Button>().onClick.AddListener(hud.heroPanel.OnHeroButtonClick);
-			GameObject skill = Host.CreateSceneObject("troop_production_1", typeof(HeroSkillButtonSimple));
-			skill.GetComponent<HeroSkillButtonSimple>().heroSkillType = HeroSkillType.troop_production_1;
-			skill.transform.SetParent(hud.heroPanel.heroSkillPanel.transform);
-
-			InventoryPanel inventory = hud.itemsPanel.itemsCategoryPanel.inventoryPanelScript;
-			InventoryCategoryPanel categories = Host.CreateSceneObject("InventoryCategoryPanel", typeof(InventoryCategoryPanel)).GetComponent<InventoryCategoryPanel>();
-			categories.parentPanel = inventory;
-			categories.speedUpButton.itemType = MainShopCategoryType.Speedup;
-			categories.resourcesButton.itemType = MainShopCategoryType.Resource;
-			categories.buffsButton.itemType = MainShopCategoryType.Buff;
-			categories.specialButton.itemType = MainShopCategoryType.Special;
-			categories.warButton.itemType = MainShopCategoryType.War;
-			categories.heroButton.itemType = MainShopCategoryType.Hero;
-			categories.componentsButton.itemType = MainShopCategoryType.Components;
-			categories.craftingButton.itemType = MainShopCategoryType.Crafting;
-			categories.gearButton.itemType = MainShopCategoryType.Gear;
-			categories.bundlesButton.itemType = MainShopCategoryType.Bundle;
-			categories.transform.SetParent(inventory.transform);
-			RunUntil(() => false, 0.5);
 		}
 	}
 
@@ -119,9 +91,12 @@ namespace Darkzone.Tests.Hero
 			game.RunUntil(() => false, 0.2);
 		}
 
+		/// <summary>
+		/// Opens the item store from the HUD's items button on a category; the row of the named item.
+		/// </summary>
 		protected ScrollElementShopExpanded OpenStore(Func<ItemsPanel, Button> category, string itemName)
 		{
-			ActivityManager.NewActivity(Hud.itemsPanel);
+			Click(Hud.GetCurrentHUD().itemsHUDPanel.itemsButton);
 			Click(category(Hud.itemsPanel));
 			return Hud.itemsPanel.itemsCategoryPanel.scrollView.GetComponentsInChildren<ScrollElementShopExpanded>().First(r => r.itemName.text == itemName);
 		}
@@ -131,7 +106,7 @@ namespace Darkzone.Tests.Hero
 		/// </summary>
 		protected InventoryPanel OpenInventory(Func<InventoryCategoryPanel, InventoryCategoryPanelButton> tab)
 		{
-			ActivityManager.NewActivity(Hud.itemsPanel);
+			Click(Hud.GetCurrentHUD().itemsHUDPanel.itemsButton);
 			Click(Hud.itemsPanel.speedUpButton);
 			Click(Hud.itemsPanel.itemsCategoryPanel.inventoryButton);
 			InventoryPanel inventory = Hud.itemsPanel.itemsCategoryPanel.inventoryPanelScript;

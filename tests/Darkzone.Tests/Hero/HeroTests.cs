@@ -87,8 +87,7 @@ namespace Darkzone.Tests.Hero
 		public void ASkillPointRaisesTheHerosSkillUntilThePointsRunOutAndAResetItemGivesThemBack()
 		{
 			Click(Hud.GetCurrentHUD().heroHUDPanel.GetComponent<Button>());
-			Hud.heroPanel.HeroSkillsOnClick();
-			game.RunUntil(() => false, 0.2);
+			Click(Hud.heroPanel.mainPanel.facilityContainer.heroSkillsButton);
 			HeroSkillPanel panel = Hud.heroPanel.heroSkillPanel;
 			Click(panel.GetComponentsInChildren<HeroSkillButton>().First(b => b.GetHeroSkillType() == HeroSkillType.troop_production_1).GetComponent<Button>());
 			MeltaTro.Data.Hero hero = game.Player.GetHero();
@@ -123,8 +122,7 @@ namespace Darkzone.Tests.Hero
 		[Fact]
 		public void APremiumPackIsGrantedOnlyWhenTheStoreTakesThePayment()
 		{
-			Hud.shopPanel.OnShopButtonClick();
-			game.RunUntil(() => false, 0.2);
+			Click(Hud.premiumCurrencyHUDPanel.GetComponent<Button>());
 			ShopPurchaseBaseComponent row = Hud.shopPanel.normalContainer.GetComponentsInChildren<ShopPurchaseBaseComponent>()
 				.First(r => r.productName.text == "SHARD PACK 1");
 			PurchaseFailureReason? failure = null;
@@ -239,8 +237,7 @@ namespace Darkzone.Tests.Hero
 		[Fact]
 		public void ACombatBoostIsUsedFromTheBuffsWindowAndAnotherBoughtThere()
 		{
-			Hud.buffPanel.OnBuffButtonClick();
-			game.RunUntil(() => false, 0.2);
+			Click(Hud.GetCurrentHUD().buffsHUDPanel.GetComponent<Button>());
 			int rows = Hud.buffPanel.buffsTransform.GetComponentsInChildren<BuffScrollElement>().Length;
 			Click(Hud.buffPanel.moreBuffsButton);
 			BuffPurchaseScrollElement boost = Hud.buffPanel.buffPurchasePanel.scrollview.GetComponentsInChildren<BuffPurchaseScrollElement>()
@@ -289,8 +286,7 @@ namespace Darkzone.Tests.Hero
 		[Fact]
 		public void ASaleShowsItsBundleFirstInTheShopAndLeavesItOnceBought()
 		{
-			Hud.shopPanel.OnShopButtonClick();
-			game.RunUntil(() => false, 0.2);
+			Click(Hud.premiumCurrencyHUDPanel.GetComponent<Button>());
 			ShopPurchaseBundleComponent bundle = Assert.IsType<ShopPurchaseBundleComponent>(
 				Hud.shopPanel.normalContainer.GetComponentsInChildren<ShopPurchaseBaseComponent>()[0]);
 			Assert.Equal("STARTER PACK", bundle.productName.text);

@@ -34,7 +34,7 @@ namespace Darkzone.Tests.Hero
 			MeltaTro.Data.Hero hero = game.Player.GetHero();
 			Assert.Equal(HeroLocationType.Hospital, game.Player.GetHeroLocation());
 			Click(Hud.GetCurrentHUD().heroHUDPanel.GetComponent<Button>());
-			Hud.heroPanel.OnHeroReviveSpeedUpClick();
+			Click(Hud.heroPanel.mainPanel.hospitalContainer.revivalTimeBoostButton);
 			HeroRevivePanel panel = Hud.heroPanel.heroRevivePanel;
 
 			Click(panel.instantReviveShardButton);
