@@ -1,6 +1,6 @@
-// The game scene's data for the hero, item and missions screens, as the scene file holds it: the HUD's
-// buttons that open them, the hero window's buttons and skill tree, the inventory's tabs, the missions
-// screens' row prefabs and the buttons that the scene wires to their handlers.
+// The game scene's data of the hero, item and missions screens, as the scene file holds it: the HUD's
+// buttons that open them, the hero window's buttons and skill trees, the inventory's tabs, the missions
+// screens' row prefabs, and the buttons that the scene wires to their handlers.
 using System;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Data;
@@ -8,6 +8,7 @@ using MeltaTro.Data;
 using MeltaTro.Scene;
 using MeltaTro.UI;
 using UI.Windows.ShardReactor;
+using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.StandIn;
@@ -22,42 +23,66 @@ public static partial class GameStart
 	{
 		MainHUDPanel hud = scene.uiController.mainHudPanel;
 		AddHeroHudButtons(hud);
-		AddHeroPanel(hud.heroPanel);
-		AddInventoryTabs(hud.itemsPanel.itemsCategoryPanel.inventoryPanelScript);
+		AddHeroPlotButtons(hud);
+		AddHeroWindow(hud.heroPanel);
+		AddHeroInventoryTabs(hud.itemsPanel.itemsCategoryPanel);
 		AddMissionScreens(hud);
 	}
 
 	/// <summary>
 	/// The HUD's buttons of these screens, in both layouts: the hero, items, VIP, buffs and missions
-	/// buttons; and the premium currency (the shop) and the event strip (the challenges).
+	/// buttons; and the premium currency (the shop) and the event strip (the challenges). The items
+	/// button opens the item store as a new activity, as the inventory's shop button does.
 	/// </summary>
 	private static void AddHeroHudButtons(MainHUDPanel hud)
 	{
 		foreach (PlatformSpecificHUD layout in new[] { hud.standaloneHUD, hud.mobileHUD })
 		{
-			layout.heroHUDPanel.GetComponent<Button>().onClick.AddListener(hud.heroPanel.OnHeroButtonClick);
+			UnityEventTools.AddPersistentListener(layout.heroHUDPanel.GetComponent<Button>().onClick, hud.heroPanel.OnHeroButtonClick);
 			layout.itemsHUDPanel.itemsButton.onClick.AddListener(() => ActivityManager.NewActivity(hud.itemsPanel));
-			layout.vipHUDPanel.GetComponent<Button>().onClick.AddListener(hud.vipPanel.OnVipButtonClick);
-			layout.buffsHUDPanel.GetComponent<Button>().onClick.AddListener(hud.buffPanel.OnBuffButtonClick);
-			layout.missionHUDPanel.GetComponent<Button>().onClick.AddListener(hud.missionPanel.OnMissionButtonClick);
+			UnityEventTools.AddPersistentListener(layout.vipHUDPanel.GetComponent<Button>().onClick, hud.vipPanel.OnVipButtonClick);
+			UnityEventTools.AddPersistentListener(layout.buffsHUDPanel.GetComponent<Button>().onClick, hud.buffPanel.OnBuffButtonClick);
+			UnityEventTools.AddPersistentListener(layout.missionHUDPanel.GetComponent<Button>().onClick, hud.missionPanel.OnMissionButtonClick);
 		}
-		hud.premiumCurrencyHUDPanel.GetComponent<Button>().onClick.AddListener(hud.shopPanel.OnShopButtonClick);
-		hud.eventsHudPanel.GetComponent<Button>().onClick.AddListener(hud.challengePanel.OpenChallengePanel);
+		UnityEventTools.AddPersistentListener(hud.premiumCurrencyHUDPanel.GetComponent<Button>().onClick, hud.shopPanel.OnShopButtonClick);
+		UnityEventTools.AddPersistentListener(hud.eventsHudPanel.GetComponent<Button>().onClick, hud.challengePanel.OpenChallengePanel);
 	}
 
 	/// <summary>
-	/// The hero window's buttons (edit, experience, energy, the two skill trees, the revive speed-up)
-	/// and its skill trees' places: a HeroSkillButtonSimple for each hero skill of the game data, in its
-	/// category's tree.
+	/// The plot panel's action buttons (in both layouts) that open these screens: the uplink's scan, the
+	/// airstrip's hangar bay, the containment's prisoners and the shard condenser's reactor; those that the
+	/// city's part of the scene has placed already are not made again.
 	/// </summary>
-	private static void AddHeroPanel(HeroPanel heroPanel)
+	private static void AddHeroPlotButtons(MainHUDPanel hud)
 	{
-		heroPanel.overviewPanel.heroEditButton.onClick.AddListener(heroPanel.OnEditButton);
-		heroPanel.mainPanel.addheroXPButton.onClick.AddListener(heroPanel.AddXPButton);
-		heroPanel.mainPanel.addHeroEnergyButton.onClick.AddListener(heroPanel.AddEnergyButton);
-		heroPanel.mainPanel.facilityContainer.heroSkillsButton.onClick.AddListener(heroPanel.HeroSkillsOnClick);
-		heroPanel.mainPanel.facilityContainer.invaderSkillsButton.onClick.AddListener(heroPanel.InvaderSkillsOnClick);
-		heroPanel.mainPanel.hospitalContainer.revivalTimeBoostButton.onClick.AddListener(heroPanel.OnHeroReviveSpeedUpClick);
+		foreach (PlatformSpecificHUD layout in new[] { hud.standaloneHUD, hud.mobileHUD })
+		{
+			SlotButtonIdentifier[] placed = layout.plotPanel.GetComponentsInChildren<SlotButtonIdentifier>(true);
+			foreach (SlotButtonType type in new[] { SlotButtonType.Scan, SlotButtonType.Hangarbay, SlotButtonType.Harvest, SlotButtonType.Condenser })
+			{
+				if (!Array.Exists(placed, b => b.buttonType == type))
+				{
+					GameObject button = Host.CreateSceneObject(type + " Button", typeof(Button), typeof(SlotButtonIdentifier));
+					button.GetComponent<SlotButtonIdentifier>().buttonType = type;
+					button.transform.SetParent(layout.plotPanel.transform);
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// The hero window's buttons (edit, experience, energy, the two skill trees, the revive speed-up) and
+	/// its skill trees' places: a HeroSkillButtonSimple for each hero skill of the game data, in its
+	/// category's tree, which makes the skill's button when the tree first shows.
+	/// </summary>
+	private static void AddHeroWindow(HeroPanel heroPanel)
+	{
+		UnityEventTools.AddPersistentListener(heroPanel.overviewPanel.heroEditButton.onClick, heroPanel.OnEditButton);
+		UnityEventTools.AddPersistentListener(heroPanel.mainPanel.addheroXPButton.onClick, heroPanel.AddXPButton);
+		UnityEventTools.AddPersistentListener(heroPanel.mainPanel.addHeroEnergyButton.onClick, heroPanel.AddEnergyButton);
+		UnityEventTools.AddPersistentListener(heroPanel.mainPanel.facilityContainer.heroSkillsButton.onClick, heroPanel.HeroSkillsOnClick);
+		UnityEventTools.AddPersistentListener(heroPanel.mainPanel.facilityContainer.invaderSkillsButton.onClick, heroPanel.InvaderSkillsOnClick);
+		UnityEventTools.AddPersistentListener(heroPanel.mainPanel.hospitalContainer.revivalTimeBoostButton.onClick, heroPanel.OnHeroReviveSpeedUpClick);
 
 		foreach (HeroSkillType type in Enum.GetValues(typeof(HeroSkillType)))
 		{
@@ -75,10 +100,15 @@ public static partial class GameStart
 	}
 
 	/// <summary>
-	/// The inventory's category tabs, one for each item category of the store.
+	/// The item store's chest row with its chances button, and the inventory's category tabs, each with
+	/// its item category.
 	/// </summary>
-	private static void AddInventoryTabs(InventoryPanel inventory)
+	private static void AddHeroInventoryTabs(ItemsCategoryPanel store)
 	{
+		AddHeroButton(store.scrollingLootBoxComponent.GetComponent<ScrollElementShopLootBox>(), "ChanceButton",
+			store.scrollingLootBoxComponent.GetComponent<ScrollElementShopLootBox>().OnChanceClick);
+
+		InventoryPanel inventory = store.inventoryPanelScript;
 		InventoryCategoryPanel tabs = Host.CreateSceneObject("InventoryCategoryPanel", typeof(InventoryCategoryPanel)).GetComponent<InventoryCategoryPanel>();
 		tabs.parentPanel = inventory;
 		tabs.speedUpButton.itemType = MainShopCategoryType.Speedup;
@@ -95,16 +125,18 @@ public static partial class GameStart
 	}
 
 	/// <summary>
-	/// The missions screens' row prefabs with their components (missions, objectives, past challenges,
-	/// news articles and pips, carriers with their costs and stats, the shard reactor's friends), and the
-	/// buttons that the scene wires: the challenge reward's collect, the news pager's and the settings'
-	/// news button, the daily reward's, the carrier class change's back.
+	/// The missions screens' row prefabs with their components (missions, objectives, past challenges with
+	/// their rankings folded, news articles and pips, carriers with their costs and stats, the shard
+	/// reactor's friends), and the buttons that the scene wires: the challenge reward's collect, the news
+	/// pager's and the settings' news button, the daily reward's, the carrier class change's back.
 	/// </summary>
 	private static void AddMissionScreens(MainHUDPanel hud)
 	{
 		hud.missionPanel.dailyAllianceMissionComponent.GetComponent<ComponentPanelMissionDailyAlliance>();
 		hud.missionPanel.missionObjectiveComponent.GetComponent<ComponentMissionExpanded>();
-		hud.challengePanel.pastChallengePanel.challengePrefab.GetComponent<ComponentPanelPastChallenge>();
+		ComponentPanelPastChallenge pastChallenge = hud.challengePanel.pastChallengePanel.challengePrefab.GetComponent<ComponentPanelPastChallenge>();
+		pastChallenge.rankingListHolder.SetActive(false);
+		pastChallenge.fullLeaderboardButtonHolder.SetActive(false);
 		hud.newsPanel.newsItemPrefab.GetComponent<NewsArticleComponent>();
 		hud.newsPanel.pipPrefab.GetComponent<NewsPipComponent>();
 		hud.hangarBayPanel.scrollComponent.GetComponent<ComponentPanelDropship>();
@@ -112,24 +144,24 @@ public static partial class GameStart
 		hud.hangarBayPanel.upgradePanel.statPrefab.GetComponent<HangarDropshipStatPanel>();
 		hud.shardReactorMainPanel.friendPrefab.GetComponent<ShardCondenserFriendElement>();
 
-		AddButton(hud.challengeRewardPanel, "CollectButton", hud.challengeRewardPanel.CollectRewardsButton);
-		AddButton(hud.newsPanel, "NextButton", hud.newsPanel.CycleNewsRight);
-		AddButton(hud.newsPanel, "PreviousButton", hud.newsPanel.CycleNewsLeft);
-		AddButton(hud.newsPanel, "CloseButton", hud.newsPanel.ClosePanel);
-		AddButton(hud.settingsPanel, "NewsButton", hud.settingsPanel.NewsButton);
-		hud.dailyRewardPanel.collectButton.onClick.AddListener(hud.dailyRewardPanel.OnCollectClick);
-		hud.dailyRewardPanel.noThanksButton.onClick.AddListener(hud.dailyRewardPanel.OnCollectClick);
-		hud.dailyRewardPanel.watchVideoButton.onClick.AddListener(hud.dailyRewardPanel.OnWatchVideo);
-		AddButton(hud.hangarBayPanel.changeClassPanel, "BackButton", hud.hangarBayPanel.changeClassPanel.OnBackButtonClick);
+		AddHeroButton(hud.challengeRewardPanel, "CollectButton", hud.challengeRewardPanel.CollectRewardsButton);
+		AddHeroButton(hud.newsPanel, "NextButton", hud.newsPanel.CycleNewsRight);
+		AddHeroButton(hud.newsPanel, "PreviousButton", hud.newsPanel.CycleNewsLeft);
+		AddHeroButton(hud.newsPanel, "CloseButton", hud.newsPanel.ClosePanel);
+		AddHeroButton(hud.settingsPanel, "NewsButton", hud.settingsPanel.NewsButton);
+		UnityEventTools.AddPersistentListener(hud.dailyRewardPanel.collectButton.onClick, hud.dailyRewardPanel.OnCollectClick);
+		UnityEventTools.AddPersistentListener(hud.dailyRewardPanel.noThanksButton.onClick, hud.dailyRewardPanel.OnCollectClick);
+		UnityEventTools.AddPersistentListener(hud.dailyRewardPanel.watchVideoButton.onClick, hud.dailyRewardPanel.OnWatchVideo);
+		AddHeroButton(hud.hangarBayPanel.changeClassPanel, "BackButton", hud.hangarBayPanel.changeClassPanel.OnBackButtonClick);
 	}
 
 	/// <summary>
-	/// A button that the scene holds under a screen, with the listener that the scene file gives it.
+	/// A button that the scene holds under a screen or row, wired to its handler.
 	/// </summary>
-	private static void AddButton(Component screen, string name, UnityAction onClick)
+	private static void AddHeroButton(Component screen, string name, UnityAction onClick)
 	{
-		GameObject button = Host.CreateSceneObject(name, typeof(Button));
-		button.GetComponent<Button>().onClick.AddListener(onClick);
+		Button button = Host.CreateSceneObject(name, typeof(Button)).GetComponent<Button>();
+		UnityEventTools.AddPersistentListener(button.onClick, onClick);
 		button.transform.SetParent(screen.transform);
 	}
 }

@@ -185,9 +185,8 @@ namespace Darkzone.Tests.Hero
 		[Fact]
 		public void AnEnemyHeroOfLevel30IsExecutedForLootAndAYoungerOneCanOnlyBeReleased()
 		{
-			Hud.containmentPanel.Init();
-			ActivityManager.NewActivity(Hud.containmentPanel);
-			game.RunUntil(() => false, 0.2);
+			Missions.MissionsTests.TapPlot(StructureType.Containment, SlotButtonType.Harvest);
+			Assert.Same(Hud.containmentPanel, GameStart.ShownPanel());
 			Func<string, ComponentPanelCapturedHero> row = name => Hud.containmentPanel.scrollviewTransform
 				.GetComponentsInChildren<ComponentPanelCapturedHero>().FirstOrDefault(r => r.heroNameLabel.text.EndsWith(" " + name));
 			Func<long> prisoners = () => Server(p => new JsonData(p["cities"][0]["structures"].Cast<JsonData>()
@@ -215,8 +214,7 @@ namespace Darkzone.Tests.Hero
 		public void AChestShowsTheChancesOfItsContentsAndOpenedGivesOneOfThem()
 		{
 			ScrollElementShopLootBox chest = Assert.IsType<ScrollElementShopLootBox>(OpenStore(items => items.bundlesButton, "Bundle Crafting Loot"));
-			chest.OnChanceClick();
-			game.RunUntil(() => false, 0.2);
+			Click(chest.GetComponentsInChildren<Button>().First(b => b.name == "ChanceButton"));
 			Assert.Equal(new[] { "Crafting Steel (75%)", "Crafting Scope (25%)" }, Hud.LootBoxPercentageInformationPanel.contentsList
 				.GetComponentsInChildren<RewardItemPanel>().Select(r => r.rewardText.text.Substring(r.rewardText.text.IndexOf("Crafting"))));
 

@@ -6,6 +6,7 @@ using UI.Windows.ShardReactor;
 using GameServerStandIn;
 using LitJson;
 using MeltaTro.Data;
+using MeltaTro.Scene;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -27,17 +28,12 @@ namespace Darkzone.Tests.Missions
 				server.State.Player["tutorials"] = JsonMapper.ToObject("[{\"subtype\":\"1_build_hq\",\"step\":2},{\"subtype\":\"2_main_objective\",\"step\":3},"
 						+ "{\"subtype\":\"4_level_headquarters\",\"step\":6},{\"subtype\":\"5_resource_collection\",\"step\":2},"
 						+ "{\"subtype\":\"6_barracks_and_troop_production\",\"step\":4},{\"subtype\":\"8_research_lab_and_scouting_skill\",\"step\":3}]");
-				// an airstrip, whose hangar bay holds the carriers
+				// an airstrip on its plot, whose hangar bay holds the carriers
 				server.State.Player["cities"][0]["structures"].Add(JsonMapper.ToObject("{\"subtype\":\"airstrip\",\"uid\":3011,\"position\":0,\"level\":1}"));
+				server.State.Player["cities"][0]["slots"].Add(JsonMapper.ToObject("{\"subtype\":\"slot9\",\"quantity\":1}"));
 			}
 		}
 
-		public MissionsGameFixture()
-		{
-			System.Delegate sceneInit = (System.Delegate)typeof(GameSession).GetField("SceneInitEvent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Session);
-			foreach (System.Delegate handler in sceneInit.GetInvocationList().Where(h => h.Target is RecommendedMissionBase))
-				handler.DynamicInvoke(Session, System.EventArgs.Empty);
-		}
 	}
 
 	public class MissionsTests : IClassFixture<MissionsGameFixture>
@@ -71,25 +67,38 @@ namespace Darkzone.Tests.Missions
 				return game.Server.State.Player["missions"].Cast<JsonData>().FirstOrDefault(m => (string)m["subtype"] == subtype);
 		}
 
-		private static void Prefab<T>(GameObject prefab) where T : Component
-		{
-			if (prefab.GetComponents<T>().Length == 0)
-				prefab.AddComponent<T>();
-		}
-
 		/// <summary>
-		/// The missions window as the HUD's missions button opens it (the scene has it closed), its rows' prefabs
-		/// holding their components.
+		/// The missions window opened from the HUD's missions button.
 		/// </summary>
 		private static MissionPanel OpenMissionPanel()
 		{
-			MissionPanel panel = Hud.missionPanel;
-			Prefab<ComponentPanelMissionDailyAlliance>(panel.dailyAllianceMissionComponent);
-			Prefab<ComponentMissionExpanded>(panel.missionObjectiveComponent);
-			panel.gameObject.SetActive(false);
-			panel.OnMissionButtonClick();
+			Tap(Hud.GetCurrentHUD().missionHUDPanel.GetComponent<Button>());
+			return Hud.missionPanel;
+		}
+
+		/// <summary>
+		/// Taps the plot of the player's highest structure of a type, then one of the plot panel's buttons.
+		/// </summary>
+		internal static void TapPlot(StructureType structure, SlotButtonType action)
+		{
+			SlotInstance plot = GameScene.Get().slotController.Get(Player.GetCurrentHome().GetHighestLevelStructureByBuildingType(structure));
+			CitySelectionController.GetSelectionController().selection.SetSelectedObject(plot.gameObject);
 			Host.Frame();
-			return panel;
+			Tap(Hud.GetCurrentHUD().plotPanel.GetButton(action));
+		}
+
+		internal static void Tap(Button button)
+		{
+			button.onClick.Invoke();
+			Host.Frame();
+		}
+
+		/// <summary>
+		/// A button that the scene holds under a screen, by its name.
+		/// </summary>
+		private static Button ButtonOf(Component screen, string name)
+		{
+			return screen.GetComponentsInChildren<Button>(true).First(b => b.name == name);
 		}
 
 		[Fact]
@@ -133,10 +142,7 @@ namespace Darkzone.Tests.Missions
 		public void AnEndedChallengesStandingAndRankingsShowAndItsRewardsAreCollectedOnce()
 		{
 			ChallengePanel window = Hud.challengePanel;
-			Prefab<ComponentPanelPastChallenge>(window.pastChallengePanel.challengePrefab);
-			window.gameObject.SetActive(false);
-			window.OpenChallengePanel();
-			Host.Frame();
+			Tap(Hud.eventsHudPanel.GetComponent<Button>());
 			window.pastChallengesButton.GetButton().onClick.Invoke();
 
 			ComponentPanelPastChallenge past = window.pastChallengePanel.challengesScrollView.GetComponentsInChildren<ComponentPanelPastChallenge>(true).Single();
@@ -145,7 +151,6 @@ namespace Darkzone.Tests.Missions
 			Assert.Equal("1 Rewards to Collect!", window.pastChallengePanel.previousChallengeInformation.text);
 			Assert.True(past.claimReward.gameObject.activeSelf);
 
-			past.rankingListHolder.SetActive(false);
 			past.smallLeaderboard.onClick.Invoke();
 			Assert.True(game.RunUntil(past.IsLeaderboardPopulated));
 			Assert.Equal(new[] { "Raider", "Commander", "Nomad" },
@@ -161,7 +166,7 @@ namespace Darkzone.Tests.Missions
 			ChallengeRewardPanel rewardPanel = Hud.challengeRewardPanel;
 			Assert.True(rewardPanel.isActiveAndEnabled);
 			Assert.Equal("2", rewardPanel.positionValue.text);
-			rewardPanel.CollectRewardsButton();
+			Tap(ButtonOf(rewardPanel, "CollectButton"));
 			Assert.False(rewardPanel.isActiveAndEnabled);
 			Assert.Equal(shards + 40, game.Player.CurrencySet.Quantity(CurrencyType.Shards));
 
@@ -219,11 +224,8 @@ namespace Darkzone.Tests.Missions
 		[Fact]
 		public void ADronesFinishedMissionIsCollectedAndANewOneStarted()
 		{
-			SlotSelectionPanel plot = Hud.GetCurrentHUD().plotPanel;
 			DroneDeploymentPanel panel = Hud.droneDeploymentPanel;
-			panel.gameObject.SetActive(false);
-			plot.ShowPanel(plot.DroneFromHighest);
-			Host.Frame();
+			TapPlot(StructureType.SatelliteUplink, SlotButtonType.Scan);
 			Assert.True(panel.missionResultPanel.activeSelf);
 			Structure uplink = game.Player.GetHome().GetHighestLevelStructureByBuildingType(StructureType.SatelliteUplink);
 			long food = game.Player.CurrencySet.Quantity(CurrencyType.Food);
@@ -249,11 +251,8 @@ namespace Darkzone.Tests.Missions
 		public void TheNewsOpensFromTheSettingsWithItsArticles()
 		{
 			NewsPanel news = Hud.newsPanel;
-			Prefab<NewsArticleComponent>(news.newsItemPrefab);
-			Prefab<NewsPipComponent>(news.pipPrefab);
-			news.gameObject.SetActive(false);
-			Hud.settingsPanel.NewsButton();
-			Host.Frame();
+			ActivityManager.NewActivity(Hud.settingsPanel);
+			Tap(ButtonOf(Hud.settingsPanel, "NewsButton"));
 
 			Assert.Equal(news, GameStart.ShownPanel());
 			NewsArticleComponent article = news.scrollview.GetComponentsInChildren<NewsArticleComponent>(true).Single();
@@ -262,9 +261,9 @@ namespace Darkzone.Tests.Missions
 				article.scrollview.GetComponentsInChildren<NewsArticleSectionComponent>(true).Select(s => s.header.text));
 			// past the last article the news stays where it is
 			float position = news.scrollRect.horizontalNormalizedPosition;
-			news.CycleNewsRight();
+			Tap(ButtonOf(news, "NextButton"));
 			Assert.Equal(position, news.scrollRect.horizontalNormalizedPosition);
-			news.ClosePanel();
+			Tap(ButtonOf(news, "CloseButton"));
 			Assert.NotEqual(news, GameStart.ShownPanel());
 		}
 
@@ -278,16 +277,7 @@ namespace Darkzone.Tests.Missions
 		public void ACarriersClassIsChangedWithTheItemAndTheCarrierUpgraded()
 		{
 			HangerBayPanel hangar = Hud.hangarBayPanel;
-			Prefab<ComponentPanelDropship>(hangar.scrollComponent);
-			Prefab<CurrencyRequirementPanel>(hangar.upgradePanel.currencyCostComponent);
-			Prefab<HangarDropshipStatPanel>(hangar.upgradePanel.statPrefab);
-			hangar.changeClassPanel.alternateClassPanels = new[] { "ClassOption1", "ClassOption2" }
-				.Select(n => Host.CreateSceneObject(n, typeof(HangarClassOptionPanel))).ToArray();
-			foreach (Component window in new Component[] { hangar, hangar.changeClassPanel, hangar.upgradePanel })
-				window.gameObject.SetActive(false);
-			SlotSelectionPanel plot = Hud.GetCurrentHUD().plotPanel;
-			plot.ShowPanel(plot.HangarbayByHighest);
-			Host.Frame();
+			TapPlot(StructureType.Airstrip, SlotButtonType.Hangarbay);
 			Assert.Equal(hangar, GameStart.ShownPanel());
 			Carrier carrier = game.Player.GetMarchCarriers()[0];
 
@@ -304,7 +294,7 @@ namespace Darkzone.Tests.Missions
 			hangar.changeClassButton.onClick.Invoke();
 			Assert.False(hangar.changeClassPanel.useButton.gameObject.activeSelf);
 			Assert.True(hangar.changeClassPanel.buyAndUseButton.gameObject.activeSelf);
-			hangar.changeClassPanel.OnBackButtonClick();
+			Tap(ButtonOf(hangar.changeClassPanel, "BackButton"));
 
 			long alloy = game.Player.CurrencySet.Quantity(CurrencyType.Alloy);
 			hangar.upgradeButton.onClick.Invoke();
@@ -341,13 +331,13 @@ namespace Darkzone.Tests.Missions
 			long alloy = game.Player.CurrencySet.Quantity(CurrencyType.Alloy);
 
 			// no video to watch: the player is told, and the reward stays single
-			panel.OnWatchVideo();
+			panel.watchVideoButton.onClick.Invoke();
 			MeltaTro.UI.NotificationBox box = null;
 			Assert.True(game.RunUntil(() => (box = GameStart.ShownPanel() as MeltaTro.UI.NotificationBox) != null));
 			box.closeButton.onClick.Invoke();
 			Assert.True(game.RunUntil(() => GameStart.ShownPanel() == panel));
 
-			panel.OnCollectClick();
+			panel.collectButton.onClick.Invoke();
 			Assert.True(game.RunUntil(() => ServerLong(p => p["last_daily_reward_ts"]) > 0));
 			Assert.Equal(alloy + 200, game.Player.CurrencySet.Quantity(CurrencyType.Alloy));
 			Assert.NotEqual(panel, GameStart.ShownPanel());
@@ -363,7 +353,7 @@ namespace Darkzone.Tests.Missions
 	}
 
 	/// <summary>
-	/// The missions' game for a player whose account is linked to the social platform.
+	/// The missions' game for a player whose account is linked to the social platform, with a shard condenser.
 	/// </summary>
 	public class ShardReactorGameFixture : MissionsGameFixture
 	{
@@ -371,7 +361,11 @@ namespace Darkzone.Tests.Missions
 		{
 			base.Arrange(server);
 			lock (server.State.Lock)
+			{
 				server.State.Player["facebook_id"] = "fb-commander";
+				server.State.Player["cities"][0]["structures"].Add(JsonMapper.ToObject("{\"subtype\":\"shardcondenser\",\"uid\":3012,\"position\":0,\"level\":1}"));
+				server.State.Player["cities"][0]["slots"].Add(JsonMapper.ToObject("{\"subtype\":\"slot13\",\"quantity\":1}"));
+			}
 		}
 	}
 
@@ -406,16 +400,12 @@ namespace Darkzone.Tests.Missions
 				MainHUDPanel hud = UIController.GetUIController().mainHudPanel;
 				ShardCondenserPanel reactor = hud.shardReactorMainPanel;
 				ShardReactorLoadingPanel loading = hud.shardReactorLoadingPanel;
-				if (reactor.friendPrefab.GetComponents<ShardCondenserFriendElement>().Length == 0)
-					reactor.friendPrefab.AddComponent<ShardCondenserFriendElement>();
-				reactor.gameObject.SetActive(false);
-				loading.gameObject.SetActive(false);
 
 				// the shard condenser plot's action, signed out of the social platform and its sign-in refused: the
 				// player may retry
 				Facebook.Unity.FB.LogOut();
 				System.Environment.SetEnvironmentVariable(LocalUserSetting, null);
-				ActivityManager.Show(loading);
+				MissionsTests.TapPlot(StructureType.ShardCondenser, SlotButtonType.Condenser);
 				game.RunUntil(() => false, 0.5);
 				Assert.Equal(loading, GameStart.ShownPanel());
 				Assert.True(loading.retryButton.gameObject.activeSelf);

@@ -1,4 +1,5 @@
-// Part of the stand-in for the Unity engine: UnityEvent with runtime listeners only (no persistent ones).
+// Part of the stand-in for the Unity engine: UnityEvent with runtime listeners and the persistent ones that a
+// scene or prefab file holds (an object's method, set as the editor does through UnityEventTools).
 using System;
 using System.Collections.Generic;
 
@@ -11,6 +12,13 @@ namespace UnityEngine.Events
 	public abstract class UnityEventBase
 	{
 		private readonly List<Delegate> m_Calls = new List<Delegate>();
+		// serialized: a prefab's clone gets them with its own objects as targets
+		[SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
+		internal void AddPersistentCall(Delegate call) =>
+			m_PersistentCalls.Add(new PersistentCall { m_Target = (Object)call.Target, m_MethodName = call.Method.Name });
+
+		public int GetPersistentEventCount() => m_PersistentCalls.Count;
 
 		protected void AddCall(Delegate call)
 		{
@@ -23,10 +31,16 @@ namespace UnityEngine.Events
 			m_Calls.RemoveAll(c => c.Equals(call));
 		}
 
-		// Listeners added or removed while the event runs take effect from the next Invoke, as in Unity.
-		protected Delegate[] Calls()
+		// The persistent listeners, then the runtime ones. Listeners added or removed while the event runs
+		// take effect from the next Invoke, as in Unity.
+		protected Delegate[] Calls(Type action)
 		{
-			return m_Calls.ToArray();
+			List<Delegate> calls = new List<Delegate>();
+			foreach (PersistentCall call in m_PersistentCalls)
+				if (call.m_Target)
+					calls.Add(Delegate.CreateDelegate(action, call.m_Target, call.m_MethodName));
+			calls.AddRange(m_Calls);
+			return calls.ToArray();
 		}
 
 		public void RemoveAllListeners()
@@ -43,7 +57,7 @@ namespace UnityEngine.Events
 
 		public void Invoke()
 		{
-			foreach (Delegate call in Calls())
+			foreach (Delegate call in Calls(typeof(UnityAction)))
 				((UnityAction)call)();
 		}
 	}
@@ -55,8 +69,25 @@ namespace UnityEngine.Events
 
 		public void Invoke(T0 arg0)
 		{
-			foreach (Delegate call in Calls())
+			foreach (Delegate call in Calls(typeof(UnityAction<T0>)))
 				((UnityAction<T0>)call)(arg0);
 		}
+	}
+
+	[Serializable]
+	internal class PersistentCall
+	{
+		[SerializeField] internal Object m_Target;
+		[SerializeField] internal string m_MethodName;
+	}
+}
+
+namespace UnityEditor.Events
+{
+	// The editor's way to wire a listener into a scene or prefab file: the program's start stands in for it.
+	public static class UnityEventTools
+	{
+		public static void AddPersistentListener(UnityEngine.Events.UnityEvent unityEvent, UnityEngine.Events.UnityAction call) =>
+			unityEvent.AddPersistentCall(call);
 	}
 }
