@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using BelsaNex.ClientUnity.Activity;
 using Darkzone.Tests.Start;
 using UI.Windows.ShardReactor;
@@ -15,9 +14,7 @@ using Xunit;
 namespace Darkzone.Tests.Missions
 {
 	/// <summary>
-	/// The game started for a player past the new-player tutorials, with an airstrip. The HUD's recommended-objective
-	/// banners that subscribed to the scene's init after the scene started get it (each unsubscribes once it has
-	/// it; requests/missions.md, to engine 03:13).
+	/// The game started for a player past the new-player tutorials, with an airstrip.
 	/// </summary>
 	public class MissionsGameFixture : GameStartFixture
 	{
@@ -102,34 +99,34 @@ namespace Darkzone.Tests.Missions
 		}
 
 		[Fact]
-		public void AnObjectivesRewardIsClaimedOnce()
+		public void AnObjectivesRewardIsClaimedOnceAndTheListMovesOnToItsNextLevel()
 		{
 			MissionPanel panel = OpenMissionPanel();
-			panel.dailyMissionsTabActive.GetComponent<Button>().onClick.Invoke();
-			panel.mainMissionsTabActive.GetComponent<Button>().onClick.Invoke();
-			Host.Frame();
-			ComponentMissionExpanded headquarters = panel.mainMissionsTransform.GetComponentsInChildren<ComponentMissionExpanded>(true)
-				.Single(r => r.GetObjective().Subtype == "objective_headquarters" && r.GetLevel() == 1);
-			Assert.Equal("Upgrade the Headquarters to level 1", headquarters.objectiveHeaderText.text);
-			Assert.True(headquarters.collectButton.gameObject.activeSelf);
-			long alloy = game.Player.CurrencySet.Quantity(CurrencyType.Alloy);
-			long serverAlloy = ServerCurrency("currency6");
+			Tap(panel.dailyMissionsTabActive.GetComponent<Button>());
+			Tap(panel.mainMissionsTabActive.GetComponent<Button>());
+			System.Func<ComponentMissionExpanded> barracks = () => panel.mainMissionsTransform.GetComponentsInChildren<ComponentMissionExpanded>()
+				.Single(r => r.GetObjective().Subtype == "objective_barracks");
+			Assert.Equal("Build Barracks level 1", barracks().objectiveHeaderText.text);
+			Assert.True(barracks().collectButton.gameObject.activeSelf);
+			long food = game.Player.CurrencySet.Quantity(CurrencyType.Food);
+			long serverFood = ServerCurrency("currency4");
 
-			headquarters.collectButton.onClick.Invoke();
-			Assert.True(game.RunUntil(() => ServerObjectiveLevel("objective_headquarters") == 1));
-			Assert.Equal(1, game.Player.GetObjective("objective_headquarters").Level);
-			Assert.Equal(alloy + 100, game.Player.CurrencySet.Quantity(CurrencyType.Alloy));
-			Assert.Equal(serverAlloy + 100, ServerCurrency("currency6"));
+			Tap(barracks().collectButton);
+			Assert.True(game.RunUntil(() => ServerObjectiveLevel("objective_barracks") == 1));
+			Assert.Equal(1, game.Player.GetObjective("objective_barracks").Level);
+			Assert.Equal(food + 150, game.Player.CurrencySet.Quantity(CurrencyType.Food));
+			Assert.Equal(serverFood + 150, ServerCurrency("currency4"));
 
 			// the list moves on to the next level, not yet reached; a late second claim of the same level is refused
 			// before it reaches the server
-			Assert.DoesNotContain(panel.mainMissionsTransform.GetComponentsInChildren<ComponentMissionExpanded>(true),
-				r => r.gameObject.activeSelf && r.GetObjective().Subtype == "objective_headquarters" && r.GetLevel() == 1);
-			Assert.False(new ObjectiveCollectTask("objective_headquarters", 1).Execute());
+			Assert.Equal(2, barracks().GetLevel());
+			Assert.Equal("Build Barracks level 2", barracks().objectiveHeaderText.text);
+			Assert.False(barracks().collectButton.gameObject.activeSelf);
+			Assert.False(new ObjectiveCollectTask("objective_barracks", 1).Execute());
 			game.RunUntil(() => false, 0.5);
-			Assert.Equal(1, game.Player.GetObjective("objective_headquarters").Level);
-			Assert.Equal(alloy + 100, game.Player.CurrencySet.Quantity(CurrencyType.Alloy));
-			Assert.Equal(serverAlloy + 100, ServerCurrency("currency6"));
+			Assert.Equal(1, ServerObjectiveLevel("objective_barracks"));
+			Assert.Equal(food + 150, game.Player.CurrencySet.Quantity(CurrencyType.Food));
+			Assert.Equal(serverFood + 150, ServerCurrency("currency4"));
 		}
 
 		private JsonData ServerContribution(long challenge)
