@@ -3,6 +3,7 @@
 // (molds.json), changes the state as the client's task does, and answers in the form the task reads.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using LitJson;
 using static GameServerStandIn.JsonFields;
 
@@ -20,6 +21,21 @@ namespace GameServerStandIn.Commands
 		private static readonly List<string> HeroStructures = new List<string> { "commandpost", "outpost_strategic", "outpost_harvest" };
 
 		private static readonly Random random = new Random();
+
+		// The buffs that the client's UsePlayerItemTask gives an item kind: the stats it raises (Stat's attack
+		// and defense modifier subtypes) and by how much; an item buff's source (BuffSourceType.Item).
+		private const int ItemBuffSource = 1;
+		private static readonly string[] Fighters = { "light_infantry", "heavy_infantry", "vehicle", "air", "basic_defense", "advanced_defense",
+			"experimental_defense", "air_defense", "mech_infantry", "mech_vehicle", "mech_antiair", "mech_antipersonnel", "prototype_infantry",
+			"prototype_sniper", "prototype_vehicle", "prototype_air", "alien_light_infantry", "alien_heavy_infantry", "alien_vehicle",
+			"alien_air_vehicle", "hero" };
+		private static readonly Dictionary<string, KeyValuePair<string[], double>> ItemBuffs = new Dictionary<string, KeyValuePair<string[], double>>
+		{
+			{ "combat_attack_boost", new KeyValuePair<string[], double>(Fighters.Concat(new[] { "structure" }).Select(f => f + "_attack_modifier").ToArray(), .25) },
+			{ "combat_defense_boost", new KeyValuePair<string[], double>(Fighters.Select(f => f + "_defense_modifier").ToArray(), .25) },
+			{ "hero_xp_boost", new KeyValuePair<string[], double>(new[] { "hero_xp_modifier" }, .25) },
+			{ "march_gather_boost", new KeyValuePair<string[], double>(new[] { "march_gather_modifier" }, .5) }
+		};
 
 		// Instant-finish prices: seconds of a band, its price, and the remainder below which it stops.
 		private static readonly int[,] TimeBands = {
@@ -107,8 +123,36 @@ namespace GameServerStandIn.Commands
 					AddVipPoints(c, QuantityFromString(subtype) * quantity);
 				else if (kind == "high_spin")
 					c.Player["high_spin_enabled"] = true;
+				else if (kind == "boost_currency")
+					AddBuff(c.Player, System.Text.RegularExpressions.Regex.Match(subtype, "currency[0-9]+").Value + "_generate_modifier", .5, SecondsFromSubtype(subtype));
+				else if (ItemBuffs.ContainsKey(kind))
+					foreach (string stat in ItemBuffs[kind].Key)
+						AddBuff(c.Player, stat, ItemBuffs[kind].Value, SecondsFromSubtype(subtype));
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// A buff that an item gives, kept as the client's BuffManager.AddBuff keeps it: an active item buff of
+		/// the same stat lasts the longer, else a new one is added.
+		/// </summary>
+		private static void AddBuff(JsonData player, string stat, double modifier, long seconds)
+		{
+			foreach (JsonData kept in List(player, "buffs"))
+				if (Str(kept, "subtype") == stat && Long(kept, "source") == ItemBuffSource && Long(kept, "expire_ts") > Answer.Now())
+				{
+					kept["expire_ts"] = Long(kept, "expire_ts") + seconds;
+					kept["duration"] = Long(kept, "duration") + seconds;
+					return;
+				}
+			JsonData buff = new JsonData();
+			buff["subtype"] = stat;
+			buff["source"] = ItemBuffSource;
+			buff["value"] = 0;
+			buff["modifier"] = modifier;
+			buff["duration"] = seconds;
+			buff["expire_ts"] = Answer.Now() + seconds;
+			List(player, "buffs").Add(buff);
 		}
 
 		/// <summary>

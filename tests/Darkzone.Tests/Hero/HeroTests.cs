@@ -246,7 +246,15 @@ namespace Darkzone.Tests.Hero
 
 			Assert.True(game.RunUntil(() => ServerItems("combat_attack_boost_12h") == 0));
 			Assert.Equal(0, game.Player.Inventory.Quantity("combat_attack_boost_12h"));
-			Assert.Contains(game.Player.GetBuffManager().GetBuffs(), b => b.Source == (int)BuffSourceType.Item);
+			// the server keeps the boost's buffs as the client has them, for the next load
+			Buff[] buffs = game.Player.GetBuffManager().GetBuffs().Where(b => b.Source == (int)BuffSourceType.Item).ToArray();
+			Assert.Contains(buffs, b => b.Subtype == "structure_attack_modifier");
+			lock (game.Server.State.Lock)
+			{
+				JsonData kept = game.Server.State.Player["buffs"];
+				Assert.Equal(buffs.Select(b => b.Subtype).OrderBy(b => b), kept.Cast<JsonData>().Select(b => (string)b["subtype"]).OrderBy(b => b));
+				Assert.All(kept.Cast<JsonData>(), b => Assert.InRange((long)b["expire_ts"] - buffs.First(c => c.Subtype == (string)b["subtype"]).ExpireTime, -2, 2));
+			}
 
 			// None left: the row offers to buy one.
 			Assert.True(boost.getButton.gameObject.activeSelf);
