@@ -22,7 +22,7 @@ public static partial class GameStart
 	static partial void AddHeroScreens(GameScene scene)
 	{
 		MainHUDPanel hud = scene.uiController.mainHudPanel;
-		AddHeroHudButtons(hud);
+		AddHeroHudButtons(scene.uiController);
 		AddHeroPlotButtons(hud);
 		AddHeroWindow(hud.heroPanel);
 		AddHeroInventoryTabs(hud.itemsPanel.itemsCategoryPanel);
@@ -32,10 +32,12 @@ public static partial class GameStart
 	/// <summary>
 	/// The HUD's buttons of these screens, in both layouts: the hero, items, VIP, buffs and missions
 	/// buttons; and the premium currency (the shop) and the event strip (the challenges). The items
-	/// button opens the item store as a new activity, as the inventory's shop button does.
+	/// button opens the item store as a new activity, as the inventory's shop button does. The VIP
+	/// window's first-time tutorial panel has its close button.
 	/// </summary>
-	private static void AddHeroHudButtons(MainHUDPanel hud)
+	private static void AddHeroHudButtons(UIController ui)
 	{
+		MainHUDPanel hud = ui.mainHudPanel;
 		foreach (PlatformSpecificHUD layout in new[] { hud.standaloneHUD, hud.mobileHUD })
 		{
 			UnityEventTools.AddPersistentListener(layout.heroHUDPanel.GetComponent<Button>().onClick, hud.heroPanel.OnHeroButtonClick);
@@ -46,17 +48,21 @@ public static partial class GameStart
 		}
 		UnityEventTools.AddPersistentListener(hud.premiumCurrencyHUDPanel.GetComponent<Button>().onClick, hud.shopPanel.OnShopButtonClick);
 		UnityEventTools.AddPersistentListener(hud.eventsHudPanel.GetComponent<Button>().onClick, hud.challengePanel.OpenChallengePanel);
+		TutorialBaseUIPanel vipTutorial = ui.tutorialController.tutorial11VIPPanel;
+		AddHeroButton(vipTutorial, "CloseButton", vipTutorial.OnCloseOrBackClick);
 	}
 
 	/// <summary>
 	/// The plot panel's action buttons (in both layouts) that open these screens: the uplink's scan, the
 	/// airstrip's hangar bay, the containment's prisoners and the shard condenser's reactor; those that the
-	/// city's part of the scene has placed already are not made again.
+	/// city's part of the scene has placed already are not made again. The panel is hidden until a plot is
+	/// tapped.
 	/// </summary>
 	private static void AddHeroPlotButtons(MainHUDPanel hud)
 	{
 		foreach (PlatformSpecificHUD layout in new[] { hud.standaloneHUD, hud.mobileHUD })
 		{
+			layout.plotPanel.gameObject.SetActive(false);
 			SlotButtonIdentifier[] placed = layout.plotPanel.GetComponentsInChildren<SlotButtonIdentifier>(true);
 			foreach (SlotButtonType type in new[] { SlotButtonType.Scan, SlotButtonType.Hangarbay, SlotButtonType.Harvest, SlotButtonType.Condenser })
 			{

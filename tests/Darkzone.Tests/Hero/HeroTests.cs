@@ -287,6 +287,16 @@ namespace Darkzone.Tests.Hero
 			Assert.Equal(0, game.Player.Inventory.Quantity("vip_points_150"));
 			Assert.Equal(premium - 20 + 10, Premium);
 			Assert.Equal(premium - 20 + 10, ServerCurrency("currency1"));
+
+			// the store closed, the HUD's VIP button opens the VIP window on the new level, after its first-time tutorial
+			Click(Hud.itemsPanel.itemsCategoryPanel.closeButton);
+			Click(Hud.GetCurrentHUD().vipHUDPanel.GetComponent<Button>());
+			TutorialBaseUIPanel tutorial = UIController.GetUIController().tutorialController.tutorial11VIPPanel;
+			Assert.Same(tutorial, GameStart.ShownPanel());
+			Click(tutorial.GetComponentsInChildren<Button>().First(b => b.name == "CloseButton"));
+			Assert.Same(Hud.vipPanel, GameStart.ShownPanel());
+			Assert.Equal("1", Hud.vipPanel.vipLevel.text);
+			Assert.Equal("150", Hud.vipPanel.currentVipPoints.text);
 		}
 
 		[Fact]
