@@ -266,6 +266,7 @@ namespace Darkzone.Tests.Hero
 			Assert.Equal(premium - 50, ServerCurrency("currency1"));
 			Assert.True(boost.useButton.gameObject.activeSelf);
 
+			// the device's back key (BaseInputController) goes back to the buffs window
 			ActivityManager.Back();
 			game.RunUntil(() => false, 0.2);
 			Assert.True(Hud.buffPanel.buffsTransform.GetComponentsInChildren<BuffScrollElement>().Length > rows);

@@ -30,7 +30,6 @@ namespace Darkzone.Tests.Missions
 				server.State.Player["cities"][0]["slots"].Add(JsonMapper.ToObject("{\"subtype\":\"slot9\",\"quantity\":1}"));
 			}
 		}
-
 	}
 
 	public class MissionsTests : IClassFixture<MissionsGameFixture>
@@ -248,6 +247,7 @@ namespace Darkzone.Tests.Missions
 		public void TheNewsOpensFromTheSettingsWithItsArticles()
 		{
 			NewsPanel news = Hud.newsPanel;
+			// the settings window as the HUD's settings button opens it (that button is the HUD's part of the scene)
 			ActivityManager.NewActivity(Hud.settingsPanel);
 			Tap(ButtonOf(Hud.settingsPanel, "NewsButton"));
 
@@ -277,6 +277,7 @@ namespace Darkzone.Tests.Missions
 			TapPlot(StructureType.Airstrip, SlotButtonType.Hangarbay);
 			Assert.Equal(hangar, GameStart.ShownPanel());
 			Carrier carrier = game.Player.GetMarchCarriers()[0];
+			Assert.Equal("+0%", hangar.stat1ValueText.text);
 
 			// the class changed with the one change item held
 			hangar.changeClassButton.onClick.Invoke();
@@ -287,6 +288,7 @@ namespace Darkzone.Tests.Missions
 			Assert.Equal("speed", carrier.Subtype);
 			Assert.Equal(0, game.Player.Inventory.Quantity("carrier_change"));
 			Assert.Equal(hangar, GameStart.ShownPanel());
+			Assert.Equal("+10%", hangar.stat1ValueText.text);
 			// without another item the change is offered for premium currency only
 			hangar.changeClassButton.onClick.Invoke();
 			Assert.False(hangar.changeClassPanel.useButton.gameObject.activeSelf);
