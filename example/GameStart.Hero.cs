@@ -25,7 +25,7 @@ public static partial class GameStart
 		AddHeroHudButtons(scene.uiController);
 		AddHeroPlotButtons(hud);
 		AddHeroWindow(hud.heroPanel);
-		AddHeroInventoryTabs(hud.itemsPanel.itemsCategoryPanel);
+		AddItemScreens(hud.itemsPanel.itemsCategoryPanel);
 		AddMissionScreens(hud);
 	}
 
@@ -49,7 +49,7 @@ public static partial class GameStart
 		UnityEventTools.AddPersistentListener(hud.premiumCurrencyHUDPanel.GetComponent<Button>().onClick, hud.shopPanel.OnShopButtonClick);
 		UnityEventTools.AddPersistentListener(hud.eventsHudPanel.GetComponent<Button>().onClick, hud.challengePanel.OpenChallengePanel);
 		TutorialBaseUIPanel vipTutorial = ui.tutorialController.tutorial11VIPPanel;
-		AddHeroButton(vipTutorial, "CloseButton", vipTutorial.OnCloseOrBackClick);
+		AddHeroButton(vipTutorial, "Close Button", vipTutorial.OnCloseOrBackClick);
 	}
 
 	/// <summary>
@@ -109,10 +109,10 @@ public static partial class GameStart
 	/// The item store's chest row with its chances button, and the inventory's category tabs, each with
 	/// its item category.
 	/// </summary>
-	private static void AddHeroInventoryTabs(ItemsCategoryPanel store)
+	private static void AddItemScreens(ItemsCategoryPanel store)
 	{
-		AddHeroButton(store.scrollingLootBoxComponent.GetComponent<ScrollElementShopLootBox>(), "ChanceButton",
-			store.scrollingLootBoxComponent.GetComponent<ScrollElementShopLootBox>().OnChanceClick);
+		ScrollElementShopLootBox chest = store.scrollingLootBoxComponent.GetComponent<ScrollElementShopLootBox>();
+		AddHeroButton(chest, "Chance Button", chest.OnChanceClick);
 
 		InventoryPanel inventory = store.inventoryPanelScript;
 		InventoryCategoryPanel tabs = Host.CreateSceneObject("InventoryCategoryPanel", typeof(InventoryCategoryPanel)).GetComponent<InventoryCategoryPanel>();
@@ -134,7 +134,8 @@ public static partial class GameStart
 	/// The missions screens' row prefabs with their components (missions, objectives, past challenges with
 	/// their rankings folded, news articles and pips, carriers with their costs and stats, the shard
 	/// reactor's friends), and the buttons that the scene wires: the challenge reward's collect, the news
-	/// pager's and the settings' news button, the daily reward's, the carrier class change's back.
+	/// pager's and the news button of the settings' general tab, the daily reward's, the carrier class
+	/// change's back.
 	/// </summary>
 	private static void AddMissionScreens(MainHUDPanel hud)
 	{
@@ -150,15 +151,15 @@ public static partial class GameStart
 		hud.hangarBayPanel.upgradePanel.statPrefab.GetComponent<HangarDropshipStatPanel>();
 		hud.shardReactorMainPanel.friendPrefab.GetComponent<ShardCondenserFriendElement>();
 
-		AddHeroButton(hud.challengeRewardPanel, "CollectButton", hud.challengeRewardPanel.CollectRewardsButton);
-		AddHeroButton(hud.newsPanel, "NextButton", hud.newsPanel.CycleNewsRight);
-		AddHeroButton(hud.newsPanel, "PreviousButton", hud.newsPanel.CycleNewsLeft);
-		AddHeroButton(hud.newsPanel, "CloseButton", hud.newsPanel.ClosePanel);
-		AddHeroButton(hud.settingsPanel, "NewsButton", hud.settingsPanel.NewsButton);
+		AddHeroButton(hud.challengeRewardPanel, "Collect Button", hud.challengeRewardPanel.CollectRewardsButton);
+		AddHeroButton(hud.newsPanel, "Next Button", hud.newsPanel.CycleNewsRight);
+		AddHeroButton(hud.newsPanel, "Previous Button", hud.newsPanel.CycleNewsLeft);
+		AddHeroButton(hud.newsPanel, "Close Button", hud.newsPanel.ClosePanel);
+		AddHeroButton(hud.settingsPanel.generalPanel.transform, "News Button", hud.settingsPanel.NewsButton);
 		UnityEventTools.AddPersistentListener(hud.dailyRewardPanel.collectButton.onClick, hud.dailyRewardPanel.OnCollectClick);
 		UnityEventTools.AddPersistentListener(hud.dailyRewardPanel.noThanksButton.onClick, hud.dailyRewardPanel.OnCollectClick);
 		UnityEventTools.AddPersistentListener(hud.dailyRewardPanel.watchVideoButton.onClick, hud.dailyRewardPanel.OnWatchVideo);
-		AddHeroButton(hud.hangarBayPanel.changeClassPanel, "BackButton", hud.hangarBayPanel.changeClassPanel.OnBackButtonClick);
+		AddHeroButton(hud.hangarBayPanel.changeClassPanel, "Back Button", hud.hangarBayPanel.changeClassPanel.OnBackButtonClick);
 	}
 
 	/// <summary>

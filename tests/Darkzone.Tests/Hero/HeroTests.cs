@@ -214,7 +214,7 @@ namespace Darkzone.Tests.Hero
 		public void AChestShowsTheChancesOfItsContentsAndOpenedGivesOneOfThem()
 		{
 			ScrollElementShopLootBox chest = Assert.IsType<ScrollElementShopLootBox>(OpenStore(items => items.bundlesButton, "Bundle Crafting Loot"));
-			Click(chest.GetComponentsInChildren<Button>().First(b => b.name == "ChanceButton"));
+			Click(chest.GetComponentsInChildren<Button>().First(b => b.name == "Chance Button"));
 			Assert.Equal(new[] { "Crafting Steel (75%)", "Crafting Scope (25%)" }, Hud.LootBoxPercentageInformationPanel.contentsList
 				.GetComponentsInChildren<RewardItemPanel>().Select(r => r.rewardText.text.Substring(r.rewardText.text.IndexOf("Crafting"))));
 
@@ -294,7 +294,7 @@ namespace Darkzone.Tests.Hero
 			Click(Hud.GetCurrentHUD().vipHUDPanel.GetComponent<Button>());
 			TutorialBaseUIPanel tutorial = UIController.GetUIController().tutorialController.tutorial11VIPPanel;
 			Assert.Same(tutorial, GameStart.ShownPanel());
-			Click(tutorial.GetComponentsInChildren<Button>().First(b => b.name == "CloseButton"));
+			Click(tutorial.GetComponentsInChildren<Button>().First(b => b.name == "Close Button"));
 			Assert.Same(Hud.vipPanel, GameStart.ShownPanel());
 			Assert.Equal("1", Hud.vipPanel.vipLevel.text);
 			Assert.Equal("150", Hud.vipPanel.currentVipPoints.text);

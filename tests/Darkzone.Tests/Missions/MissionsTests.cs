@@ -162,7 +162,7 @@ namespace Darkzone.Tests.Missions
 			ChallengeRewardPanel rewardPanel = Hud.challengeRewardPanel;
 			Assert.True(rewardPanel.isActiveAndEnabled);
 			Assert.Equal("2", rewardPanel.positionValue.text);
-			Tap(ButtonOf(rewardPanel, "CollectButton"));
+			Tap(ButtonOf(rewardPanel, "Collect Button"));
 			Assert.False(rewardPanel.isActiveAndEnabled);
 			Assert.Equal(shards + 40, game.Player.CurrencySet.Quantity(CurrencyType.Shards));
 
@@ -249,7 +249,7 @@ namespace Darkzone.Tests.Missions
 			NewsPanel news = Hud.newsPanel;
 			// the settings window as the HUD's settings button opens it (that button is the HUD's part of the scene)
 			ActivityManager.NewActivity(Hud.settingsPanel);
-			Tap(ButtonOf(Hud.settingsPanel, "NewsButton"));
+			Tap(ButtonOf(Hud.settingsPanel, "News Button"));
 
 			Assert.Equal(news, GameStart.ShownPanel());
 			NewsArticleComponent article = news.scrollview.GetComponentsInChildren<NewsArticleComponent>(true).Single();
@@ -258,9 +258,9 @@ namespace Darkzone.Tests.Missions
 				article.scrollview.GetComponentsInChildren<NewsArticleSectionComponent>(true).Select(s => s.header.text));
 			// past the last article the news stays where it is
 			float position = news.scrollRect.horizontalNormalizedPosition;
-			Tap(ButtonOf(news, "NextButton"));
+			Tap(ButtonOf(news, "Next Button"));
 			Assert.Equal(position, news.scrollRect.horizontalNormalizedPosition);
-			Tap(ButtonOf(news, "CloseButton"));
+			Tap(ButtonOf(news, "Close Button"));
 			Assert.NotEqual(news, GameStart.ShownPanel());
 		}
 
@@ -293,7 +293,7 @@ namespace Darkzone.Tests.Missions
 			hangar.changeClassButton.onClick.Invoke();
 			Assert.False(hangar.changeClassPanel.useButton.gameObject.activeSelf);
 			Assert.True(hangar.changeClassPanel.buyAndUseButton.gameObject.activeSelf);
-			Tap(ButtonOf(hangar.changeClassPanel, "BackButton"));
+			Tap(ButtonOf(hangar.changeClassPanel, "Back Button"));
 
 			long alloy = game.Player.CurrencySet.Quantity(CurrencyType.Alloy);
 			hangar.upgradeButton.onClick.Invoke();
