@@ -53,25 +53,24 @@ public static partial class GameStart
 	}
 
 	/// <summary>
-	/// The plot panel's action buttons (in both layouts) that open these screens: the uplink's scan, the
-	/// airstrip's hangar bay, the containment's prisoners and the shard condenser's reactor; those that the
-	/// city's part of the scene has placed already are not made again. The panel is hidden until a plot is
-	/// tapped.
+	/// The plot panel's action buttons, one for each action (the uplink's scan, the airstrip's hangar bay,
+	/// the containment's prisoners and the shard condenser's reactor open these screens), in both layouts,
+	/// unless the city's part of the scene has placed them; the panel is hidden until a plot is tapped.
 	/// </summary>
 	private static void AddHeroPlotButtons(MainHUDPanel hud)
 	{
 		foreach (PlatformSpecificHUD layout in new[] { hud.standaloneHUD, hud.mobileHUD })
 		{
-			layout.plotPanel.gameObject.SetActive(false);
-			SlotButtonIdentifier[] placed = layout.plotPanel.GetComponentsInChildren<SlotButtonIdentifier>(true);
-			foreach (SlotButtonType type in new[] { SlotButtonType.Scan, SlotButtonType.Hangarbay, SlotButtonType.Harvest, SlotButtonType.Condenser })
+			if (layout.plotPanel.GetComponentsInChildren<SlotButtonIdentifier>(true).Length > 0)
 			{
-				if (!Array.Exists(placed, b => b.buttonType == type))
-				{
-					GameObject button = Host.CreateSceneObject(type + " Button", typeof(Button), typeof(SlotButtonIdentifier));
-					button.GetComponent<SlotButtonIdentifier>().buttonType = type;
-					button.transform.SetParent(layout.plotPanel.transform);
-				}
+				continue;
+			}
+			layout.plotPanel.gameObject.SetActive(false);
+			foreach (SlotButtonType type in Enum.GetValues(typeof(SlotButtonType)))
+			{
+				GameObject button = Host.CreateSceneObject(type + " Button", typeof(Button), typeof(SlotButtonIdentifier));
+				button.GetComponent<SlotButtonIdentifier>().buttonType = type;
+				button.transform.SetParent(layout.plotPanel.transform);
 			}
 		}
 	}
