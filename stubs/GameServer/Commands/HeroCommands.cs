@@ -85,7 +85,7 @@ namespace GameServerStandIn.Commands
 
 		/// <summary>
 		/// A bundle gives what it contains; a chest draws one of its random rewards an item used, answered in
-		/// data.rewards; a currency item gives the currency its subtype names.
+		/// data.rewards; a currency item gives the currency its subtype names; a boost keeps its buffs.
 		/// </summary>
 		private static JsonData UseItem(CommandContext c)
 		{
