@@ -87,8 +87,7 @@ namespace Darkzone.Tests.Hero
 		public void ASkillPointRaisesTheHerosSkillUntilThePointsRunOutAndAResetItemGivesThemBack()
 		{
 			Click(Hud.GetCurrentHUD().heroHUDPanel.GetComponent<Button>());
-			Hud.heroPanel.HeroSkillsOnClick();
-			game.RunUntil(() => false, 0.2);
+			Click(Hud.heroPanel.mainPanel.facilityContainer.heroSkillsButton);
 			HeroSkillPanel panel = Hud.heroPanel.heroSkillPanel;
 			Click(panel.GetComponentsInChildren<HeroSkillButton>().First(b => b.GetHeroSkillType() == HeroSkillType.troop_production_1).GetComponent<Button>());
 			MeltaTro.Data.Hero hero = game.Player.GetHero();
@@ -123,8 +122,7 @@ namespace Darkzone.Tests.Hero
 		[Fact]
 		public void APremiumPackIsGrantedOnlyWhenTheStoreTakesThePayment()
 		{
-			Hud.shopPanel.OnShopButtonClick();
-			game.RunUntil(() => false, 0.2);
+			Click(Hud.premiumCurrencyHUDPanel.GetComponent<Button>());
 			ShopPurchaseBaseComponent row = Hud.shopPanel.normalContainer.GetComponentsInChildren<ShopPurchaseBaseComponent>()
 				.First(r => r.productName.text == "SHARD PACK 1");
 			PurchaseFailureReason? failure = null;
@@ -187,9 +185,8 @@ namespace Darkzone.Tests.Hero
 		[Fact]
 		public void AnEnemyHeroOfLevel30IsExecutedForLootAndAYoungerOneCanOnlyBeReleased()
 		{
-			Hud.containmentPanel.Init();
-			ActivityManager.NewActivity(Hud.containmentPanel);
-			game.RunUntil(() => false, 0.2);
+			Missions.MissionsTests.TapPlot(StructureType.Containment, SlotButtonType.Harvest);
+			Assert.Same(Hud.containmentPanel, GameStart.ShownPanel());
 			Func<string, ComponentPanelCapturedHero> row = name => Hud.containmentPanel.scrollviewTransform
 				.GetComponentsInChildren<ComponentPanelCapturedHero>().FirstOrDefault(r => r.heroNameLabel.text.EndsWith(" " + name));
 			Func<long> prisoners = () => Server(p => new JsonData(p["cities"][0]["structures"].Cast<JsonData>()
@@ -217,8 +214,7 @@ namespace Darkzone.Tests.Hero
 		public void AChestShowsTheChancesOfItsContentsAndOpenedGivesOneOfThem()
 		{
 			ScrollElementShopLootBox chest = Assert.IsType<ScrollElementShopLootBox>(OpenStore(items => items.bundlesButton, "Bundle Crafting Loot"));
-			chest.OnChanceClick();
-			game.RunUntil(() => false, 0.2);
+			Click(chest.GetComponentsInChildren<Button>().First(b => b.name == "Chance Button"));
 			Assert.Equal(new[] { "Crafting Steel (75%)", "Crafting Scope (25%)" }, Hud.LootBoxPercentageInformationPanel.contentsList
 				.GetComponentsInChildren<RewardItemPanel>().Select(r => r.rewardText.text.Substring(r.rewardText.text.IndexOf("Crafting"))));
 
@@ -239,8 +235,7 @@ namespace Darkzone.Tests.Hero
 		[Fact]
 		public void ACombatBoostIsUsedFromTheBuffsWindowAndAnotherBoughtThere()
 		{
-			Hud.buffPanel.OnBuffButtonClick();
-			game.RunUntil(() => false, 0.2);
+			Click(Hud.GetCurrentHUD().buffsHUDPanel.GetComponent<Button>());
 			int rows = Hud.buffPanel.buffsTransform.GetComponentsInChildren<BuffScrollElement>().Length;
 			Click(Hud.buffPanel.moreBuffsButton);
 			BuffPurchaseScrollElement boost = Hud.buffPanel.buffPurchasePanel.scrollview.GetComponentsInChildren<BuffPurchaseScrollElement>()
@@ -251,7 +246,15 @@ namespace Darkzone.Tests.Hero
 
 			Assert.True(game.RunUntil(() => ServerItems("combat_attack_boost_12h") == 0));
 			Assert.Equal(0, game.Player.Inventory.Quantity("combat_attack_boost_12h"));
-			Assert.Contains(game.Player.GetBuffManager().GetBuffs(), b => b.Source == (int)BuffSourceType.Item);
+			// the server keeps the boost's buffs as the client has them, for the next load
+			Buff[] buffs = game.Player.GetBuffManager().GetBuffs().Where(b => b.Source == (int)BuffSourceType.Item).ToArray();
+			Assert.Contains(buffs, b => b.Subtype == "structure_attack_modifier");
+			lock (game.Server.State.Lock)
+			{
+				JsonData kept = game.Server.State.Player["buffs"];
+				Assert.Equal(buffs.Select(b => b.Subtype).OrderBy(b => b), kept.Cast<JsonData>().Select(b => (string)b["subtype"]).OrderBy(b => b));
+				Assert.All(kept.Cast<JsonData>(), b => Assert.InRange((long)b["expire_ts"] - buffs.First(c => c.Subtype == (string)b["subtype"]).ExpireTime, -2, 2));
+			}
 
 			// None left: the row offers to buy one.
 			Assert.True(boost.getButton.gameObject.activeSelf);
@@ -263,6 +266,7 @@ namespace Darkzone.Tests.Hero
 			Assert.Equal(premium - 50, ServerCurrency("currency1"));
 			Assert.True(boost.useButton.gameObject.activeSelf);
 
+			// the device's back key (BaseInputController) goes back to the buffs window
 			ActivityManager.Back();
 			game.RunUntil(() => false, 0.2);
 			Assert.True(Hud.buffPanel.buffsTransform.GetComponentsInChildren<BuffScrollElement>().Length > rows);
@@ -284,13 +288,22 @@ namespace Darkzone.Tests.Hero
 			Assert.Equal(0, game.Player.Inventory.Quantity("vip_points_150"));
 			Assert.Equal(premium - 20 + 10, Premium);
 			Assert.Equal(premium - 20 + 10, ServerCurrency("currency1"));
+
+			// the store closed, the HUD's VIP button opens the VIP window on the new level, after its first-time tutorial
+			Click(Hud.itemsPanel.itemsCategoryPanel.closeButton);
+			Click(Hud.GetCurrentHUD().vipHUDPanel.GetComponent<Button>());
+			TutorialBaseUIPanel tutorial = UIController.GetUIController().tutorialController.tutorial11VIPPanel;
+			Assert.Same(tutorial, GameStart.ShownPanel());
+			Click(tutorial.GetComponentsInChildren<Button>().First(b => b.name == "Close Button"));
+			Assert.Same(Hud.vipPanel, GameStart.ShownPanel());
+			Assert.Equal("1", Hud.vipPanel.vipLevel.text);
+			Assert.Equal("150", Hud.vipPanel.currentVipPoints.text);
 		}
 
 		[Fact]
 		public void ASaleShowsItsBundleFirstInTheShopAndLeavesItOnceBought()
 		{
-			Hud.shopPanel.OnShopButtonClick();
-			game.RunUntil(() => false, 0.2);
+			Click(Hud.premiumCurrencyHUDPanel.GetComponent<Button>());
 			ShopPurchaseBundleComponent bundle = Assert.IsType<ShopPurchaseBundleComponent>(
 				Hud.shopPanel.normalContainer.GetComponentsInChildren<ShopPurchaseBaseComponent>()[0]);
 			Assert.Equal("STARTER PACK", bundle.productName.text);

@@ -1,11 +1,11 @@
 using System.Linq;
-using System.Reflection;
 using BelsaNex.ClientUnity.Activity;
 using Darkzone.Tests.Start;
 using UI.Windows.ShardReactor;
 using GameServerStandIn;
 using LitJson;
 using MeltaTro.Data;
+using MeltaTro.Scene;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -14,9 +14,7 @@ using Xunit;
 namespace Darkzone.Tests.Missions
 {
 	/// <summary>
-	/// The game started for a player past the new-player tutorials, with an airstrip. The HUD's recommended-objective
-	/// banners that subscribed to the scene's init after the scene started get it (each unsubscribes once it has
-	/// it; requests/missions.md, to engine 03:13).
+	/// The game started for a player past the new-player tutorials, with an airstrip.
 	/// </summary>
 	public class MissionsGameFixture : GameStartFixture
 	{
@@ -27,16 +25,10 @@ namespace Darkzone.Tests.Missions
 				server.State.Player["tutorials"] = JsonMapper.ToObject("[{\"subtype\":\"1_build_hq\",\"step\":2},{\"subtype\":\"2_main_objective\",\"step\":3},"
 						+ "{\"subtype\":\"4_level_headquarters\",\"step\":6},{\"subtype\":\"5_resource_collection\",\"step\":2},"
 						+ "{\"subtype\":\"6_barracks_and_troop_production\",\"step\":4},{\"subtype\":\"8_research_lab_and_scouting_skill\",\"step\":3}]");
-				// an airstrip, whose hangar bay holds the carriers
+				// an airstrip on its plot, whose hangar bay holds the carriers
 				server.State.Player["cities"][0]["structures"].Add(JsonMapper.ToObject("{\"subtype\":\"airstrip\",\"uid\":3011,\"position\":0,\"level\":1}"));
+				server.State.Player["cities"][0]["slots"].Add(JsonMapper.ToObject("{\"subtype\":\"slot9\",\"quantity\":1}"));
 			}
-		}
-
-		public MissionsGameFixture()
-		{
-			System.Delegate sceneInit = (System.Delegate)typeof(GameSession).GetField("SceneInitEvent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Session);
-			foreach (System.Delegate handler in sceneInit.GetInvocationList().Where(h => h.Target is RecommendedMissionBase))
-				handler.DynamicInvoke(Session, System.EventArgs.Empty);
 		}
 	}
 
@@ -71,56 +63,69 @@ namespace Darkzone.Tests.Missions
 				return game.Server.State.Player["missions"].Cast<JsonData>().FirstOrDefault(m => (string)m["subtype"] == subtype);
 		}
 
-		private static void Prefab<T>(GameObject prefab) where T : Component
-		{
-			if (prefab.GetComponents<T>().Length == 0)
-				prefab.AddComponent<T>();
-		}
-
 		/// <summary>
-		/// The missions window as the HUD's missions button opens it (the scene has it closed), its rows' prefabs
-		/// holding their components.
+		/// The missions window opened from the HUD's missions button.
 		/// </summary>
 		private static MissionPanel OpenMissionPanel()
 		{
-			MissionPanel panel = Hud.missionPanel;
-			Prefab<ComponentPanelMissionDailyAlliance>(panel.dailyAllianceMissionComponent);
-			Prefab<ComponentMissionExpanded>(panel.missionObjectiveComponent);
-			panel.gameObject.SetActive(false);
-			panel.OnMissionButtonClick();
+			Tap(Hud.GetCurrentHUD().missionHUDPanel.GetComponent<Button>());
+			return Hud.missionPanel;
+		}
+
+		/// <summary>
+		/// Taps the plot of the player's highest structure of a type, then one of the plot panel's buttons.
+		/// </summary>
+		internal static void TapPlot(StructureType structure, SlotButtonType action)
+		{
+			SlotInstance plot = GameScene.Get().slotController.Get(Player.GetCurrentHome().GetHighestLevelStructureByBuildingType(structure));
+			CitySelectionController.GetSelectionController().selection.SetSelectedObject(plot.gameObject);
 			Host.Frame();
-			return panel;
+			Tap(Hud.GetCurrentHUD().plotPanel.GetButton(action));
+		}
+
+		internal static void Tap(Button button)
+		{
+			button.onClick.Invoke();
+			Host.Frame();
+		}
+
+		/// <summary>
+		/// A button that the scene holds under a screen, by its name.
+		/// </summary>
+		private static Button ButtonOf(Component screen, string name)
+		{
+			return screen.GetComponentsInChildren<Button>(true).First(b => b.name == name);
 		}
 
 		[Fact]
-		public void AnObjectivesRewardIsClaimedOnce()
+		public void AnObjectivesRewardIsClaimedOnceAndTheListMovesOnToItsNextLevel()
 		{
 			MissionPanel panel = OpenMissionPanel();
-			panel.dailyMissionsTabActive.GetComponent<Button>().onClick.Invoke();
-			panel.mainMissionsTabActive.GetComponent<Button>().onClick.Invoke();
-			Host.Frame();
-			ComponentMissionExpanded headquarters = panel.mainMissionsTransform.GetComponentsInChildren<ComponentMissionExpanded>(true)
-				.Single(r => r.GetObjective().Subtype == "objective_headquarters" && r.GetLevel() == 1);
-			Assert.Equal("Upgrade the Headquarters to level 1", headquarters.objectiveHeaderText.text);
-			Assert.True(headquarters.collectButton.gameObject.activeSelf);
-			long alloy = game.Player.CurrencySet.Quantity(CurrencyType.Alloy);
-			long serverAlloy = ServerCurrency("currency6");
+			Tap(panel.dailyMissionsTabActive.GetComponent<Button>());
+			Tap(panel.mainMissionsTabActive.GetComponent<Button>());
+			System.Func<ComponentMissionExpanded> barracks = () => panel.mainMissionsTransform.GetComponentsInChildren<ComponentMissionExpanded>()
+				.Single(r => r.GetObjective().Subtype == "objective_barracks");
+			Assert.Equal("Build Barracks level 1", barracks().objectiveHeaderText.text);
+			Assert.True(barracks().collectButton.gameObject.activeSelf);
+			long food = game.Player.CurrencySet.Quantity(CurrencyType.Food);
+			long serverFood = ServerCurrency("currency4");
 
-			headquarters.collectButton.onClick.Invoke();
-			Assert.True(game.RunUntil(() => ServerObjectiveLevel("objective_headquarters") == 1));
-			Assert.Equal(1, game.Player.GetObjective("objective_headquarters").Level);
-			Assert.Equal(alloy + 100, game.Player.CurrencySet.Quantity(CurrencyType.Alloy));
-			Assert.Equal(serverAlloy + 100, ServerCurrency("currency6"));
+			Tap(barracks().collectButton);
+			Assert.True(game.RunUntil(() => ServerObjectiveLevel("objective_barracks") == 1));
+			Assert.Equal(1, game.Player.GetObjective("objective_barracks").Level);
+			Assert.Equal(food + 150, game.Player.CurrencySet.Quantity(CurrencyType.Food));
+			Assert.Equal(serverFood + 150, ServerCurrency("currency4"));
 
 			// the list moves on to the next level, not yet reached; a late second claim of the same level is refused
 			// before it reaches the server
-			Assert.DoesNotContain(panel.mainMissionsTransform.GetComponentsInChildren<ComponentMissionExpanded>(true),
-				r => r.gameObject.activeSelf && r.GetObjective().Subtype == "objective_headquarters" && r.GetLevel() == 1);
-			Assert.False(new ObjectiveCollectTask("objective_headquarters", 1).Execute());
+			Assert.Equal(2, barracks().GetLevel());
+			Assert.Equal("Build Barracks level 2", barracks().objectiveHeaderText.text);
+			Assert.False(barracks().collectButton.gameObject.activeSelf);
+			Assert.False(new ObjectiveCollectTask("objective_barracks", 1).Execute());
 			game.RunUntil(() => false, 0.5);
-			Assert.Equal(1, game.Player.GetObjective("objective_headquarters").Level);
-			Assert.Equal(alloy + 100, game.Player.CurrencySet.Quantity(CurrencyType.Alloy));
-			Assert.Equal(serverAlloy + 100, ServerCurrency("currency6"));
+			Assert.Equal(1, ServerObjectiveLevel("objective_barracks"));
+			Assert.Equal(food + 150, game.Player.CurrencySet.Quantity(CurrencyType.Food));
+			Assert.Equal(serverFood + 150, ServerCurrency("currency4"));
 		}
 
 		private JsonData ServerContribution(long challenge)
@@ -133,10 +138,7 @@ namespace Darkzone.Tests.Missions
 		public void AnEndedChallengesStandingAndRankingsShowAndItsRewardsAreCollectedOnce()
 		{
 			ChallengePanel window = Hud.challengePanel;
-			Prefab<ComponentPanelPastChallenge>(window.pastChallengePanel.challengePrefab);
-			window.gameObject.SetActive(false);
-			window.OpenChallengePanel();
-			Host.Frame();
+			Tap(Hud.eventsHudPanel.GetComponent<Button>());
 			window.pastChallengesButton.GetButton().onClick.Invoke();
 
 			ComponentPanelPastChallenge past = window.pastChallengePanel.challengesScrollView.GetComponentsInChildren<ComponentPanelPastChallenge>(true).Single();
@@ -145,7 +147,6 @@ namespace Darkzone.Tests.Missions
 			Assert.Equal("1 Rewards to Collect!", window.pastChallengePanel.previousChallengeInformation.text);
 			Assert.True(past.claimReward.gameObject.activeSelf);
 
-			past.rankingListHolder.SetActive(false);
 			past.smallLeaderboard.onClick.Invoke();
 			Assert.True(game.RunUntil(past.IsLeaderboardPopulated));
 			Assert.Equal(new[] { "Raider", "Commander", "Nomad" },
@@ -161,7 +162,7 @@ namespace Darkzone.Tests.Missions
 			ChallengeRewardPanel rewardPanel = Hud.challengeRewardPanel;
 			Assert.True(rewardPanel.isActiveAndEnabled);
 			Assert.Equal("2", rewardPanel.positionValue.text);
-			rewardPanel.CollectRewardsButton();
+			Tap(ButtonOf(rewardPanel, "Collect Button"));
 			Assert.False(rewardPanel.isActiveAndEnabled);
 			Assert.Equal(shards + 40, game.Player.CurrencySet.Quantity(CurrencyType.Shards));
 
@@ -219,11 +220,8 @@ namespace Darkzone.Tests.Missions
 		[Fact]
 		public void ADronesFinishedMissionIsCollectedAndANewOneStarted()
 		{
-			SlotSelectionPanel plot = Hud.GetCurrentHUD().plotPanel;
 			DroneDeploymentPanel panel = Hud.droneDeploymentPanel;
-			panel.gameObject.SetActive(false);
-			plot.ShowPanel(plot.DroneFromHighest);
-			Host.Frame();
+			TapPlot(StructureType.SatelliteUplink, SlotButtonType.Scan);
 			Assert.True(panel.missionResultPanel.activeSelf);
 			Structure uplink = game.Player.GetHome().GetHighestLevelStructureByBuildingType(StructureType.SatelliteUplink);
 			long food = game.Player.CurrencySet.Quantity(CurrencyType.Food);
@@ -249,11 +247,9 @@ namespace Darkzone.Tests.Missions
 		public void TheNewsOpensFromTheSettingsWithItsArticles()
 		{
 			NewsPanel news = Hud.newsPanel;
-			Prefab<NewsArticleComponent>(news.newsItemPrefab);
-			Prefab<NewsPipComponent>(news.pipPrefab);
-			news.gameObject.SetActive(false);
-			Hud.settingsPanel.NewsButton();
-			Host.Frame();
+			// the settings window as the HUD's settings button opens it (that button is the HUD's part of the scene)
+			ActivityManager.NewActivity(Hud.settingsPanel);
+			Tap(ButtonOf(Hud.settingsPanel, "News Button"));
 
 			Assert.Equal(news, GameStart.ShownPanel());
 			NewsArticleComponent article = news.scrollview.GetComponentsInChildren<NewsArticleComponent>(true).Single();
@@ -262,9 +258,9 @@ namespace Darkzone.Tests.Missions
 				article.scrollview.GetComponentsInChildren<NewsArticleSectionComponent>(true).Select(s => s.header.text));
 			// past the last article the news stays where it is
 			float position = news.scrollRect.horizontalNormalizedPosition;
-			news.CycleNewsRight();
+			Tap(ButtonOf(news, "Next Button"));
 			Assert.Equal(position, news.scrollRect.horizontalNormalizedPosition);
-			news.ClosePanel();
+			Tap(ButtonOf(news, "Close Button"));
 			Assert.NotEqual(news, GameStart.ShownPanel());
 		}
 
@@ -278,18 +274,10 @@ namespace Darkzone.Tests.Missions
 		public void ACarriersClassIsChangedWithTheItemAndTheCarrierUpgraded()
 		{
 			HangerBayPanel hangar = Hud.hangarBayPanel;
-			Prefab<ComponentPanelDropship>(hangar.scrollComponent);
-			Prefab<CurrencyRequirementPanel>(hangar.upgradePanel.currencyCostComponent);
-			Prefab<HangarDropshipStatPanel>(hangar.upgradePanel.statPrefab);
-			hangar.changeClassPanel.alternateClassPanels = new[] { "ClassOption1", "ClassOption2" }
-				.Select(n => Host.CreateSceneObject(n, typeof(HangarClassOptionPanel))).ToArray();
-			foreach (Component window in new Component[] { hangar, hangar.changeClassPanel, hangar.upgradePanel })
-				window.gameObject.SetActive(false);
-			SlotSelectionPanel plot = Hud.GetCurrentHUD().plotPanel;
-			plot.ShowPanel(plot.HangarbayByHighest);
-			Host.Frame();
+			TapPlot(StructureType.Airstrip, SlotButtonType.Hangarbay);
 			Assert.Equal(hangar, GameStart.ShownPanel());
 			Carrier carrier = game.Player.GetMarchCarriers()[0];
+			Assert.Equal("+0%", hangar.stat1ValueText.text);
 
 			// the class changed with the one change item held
 			hangar.changeClassButton.onClick.Invoke();
@@ -300,11 +288,12 @@ namespace Darkzone.Tests.Missions
 			Assert.Equal("speed", carrier.Subtype);
 			Assert.Equal(0, game.Player.Inventory.Quantity("carrier_change"));
 			Assert.Equal(hangar, GameStart.ShownPanel());
+			Assert.Equal("+10%", hangar.stat1ValueText.text);
 			// without another item the change is offered for premium currency only
 			hangar.changeClassButton.onClick.Invoke();
 			Assert.False(hangar.changeClassPanel.useButton.gameObject.activeSelf);
 			Assert.True(hangar.changeClassPanel.buyAndUseButton.gameObject.activeSelf);
-			hangar.changeClassPanel.OnBackButtonClick();
+			Tap(ButtonOf(hangar.changeClassPanel, "Back Button"));
 
 			long alloy = game.Player.CurrencySet.Quantity(CurrencyType.Alloy);
 			hangar.upgradeButton.onClick.Invoke();
@@ -341,13 +330,13 @@ namespace Darkzone.Tests.Missions
 			long alloy = game.Player.CurrencySet.Quantity(CurrencyType.Alloy);
 
 			// no video to watch: the player is told, and the reward stays single
-			panel.OnWatchVideo();
+			panel.watchVideoButton.onClick.Invoke();
 			MeltaTro.UI.NotificationBox box = null;
 			Assert.True(game.RunUntil(() => (box = GameStart.ShownPanel() as MeltaTro.UI.NotificationBox) != null));
 			box.closeButton.onClick.Invoke();
 			Assert.True(game.RunUntil(() => GameStart.ShownPanel() == panel));
 
-			panel.OnCollectClick();
+			panel.collectButton.onClick.Invoke();
 			Assert.True(game.RunUntil(() => ServerLong(p => p["last_daily_reward_ts"]) > 0));
 			Assert.Equal(alloy + 200, game.Player.CurrencySet.Quantity(CurrencyType.Alloy));
 			Assert.NotEqual(panel, GameStart.ShownPanel());
@@ -363,7 +352,7 @@ namespace Darkzone.Tests.Missions
 	}
 
 	/// <summary>
-	/// The missions' game for a player whose account is linked to the social platform.
+	/// The missions' game for a player whose account is linked to the social platform, with a shard condenser.
 	/// </summary>
 	public class ShardReactorGameFixture : MissionsGameFixture
 	{
@@ -371,7 +360,11 @@ namespace Darkzone.Tests.Missions
 		{
 			base.Arrange(server);
 			lock (server.State.Lock)
+			{
 				server.State.Player["facebook_id"] = "fb-commander";
+				server.State.Player["cities"][0]["structures"].Add(JsonMapper.ToObject("{\"subtype\":\"shardcondenser\",\"uid\":3012,\"position\":0,\"level\":1}"));
+				server.State.Player["cities"][0]["slots"].Add(JsonMapper.ToObject("{\"subtype\":\"slot13\",\"quantity\":1}"));
+			}
 		}
 	}
 
@@ -406,16 +399,12 @@ namespace Darkzone.Tests.Missions
 				MainHUDPanel hud = UIController.GetUIController().mainHudPanel;
 				ShardCondenserPanel reactor = hud.shardReactorMainPanel;
 				ShardReactorLoadingPanel loading = hud.shardReactorLoadingPanel;
-				if (reactor.friendPrefab.GetComponents<ShardCondenserFriendElement>().Length == 0)
-					reactor.friendPrefab.AddComponent<ShardCondenserFriendElement>();
-				reactor.gameObject.SetActive(false);
-				loading.gameObject.SetActive(false);
 
 				// the shard condenser plot's action, signed out of the social platform and its sign-in refused: the
 				// player may retry
 				Facebook.Unity.FB.LogOut();
 				System.Environment.SetEnvironmentVariable(LocalUserSetting, null);
-				ActivityManager.Show(loading);
+				MissionsTests.TapPlot(StructureType.ShardCondenser, SlotButtonType.Condenser);
 				game.RunUntil(() => false, 0.5);
 				Assert.Equal(loading, GameStart.ShownPanel());
 				Assert.True(loading.retryButton.gameObject.activeSelf);
