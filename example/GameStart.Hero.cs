@@ -23,7 +23,6 @@ public static partial class GameStart
 	{
 		MainHUDPanel hud = scene.uiController.mainHudPanel;
 		AddHeroHudButtons(scene.uiController);
-		AddHeroPlotButtons(hud);
 		AddHeroWindow(hud.heroPanel);
 		AddItemScreens(hud.itemsPanel.itemsCategoryPanel);
 		AddMissionScreens(hud);
@@ -50,29 +49,6 @@ public static partial class GameStart
 		UnityEventTools.AddPersistentListener(hud.eventsHudPanel.GetComponent<Button>().onClick, hud.challengePanel.OpenChallengePanel);
 		TutorialBaseUIPanel vipTutorial = ui.tutorialController.tutorial11VIPPanel;
 		AddHeroButton(vipTutorial, "Close Button", vipTutorial.OnCloseOrBackClick);
-	}
-
-	/// <summary>
-	/// The plot panel's action buttons, one for each action (the uplink's scan, the airstrip's hangar bay,
-	/// the containment's prisoners and the shard condenser's reactor open these screens), in both layouts,
-	/// unless the city's part of the scene has placed them; the panel is hidden until a plot is tapped.
-	/// </summary>
-	private static void AddHeroPlotButtons(MainHUDPanel hud)
-	{
-		foreach (PlatformSpecificHUD layout in new[] { hud.standaloneHUD, hud.mobileHUD })
-		{
-			if (layout.plotPanel.GetComponentsInChildren<SlotButtonIdentifier>(true).Length > 0)
-			{
-				continue;
-			}
-			layout.plotPanel.gameObject.SetActive(false);
-			foreach (SlotButtonType type in Enum.GetValues(typeof(SlotButtonType)))
-			{
-				GameObject button = Host.CreateSceneObject(type + " Button", typeof(Button), typeof(SlotButtonIdentifier));
-				button.GetComponent<SlotButtonIdentifier>().buttonType = type;
-				button.transform.SetParent(layout.plotPanel.transform);
-			}
-		}
 	}
 
 	/// <summary>

@@ -247,8 +247,7 @@ namespace Darkzone.Tests.Missions
 		public void TheNewsOpensFromTheSettingsWithItsArticles()
 		{
 			NewsPanel news = Hud.newsPanel;
-			// the settings window as the HUD's settings button opens it (that button is the HUD's part of the scene)
-			ActivityManager.NewActivity(Hud.settingsPanel);
+			Account.AccountTests.OpenSettings();
 			Tap(ButtonOf(Hud.settingsPanel, "News Button"));
 
 			Assert.Equal(news, GameStart.ShownPanel());

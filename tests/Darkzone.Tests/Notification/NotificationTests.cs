@@ -269,9 +269,7 @@ namespace Darkzone.Tests.Notification
 		[Fact]
 		public void APushPreferenceSwitchedInTheSettingsIsSaved()
 		{
-			// The HUD's settings button opens the settings as a new activity (as the keybinding screens do).
-			SettingsPanel settings = Hud.settingsPanel;
-			ActivityManager.NewActivity(settings, false);
+			SettingsPanel settings = Account.AccountTests.OpenSettings();
 			game.RunUntil(() => false, 0.2);
 			Click(settings.notificationsTab.GetButton());
 			PushPreference radarAlert = settings.pushPreferenceContainer.GetComponentsInChildren<PushPreference>()
