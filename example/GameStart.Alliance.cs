@@ -3,7 +3,6 @@
 // rankings' rows), the serialized values the screens read.
 using MeltaTro.Data;
 using MeltaTro.Scene;
-using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -11,7 +10,7 @@ using UnityEngine.UI;
 public static partial class GameStart
 {
 	/// <summary>
-	/// The alliance screens: each HUD layout's alliance button (it opens the alliance windows), whose help
+	/// The alliance screens: the mobile HUD's (the layout the game uses) alliance button (it opens the alliance windows), whose help
 	/// allies panel (a member sees it) is the HUD's help button; the alliance list's search button, the
 	/// bulletin board's save button; the members' refresh rate; a member's profile with its home realm on a
 	/// row of its own; the pact row's view and remove buttons; the alliance hub beside the alliance
@@ -22,18 +21,16 @@ public static partial class GameStart
 		UIController ui = scene.uiController;
 		AllianceRecommendedPanel recommended = ui.allianceRecommendPanel;
 		AllianceHelpPanel help = ui.mainHudPanel.allianceHelpPanel;
-		foreach (PlatformSpecificHUD layout in new[] { ui.mainHudPanel.standaloneHUD, ui.mainHudPanel.mobileHUD })
-		{
-			layout.allianceHUDPanel.gameObject.AddComponent<Button>().onClick.AddListener(recommended.OnAllianceButtonClick);
-			layout.allianceHUDPanel.helpAlliesPanel = layout.allianceHelpPanel.gameObject;
-		}
-		help.gameObject.AddComponent<Button>().onClick.AddListener(help.OnHelpClicked);
-		recommended.searchButton.onClick.AddListener(recommended.OnSearchButtonClick);
+		PlatformSpecificHUD layout = ui.mainHudPanel.mobileHUD;
+		Wire(layout.allianceHUDPanel.gameObject.AddComponent<Button>(), recommended.OnAllianceButtonClick);
+		layout.allianceHUDPanel.helpAlliesPanel = layout.allianceHelpPanel.gameObject;
+		Wire(help.gameObject.AddComponent<Button>(), help.OnHelpClicked);
+		Wire(recommended.searchButton, recommended.OnSearchButtonClick);
 
 		AllianceInformationPanel information = recommended.allianceInformationPanelScript;
 		information.updateRateMinutes = 5;
 		AllianceEditBulletinBoardPanel bulletin = information.allianceEditBulletinBoardPanel;
-		AddButton(bulletin.transform, "Save Button").onClick.AddListener(bulletin.OnSaveClick);
+		AddButton(bulletin.gameObject, "Save Button", bulletin.OnSaveClick);
 
 		PlayerProfileCompact profile = ui.playerProfileCompact;
 		GameObject homeRealmRow = new GameObject("Home Realm Row");
@@ -41,8 +38,8 @@ public static partial class GameStart
 		profile.homeRealmName.transform.SetParent(homeRealmRow.transform, false);
 
 		ScrollElementAllianceNap pact = ui.mainHudPanel.allianceNapPanel.scrollElementPrefab.GetComponent<ScrollElementAllianceNap>();
-		UnityEventTools.AddPersistentListener(pact.viewButton.onClick, pact.OnViewAllianceClick);
-		UnityEventTools.AddPersistentListener(pact.removeButton.onClick, pact.OnRemoveAllianceClick);
+		Wire(pact.viewButton, pact.OnViewAllianceClick);
+		Wire(pact.removeButton, pact.OnRemoveAllianceClick);
 
 		// The hub's fields take the scene's alliance windows as it is made (the information, log, store and
 		// caches windows).
@@ -59,15 +56,8 @@ public static partial class GameStart
 	private static void AddRankingsViews(MainHUDPanel hud)
 	{
 		LeaderboardRankPlayer player = hud.rankingsPanel.spawnablePlayerComponent.GetComponent<LeaderboardRankPlayer>();
-		UnityEventTools.AddPersistentListener(player.gameObject.AddComponent<Button>().onClick, player.OnViewPlayerButtonPress);
+		Wire(player.gameObject.AddComponent<Button>(), player.OnViewPlayerButtonPress);
 		LeaderboardRankAlliance alliance = hud.rankingsPanel.spawnableAllianceComponent.GetComponent<LeaderboardRankAlliance>();
-		UnityEventTools.AddPersistentListener(alliance.gameObject.AddComponent<Button>().onClick, alliance.OnViewAllianceButtonPress);
-	}
-
-	private static Button AddButton(Transform parent, string name)
-	{
-		GameObject button = new GameObject(name);
-		button.transform.SetParent(parent, false);
-		return button.AddComponent<Button>();
+		Wire(alliance.gameObject.AddComponent<Button>(), alliance.OnViewAllianceButtonPress);
 	}
 }

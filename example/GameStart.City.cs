@@ -3,9 +3,7 @@ using System;
 using BelsaNex.ClientUnity.Data;
 using MeltaTro.Data;
 using MeltaTro.Scene;
-using UnityEditor.Events;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 
@@ -19,24 +17,13 @@ public static partial class GameStart
 	static partial void AddCityScreens(GameScene scene)
 	{
 		UIController ui = scene.uiController;
-		AddPlotButtons(ui.mainHudPanel.standaloneHUD.plotPanel);
 		AddPlotButtons(ui.mainHudPanel.mobileHUD.plotPanel);
 		ui.baseConfirmPanel.complexRequirementStructurePrefab = Prefab<ComplexStructureRequirementPanel>().gameObject;
 		ui.baseConfirmPanel.complexRequirementResearchPrefab = Prefab<ComplexResearchRequirementPanel>().gameObject;
 		AddResearchTrees(ui.researchOverviewPanel);
 		AddUnitScreens(ui.mainHudPanel);
-		AddCloseButton(ui.tutorialController.tutorial1WelcomeAPanel, ui.tutorialController.tutorial1WelcomeAPanel.OnCloseOrBackClick);
-		AddCloseButton(ui.tutorialController.tutorial1WelcomeBPanel, ui.tutorialController.tutorial1WelcomeBPanel.OnCloseOrBackClick);
-	}
-
-	/// <summary>
-	/// A panel's close button, wired to its close handler.
-	/// </summary>
-	private static void AddCloseButton(Component panel, UnityAction close)
-	{
-		Button button = Host.CreateSceneObject("Close Button", typeof(Button)).GetComponent<Button>();
-		button.transform.SetParent(panel.transform);
-		UnityEventTools.AddPersistentListener(button.onClick, close);
+		AddButton(ui.tutorialController.tutorial1WelcomeAPanel.gameObject, "Close Button", ui.tutorialController.tutorial1WelcomeAPanel.OnCloseOrBackClick);
+		AddButton(ui.tutorialController.tutorial1WelcomeBPanel.gameObject, "Close Button", ui.tutorialController.tutorial1WelcomeBPanel.OnCloseOrBackClick);
 	}
 
 	/// <summary>
@@ -91,7 +78,7 @@ public static partial class GameStart
 		ComponentPanelDonatedTroopHeader station = Prefab<ComponentPanelDonatedTroopHeader>();
 		if (station.recallButton.onClick.GetPersistentEventCount() == 0)
 		{
-			UnityEventTools.AddPersistentListener(station.recallButton.onClick, station.RecallTroops);
+			Wire(station.recallButton, station.RecallTroops);
 		}
 		hud.reinforcementsPanel.spawnHeaderDonatePrefab = station.gameObject;
 	}

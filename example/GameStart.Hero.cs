@@ -8,9 +8,7 @@ using MeltaTro.Data;
 using MeltaTro.Scene;
 using MeltaTro.UI;
 using UI.Windows.ShardReactor;
-using UnityEditor.Events;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 
@@ -29,7 +27,7 @@ public static partial class GameStart
 	}
 
 	/// <summary>
-	/// The HUD's buttons of these screens, in both layouts: the hero, items, VIP, buffs and missions
+	/// The HUD's buttons of these screens, in the mobile layout (the one the game uses): the hero, items, VIP, buffs and missions
 	/// buttons; and the premium currency (the shop) and the event strip (the challenges). The items
 	/// button opens the item store as a new activity, as the inventory's shop button does. The VIP
 	/// window's first-time tutorial panel has its close button.
@@ -37,18 +35,16 @@ public static partial class GameStart
 	private static void AddHeroHudButtons(UIController ui)
 	{
 		MainHUDPanel hud = ui.mainHudPanel;
-		foreach (PlatformSpecificHUD layout in new[] { hud.standaloneHUD, hud.mobileHUD })
-		{
-			UnityEventTools.AddPersistentListener(layout.heroHUDPanel.GetComponent<Button>().onClick, hud.heroPanel.OnHeroButtonClick);
-			layout.itemsHUDPanel.itemsButton.onClick.AddListener(() => ActivityManager.NewActivity(hud.itemsPanel));
-			UnityEventTools.AddPersistentListener(layout.vipHUDPanel.GetComponent<Button>().onClick, hud.vipPanel.OnVipButtonClick);
-			UnityEventTools.AddPersistentListener(layout.buffsHUDPanel.GetComponent<Button>().onClick, hud.buffPanel.OnBuffButtonClick);
-			UnityEventTools.AddPersistentListener(layout.missionHUDPanel.GetComponent<Button>().onClick, hud.missionPanel.OnMissionButtonClick);
-		}
-		UnityEventTools.AddPersistentListener(hud.premiumCurrencyHUDPanel.GetComponent<Button>().onClick, hud.shopPanel.OnShopButtonClick);
-		UnityEventTools.AddPersistentListener(hud.eventsHudPanel.GetComponent<Button>().onClick, hud.challengePanel.OpenChallengePanel);
+		PlatformSpecificHUD layout = hud.mobileHUD;
+		Wire(layout.heroHUDPanel.GetComponent<Button>(), hud.heroPanel.OnHeroButtonClick);
+		layout.itemsHUDPanel.itemsButton.onClick.AddListener(() => ActivityManager.NewActivity(hud.itemsPanel));
+		Wire(layout.vipHUDPanel.GetComponent<Button>(), hud.vipPanel.OnVipButtonClick);
+		Wire(layout.buffsHUDPanel.GetComponent<Button>(), hud.buffPanel.OnBuffButtonClick);
+		Wire(layout.missionHUDPanel.GetComponent<Button>(), hud.missionPanel.OnMissionButtonClick);
+		Wire(hud.premiumCurrencyHUDPanel.GetComponent<Button>(), hud.shopPanel.OnShopButtonClick);
+		Wire(hud.eventsHudPanel.GetComponent<Button>(), hud.challengePanel.OpenChallengePanel);
 		TutorialBaseUIPanel vipTutorial = ui.tutorialController.tutorial11VIPPanel;
-		AddHeroButton(vipTutorial, "Close Button", vipTutorial.OnCloseOrBackClick);
+		AddButton(vipTutorial.gameObject, "Close Button", vipTutorial.OnCloseOrBackClick);
 	}
 
 	/// <summary>
@@ -58,12 +54,12 @@ public static partial class GameStart
 	/// </summary>
 	private static void AddHeroWindow(HeroPanel heroPanel)
 	{
-		UnityEventTools.AddPersistentListener(heroPanel.overviewPanel.heroEditButton.onClick, heroPanel.OnEditButton);
-		UnityEventTools.AddPersistentListener(heroPanel.mainPanel.addheroXPButton.onClick, heroPanel.AddXPButton);
-		UnityEventTools.AddPersistentListener(heroPanel.mainPanel.addHeroEnergyButton.onClick, heroPanel.AddEnergyButton);
-		UnityEventTools.AddPersistentListener(heroPanel.mainPanel.facilityContainer.heroSkillsButton.onClick, heroPanel.HeroSkillsOnClick);
-		UnityEventTools.AddPersistentListener(heroPanel.mainPanel.facilityContainer.invaderSkillsButton.onClick, heroPanel.InvaderSkillsOnClick);
-		UnityEventTools.AddPersistentListener(heroPanel.mainPanel.hospitalContainer.revivalTimeBoostButton.onClick, heroPanel.OnHeroReviveSpeedUpClick);
+		Wire(heroPanel.overviewPanel.heroEditButton, heroPanel.OnEditButton);
+		Wire(heroPanel.mainPanel.addheroXPButton, heroPanel.AddXPButton);
+		Wire(heroPanel.mainPanel.addHeroEnergyButton, heroPanel.AddEnergyButton);
+		Wire(heroPanel.mainPanel.facilityContainer.heroSkillsButton, heroPanel.HeroSkillsOnClick);
+		Wire(heroPanel.mainPanel.facilityContainer.invaderSkillsButton, heroPanel.InvaderSkillsOnClick);
+		Wire(heroPanel.mainPanel.hospitalContainer.revivalTimeBoostButton, heroPanel.OnHeroReviveSpeedUpClick);
 
 		foreach (HeroSkillType type in Enum.GetValues(typeof(HeroSkillType)))
 		{
@@ -87,7 +83,7 @@ public static partial class GameStart
 	private static void AddItemScreens(ItemsCategoryPanel store)
 	{
 		ScrollElementShopLootBox chest = store.scrollingLootBoxComponent.GetComponent<ScrollElementShopLootBox>();
-		AddHeroButton(chest, "Chance Button", chest.OnChanceClick);
+		AddButton(chest.gameObject, "Chance Button", chest.OnChanceClick);
 
 		InventoryPanel inventory = store.inventoryPanelScript;
 		InventoryCategoryPanel tabs = Host.CreateSceneObject("InventoryCategoryPanel", typeof(InventoryCategoryPanel)).GetComponent<InventoryCategoryPanel>();
@@ -126,24 +122,14 @@ public static partial class GameStart
 		hud.hangarBayPanel.upgradePanel.statPrefab.GetComponent<HangarDropshipStatPanel>();
 		hud.shardReactorMainPanel.friendPrefab.GetComponent<ShardCondenserFriendElement>();
 
-		AddHeroButton(hud.challengeRewardPanel, "Collect Button", hud.challengeRewardPanel.CollectRewardsButton);
-		AddHeroButton(hud.newsPanel, "Next Button", hud.newsPanel.CycleNewsRight);
-		AddHeroButton(hud.newsPanel, "Previous Button", hud.newsPanel.CycleNewsLeft);
-		AddHeroButton(hud.newsPanel, "Close Button", hud.newsPanel.ClosePanel);
-		AddHeroButton(hud.settingsPanel.generalPanel.transform, "News Button", hud.settingsPanel.NewsButton);
-		UnityEventTools.AddPersistentListener(hud.dailyRewardPanel.collectButton.onClick, hud.dailyRewardPanel.OnCollectClick);
-		UnityEventTools.AddPersistentListener(hud.dailyRewardPanel.noThanksButton.onClick, hud.dailyRewardPanel.OnCollectClick);
-		UnityEventTools.AddPersistentListener(hud.dailyRewardPanel.watchVideoButton.onClick, hud.dailyRewardPanel.OnWatchVideo);
-		AddHeroButton(hud.hangarBayPanel.changeClassPanel, "Back Button", hud.hangarBayPanel.changeClassPanel.OnBackButtonClick);
-	}
-
-	/// <summary>
-	/// A button that the scene holds under a screen or row, wired to its handler.
-	/// </summary>
-	private static void AddHeroButton(Component screen, string name, UnityAction onClick)
-	{
-		Button button = Host.CreateSceneObject(name, typeof(Button)).GetComponent<Button>();
-		UnityEventTools.AddPersistentListener(button.onClick, onClick);
-		button.transform.SetParent(screen.transform);
+		AddButton(hud.challengeRewardPanel.gameObject, "Collect Button", hud.challengeRewardPanel.CollectRewardsButton);
+		AddButton(hud.newsPanel.gameObject, "Next Button", hud.newsPanel.CycleNewsRight);
+		AddButton(hud.newsPanel.gameObject, "Previous Button", hud.newsPanel.CycleNewsLeft);
+		AddButton(hud.newsPanel.gameObject, "Close Button", hud.newsPanel.ClosePanel);
+		AddButton(hud.settingsPanel.generalPanel, "News Button", hud.settingsPanel.NewsButton);
+		Wire(hud.dailyRewardPanel.collectButton, hud.dailyRewardPanel.OnCollectClick);
+		Wire(hud.dailyRewardPanel.noThanksButton, hud.dailyRewardPanel.OnCollectClick);
+		Wire(hud.dailyRewardPanel.watchVideoButton, hud.dailyRewardPanel.OnWatchVideo);
+		AddButton(hud.hangarBayPanel.changeClassPanel.gameObject, "Back Button", hud.hangarBayPanel.changeClassPanel.OnBackButtonClick);
 	}
 }

@@ -1,37 +1,30 @@
 // The game scene's data for the HUD, the chat, the settings, the account screens and the debug menu, as
 // the scene file holds it (GameStart.cs calls AddHudScreens).
-using System.Linq;
 using Assets.Scripts.UI.Debugging;
 using BelsaNex.ONE;
 using MeltaTro.Scene;
 using UI.Windows.Chat_Conversation;
 using UI.Windows.Chat_Message;
-using UnityEditor.Events;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 
 public static partial class GameStart
 {
 	/// <summary>
-	/// The HUD's parts: the settings button of both layouts (the wiring may give them one), the mobile
-	/// layout's chat, the video reward button, the settings screen and the account screens, the debug menu's
-	/// launcher (a developer build's scene holds it) and the particle controller that the city camera's zoom
-	/// drives.
+	/// The HUD's parts: the mobile layout's (the one the game uses) settings button and chat, the video
+	/// reward button, the settings screen and the account screens, the debug menu's launcher (a developer
+	/// build's scene holds it) and the particle controller that the city camera's zoom drives.
 	/// </summary>
 	static partial void AddHudScreens(GameScene scene)
 	{
 		MainHUDPanel hud = scene.uiController.mainHudPanel;
-		foreach (Button settingsButton in new[] { hud.standaloneHUD, hud.mobileHUD }.Select(layout => layout.settingsHUDPanel.GetComponent<Button>()).Distinct())
-		{
-			WireHudButton(settingsButton, hud.settingsPanel.OnSettingsButtonClick);
-		}
+		Wire(hud.mobileHUD.settingsHUDPanel.GetComponent<Button>(), hud.settingsPanel.OnSettingsButtonClick);
 		AddMobileChat(hud.mobileHUD.chatPanel, hud.standaloneHUD.chatPanel.chatPanelExpanded.messageRoomPanel);
 
 		VideoRewardHUDPanel videoReward = Host.CreateSceneObject("VideoRewardHUDPanel", typeof(VideoRewardHUDPanel)).GetComponent<VideoRewardHUDPanel>();
 		videoReward.transform.SetParent(hud.transform);
-		WireHudButton(videoReward.videoReward.GetComponent<Button>(), videoReward.OnClickReward);
+		Wire(videoReward.videoReward.GetComponent<Button>(), videoReward.OnClickReward);
 
 		AddSettings(scene.uiController);
 		AddDebugMenu();
@@ -90,16 +83,16 @@ public static partial class GameStart
 	{
 		MainHUDPanel hud = ui.mainHudPanel;
 		SettingsPanel settings = hud.settingsPanel;
-		AddHudButton(settings.accountPanel, "Rename", settings.viewRenamePanelButton);
-		AddHudButton(settings.accountPanel, "Profile", settings.ViewProfileButton);
-		AddHudButton(settings.accountPanel, "Blocked Players", settings.OnOpenBlockList);
-		AddHudButton(settings.generalPanel, "Contact Support", settings.OnContactSupport);
-		WireHudButton(settings.supportPanel.submitButton, settings.supportPanel.Send);
-		WireHudButton(settings.mailingListButton, settings.OnOpenMailingList);
+		AddButton(settings.accountPanel, "Rename", settings.viewRenamePanelButton);
+		AddButton(settings.accountPanel, "Profile", settings.ViewProfileButton);
+		AddButton(settings.accountPanel, "Blocked Players", settings.OnOpenBlockList);
+		AddButton(settings.generalPanel, "Contact Support", settings.OnContactSupport);
+		Wire(settings.supportPanel.submitButton, settings.supportPanel.Send);
+		Wire(settings.mailingListButton, settings.OnOpenMailingList);
 		settings.languagePanel.GetComponent<LanguagePanel>();
 
 		SwitchAccountPanel switchAccount = hud.switchAccountPanel;
-		WireHudButton(switchAccount.useButton, switchAccount.OnLinkButton);
+		Wire(switchAccount.useButton, switchAccount.OnLinkButton);
 		foreach (BaseLinkAccountComponent link in new BaseLinkAccountComponent[] {
 			Host.CreateSceneObject("FacebookMobileLinkAccountComponent", typeof(FacebookMobileLinkAccountComponent)).GetComponent<FacebookMobileLinkAccountComponent>(),
 			switchAccount.facebookStandaloneLinkAccountComponent, switchAccount.googlePlayMobileLinkAccountComponent,
@@ -107,8 +100,8 @@ public static partial class GameStart
 			Host.CreateSceneObject("LoginWithAmazonLinkAccountComponent", typeof(LoginWithAmazonLinkAccountComponent)).GetComponent<LoginWithAmazonLinkAccountComponent>() })
 		{
 			link.transform.SetParent(settings.accountPanel.transform);
-			WireHudButton(link.linkButton, link.OnConnectClick);
-			WireHudButton(link.connectedButton, link.OnConnectClick);
+			Wire(link.linkButton, link.OnConnectClick);
+			Wire(link.connectedButton, link.OnConnectClick);
 		}
 
 		PlayerRenamePanel rename = hud.playerRenamePanel;
@@ -131,46 +124,28 @@ public static partial class GameStart
 	private static void AddDebugMenu()
 	{
 		DebugMenuLauncher launcher = Host.CreateSceneObject("DebugMenuLauncher", typeof(DebugMenuLauncher), typeof(Button)).GetComponent<DebugMenuLauncher>();
-		WireHudButton(launcher.GetComponent<Button>(), launcher.ShowDebugMenu);
+		Wire(launcher.GetComponent<Button>(), launcher.ShowDebugMenu);
 		DebugMenu menu = launcher.debugMenuPrefab;
-		AddHudButton(menu.gameObject, "Profiles", menu.OpenProfilePanel);
-		AddHudButton(menu.gameObject, "Realm", menu.OpenRealmDebugPanel);
-		AddHudButton(menu.gameObject, "Network History", menu.OpenNetworkHistoryPanel);
-		AddHudButton(menu.gameObject, "Connection", menu.OpenConnectionDebugPanel);
-		AddHudButton(menu.gameObject, "Close", menu.Close);
+		AddButton(menu.gameObject, "Profiles", menu.OpenProfilePanel);
+		AddButton(menu.gameObject, "Realm", menu.OpenRealmDebugPanel);
+		AddButton(menu.gameObject, "Network History", menu.OpenNetworkHistoryPanel);
+		AddButton(menu.gameObject, "Connection", menu.OpenConnectionDebugPanel);
+		AddButton(menu.gameObject, "Close", menu.Close);
 		// The realm panel's prefab is saved open: the menu shows it by instantiating it, with no Open.
 		menu.realmPanelPrefab.gameObject.SetActive(true);
 
 		NetworkPanelDebug network = menu.networkPanelPrefab;
-		WireHudButton(network.backArrow, network.Back);
-		WireHudButton(network.forwardArrow, network.Forward);
-		WireHudButton(network.pauseButtonText.gameObject.AddComponent<Button>(), network.Pause);
-		AddHudButton(network.gameObject, "Clear", network.ClearHistory);
-		AddHudButton(network.gameObject, "Close", network.Close);
+		Wire(network.backArrow, network.Back);
+		Wire(network.forwardArrow, network.Forward);
+		Wire(network.pauseButtonText.gameObject.AddComponent<Button>(), network.Pause);
+		AddButton(network.gameObject, "Clear", network.ClearHistory);
+		AddButton(network.gameObject, "Close", network.Close);
 
 		ConnectionDebug connection = menu.connectionPanelPrefab;
-		AddHudButton(connection.gameObject, "Disconnect", connection.OnDisconnect);
-		AddHudButton(connection.gameObject, "Desync", connection.OnDesync);
-		AddHudButton(connection.gameObject, "Error", connection.OnError);
-		AddHudButton(connection.gameObject, "Kick", connection.OnKick);
-	}
-
-	/// <summary>
-	/// A button of the panel, by name, that the scene wires to the handler.
-	/// </summary>
-	private static void AddHudButton(GameObject panel, string name, UnityAction handler)
-	{
-		GameObject button = new GameObject(name, typeof(Button));
-		button.transform.SetParent(panel.transform, false);
-		WireHudButton(button.GetComponent<Button>(), handler);
-	}
-
-	/// <summary>
-	/// The listener that the scene file gives the button.
-	/// </summary>
-	private static void WireHudButton(Button button, UnityAction handler)
-	{
-		UnityEventTools.AddPersistentListener(button.onClick, handler);
+		AddButton(connection.gameObject, "Disconnect", connection.OnDisconnect);
+		AddButton(connection.gameObject, "Desync", connection.OnDesync);
+		AddButton(connection.gameObject, "Error", connection.OnError);
+		AddButton(connection.gameObject, "Kick", connection.OnKick);
 	}
 
 	/// <summary>

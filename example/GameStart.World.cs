@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using MeltaTro.Scene;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static partial class GameStart
@@ -30,39 +29,39 @@ public static partial class GameStart
 		layout.worldTilePanel.gameObject.SetActive(false);
 		foreach (WorldActionType type in Enum.GetValues(typeof(WorldActionType)))
 		{
-			WorldActionButton action = AddWorldButton(layout.worldTilePanel.gameObject, type.ToString(), null).gameObject.AddComponent<WorldActionButton>();
+			WorldActionButton action = AddButton(layout.worldTilePanel.gameObject, type.ToString()).gameObject.AddComponent<WorldActionButton>();
 			action.actionType = type;
 			action.buttonIcon = action.gameObject.AddComponent<Image>();
 		}
 		foreach (RealmTopListType type in Enum.GetValues(typeof(RealmTopListType)))
 		{
-			Button button = AddWorldButton(hud.rankingsCategoryPanel.gameObject, type.ToString(), null);
+			Button button = AddButton(hud.rankingsCategoryPanel.gameObject, type.ToString());
 			RankingsCategoryButton category = button.gameObject.AddComponent<RankingsCategoryButton>();
 			category.toplistType = type;
-			button.onClick.AddListener(category.OnCategoryButtonClick);
+			Wire(button, category.OnCategoryButtonClick);
 		}
 		SectorScanningPanel scan = hud.bookmarkPanel.sectorScript;
 		scan.locationDropdown.AddOptions(new List<string>(WorldScanLocations).ConvertAll(text => new Dropdown.OptionData(text)));
 		scan.levelDropdown.AddOptions(new List<string>(WorldScanLevels).ConvertAll(text => new Dropdown.OptionData(text)));
 
 		MarchUI march = scene.uiController.marchUI;
-		march.marchStartPanel.selectAndContinueButton.onClick.AddListener(march.marchStartPanel.Select);
-		march.marchDropshipPanel.assignButton.onClick.AddListener(march.marchDropshipPanel.Select);
-		march.marchDeployPanel.fillMarchButton.onClick.AddListener(march.marchDeployPanel.OnFillClick);
-		march.marchDeployPanel.clearButton.onClick.AddListener(march.marchDeployPanel.OnClearClick);
-		march.marchDeployPanel.deployButton.onClick.AddListener(march.marchDeployPanel.OnDeployClick);
-		march.marchConfirmPanel.deployButton.onClick.AddListener(march.marchConfirmPanel.OnConfirmButton);
-		hud.recallConfirmPanel.recallButton.onClick.AddListener(hud.recallConfirmPanel.OnRecallButtonPress);
-		AddWorldButton(hud.teleportPanel.UseAndContinuePanel, "Teleport Button", hud.teleportPanel.OnTeleportButtonClick);
-		hud.invaderAttackPanel.attackContainer.deployHeroButton.onClick.AddListener(hud.invaderAttackPanel.OnDeployHeroClick);
+		Wire(march.marchStartPanel.selectAndContinueButton, march.marchStartPanel.Select);
+		Wire(march.marchDropshipPanel.assignButton, march.marchDropshipPanel.Select);
+		Wire(march.marchDeployPanel.fillMarchButton, march.marchDeployPanel.OnFillClick);
+		Wire(march.marchDeployPanel.clearButton, march.marchDeployPanel.OnClearClick);
+		Wire(march.marchDeployPanel.deployButton, march.marchDeployPanel.OnDeployClick);
+		Wire(march.marchConfirmPanel.deployButton, march.marchConfirmPanel.OnConfirmButton);
+		Wire(hud.recallConfirmPanel.recallButton, hud.recallConfirmPanel.OnRecallButtonPress);
+		AddButton(hud.teleportPanel.UseAndContinuePanel, "Teleport Button", hud.teleportPanel.OnTeleportButtonClick);
+		Wire(hud.invaderAttackPanel.attackContainer.deployHeroButton, hud.invaderAttackPanel.OnDeployHeroClick);
 		RegionReportPanel report = scene.regionController.regionReportPanel;
-		report.visitRegionButton.onClick.AddListener(report.OnVisitClick);
+		Wire(report.visitRegionButton, report.OnVisitClick);
 
-		layout.worldHUDPanel.AddComponent<Button>().onClick.AddListener(hud.hudStateManager.Toggle);
-		layout.cityHUDPanel.AddComponent<Button>().onClick.AddListener(hud.hudStateManager.Toggle);
-		layout.bookmarksPanel.AddComponent<Button>().onClick.AddListener(hud.bookmarkPanel.OnBookmarkButtonClick);
-		layout.powerHUDPanel.gameObject.AddComponent<Button>().onClick.AddListener(hud.rankingsCategoryPanel.OnRankingsButtonClick);
-		layout.regionHUDPanel.regionPanelButton.onClick.AddListener(layout.regionHUDPanel.OnClick);
+		Wire(layout.worldHUDPanel.AddComponent<Button>(), hud.hudStateManager.Toggle);
+		Wire(layout.cityHUDPanel.AddComponent<Button>(), hud.hudStateManager.Toggle);
+		Wire(layout.bookmarksPanel.AddComponent<Button>(), hud.bookmarkPanel.OnBookmarkButtonClick);
+		Wire(layout.powerHUDPanel.gameObject.AddComponent<Button>(), hud.rankingsCategoryPanel.OnRankingsButtonClick);
+		Wire(layout.regionHUDPanel.regionPanelButton, layout.regionHUDPanel.OnClick);
 	}
 
 	/// <summary>
@@ -83,20 +82,5 @@ public static partial class GameStart
 		tiles.crashedDropshipTilePanel = Resources.Load<TileInfoCrashedDropship>("Crashed Dropship Tile Panel");
 		tiles.researchStationTilePanel = Resources.Load<TileInfoResearchStation>("Research Station Tile Panel");
 		tiles.invaderTilePanel = Resources.Load<TileInfoPanelInvader>("Invader Tile Panel");
-	}
-
-	/// <summary>
-	/// A button child of the holder, calling onClick if given.
-	/// </summary>
-	private static Button AddWorldButton(GameObject holder, string name, UnityAction onClick)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(holder.transform);
-		Button button = go.AddComponent<Button>();
-		if (onClick != null)
-		{
-			button.onClick.AddListener(onClick);
-		}
-		return button;
 	}
 }

@@ -12,8 +12,11 @@ using MeltaTro.Scene;
 using MeltaTro.UI;
 using Scripts.Purchasing;
 using SocialHandling;
+using UnityEditor.Events;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 
 public static partial class GameStart
 {
@@ -161,6 +164,28 @@ public static partial class GameStart
 	static partial void AddWorldScreens(GameScene scene);
 	static partial void AddAllianceScreens(GameScene scene);
 	static partial void AddHudScreens(GameScene scene);
+
+	/// <summary>
+	/// A button that the scene holds under the holder, with the listener that the scene file gives it, if any.
+	/// </summary>
+	private static Button AddButton(GameObject holder, string name, UnityAction onClick = null)
+	{
+		Button button = new GameObject(name, typeof(Button)).GetComponent<Button>();
+		button.transform.SetParent(holder.transform, false);
+		if (onClick != null)
+		{
+			Wire(button, onClick);
+		}
+		return button;
+	}
+
+	/// <summary>
+	/// The listener that the scene file gives the button (a persistent one, as the editor wires it).
+	/// </summary>
+	private static void Wire(Button button, UnityAction onClick)
+	{
+		UnityEventTools.AddPersistentListener(button.onClick, onClick);
+	}
 
 	private static T AddResourceMap<T>(GameScene scene, string resourceName) where T : AbstractResourceMap
 	{
