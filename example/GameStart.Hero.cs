@@ -104,9 +104,11 @@ public static partial class GameStart
 	/// <summary>
 	/// The missions screens' row prefabs with their components (missions, objectives, past challenges with
 	/// their rankings folded, news articles and pips, carriers with their costs and stats, the shard
-	/// reactor's friends), and the buttons that the scene wires: the challenge reward's collect, the news
-	/// pager's and the news button of the settings' general tab, the daily reward's, the carrier class
-	/// change's back.
+	/// reactor's friends, whose claim button holds its shard icon and value in the row's unclaimed part),
+	/// and the buttons that the scene wires: the challenge reward's collect, the news pager's, the news and
+	/// daily rewards buttons of the settings' general tab with the daily reward guide's back (the settings'
+	/// back), the daily reward's, the carrier class change's back, the drone mission selection's help with
+	/// its help window's close.
 	/// </summary>
 	private static void AddMissionScreens(MainHUDPanel hud)
 	{
@@ -120,16 +122,24 @@ public static partial class GameStart
 		hud.hangarBayPanel.scrollComponent.GetComponent<ComponentPanelDropship>();
 		hud.hangarBayPanel.upgradePanel.currencyCostComponent.GetComponent<CurrencyRequirementPanel>();
 		hud.hangarBayPanel.upgradePanel.statPrefab.GetComponent<HangarDropshipStatPanel>();
-		hud.shardReactorMainPanel.friendPrefab.GetComponent<ShardCondenserFriendElement>();
+		ShardCondenserFriendClaimButton claim = hud.shardReactorMainPanel.friendPrefab.GetComponent<ShardCondenserFriendElement>().claimButton;
+		claim.claimButton.transform.SetParent(claim.unclaimedContainer.transform, false);
+		claim.shardIcon.transform.SetParent(claim.claimButton.transform, false);
+		claim.shardValueText.transform.SetParent(claim.claimButton.transform, false);
 
 		AddButton(hud.challengeRewardPanel.gameObject, "Collect Button", hud.challengeRewardPanel.CollectRewardsButton);
 		AddButton(hud.newsPanel.gameObject, "Next Button", hud.newsPanel.CycleNewsRight);
 		AddButton(hud.newsPanel.gameObject, "Previous Button", hud.newsPanel.CycleNewsLeft);
 		AddButton(hud.newsPanel.gameObject, "Close Button", hud.newsPanel.ClosePanel);
 		AddButton(hud.settingsPanel.generalPanel, "News Button", hud.settingsPanel.NewsButton);
+		AddButton(hud.settingsPanel.generalPanel, "Daily Rewards Button", hud.settingsPanel.DailyRewardButton);
+		AddButton(hud.settingsPanel.dailyRewardGuidePanel.gameObject, "Back Button", hud.settingsPanel.OnSettingsButtonBackClick);
 		Wire(hud.dailyRewardPanel.collectButton, hud.dailyRewardPanel.OnCollectClick);
 		Wire(hud.dailyRewardPanel.noThanksButton, hud.dailyRewardPanel.OnCollectClick);
 		Wire(hud.dailyRewardPanel.watchVideoButton, hud.dailyRewardPanel.OnWatchVideo);
 		AddButton(hud.hangarBayPanel.changeClassPanel.gameObject, "Back Button", hud.hangarBayPanel.changeClassPanel.OnBackButtonClick);
+		DroneDeploymentPanel drone = hud.droneDeploymentPanel;
+		AddButton(drone.missionSelectionPanel, "Help Button", drone.OpenHelpPanel);
+		AddButton(drone.missionHelpPanel.gameObject, "Close Button", drone.missionHelpPanel.OnCloseClick);
 	}
 }

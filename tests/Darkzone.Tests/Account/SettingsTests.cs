@@ -48,6 +48,28 @@ namespace Darkzone.Tests.Account
 		}
 
 		/// <summary>
+		/// The settings' daily rewards: the guide, shown in the settings' place, lists the player's daily rewards
+		/// with the next one chosen, and its back closes it.
+		/// </summary>
+		[Fact]
+		public void TheDailyRewardGuideListsTheRewardsAndItsBackClosesIt()
+		{
+			SettingsPanel settings = AccountTests.OpenSettings();
+			AccountTests.Tap(settings.generalPanel, "Daily Rewards Button");
+			Host.Frame();
+			DailyRewardGuidePanel guide = settings.dailyRewardGuidePanel;
+			Assert.Equal(guide, GameStart.ShownPanel());
+			Assert.Equal(game.Player.GetDailyRewardList().Count, guide.scrollView.GetComponentsInChildren<ScrollElementDailyReward>().Length);
+			Assert.EndsWith(" " + (game.Player.GetDailyRewardIndex() + 1), guide.largeDayLabel.text);
+
+			AccountTests.Tap(guide.gameObject, "Back Button");
+			Host.Frame();
+			Assert.False(guide.isActiveAndEnabled);
+			Assert.Null(GameStart.ShownPanel());
+			Assert.False(settings.isActiveAndEnabled);
+		}
+
+		/// <summary>
 		/// The settings' mailing list: an address that isn't one is refused on the panel; a good one is sent,
 		/// the player is on the list with the config's reward, and the settings no longer offer it.
 		/// </summary>

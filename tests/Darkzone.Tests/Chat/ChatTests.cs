@@ -184,6 +184,7 @@ namespace Darkzone.Tests.Chat
 			conversation.messageInputField.text = "Steel for food?";
 			conversation.sendButton.GetButton().onClick.Invoke();
 			Assert.True(game.RunUntil(() => ServerConversation(Nomad) != null));
+			Assert.True(game.RunUntil(() => conversation.contentTransform.GetComponentsInChildren<ComponentMessageMessage>().Any(m => m.contentText.text == "Steel for food?")));
 			Assert.Equal(2, game.Player.conversations.Count);
 
 			// Managing the conversations: Raider's is chosen and deleted once the box is ticked.

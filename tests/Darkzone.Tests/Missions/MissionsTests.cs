@@ -1,5 +1,7 @@
 using System.Linq;
 using BelsaNex.ClientUnity.Activity;
+using BelsaNex.ClientUnity.Data.Utils;
+using BelsaNex.ClientUnity.Localization;
 using Darkzone.Tests.Start;
 using UI.Windows.ShardReactor;
 using GameServerStandIn;
@@ -126,6 +128,19 @@ namespace Darkzone.Tests.Missions
 			Assert.Equal(1, ServerObjectiveLevel("objective_barracks"));
 			Assert.Equal(food + 150, game.Player.CurrencySet.Quantity(CurrencyType.Food));
 			Assert.Equal(serverFood + 150, ServerCurrency("currency4"));
+
+			// each offered objective is collected in turn, the list moving on to its next level; every listed one is named
+			System.Func<ComponentMissionExpanded[]> rows = () => panel.mainMissionsTransform.GetComponentsInChildren<ComponentMissionExpanded>();
+			for (ComponentMissionExpanded offered; (offered = rows().FirstOrDefault(r => r.collectButton.gameObject.activeSelf)) != null; )
+			{
+				string subtype = offered.GetObjective().Subtype;
+				int level = offered.GetLevel();
+				Tap(offered.collectButton);
+				Assert.True(game.RunUntil(() => ServerObjectiveLevel(subtype) == level));
+				Assert.Contains(rows(), r => r.GetObjective().Subtype == subtype && r.GetLevel() == level + 1);
+			}
+			Assert.Equal(1, ServerObjectiveLevel("objective_alloyrefinery"));
+			Assert.DoesNotContain(rows(), r => r.objectiveHeaderText.text == LanguageContext.GetScriptLanguageEntry(TextUtils.unknownText, null));
 		}
 
 		private JsonData ServerContribution(long challenge)
@@ -233,6 +248,13 @@ namespace Darkzone.Tests.Missions
 			Assert.Equal(serverFood + 100, ServerCurrency("currency4"));
 			Assert.True(panel.missionSelectionPanel.activeSelf);
 
+			// the mission types' help opens over the selection and closes back to what was shown
+			BelsaNex.ClientUnity.Activity.Panel.IPanel shown = GameStart.ShownPanel();
+			Tap(ButtonOf(panel, "Help Button"));
+			Assert.Equal(panel.missionHelpPanel, GameStart.ShownPanel());
+			Tap(ButtonOf(panel.missionHelpPanel, "Close Button"));
+			Assert.Equal(shown, GameStart.ShownPanel());
+
 			// a 16-hour collect
 			panel.radioButtons[1].onClick.Invoke();
 			panel.dispatchButton.onClick.Invoke();
@@ -241,6 +263,33 @@ namespace Darkzone.Tests.Missions
 			Assert.Equal(Drone.DroneState.OnMission, uplink.Drone.GetState());
 			// one mission at a time: a second dispatch is refused before it reaches the server
 			Assert.False(new StartDroneTask(uplink, "collect_8h").Execute());
+		}
+
+		[Fact]
+		public void ADronePowerCellShowsItsRechargeTimesAndIsResearched()
+		{
+			UIController ui = UIController.GetUIController();
+			ResearchOverviewPanel overview = ui.researchOverviewPanel;
+			TapPlot(StructureType.ResearchLab, SlotButtonType.Research);
+			Tap(overview.droneComponent.button);
+			ResearchPanel drones = overview.dronePanel;
+			Tap(drones.GetButton(ResearchType.drone_power_cell_1).buttonComponent);
+
+			Tap(drones.extendedInfoSelectedButton);
+			DronePowerCellExtendedInfoPanel info = Assert.IsType<DronePowerCellExtendedInfoPanel>(GameStart.ShownPanel());
+			Assert.Equal(new[] { TimeUtils.GetTimeDurationText(600), TimeUtils.GetTimeDurationText(1200) },
+				info.scrollView.GetComponentsInChildren<ScrollElement>().Select(row => row.dataFields[0].text));
+			ActivityManager.Back(false);
+
+			// the confirm's extended info shows the same panel; the research is confirmed and reaches the server
+			Tap(drones.bottomPanelSelected.doResearchButton);
+			Tap(ui.baseConfirmPanel.extendedInfoButton);
+			Assert.IsType<DronePowerCellExtendedInfoPanel>(GameStart.ShownPanel());
+			ActivityManager.Back(false);
+			Tap(ui.baseConfirmPanel.confirmButton);
+			Assert.True(game.RunUntil(() => ServerLong(p => p["research"].Cast<JsonData>().Where(r => (string)r["subtype"] == "dronepowercell1")
+				.Select(r => r.ContainsKey("upgrade_ts") ? r["upgrade_ts"] : null).FirstOrDefault()) > 0));
+			Assert.True(game.Player.GetResearch().Single(r => r.Subtype == "dronepowercell1").IsUpgrading());
 		}
 
 		[Fact]
@@ -415,6 +464,7 @@ namespace Darkzone.Tests.Missions
 				ShardCondenserFriendElement nomad = reactor.activePlayerContent.GetComponentsInChildren<ShardCondenserFriendElement>(true).Single();
 				Assert.Equal(1003, nomad.Friend.Target);
 				Assert.True(game.RunUntil(() => nomad.claimButton.shardValueText.text == "20"));
+				Assert.True(nomad.claimButton.claimButton.interactable && nomad.claimButton.claimButton.gameObject.activeInHierarchy);
 				long shards = game.Player.CurrencySet.Quantity(CurrencyType.Shards);
 				long serverShards = ServerShards();
 				nomad.claimButton.claimButton.onClick.Invoke();
@@ -423,6 +473,7 @@ namespace Darkzone.Tests.Missions
 				Assert.True(game.RunUntil(() => game.Player.CurrencySet.Quantity(CurrencyType.Shards) == shards + 20));
 				Assert.Equal(reactor.claimedPlayerContent.transform, nomad.transform.parent);
 				Assert.True(nomad.claimButton.claimedContainer.activeSelf);
+				Assert.False(nomad.claimButton.claimButton.gameObject.activeInHierarchy);
 			}
 			finally
 			{
