@@ -11,8 +11,8 @@ public static partial class GameStart
 {
 	/// <summary>
 	/// The city's screens as the HUD prefab holds them: the plot panels' action buttons, the confirm panel's
-	/// requirement rows, the research overview's categories and trees, the shelter's and the security station's
-	/// parts, and the close buttons of tutorial 1's welcome panels.
+	/// requirement rows, the research overview's categories and trees, the shelter's, the security station's and
+	/// the outposts' parts, and the close buttons of tutorial 1's welcome panels.
 	/// </summary>
 	static partial void AddCityScreens(GameScene scene)
 	{
@@ -22,6 +22,7 @@ public static partial class GameStart
 		ui.baseConfirmPanel.complexRequirementResearchPrefab = Prefab<ComplexResearchRequirementPanel>().gameObject;
 		AddResearchTrees(ui.researchOverviewPanel);
 		AddUnitScreens(ui.mainHudPanel);
+		AddOutpostSlots(ui.mainHudPanel.outpostPanel);
 		AddButton(ui.tutorialController.tutorial1WelcomeAPanel.gameObject, "Close Button", ui.tutorialController.tutorial1WelcomeAPanel.OnCloseOrBackClick);
 		AddButton(ui.tutorialController.tutorial1WelcomeBPanel.gameObject, "Close Button", ui.tutorialController.tutorial1WelcomeBPanel.OnCloseOrBackClick);
 	}
@@ -67,9 +68,10 @@ public static partial class GameStart
 
 	/// <summary>
 	/// The unit screens' parts that the screens don't look up by type: the shelter's protect and recall panels on
-	/// its two containers (placeholders, each given the component asked for), and the security station's row of
-	/// a stationed group with its recall button wired to RecallTroops. (Their other rows are blank prefabs, whose
-	/// clones are given the component that the screen asks for.)
+	/// its two containers (placeholders, each given the component asked for), the security station's row of
+	/// a stationed group with its recall button wired to RecallTroops, and the outpost troop window's close
+	/// button. (Their other rows are blank prefabs, whose clones are given the component that the screen asks
+	/// for.)
 	/// </summary>
 	private static void AddUnitScreens(MainHUDPanel hud)
 	{
@@ -81,6 +83,23 @@ public static partial class GameStart
 			Wire(station.recallButton, station.RecallTroops);
 		}
 		hud.reinforcementsPanel.spawnHeaderDonatePrefab = station.gameObject;
+		AddButton(hud.outpostPanel.outpostTroopPanel.gameObject, "Close Button", hud.outpostPanel.outpostTroopPanel.OnButtonCloseClick);
+	}
+
+	/// <summary>
+	/// The outposts view's slot panels (OutpostEngineeringButtonPanel), one for each slot that it shows
+	/// (MAX_OUTPOSTS, built ones first, then available and locked ones), each with its button wired to select it.
+	/// </summary>
+	private static void AddOutpostSlots(OutpostEngineeringPanel view)
+	{
+		view.outposts = new OutpostEngineeringButtonPanel[OutpostEngineeringPanel.MAX_OUTPOSTS];
+		for (int i = 0; i < view.outposts.Length; i++)
+		{
+			OutpostEngineeringButtonPanel slot = Host.CreateSceneObject("Outpost Slot " + i, typeof(OutpostEngineeringButtonPanel)).GetComponent<OutpostEngineeringButtonPanel>();
+			slot.transform.SetParent(view.transform, false);
+			Wire(slot.button, slot.OnSelectButtonClick);
+			view.outposts[i] = slot;
+		}
 	}
 
 	/// <summary>

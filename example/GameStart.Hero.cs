@@ -1,6 +1,6 @@
 // The game scene's data of the hero, item and missions screens, as the scene file holds it: the HUD's
-// buttons that open them, the hero window's buttons and skill trees, the inventory's tabs, the missions
-// screens' row prefabs, and the buttons that the scene wires to their handlers.
+// buttons that open them, the hero window's buttons and skill trees, the inventory's tabs, the hero armory's
+// gear slots, the missions screens' row prefabs, and the buttons that the scene wires to their handlers.
 using System;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Data;
@@ -24,6 +24,7 @@ public static partial class GameStart
 		AddHeroWindow(hud.heroPanel);
 		AddItemScreens(hud.itemsPanel.itemsCategoryPanel);
 		AddMissionScreens(hud);
+		AddHeroArmory(hud.heroArmoryPanel.gearSchematicsPanel);
 	}
 
 	/// <summary>
@@ -99,6 +100,18 @@ public static partial class GameStart
 		tabs.gearButton.itemType = MainShopCategoryType.Gear;
 		tabs.bundlesButton.itemType = MainShopCategoryType.Bundle;
 		tabs.transform.SetParent(inventory.transform);
+	}
+
+	/// <summary>
+	/// The hero armory's gear schematics: on its slot selection a button for each gear slot (helmet, chest,
+	/// weapon, boots, as OpenSchematics numbers them) that opens the slot's schematics.
+	/// </summary>
+	private static void AddHeroArmory(GearSchematicsPanel schematics)
+	{
+		for (HeroArmoryCategoryType slot = HeroArmoryCategoryType.Helmet; slot <= HeroArmoryCategoryType.Boots; slot++)
+		{
+			Wire(AddButton(schematics.mainSchematicsHolder, slot + " Button"), schematics.OpenSchematics, (int)slot);
+		}
 	}
 
 	/// <summary>

@@ -17,7 +17,8 @@ public static partial class GameStart
 	/// The world's screens: the tile info panel prefab of each tile type, the world tile panel (closed until a
 	/// tile is selected) with its action buttons and the rankings' category buttons (children the panels
 	/// collect), the sector scan's location and level options, and the listeners of the buttons that the scene
-	/// wires: the march screens' (start, dropship, fill, clear, deploy, confirm), recall, teleport, the
+	/// wires: the march screens' (start, dropship, fill, clear, deploy, confirm), the outpost build screen's
+	/// (use a mobile outpost vehicle, buy one with shards or alliance currency, cancel), recall, teleport, the
 	/// invader's hero deploy, the region report's visit, and the mobile HUD's (the layout the game uses)
 	/// world, city, bookmarks, rankings and region buttons.
 	/// </summary>
@@ -51,6 +52,11 @@ public static partial class GameStart
 		Wire(march.marchDeployPanel.clearButton, march.marchDeployPanel.OnClearClick);
 		Wire(march.marchDeployPanel.deployButton, march.marchDeployPanel.OnDeployClick);
 		Wire(march.marchConfirmPanel.deployButton, march.marchConfirmPanel.OnConfirmButton);
+		BuildOutpostPanel build = march.buildOutpostPanel;
+		AddButton(build.availablePanel.gameObject, "Use Button", build.OnUseButton);
+		AddButton(build.unavailablePanel.gameObject, "Shards Button", build.OnBuyShardsButton);
+		AddButton(build.unavailablePanel.gameObject, "Alliance Button", build.OnBuyAllianceButton);
+		Wire(build.cancelButton, build.OnCancelButton);
 		Wire(hud.recallConfirmPanel.recallButton, hud.recallConfirmPanel.OnRecallButtonPress);
 		AddButton(hud.teleportPanel.UseAndContinuePanel, "Teleport Button", hud.teleportPanel.OnTeleportButtonClick);
 		Wire(hud.invaderAttackPanel.attackContainer.deployHeroButton, hud.invaderAttackPanel.OnDeployHeroClick);

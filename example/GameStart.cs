@@ -187,6 +187,14 @@ public static partial class GameStart
 		UnityEventTools.AddPersistentListener(button.onClick, onClick);
 	}
 
+	/// <summary>
+	/// A listener with the int argument that the scene file gives it (the editor's int mode).
+	/// </summary>
+	private static void Wire(Button button, UnityAction<int> onClick, int argument)
+	{
+		UnityEventTools.AddIntPersistentListener(button.onClick, onClick, argument);
+	}
+
 	private static T AddResourceMap<T>(GameScene scene, string resourceName) where T : AbstractResourceMap
 	{
 		T map = Host.CreateSceneObject(typeof(T).Name, typeof(T)).GetComponent<T>();

@@ -49,6 +49,7 @@ namespace GameServerStandIn.Commands
 			table.Add("/structure/shelter", c => MoveUnits(c, true));
 			table.Add("/structure/unshelter", c => MoveUnits(c, false));
 			table.Add("/city/recall", Recall);
+			table.Add("/city/demolish", DemolishCity);
 		}
 
 		// ---- structures
@@ -66,7 +67,7 @@ namespace GameServerStandIn.Commands
 			string slot = Str(Field(mold, "slot"), "subtype");
 			if (StructureAt(c, city, slot, position) != null)
 				throw new CommandException(Sync, "Position " + position + " of " + slot + " is taken");
-			if (Count(city["structures"], subtype) >= Allowance(city, subtype))
+			if (Count(city["structures"], subtype) >= Allowance(c, city, subtype))
 				throw new CommandException(Sync, "No allowance left for " + subtype);
 			JsonData level = Level(mold, 1);
 			CheckRequirements(c, city, level);
@@ -194,6 +195,18 @@ namespace GameServerStandIn.Commands
 		{
 			upgradeable["level"] = Int(upgradeable, "level") + 1;
 			upgradeable["upgrade_ts"] = 0L;
+		}
+
+		/// <summary>
+		/// An outpost's city starts its timed demolition: it ends its demolition_time after now (demolition_ts).
+		/// </summary>
+		private static JsonData DemolishCity(CommandContext c)
+		{
+			JsonData city = City(c);
+			if (Str(city, "subtype") == "home" || Long(city, "demolition_time") <= 0 || Long(city, "demolition_ts") > 0)
+				throw new CommandException(Sync, "City " + Long(city, "uid") + " can't be demolished now");
+			city["demolition_ts"] = Answer.Now() + Long(city, "demolition_time");
+			return null;
 		}
 
 		// ---- research
@@ -522,8 +535,25 @@ namespace GameServerStandIn.Commands
 			return null;
 		}
 
-		private static long Allowance(JsonData city, string subtype)
+		/// <summary>
+		/// The city's allowance of a structure as the client's City counts it: what the levels of its
+		/// structures allow (each level up to the structure's own; the last that names it counts), else the
+		/// city's own list.
+		/// </summary>
+		private static long Allowance(CommandContext c, JsonData city, string subtype)
 		{
+			long allowed = -1;
+			JsonData molds = Field(Field(c.State.ReadJson("molds.json"), "structure"), "subtypes");
+			foreach (JsonData structure in List(city, "structures"))
+			{
+				JsonData levels = List(Field(molds, Str(structure, "subtype")), "levels");
+				for (int level = 0; level <= Int(structure, "level") && level < levels.Count; level++)
+					foreach (JsonData allowance in List(levels[level], "structure_allowances"))
+						if (Str(allowance, "target_subtype") == subtype)
+							allowed = Long(allowance, "quantity");
+			}
+			if (allowed >= 0)
+				return allowed;
 			foreach (JsonData allowance in List(city, "structure_allowances"))
 				if (Str(allowance, "target_subtype") == subtype)
 					return Long(allowance, "quantity");

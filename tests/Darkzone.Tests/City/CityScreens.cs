@@ -23,6 +23,10 @@ namespace Darkzone.Tests.CityArea
 		/// </summary>
 		private const long Food = 250;
 		private const string Farm = "{\"subtype\":\"hydroponicfarm\",\"uid\":3030,\"position\":2,\"level\":1}";
+		private const string ArmoryPlot = "{\"subtype\":\"slot14\",\"quantity\":1}";
+		private const string Outpost = "{\"subtype\":\"outpost\",\"uid\":2101,\"x\":44,\"y\":44,\"life\":1000,\"max_life\":1000,"
+			+ "\"demolition_time\":3600,\"structures\":[{\"subtype\":\"outpost_strategic\",\"uid\":3101,\"position\":0,\"level\":1,"
+			+ "\"units\":[{\"subtype\":\"tier_1_light_infantry\",\"owner\":1001,\"quantity\":5}]}]}";
 
 		private static readonly string[] Tutorials =
 		{
@@ -41,7 +45,8 @@ namespace Darkzone.Tests.CityArea
 
 		/// <summary>
 		/// A player past the tutorials, with less food, and a farm: the recommended objective that the HUD looks for at
-		/// the start is past the farm's.
+		/// the start is past the farm's; the city has the hero armory's plot, and the player a strategic outpost (city
+		/// 2101) with 5 of the player's units stationed.
 		/// </summary>
 		protected override void Arrange(GameServer server)
 		{
@@ -50,6 +55,8 @@ namespace Darkzone.Tests.CityArea
 				FinishTutorials(server.State.Player);
 				SetCurrency(server.State.Player, "currency4", Food);
 				server.State.Player["cities"][0]["structures"].Add(JsonMapper.ToObject(Farm));
+				server.State.Player["cities"][0]["slots"].Add(JsonMapper.ToObject(ArmoryPlot));
+				server.State.Player["cities"].Add(JsonMapper.ToObject(Outpost));
 			}
 		}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Localization;
@@ -6,6 +7,7 @@ using Darkzone.Tests.Start;
 using LitJson;
 using MeltaTro.Data;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Darkzone.Tests.CityArea
@@ -111,6 +113,84 @@ namespace Darkzone.Tests.CityArea
 			Assert.True(ui.baseConfirmPanel.requirementsNotMetImage.enabled);
 			ui.baseConfirmPanel.confirmButton.onClick.Invoke();
 			Assert.Null(game.Home.GetStructureBySlot("slot3", 0));
+		}
+
+		[Fact]
+		public void TheHeroArmoryIsBuiltAndAGearIsCraftedThroughItsSlotsSchematics()
+		{
+			UIController ui = UIController.GetUIController();
+			game.Tap(SlotType.HeroArmory, 0);
+			game.Click(SlotButtonType.Build, ui.structureSelectPanel);
+			ui.structureSelectPanel.FindStructurePanelByType(StructureType.HeroArmory).selectButton.onClick.Invoke();
+			ui.baseConfirmPanel.confirmButton.onClick.Invoke();
+			Structure armory = game.Home.GetStructureBySlot("slot14", 0);
+			Assert.True(game.RunUntil(() => armory.GetUidObject().HasUniqueId()));
+			game.Tap(SlotType.HeroArmory, 0);
+			game.Click(SlotButtonType.VipComplete);
+			Assert.True(game.RunUntil(() => OnServer(armory.GetUidObject().GetUniqueId(), structure => Long(structure, "level")) == 1));
+
+			HeroArmoryPanel panel = ui.mainHudPanel.heroArmoryPanel;
+			game.Tap(SlotType.HeroArmory, 0);
+			Assert.Equal("Hero Armory - Level 1", game.Plot.currentlySelectedText.text);
+			game.Click(SlotButtonType.HeroArmory, panel);
+			GearSchematicsPanel schematics = panel.gearSchematicsPanel;
+			schematics.mainSchematicsHolder.GetComponentsInChildren<Button>().Single(b => b.name == "Helmet Button").onClick.Invoke();
+			Host.Frame();
+			Assert.True(schematics.specificGearSchematicHolder.activeSelf);
+			ComponentGearSchematic helmet = schematics.schematicScrollView.GetComponentsInChildren<ComponentGearSchematic>().Single();
+			Assert.Equal("Gear Helmet 1", helmet.gearName.text);
+			Assert.False(helmet.lockIcon.gameObject.activeSelf);
+
+			int held = game.Player.Inventory.Quantity("gear_helmet_1");
+			int steel = game.Player.Inventory.Quantity("crafting_steel");
+			helmet.viewButton.onClick.Invoke();
+			ViewGearPanel view = ui.mainHudPanel.viewGearPanel;
+			Assert.Same(view, GameStart.ShownPanel());
+			view.craftButton.onClick.Invoke();
+			Assert.Equal(held + 1, game.Player.Inventory.Quantity("gear_helmet_1"));
+			Assert.Equal(steel - 4, game.Player.Inventory.Quantity("crafting_steel"));
+			Assert.True(game.RunUntil(() => OnServer(player => Long(Find(player["items"], "subtype", "crafting_steel"), "quantity")) == steel - 4));
+			Assert.Equal(held + 1, OnServer(player => Long(Find(player["items"], "subtype", "gear_helmet_1"), "quantity")));
+		}
+
+		[Fact]
+		public void TheCommandPostsOutpostsShowTheirSlotsTroopsInformationAndDemolition()
+		{
+			MainHUDPanel hud = UIController.GetUIController().mainHudPanel;
+			OutpostEngineeringPanel outposts = hud.outpostPanel;
+			game.Tap(SlotType.Interior, 2);
+			game.Click(SlotButtonType.Outposts, outposts);
+			Assert.Equal(new[] { OutpostEngineeringButtonPanel.OutpostState.strategic, OutpostEngineeringButtonPanel.OutpostState.available,
+				OutpostEngineeringButtonPanel.OutpostState.unavailable }, outposts.outposts.Select(o => o.outpostState));
+			Assert.True(outposts.activeOutpostPanel.activeSelf);
+			Assert.Equal("[44,44]", outposts.outpostLocation.text);
+			Assert.Equal("5", outposts.troopsStationedValue.text);
+			outposts.outposts[1].button.onClick.Invoke();
+			Assert.True(outposts.newOutpostPanel.activeSelf);
+			outposts.outposts[2].button.onClick.Invoke();
+			Assert.True(outposts.unlockOutpostPanel.activeSelf);
+			outposts.outposts[0].button.onClick.Invoke();
+
+			outposts.troopsStationedInfoButton.onClick.Invoke();
+			Assert.Same(outposts.outpostTroopPanel, GameStart.ShownPanel());
+			Assert.Equal("5 / 500", outposts.outpostTroopPanel.troopCapacity.text);
+			outposts.outpostTroopPanel.GetComponentsInChildren<Button>().Single(b => b.name == "Close Button").onClick.Invoke();
+			Host.Frame();
+			Assert.Same(outposts, GameStart.ShownPanel());
+
+			outposts.helpButton.onClick.Invoke();
+			Assert.Same(outposts.outpostInformationPanel, GameStart.ShownPanel());
+			outposts.outpostInformationPanel.closeButton.onClick.Invoke();
+			Host.Frame();
+			Assert.Same(outposts, GameStart.ShownPanel());
+
+			City outpost = game.Player.GetCities().Single(c => c.IsOutpost());
+			outposts.demolishButton.onClick.Invoke();
+			Host.Frame();
+			Assert.Same(hud.demolishOutpostPanel, GameStart.ShownPanel());
+			hud.demolishOutpostPanel.demolishButton.onClick.Invoke();
+			Assert.True(outpost.IsDemolishing());
+			Assert.True(game.RunUntil(() => OnServer(player => Long(Find(player["cities"], "uid", 2101), "demolition_ts")) > 0));
 		}
 
 		[Fact]

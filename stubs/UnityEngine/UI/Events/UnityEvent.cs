@@ -18,6 +18,11 @@ namespace UnityEngine.Events
 		internal void AddPersistentCall(Delegate call) =>
 			m_PersistentCalls.Add(new PersistentCall { m_Target = (Object)call.Target, m_MethodName = call.Method.Name });
 
+		// a call with the int argument that the file holds (the editor's int mode), whatever the event passes
+		internal void AddPersistentCall(UnityAction<int> call, int argument) =>
+			m_PersistentCalls.Add(new PersistentCall { m_Target = (Object)call.Target, m_MethodName = call.Method.Name,
+				m_Mode = PersistentListenerMode.Int, m_IntArgument = argument });
+
 		public int GetPersistentEventCount() => m_PersistentCalls.Count;
 
 		protected void AddCall(Delegate call)
@@ -38,9 +43,16 @@ namespace UnityEngine.Events
 			List<Delegate> calls = new List<Delegate>();
 			foreach (PersistentCall call in m_PersistentCalls)
 				if (call.m_Target)
-					calls.Add(Delegate.CreateDelegate(action, call.m_Target, call.m_MethodName));
+					calls.Add(call.m_Mode == PersistentListenerMode.Int ? IntCall(call) : Delegate.CreateDelegate(action, call.m_Target, call.m_MethodName));
 			calls.AddRange(m_Calls);
 			return calls.ToArray();
+		}
+
+		static UnityAction IntCall(PersistentCall call)
+		{
+			UnityAction<int> method = (UnityAction<int>)Delegate.CreateDelegate(typeof(UnityAction<int>), call.m_Target, call.m_MethodName);
+			int argument = call.m_IntArgument;
+			return () => method(argument);
 		}
 
 		public void RemoveAllListeners()
@@ -70,8 +82,22 @@ namespace UnityEngine.Events
 		public void Invoke(T0 arg0)
 		{
 			foreach (Delegate call in Calls(typeof(UnityAction<T0>)))
-				((UnityAction<T0>)call)(arg0);
+				if (call is UnityAction fixedCall)
+					fixedCall();
+				else
+					((UnityAction<T0>)call)(arg0);
 		}
+	}
+
+	public enum PersistentListenerMode
+	{
+		EventDefined,
+		Void,
+		Object,
+		Int,
+		Float,
+		String,
+		Bool
 	}
 
 	[Serializable]
@@ -79,6 +105,8 @@ namespace UnityEngine.Events
 	{
 		[SerializeField] internal Object m_Target;
 		[SerializeField] internal string m_MethodName;
+		[SerializeField] internal PersistentListenerMode m_Mode;
+		[SerializeField] internal int m_IntArgument;
 	}
 }
 
@@ -89,5 +117,8 @@ namespace UnityEditor.Events
 	{
 		public static void AddPersistentListener(UnityEngine.Events.UnityEvent unityEvent, UnityEngine.Events.UnityAction call) =>
 			unityEvent.AddPersistentCall(call);
+
+		public static void AddIntPersistentListener(UnityEngine.Events.UnityEventBase unityEvent, UnityEngine.Events.UnityAction<int> call, int argument) =>
+			unityEvent.AddPersistentCall(call, argument);
 	}
 }
