@@ -23,6 +23,7 @@ public static partial class GameStart
 		AddHeroHudButtons(scene.uiController);
 		AddHeroWindow(hud.heroPanel);
 		AddItemScreens(hud.itemsPanel.itemsCategoryPanel);
+		AddRewardScreens(hud);
 		AddMissionScreens(hud);
 	}
 
@@ -102,11 +103,25 @@ public static partial class GameStart
 	}
 
 	/// <summary>
+	/// The buttons of the popups that reward the player, and of the store's bundle contents, that the scene
+	/// wires: the hero level-up's continue, the captive execution reward's close, the daily shard booster's
+	/// collect, the bundle contents' buy.
+	/// </summary>
+	private static void AddRewardScreens(MainHUDPanel hud)
+	{
+		Wire(hud.heroLevelUpPanel.continueButton.GetComponent<Button>(), hud.heroLevelUpPanel.OnContinueButtonClick);
+		HeroExecutionRewardPanel execution = hud.containmentPanel.heroExecutionRewardPanel;
+		AddButton(execution.gameObject, "Close Button", execution.CloseOnClick);
+		AddButton(hud.dailyShardBoosterRewardPanel.gameObject, "Collect Button", hud.dailyShardBoosterRewardPanel.OnCollectClick);
+		Wire(hud.shopPanel.bundleContentsPanel.buyButton, hud.shopPanel.bundleContentsPanel.OnBuy);
+	}
+
+	/// <summary>
 	/// The missions screens' row prefabs with their components (missions, objectives, past challenges with
 	/// their rankings folded, news articles and pips, carriers with their costs and stats, the shard
-	/// reactor's friends), and the buttons that the scene wires: the challenge reward's collect, the news
-	/// pager's and the news button of the settings' general tab, the daily reward's, the carrier class
-	/// change's back.
+	/// reactor's friends), the new dropship's four class buttons with their classes, and the buttons that the
+	/// scene wires: the challenge reward's collect, the news pager's and the news button of the settings'
+	/// general tab, the daily reward's, the carrier class change's back.
 	/// </summary>
 	private static void AddMissionScreens(MainHUDPanel hud)
 	{
@@ -121,6 +136,11 @@ public static partial class GameStart
 		hud.hangarBayPanel.upgradePanel.currencyCostComponent.GetComponent<CurrencyRequirementPanel>();
 		hud.hangarBayPanel.upgradePanel.statPrefab.GetComponent<HangarDropshipStatPanel>();
 		hud.shardReactorMainPanel.friendPrefab.GetComponent<ShardCondenserFriendElement>();
+		CarrierType[] classes = { CarrierType.Combat, CarrierType.Speed, CarrierType.Contest, CarrierType.Cargo };
+		for (int i = 0; i < classes.Length; i++)
+		{
+			hud.hangarBayPanel.chooseClassPanel.carrierTypes[i].GetComponent<ComponentPanelCarrierSpecialisationButton>().type = classes[i];
+		}
 
 		AddButton(hud.challengeRewardPanel.gameObject, "Collect Button", hud.challengeRewardPanel.CollectRewardsButton);
 		AddButton(hud.newsPanel.gameObject, "Next Button", hud.newsPanel.CycleNewsRight);

@@ -17,6 +17,8 @@ namespace GameServerStandIn.Commands
 		private const string PremiumCurrency = "currency1";
 		private const string ChipsCurrency = "currency2";
 		private const int MinimumExecuteLevel = 30;
+		// The structure that holds the enemy heroes the player captured (the client's StructureType.Containment).
+		private const string Containment = "hostilecontainment";
 		// The structures a hero is stationed in (the client's HeroCache.HeroStructures), the first one found first.
 		private static readonly List<string> HeroStructures = new List<string> { "commandpost", "outpost_strategic", "outpost_harvest" };
 
@@ -286,9 +288,12 @@ namespace GameServerStandIn.Commands
 
 		// ---- heroes
 
+		/// <summary>
+		/// An item used on the player's own hero; a rename also on an enemy hero held in the player's containment.
+		/// </summary>
 		private static JsonData UseHeroItem(CommandContext c)
 		{
-			JsonData hero = OwnHero(c);
+			JsonData hero = c.Params.Has("hero_name") ? HeldHero(c) ?? OwnHero(c) : OwnHero(c);
 			string subtype = c.Param("item_subtype");
 			int quantity = (int)LongParam(c, "quantity", 1);
 			TakeItem(c.Player, subtype, quantity, 0);
@@ -450,6 +455,22 @@ namespace GameServerStandIn.Commands
 						return hero;
 				}
 			throw new CommandException(Answer.InvalidRequest, "No hero " + uid);
+		}
+
+		/// <summary>
+		/// The enemy hero of the request's hero_uid held in one of the player's prisons, or null.
+		/// </summary>
+		private static JsonData HeldHero(CommandContext c)
+		{
+			long uid = c.LongParam("hero_uid");
+			foreach (JsonData city in List(c.Player, "cities"))
+				foreach (JsonData structure in List(city, "structures"))
+				{
+					JsonData hero = FindByUid(List(structure, "heroes"), uid);
+					if (hero != null && Str(structure, "subtype") == Containment && Long(hero, "owner") != Long(c.Player, "uid"))
+						return hero;
+				}
+			return null;
 		}
 
 		private static int HeroLevel(CommandContext c, JsonData hero)

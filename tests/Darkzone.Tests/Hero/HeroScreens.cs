@@ -13,7 +13,8 @@ using UnityEngine.UI;
 namespace Darkzone.Tests.Hero
 {
 	/// <summary>
-	/// The game started for a player who holds two helmets and is offered the starter pack on sale for a day.
+	/// The game started for a player who holds two helmets and is offered the starter pack and the supply
+	/// bundle on sale for a day.
 	/// </summary>
 	public class HeroGameFixture : GameStartFixture
 	{
@@ -22,14 +23,20 @@ namespace Darkzone.Tests.Hero
 			lock (server.State.Lock)
 			{
 				server.State.Player["items"].Cast<JsonData>().First(i => (string)i["subtype"] == "gear_helmet_1")["quantity"] = 2;
-				JsonData sale = new JsonData();
-				sale["subtype"] = "starter_sale";
-				sale["target_purchase"] = "starter_pack";
-				sale["expire_ts"] = Answer.Now() + 86400;
-				sale["active"] = true;
 				server.State.Player["sales"] = new JsonData();
-				server.State.Player["sales"].Add(sale);
+				server.State.Player["sales"].Add(Sale("starter_sale", "starter_pack"));
+				server.State.Player["sales"].Add(Sale("supply_sale", "supply_bundle"));
 			}
+		}
+
+		private static JsonData Sale(string subtype, string purchase)
+		{
+			JsonData sale = new JsonData();
+			sale["subtype"] = subtype;
+			sale["target_purchase"] = purchase;
+			sale["expire_ts"] = Answer.Now() + 86400;
+			sale["active"] = true;
+			return sale;
 		}
 	}
 
@@ -69,9 +76,9 @@ namespace Darkzone.Tests.Hero
 	/// </summary>
 	public abstract class HeroScreens
 	{
-		protected readonly HeroGameFixture game;
+		protected readonly GameStartFixture game;
 
-		protected HeroScreens(HeroGameFixture game)
+		protected HeroScreens(GameStartFixture game)
 		{
 			this.game = game;
 			for (int i = 0; i < 10 && ActivityManager.HasActivity(); i++)

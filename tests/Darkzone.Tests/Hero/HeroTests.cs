@@ -125,6 +125,7 @@ namespace Darkzone.Tests.Hero
 			Click(Hud.premiumCurrencyHUDPanel.GetComponent<Button>());
 			ShopPurchaseBaseComponent row = Hud.shopPanel.normalContainer.GetComponentsInChildren<ShopPurchaseBaseComponent>()
 				.First(r => r.productName.text == "SHARD PACK 1");
+			Assert.Equal("+ Basic Alliance Cache", row.allianceText.text);
 			PurchaseFailureReason? failure = null;
 			PurchasingManager.BuyFailed failed = (subtype, reason) => failure = reason;
 			PurchasingManager.instance.OnBuyFailed += failed;
@@ -203,11 +204,31 @@ namespace Darkzone.Tests.Hero
 			Assert.True(game.RunUntil(() => prisoners() == held - 1));
 			Assert.True(game.RunUntil(() => game.Player.Inventory.Quantity("crafting_steel") == steel + 3));
 			Assert.DoesNotContain(game.Player.GetCapturedHeroes(), h => h.Name == "Raider");
+			HeroExecutionRewardPanel reward = Hud.containmentPanel.heroExecutionRewardPanel;
+			Assert.Same(reward, GameStart.ShownPanel());
+			Assert.Equal("x3", reward.itemQuantity.text);
+			Click(reward.GetComponentsInChildren<Button>().First(b => b.name == "Close Button"));
+			Assert.Same(Hud.containmentPanel, GameStart.ShownPanel());
 
-			Click(row("Scout").releaseButton);
+			// a captive is renamed with a rename item bought in its rename window
+			Click(row("Scout").renameButton);
+			HeroRenamePanel rename = Hud.containmentPanel.heroRenamePanel;
+			HeroRenameItem renameItem = rename.renamePanel.GetComponent<HeroRenameItem>();
+			rename.heroNameInput.text = "Ghost";
+			Click(renameItem.buyItemRenameButton);
+			Assert.True(game.RunUntil(() => ServerItems("hero_rename") == 1));
+			Click(renameItem.useItemRenameButton);
+			Assert.True(game.RunUntil(() => row("Ghost") != null));
+			Assert.Equal(0, ServerItems("hero_rename"));
+			Assert.Empty(game.Desyncs);
+			lock (game.Server.State.Lock)
+				Assert.Equal("Ghost", (string)game.Server.State.Player["cities"][0]["structures"].Cast<JsonData>()
+					.First(s => (string)s["subtype"] == "hostilecontainment")["heroes"][0]["name"]);
+
+			Click(row("Ghost").releaseButton);
 			Assert.True(game.RunUntil(() => prisoners() == held - 2));
 			Assert.Empty(game.Player.GetCapturedHeroes());
-			Assert.Null(row("Scout"));
+			Assert.Null(row("Ghost"));
 		}
 
 		[Fact]
@@ -298,6 +319,72 @@ namespace Darkzone.Tests.Hero
 			Assert.Same(Hud.vipPanel, GameStart.ShownPanel());
 			Assert.Equal("1", Hud.vipPanel.vipLevel.text);
 			Assert.Equal("150", Hud.vipPanel.currentVipPoints.text);
+		}
+
+		[Fact]
+		public void AnEnergyItemBoughtInTheHerosWindowRestoresTheHerosEnergy()
+		{
+			Click(Hud.GetCurrentHUD().heroHUDPanel.GetComponent<Button>());
+			Click(Hud.heroPanel.mainPanel.addHeroEnergyButton);
+			HeroAddEnergyPanel panel = Hud.heroPanel.heroAddEnergyPanel;
+			ScrollElementShopExpanded row = panel.componentPanelOffset.GetComponentsInChildren<ScrollElementShopExpanded>().Single();
+			Assert.Equal("Hero Energy 100", row.itemName.text);
+			long energy = game.Player.GetHero().Energy;
+
+			Click(row.buyButton);
+			Assert.True(game.RunUntil(() => ServerItems("hero_energy_100") == 1));
+			Click(row.useButton);
+
+			Assert.True(game.RunUntil(() => Server(p => OwnHero(p)["energy"]) == energy + 100));
+			Assert.Equal(energy + 100, game.Player.GetHero().Energy);
+			Assert.StartsWith((energy + 100) + "/", panel.energyValue.text);
+			Assert.Equal(0, ServerItems("hero_energy_100"));
+		}
+
+		[Fact]
+		public void TheHerosAvatarIsChangedWithTheAvatarItemBoughtInTheEditWindow()
+		{
+			Click(Hud.GetCurrentHUD().heroHUDPanel.GetComponent<Button>());
+			Click(Hud.heroPanel.overviewPanel.heroEditButton);
+			HeroEditPanel edit = Hud.heroPanel.heroEditPanel;
+			HeroChangeItem change = edit.heroChangePanel.GetComponent<HeroChangeItem>();
+			Click(edit.heroAvatarTransform.GetComponentsInChildren<ComponentPanelHeroAvatar>().Single(a => a.HeroAvatarId == 3).selectionButton);
+
+			Click(change.buyItemChangeButton);
+			Assert.True(game.RunUntil(() => ServerItems("hero_icon") == 1));
+			Click(change.useItemChangeButton);
+
+			Assert.True(game.RunUntil(() => Server(p => OwnHero(p)["icon"]) == 3));
+			Assert.Equal(3, game.Player.GetHero().Icon);
+			Assert.Equal(0, ServerItems("hero_icon"));
+			Assert.NotSame(edit, GameStart.ShownPanel());
+		}
+
+		[Fact]
+		public void ABundlesRowOffersItsWholeContentsWhoseBuyIsRefusedUnpaid()
+		{
+			Click(Hud.premiumCurrencyHUDPanel.GetComponent<Button>());
+			ShopPurchaseBundleComponent bundle = Hud.shopPanel.normalContainer.GetComponentsInChildren<ShopPurchaseBundleComponent>()
+				.First(r => r.productName.text == "SUPPLY BUNDLE");
+			Assert.Equal(5, bundle.listObject.GetComponentsInChildren<ShopItemData>().Length);
+			Assert.Equal("+ 2 More", bundle.viewMoreButtonLabel.text);
+			Click(bundle.viewMoreButton);
+			BundleContentsPanel contents = Hud.shopPanel.bundleContentsPanel;
+			Assert.Same(contents, GameStart.ShownPanel());
+			Assert.Equal(8, contents.scrollview.GetComponentsInChildren<BundleContentsComponent>().Length);
+			PurchaseFailureReason? failure = null;
+			PurchasingManager.BuyFailed failed = (subtype, reason) => failure = reason;
+			PurchasingManager.instance.OnBuyFailed += failed;
+			long premium = Premium;
+
+			Click(contents.buyButton);
+
+			Assert.True(game.RunUntil(() => failure != null));
+			PurchasingManager.instance.OnBuyFailed -= failed;
+			Assert.Equal(PurchaseFailureReason.PaymentDeclined, failure);
+			Assert.Same(Hud.shopPanel, GameStart.ShownPanel());
+			Assert.Equal(premium, Premium);
+			Assert.Equal(premium, ServerCurrency("currency1"));
 		}
 
 		[Fact]

@@ -14,7 +14,8 @@ using Xunit;
 namespace Darkzone.Tests.Missions
 {
 	/// <summary>
-	/// The game started for a player past the new-player tutorials, with an airstrip.
+	/// The game started for a player past the new-player tutorials, with an airstrip and a new dropship
+	/// (level 0, its class not yet chosen) beside its first.
 	/// </summary>
 	public class MissionsGameFixture : GameStartFixture
 	{
@@ -28,6 +29,7 @@ namespace Darkzone.Tests.Missions
 				// an airstrip on its plot, whose hangar bay holds the carriers
 				server.State.Player["cities"][0]["structures"].Add(JsonMapper.ToObject("{\"subtype\":\"airstrip\",\"uid\":3011,\"position\":0,\"level\":1}"));
 				server.State.Player["cities"][0]["slots"].Add(JsonMapper.ToObject("{\"subtype\":\"slot9\",\"quantity\":1}"));
+				server.State.Player["march_carriers"].Add(JsonMapper.ToObject("{\"subtype\":\"carrier_basic\",\"id\":2,\"level\":0}"));
 			}
 		}
 	}
@@ -263,10 +265,10 @@ namespace Darkzone.Tests.Missions
 			Assert.NotEqual(news, GameStart.ShownPanel());
 		}
 
-		private JsonData ServerCarrier()
+		private JsonData ServerCarrier(int index = 0)
 		{
 			lock (game.Server.State.Lock)
-				return game.Server.State.Player["march_carriers"][0];
+				return game.Server.State.Player["march_carriers"][index];
 		}
 
 		[Fact]
@@ -280,13 +282,14 @@ namespace Darkzone.Tests.Missions
 
 			// the class changed with the one change item held
 			hangar.changeClassButton.onClick.Invoke();
-			HangarClassOptionPanel speed = hangar.changeClassPanel.alternateClassPanels.Select(o => o.GetComponent<HangarClassOptionPanel>()).Single(o => o.Carrier.Subtype == "speed");
-			speed.clickableButton.onClick.Invoke();
+			HangarClassOptionPanel combat = hangar.changeClassPanel.alternateClassPanels.Select(o => o.GetComponent<HangarClassOptionPanel>()).Single(o => o.Carrier.Subtype == "combat");
+			combat.clickableButton.onClick.Invoke();
 			hangar.changeClassPanel.useButton.onClick.Invoke();
-			Assert.True(game.RunUntil(() => (string)ServerCarrier()["subtype"] == "speed"));
-			Assert.Equal("speed", carrier.Subtype);
+			Assert.True(game.RunUntil(() => (string)ServerCarrier()["subtype"] == "combat"));
+			Assert.Equal("combat", carrier.Subtype);
 			Assert.Equal(0, game.Player.Inventory.Quantity("carrier_change"));
 			Assert.Equal(hangar, GameStart.ShownPanel());
+			Assert.Equal("March Combat Modifier", hangar.stat1LabelText.text);
 			Assert.Equal("+10%", hangar.stat1ValueText.text);
 			// without another item the change is offered for premium currency only
 			hangar.changeClassButton.onClick.Invoke();
@@ -300,6 +303,26 @@ namespace Darkzone.Tests.Missions
 			Assert.True(game.RunUntil(() => (int)ServerCarrier()["level"] == 2));
 			Assert.Equal(2, carrier.Level);
 			Assert.Equal(alloy - 200, game.Player.CurrencySet.Quantity(CurrencyType.Alloy));
+		}
+
+		[Fact]
+		public void ANewDropshipsClassIsChosenInTheHangarAndTheDropshipUnlocked()
+		{
+			HangerBayPanel hangar = Hud.hangarBayPanel;
+			TapPlot(StructureType.Airstrip, SlotButtonType.Hangarbay);
+			Tap(hangar.scrollView.GetComponentsInChildren<ComponentPanelDropship>().Single(r => r.Carrier.Id == 2).clickableArea);
+			Tap(hangar.upgradeButton);
+			HangarBayChooseDropshipClassPanel choose = hangar.chooseClassPanel;
+			Assert.Equal(choose, GameStart.ShownPanel());
+
+			Tap(choose.carrierTypes[2].GetComponent<ComponentPanelCarrierSpecialisationButton>().clickableArea);
+			Assert.Equal("Contest Dropship", choose.currentName.text);
+			Tap(choose.upgradeButton);
+
+			Assert.True(game.RunUntil(() => (string)ServerCarrier(1)["subtype"] == "contest" && (int)ServerCarrier(1)["level"] == 1));
+			Assert.Equal(1, game.Player.GetCarrier(2).Level);
+			Assert.Equal(hangar, GameStart.ShownPanel());
+			Assert.Equal("+5%", hangar.stat1ValueText.text);
 		}
 
 		private JsonData ServerDrone(Structure structure)
@@ -347,6 +370,57 @@ namespace Darkzone.Tests.Missions
 		{
 			lock (game.Server.State.Lock)
 				return (long)pick(game.Server.State.Player);
+		}
+	}
+
+	/// <summary>
+	/// The missions' game for a player with the daily shard booster (a reward each day for ten more days) whose
+	/// daily reward of today is collected.
+	/// </summary>
+	public class ShardBoosterGameFixture : MissionsGameFixture
+	{
+		protected override void Arrange(GameServer server)
+		{
+			base.Arrange(server);
+			lock (server.State.Lock)
+			{
+				server.State.Player["last_daily_reward_ts"] = Answer.Now();
+				server.State.Player["bonus_daily_reward"] = "reward_daily_shard_booster";
+				server.State.Player["bonus_daily_expire_ts"] = Answer.Now() + 10 * 86400;
+			}
+		}
+	}
+
+	public class ShardBoosterTests : IClassFixture<ShardBoosterGameFixture>
+	{
+		private readonly ShardBoosterGameFixture game;
+
+		public ShardBoosterTests(ShardBoosterGameFixture game)
+		{
+			this.game = game;
+		}
+
+		private long ServerShards()
+		{
+			lock (game.Server.State.Lock)
+				return (long)game.Server.State.Player["currencies"].Cast<JsonData>().First(c => (string)c["subtype"] == "currency1")["quantity"];
+		}
+
+		[Fact]
+		public void TheDailyShardBoosterIsShownAtTheStartAndItsShardsCollected()
+		{
+			DailyShardBoosterRewardPanel panel = UIController.GetUIController().mainHudPanel.dailyShardBoosterRewardPanel;
+			Assert.True(game.RunUntil(() => GameStart.ShownPanel() == panel));
+			Assert.Equal("20", panel.valueText.text);
+			long shards = game.Player.CurrencySet.Quantity(CurrencyType.Shards);
+			long serverShards = ServerShards();
+
+			MissionsTests.Tap(panel.GetComponentsInChildren<Button>(true).First(b => b.name == "Collect Button"));
+
+			Assert.True(game.RunUntil(() => ServerShards() == serverShards + 20));
+			Assert.Equal(shards + 20, game.Player.CurrencySet.Quantity(CurrencyType.Shards));
+			Assert.NotEqual(panel, GameStart.ShownPanel());
+			Assert.False(game.Player.CanCollectBonusReward());
 		}
 	}
 
