@@ -23,6 +23,7 @@ public static partial class GameStart
 		AddHeroHudButtons(scene.uiController);
 		AddHeroWindow(hud.heroPanel);
 		AddItemScreens(hud.itemsPanel.itemsCategoryPanel);
+		AddRewardScreens(hud);
 		AddMissionScreens(hud);
 		AddHeroArmory(hud.heroArmoryPanel.gearSchematicsPanel);
 	}
@@ -115,13 +116,27 @@ public static partial class GameStart
 	}
 
 	/// <summary>
+	/// The buttons of the popups that reward the player, and of the store's bundle contents, that the scene
+	/// wires: the hero level-up's continue, the captive execution reward's close, the daily shard booster's
+	/// collect, the bundle contents' buy.
+	/// </summary>
+	private static void AddRewardScreens(MainHUDPanel hud)
+	{
+		Wire(hud.heroLevelUpPanel.continueButton.GetComponent<Button>(), hud.heroLevelUpPanel.OnContinueButtonClick);
+		HeroExecutionRewardPanel execution = hud.containmentPanel.heroExecutionRewardPanel;
+		AddButton(execution.gameObject, "Close Button", execution.CloseOnClick);
+		AddButton(hud.dailyShardBoosterRewardPanel.gameObject, "Collect Button", hud.dailyShardBoosterRewardPanel.OnCollectClick);
+		Wire(hud.shopPanel.bundleContentsPanel.buyButton, hud.shopPanel.bundleContentsPanel.OnBuy);
+	}
+
+	/// <summary>
 	/// The missions screens' row prefabs with their components (missions, objectives, past challenges with
 	/// their rankings folded, news articles and pips, carriers with their costs and stats, the shard
 	/// reactor's friends, whose claim button holds its shard icon and value in the row's unclaimed part),
-	/// and the buttons that the scene wires: the challenge reward's collect, the news pager's, the news and
-	/// daily rewards buttons of the settings' general tab with the daily reward guide's back (the settings'
-	/// back), the daily reward's, the carrier class change's back, the drone mission selection's help with
-	/// its help window's close.
+	/// the new dropship's four class buttons with their classes, and the buttons that the scene wires: the
+	/// challenge reward's collect, the news pager's, the news and daily rewards buttons of the settings'
+	/// general tab with the daily reward guide's back (the settings' back), the daily reward's, the carrier
+	/// class change's back, the drone mission selection's help with its help window's close.
 	/// </summary>
 	private static void AddMissionScreens(MainHUDPanel hud)
 	{
@@ -139,6 +154,11 @@ public static partial class GameStart
 		claim.claimButton.transform.SetParent(claim.unclaimedContainer.transform, false);
 		claim.shardIcon.transform.SetParent(claim.claimButton.transform, false);
 		claim.shardValueText.transform.SetParent(claim.claimButton.transform, false);
+		CarrierType[] classes = { CarrierType.Combat, CarrierType.Speed, CarrierType.Contest, CarrierType.Cargo };
+		for (int i = 0; i < classes.Length; i++)
+		{
+			hud.hangarBayPanel.chooseClassPanel.carrierTypes[i].GetComponent<ComponentPanelCarrierSpecialisationButton>().type = classes[i];
+		}
 
 		AddButton(hud.challengeRewardPanel.gameObject, "Collect Button", hud.challengeRewardPanel.CollectRewardsButton);
 		AddButton(hud.newsPanel.gameObject, "Next Button", hud.newsPanel.CycleNewsRight);
