@@ -12,7 +12,7 @@ public static partial class GameStart
 	/// <summary>
 	/// The city's screens as the HUD prefab holds them: the plot panels' action buttons, the confirm panel's
 	/// requirement rows, the research overview's categories and trees, the shelter's and the security station's
-	/// parts, and the close buttons of tutorial 1's welcome panels.
+	/// parts, the trade screen's currency sliders, and the close buttons of tutorial 1's welcome panels.
 	/// </summary>
 	static partial void AddCityScreens(GameScene scene)
 	{
@@ -22,6 +22,7 @@ public static partial class GameStart
 		ui.baseConfirmPanel.complexRequirementResearchPrefab = Prefab<ComplexResearchRequirementPanel>().gameObject;
 		AddResearchTrees(ui.researchOverviewPanel);
 		AddUnitScreens(ui.mainHudPanel);
+		AddTradeScreen(ui.mainHudPanel.tradePanel);
 		AddButton(ui.tutorialController.tutorial1WelcomeAPanel.gameObject, "Close Button", ui.tutorialController.tutorial1WelcomeAPanel.OnCloseOrBackClick);
 		AddButton(ui.tutorialController.tutorial1WelcomeBPanel.gameObject, "Close Button", ui.tutorialController.tutorial1WelcomeBPanel.OnCloseOrBackClick);
 	}
@@ -81,6 +82,22 @@ public static partial class GameStart
 			Wire(station.recallButton, station.RecallTroops);
 		}
 		hud.reinforcementsPanel.spawnHeaderDonatePrefab = station.gameObject;
+	}
+
+	/// <summary>
+	/// The global network's trade screen: its resources step's slider for each currency that can be traded (tech,
+	/// food, oil, alloy), under the step's slider controller, which balances them against the load capacity.
+	/// </summary>
+	private static void AddTradeScreen(TradePanel trade)
+	{
+		BalancedSliderController sliders = trade.selectResourcesPanel.sliderController;
+		foreach (CurrencyType currency in new[] { CurrencyType.Tech, CurrencyType.Food, CurrencyType.Oil, CurrencyType.Alloy })
+		{
+			MarchTradeSelectionPanel slider = Host.CreateSceneObject(currency + " Slider", typeof(MarchTradeSelectionPanel)).GetComponent<MarchTradeSelectionPanel>();
+			slider.currencyType = currency;
+			slider.transform.SetParent(sliders.transform);
+			sliders.AddSlider(slider);
+		}
 	}
 
 	/// <summary>

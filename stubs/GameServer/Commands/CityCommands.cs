@@ -66,7 +66,7 @@ namespace GameServerStandIn.Commands
 			string slot = Str(Field(mold, "slot"), "subtype");
 			if (StructureAt(c, city, slot, position) != null)
 				throw new CommandException(Sync, "Position " + position + " of " + slot + " is taken");
-			if (Count(city["structures"], subtype) >= Allowance(city, subtype))
+			if (Count(city["structures"], subtype) >= Allowance(c, city, subtype))
 				throw new CommandException(Sync, "No allowance left for " + subtype);
 			JsonData level = Level(mold, 1);
 			CheckRequirements(c, city, level);
@@ -522,8 +522,27 @@ namespace GameServerStandIn.Commands
 			return null;
 		}
 
-		private static long Allowance(JsonData city, string subtype)
+		/// <summary>
+		/// The city's allowance of a structure as the client's City counts it: the allowances of its structures'
+		/// levels up to their own (the headquarters' levels), the last one applied kept, else the city's own.
+		/// </summary>
+		private static long Allowance(CommandContext c, JsonData city, string subtype)
 		{
+			long quantity = -1;
+			JsonData molds = Field(Field(c.State.ReadJson("molds.json"), "structure"), "subtypes");
+			foreach (JsonData structure in List(city, "structures"))
+			{
+				JsonData levels = Field(Field(molds, Str(structure, "subtype")), "levels");
+				for (int level = 0; levels != null && level <= Int(structure, "level") && level < levels.Count; level++)
+				{
+					JsonData allowances = Field(levels[level], "structure_allowances");
+					for (int i = 0; allowances != null && i < allowances.Count; i++)
+						if (Str(allowances[i], "target_subtype") == subtype)
+							quantity = Long(allowances[i], "quantity");
+				}
+			}
+			if (quantity >= 0)
+				return quantity;
 			foreach (JsonData allowance in List(city, "structure_allowances"))
 				if (Str(allowance, "target_subtype") == subtype)
 					return Long(allowance, "quantity");

@@ -1,6 +1,7 @@
 using System;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Core;
+using Darkzone.Tests.Alliance;
 using Darkzone.Tests.Start;
 using GameServerStandIn;
 using LitJson;
@@ -23,6 +24,8 @@ namespace Darkzone.Tests.CityArea
 		/// </summary>
 		private const long Food = 250;
 		private const string Farm = "{\"subtype\":\"hydroponicfarm\",\"uid\":3030,\"position\":2,\"level\":1}";
+		private const string Airstrip = "{\"subtype\":\"airstrip\",\"uid\":3031,\"position\":0,\"level\":1}";
+		private const string AirstripSlot = "{\"subtype\":\"slot9\",\"quantity\":1}";
 
 		private static readonly string[] Tutorials =
 		{
@@ -40,8 +43,8 @@ namespace Darkzone.Tests.CityArea
 		}
 
 		/// <summary>
-		/// A player past the tutorials, with less food, and a farm: the recommended objective that the HUD looks for at
-		/// the start is past the farm's.
+		/// A player past the tutorials, with less food, a farm (the recommended objective that the HUD looks for at the
+		/// start is past the farm's) and an airstrip on its plot.
 		/// </summary>
 		protected override void Arrange(GameServer server)
 		{
@@ -50,6 +53,8 @@ namespace Darkzone.Tests.CityArea
 				FinishTutorials(server.State.Player);
 				SetCurrency(server.State.Player, "currency4", Food);
 				server.State.Player["cities"][0]["structures"].Add(JsonMapper.ToObject(Farm));
+				server.State.Player["cities"][0]["structures"].Add(JsonMapper.ToObject(Airstrip));
+				server.State.Player["cities"][0]["slots"].Add(JsonMapper.ToObject(AirstripSlot));
 			}
 		}
 
@@ -117,6 +122,59 @@ namespace Darkzone.Tests.CityArea
 			if (opens != null)
 			{
 				Assert.Same(opens, GameStart.ShownPanel());
+			}
+		}
+
+		/// <summary>
+		/// Builds the structure in the free plot as the player does (Build, its row, the confirm) and finishes it
+		/// for free from the plot; answers it once the server holds it at level 1.
+		/// </summary>
+		public Structure Build(StructureType type, SlotType slot, int position)
+		{
+			UIController ui = UIController.GetUIController();
+			Tap(slot, position);
+			Click(SlotButtonType.Build, ui.structureSelectPanel);
+			ui.structureSelectPanel.FindStructurePanelByType(type).selectButton.onClick.Invoke();
+			ui.baseConfirmPanel.confirmButton.onClick.Invoke();
+			Structure built = Home.GetStructureBySlot(EnumUtils.GetSlotKey(slot), position);
+			Assert.True(RunUntil(() => built.GetUidObject().HasUniqueId()));
+			Tap(slot, position);
+			Click(SlotButtonType.VipComplete);
+			Assert.Equal(1, built.Level);
+			Assert.True(RunUntil(() => ServerLevel(built.GetUidObject().GetUniqueId()) == 1));
+			return built;
+		}
+
+		private long ServerLevel(long structureUid)
+		{
+			lock (Server.State.Lock)
+			{
+				foreach (JsonData structure in Server.State.Player["cities"][0]["structures"])
+				{
+					if (JsonFields.Long(structure, "uid") == structureUid)
+					{
+						return JsonFields.Long(structure, "level");
+					}
+				}
+			}
+			return -1;
+		}
+	}
+
+	/// <summary>
+	/// The city's player as a member of Iron Wolves (realm.json), with level-1 walls.
+	/// </summary>
+	public class CityStructuresFixture : CityGameFixture
+	{
+		private const string Walls = "{\"subtype\":\"walls\",\"uid\":3040,\"position\":0,\"level\":1}";
+
+		protected override void Arrange(GameServer server)
+		{
+			base.Arrange(server);
+			AllianceMemberStart.Join(server, 501, "member");
+			lock (server.State.Lock)
+			{
+				server.State.Player["cities"][0]["structures"].Add(JsonMapper.ToObject(Walls));
 			}
 		}
 	}

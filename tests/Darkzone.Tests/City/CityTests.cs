@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Data;
 using BelsaNex.ClientUnity.Localization;
@@ -75,6 +76,8 @@ namespace Darkzone.Tests.CityArea
 			Assert.Equal("Headquarters - Level 1", game.Tap(SlotType.Headquarters, 0).currentlySelectedText.text);
 			Assert.Equal("Barracks - Level 1", game.Tap(SlotType.Barracks, 0).currentlySelectedText.text);
 			Assert.True(game.Plot.GetButton(SlotButtonType.Train).gameObject.activeSelf);
+			Assert.Equal("War Room - Level 1", game.Tap(SlotType.Interior, 6).currentlySelectedText.text);
+			Assert.Equal("Airstrip - Level 1", game.Tap(SlotType.Airstrip, 0).currentlySelectedText.text);
 			Assert.Equal("Empty Plot", game.Tap(SlotType.Exterior, 3).currentlySelectedText.text);
 			Assert.True(game.Plot.GetButton(SlotButtonType.Build).gameObject.activeSelf);
 		}
@@ -129,6 +132,13 @@ namespace Darkzone.Tests.CityArea
 			Assert.False(headquarters.IsUpgrading());
 			Assert.Equal(premium - price, game.Player.CurrencySet.Quantity("currency1"));
 			Assert.True(game.RunUntil(() => OnServer(3001, structure => Long(structure, "level")) == 2));
+
+			// The headquarters' upgrade panel shows what level 2 unlocks, then its rewards: shards, alloy, boosts,
+			// hero XP and the power gained.
+			HeadquartersUpgradePanel upgraded = ui.mainHudPanel.headquartersUpgradePanel;
+			Assert.Same(upgraded, GameStart.ShownPanel());
+			Assert.Equal(new[] { "50", "1000", "x 2", "100", "100" }, upgraded.scrollview.GetComponentsInChildren<HeadquartersUpgradeAllowanceComponent>()
+				.Select(row => row.quantity.text).TakeLast(5));
 
 			// The barracks' level 2 costs 300 food, more than the player holds: refused, nothing taken or sent.
 			Structure barracks = game.Home.GetStructureBySlot("slot6", 0);
