@@ -18,8 +18,9 @@ public static partial class GameStart
 	/// tile is selected) with its action buttons and the rankings' category buttons (children the panels
 	/// collect), the sector scan's location and level options, and the listeners of the buttons that the scene
 	/// wires: the march screens' (start, dropship, fill, clear, deploy, confirm), recall, teleport, the
-	/// invader's hero deploy, the region report's visit, and the mobile HUD's (the layout the game uses)
-	/// world, city, bookmarks, rankings and region buttons.
+	/// invader's hero deploy and loot (and the loot's close), the alien report's attack, the rally's create, the combat's skip and
+	/// its results' close and report, the region report's visit, and the mobile HUD's (the layout the game
+	/// uses) world, city, bookmarks, rankings, region and region merge info buttons.
 	/// </summary>
 	static partial void AddWorldScreens(GameScene scene)
 	{
@@ -54,6 +55,13 @@ public static partial class GameStart
 		Wire(hud.recallConfirmPanel.recallButton, hud.recallConfirmPanel.OnRecallButtonPress);
 		AddButton(hud.teleportPanel.UseAndContinuePanel, "Teleport Button", hud.teleportPanel.OnTeleportButtonClick);
 		Wire(hud.invaderAttackPanel.attackContainer.deployHeroButton, hud.invaderAttackPanel.OnDeployHeroClick);
+		Wire(hud.invaderAttackPanel.infoContainer.seeAllButton, hud.invaderAttackPanel.OnSeeRewardsClick);
+		AddButton(hud.invaderAttackPanel.invaderLootPanel.gameObject, "Close Button", hud.invaderAttackPanel.invaderLootPanel.OnCloseClick);
+		Wire(hud.alienReportPanel.attackButton, hud.alienReportPanel.OnAttackButtonClick);
+		Wire(hud.createRallyPanel.createButton, hud.createRallyPanel.CreateRallyOnClick);
+		Wire(hud.combatPanel.skipButton, hud.combatPanel.OnSkipButtonPress);
+		Wire(hud.combatResultsPanel.closeButton, hud.combatResultsPanel.OnCloseButtonPress);
+		Wire(hud.combatResultsPanel.viewReportButton, hud.combatResultsPanel.OnViewReportButtonPress);
 		RegionReportPanel report = scene.regionController.regionReportPanel;
 		Wire(report.visitRegionButton, report.OnVisitClick);
 
@@ -62,6 +70,7 @@ public static partial class GameStart
 		Wire(layout.bookmarksPanel.AddComponent<Button>(), hud.bookmarkPanel.OnBookmarkButtonClick);
 		Wire(layout.powerHUDPanel.gameObject.AddComponent<Button>(), hud.rankingsCategoryPanel.OnRankingsButtonClick);
 		Wire(layout.regionHUDPanel.regionPanelButton, layout.regionHUDPanel.OnClick);
+		Wire(layout.regionHUDPanel.regionMergeInfoButton, layout.regionHUDPanel.OnRegionMergeInfoClick);
 	}
 
 	/// <summary>

@@ -22,6 +22,8 @@ namespace GameServerStandIn.Commands
 		private const int AllianceLowRankError = 10138;
 		private const string PremiumCurrency = "currency1";
 		private const int DefaultMaxMembers = 50;
+		// The members that may help one request, as the realm's requests (realm.json) take.
+		private const int HelpLimit = 5;
 
 		// The world of this server: alliances by uid (AllianceMold keys), their members (PlayerMold keys; the
 		// current player stands in them as a copy of its state), and the players in no alliance.
@@ -64,6 +66,7 @@ namespace GameServerStandIn.Commands
 			Add(table, "/research/request_help", (w, c) => w.RequestHelp(c, "research"));
 			Add(table, "/city/request_help", (w, c) => w.RequestHelp(c, "production_queue"));
 			Add(table, "/alliance/rallies", (w, c) => w.Rallies(c));
+			Add(table, "/structure/rally", (w, c) => w.StartRally(c));
 			Add(table, "/player/claim_caches", (w, c) => w.ClaimCaches(c));
 			Add(table, "/cache/claim", (w, c) => w.TakeCache(c, true));
 			Add(table, "/cache/dismiss", (w, c) => w.TakeCache(c, false));
@@ -666,11 +669,16 @@ namespace GameServerStandIn.Commands
 		// ---- help
 
 		/// <summary>
-		/// A timer of the player's asks its alliance for help: a help request the members may answer.
+		/// A timer of the player's asks its alliance for help: a help request the members may answer, as the
+		/// realm's requests are: the structure's, research's or queue's subtype and level, the helpers it
+		/// takes (HelpLimit), and the timer's end as its expiry.
 		/// </summary>
 		private JsonData RequestHelp(CommandContext c, string subtype)
 		{
 			JsonData alliance = OwnAlliance(c);
+			JsonData target = HelpTarget(c, subtype);
+			if (target == null)
+				throw new CommandException(Answer.InvalidRequest, "No " + subtype + " timer to help");
 			if (!alliance.ContainsKey("help_requests"))
 			{
 				alliance["help_requests"] = new JsonData();
@@ -680,7 +688,10 @@ namespace GameServerStandIn.Commands
 			long id = ++nextUid;
 			request["id"] = id;
 			request["subtype"] = subtype;
-			request["target_subtype"] = c.Params.Get("research_subtype") ?? c.Params.Get("productionqueue_subtype") ?? c.Params.Get("structure_uid");
+			request["target_subtype"] = Str(target, "subtype");
+			request["level"] = Long(target, "level");
+			request["limit"] = HelpLimit;
+			request["expire_ts"] = Long(target, subtype == "production_queue" ? "finish_ts" : "upgrade_ts");
 			request["player"] = Long(c.Player, "uid");
 			request["_player_name"] = Str(c.Player, "name");
 			request["created_ts"] = Answer.Now();
@@ -688,6 +699,28 @@ namespace GameServerStandIn.Commands
 			request["helpers"].SetJsonType(JsonType.Array);
 			alliance["help_requests"].Add(request);
 			c.Data["help_request_id"] = id;
+			return null;
+		}
+
+		/// <summary>
+		/// The player's structure (by structure_uid), research (research_subtype) or production queue
+		/// (productionqueue_subtype) whose timer the request is for; null when the player has none.
+		/// </summary>
+		private static JsonData HelpTarget(CommandContext c, string subtype)
+		{
+			if (subtype == "research")
+				return Entry(c.Player, "research", c.Params.Get("research_subtype"));
+			foreach (JsonData city in c.Player["cities"])
+			{
+				string list = subtype == "structure" ? "structures" : "production_queues";
+				if (!city.ContainsKey(list))
+					continue;
+				foreach (JsonData entry in city[list])
+				{
+					if (subtype == "structure" ? Str(entry, "uid") == c.Params.Get("structure_uid") : Str(entry, "subtype") == c.Params.Get("productionqueue_subtype"))
+						return entry;
+				}
+			}
 			return null;
 		}
 
@@ -751,6 +784,86 @@ namespace GameServerStandIn.Commands
 			results["players"] = Results(rallying);
 			c.Data["results"] = results;
 			return null;
+		}
+
+		/// <summary>
+		/// The player's situation room (structure_uid) opens a rally on a tile (x, y), briefed for the given
+		/// seconds: a member whose rank may rally, with no briefing running, pays the rally's cost in alliance
+		/// currency (the config's rally_start_cost, else the client's 2500), and the room holds the rally as
+		/// the alliance's rallies list it: its target, the capacity of the room's level and its start.
+		/// </summary>
+		private JsonData StartRally(CommandContext c)
+		{
+			JsonData alliance = OwnAlliance(c);
+			CheckPermission(c, Actor(c, alliance), "rally");
+			JsonData room = null;
+			foreach (JsonData city in c.Player["cities"])
+			{
+				if (!city.ContainsKey("structures"))
+					continue;
+				foreach (JsonData structure in city["structures"])
+				{
+					if (Str(structure, "uid") == c.Param("structure_uid") && Str(structure, "subtype") == "war_room")
+						room = structure;
+				}
+			}
+			long seconds = c.LongParam("seconds");
+			if (room == null || seconds <= 0 || Long(room, "rally_start_ts") > Answer.Now())
+				throw new CommandException(Answer.InvalidRequest, "No rally can be briefed in " + c.Param("structure_uid"));
+			JsonData config = c.State.ReadJson("config.json");
+			long cost = config != null && config.ContainsKey("rally_start_cost") ? Long(config, "rally_start_cost") : 2500;
+			JsonData currency = Entry(c.Player, "currencies", "currency8");
+			if (Long(currency, "quantity") < cost)
+				throw new CommandException(Answer.InvalidRequest, "The rally costs " + cost);
+			currency["quantity"] = Long(currency, "quantity") - cost;
+
+			int x = (int)c.LongParam("x");
+			int y = (int)c.LongParam("y");
+			room["rally_target_x"] = x;
+			room["rally_target_y"] = y;
+			RallyTarget(c, room, x, y);
+			room["rally_capacity"] = LevelStat(Mold(c, "structure", "war_room"), Long(room, "level"), "rally_capacity");
+			room["rally_duration"] = seconds;
+			room["rally_start_ts"] = Answer.Now() + seconds;
+			return null;
+		}
+
+		/// <summary>
+		/// A rally's target as the client reads it: a location by its subtype, else the city's owner by name.
+		/// </summary>
+		private static void RallyTarget(CommandContext c, JsonData room, int x, int y)
+		{
+			JsonData realm = c.State.ReadJson("realm.json");
+			foreach (JsonData location in realm["locations"])
+			{
+				if (Long(location, "x") == x && Long(location, "y") == y)
+				{
+					room["rally_target_type"] = "location";
+					room["rally_target_name"] = Str(location, "subtype");
+					return;
+				}
+			}
+			room["rally_target_type"] = "city";
+			foreach (JsonData player in realm["players"])
+			{
+				foreach (JsonData city in player["cities"])
+				{
+					if (Long(city, "x") == x && Long(city, "y") == y)
+						room["rally_target_name"] = Str(player, "name");
+				}
+			}
+		}
+
+		private static long LevelStat(JsonData mold, long level, string stat)
+		{
+			if (mold == null || !mold.ContainsKey("levels") || level < 0 || level >= mold["levels"].Count || !mold["levels"][(int)level].ContainsKey("stats"))
+				return 0;
+			foreach (JsonData entry in mold["levels"][(int)level]["stats"])
+			{
+				if (Str(entry, "subtype") == stat)
+					return Long(entry, "value");
+			}
+			return 0;
 		}
 
 		private bool HasRally(JsonData player)

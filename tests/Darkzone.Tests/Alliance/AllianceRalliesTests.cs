@@ -8,7 +8,7 @@ namespace Darkzone.Tests.Alliance
 {
 	/// <summary>
 	/// The alliance's rallies, from the situation room's Rally button: the open rallies of the members
-	/// (Orion's, on the invader) are listed.
+	/// (Orion's, on the invader) are listed against the alliance's limit; the info window opens and closes.
 	/// </summary>
 	public class AllianceRalliesTests : IClassFixture<IronWolvesCityStart>
 	{
@@ -30,6 +30,15 @@ namespace Darkzone.Tests.Alliance
 			Assert.True(game.RunUntil(() => (open = rallies.scrollView.GetComponentsInChildren<ComponentPanelOpenRally>(true)).Length > 0));
 			Assert.Contains("Orion", open.Single().rallyLeaderName.text);
 			Assert.Equal(1, game.Player.Controller.GetRallyCache().Count());
+			// the header counts them against the alliance's limit (the alliance_rally_limit stat)
+			Assert.True(game.RunUntil(() => rallies.activeRalliesHeaderLabel.text.Contains("1/5")));
+
+			// the info window opens from its button and closes back to the rallies
+			rallies.infoButton.onClick.Invoke();
+			Assert.True(rallies.infoPanel.isActiveAndEnabled);
+			rallies.infoPanel.GetComponentsInChildren<Button>().Single().onClick.Invoke();
+			Assert.True(game.RunUntil(() => !rallies.infoPanel.isActiveAndEnabled));
+			Assert.Same(rallies, GameStart.ShownPanel());
 		}
 	}
 

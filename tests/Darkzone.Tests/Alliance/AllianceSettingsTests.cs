@@ -11,7 +11,8 @@ namespace Darkzone.Tests.Alliance
 	/// <summary>
 	/// The leader's settings, from the alliance's information screen: a new name and tag (bought with the
 	/// rename item), the description and the bulletin board, the non-aggression pacts (made from an
-	/// alliance's screen, which the rankings show), and the invites (sent from a player's profile).
+	/// alliance's screen, which the rankings show), the invites (sent from a player's profile), and the ranks'
+	/// info window.
 	/// </summary>
 	public class AllianceSettingsTests : IClassFixture<SilentOrderLeaderStart>
 	{
@@ -163,6 +164,17 @@ namespace Darkzone.Tests.Alliance
 					AllianceHud.AllianceButton().onClick.Invoke();
 				return information.isActiveAndEnabled;
 			}));
+		}
+
+		[Fact]
+		public void TheRanksInfo_OpensFromTheSettings_AndClosesToTheAlliancesFirstWindow()
+		{
+			AllianceSettingsMenuPanel settings = Settings();
+			settings.allianceRanksButton.button.onClick.Invoke();
+			Assert.True(game.RunUntil(() => settings.viewRanksPanel.isActiveAndEnabled));
+			settings.viewRanksPanel.GetComponentsInChildren<Button>().Single().onClick.Invoke();
+			Assert.True(game.RunUntil(() => !settings.viewRanksPanel.isActiveAndEnabled && !settings.isActiveAndEnabled));
+			Assert.Same(information, GameStart.ShownPanel());
 		}
 
 		private AllianceSettingsMenuPanel Settings()

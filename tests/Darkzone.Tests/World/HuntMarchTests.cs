@@ -33,6 +33,13 @@ namespace Darkzone.Tests.World
 			game.Tap(attack.GetComponent<Button>());
 			InvaderAttackPanel invader = ui.mainHudPanel.invaderAttackPanel;
 			Assert.Same(invader, GameStart.ShownPanel());
+			// its loot: the invader's random rewards (crafting steel), and back
+			game.Tap(invader.infoContainer.seeAllButton);
+			Assert.Same(invader.invaderLootPanel, GameStart.ShownPanel());
+			BundleContentsComponent loot = invader.invaderLootPanel.scrollView.GetComponentsInChildren<BundleContentsComponent>().Single();
+			Assert.Equal("1", loot.quantityLabel.text);
+			game.Tap(invader.invaderLootPanel.GetComponentsInChildren<Button>().Single());
+			Assert.Same(invader, GameStart.ShownPanel());
 			// a chain of no hits is not deployed: the player takes the most hits the hero's energy allows
 			Assert.False(invader.attackContainer.deployHeroButton.interactable);
 			game.Tap(invader.attackContainer.addMaxHitsButton);

@@ -156,7 +156,12 @@ namespace Darkzone.Tests.World
 		{
 			game.ShowWorldAtHome();
 			UIController ui = Ui;
-			game.Tap(game.SelectTile(47, 53, WorldActionType.Attack).GetComponent<Button>());
+			// the alien site's report lists the loot of its destruction; its attack opens the march screens
+			game.Tap(game.SelectTile(47, 53, WorldActionType.ViewAlien).GetComponent<Button>());
+			AlienReportPanel report = ui.mainHudPanel.alienReportPanel;
+			Assert.Same(report, GameStart.ShownPanel());
+			Assert.Equal(2, report.destroyLocationLootScrollview.GetComponentsInChildren<LocationRewardPanel>().Length);
+			game.Tap(report.attackButton);
 			Assert.Same(ui.marchUI.marchStartPanel, GameStart.ShownPanel());
 			game.Tap(ui.marchUI.marchStartPanel.selectAndContinueButton);
 			game.Tap(ui.marchUI.marchDropshipPanel.assignButton);
