@@ -167,6 +167,26 @@ namespace Darkzone.Tests.Notification
 			Click(Battle("Rival").fullBattleReportButton);
 			Assert.Contains("Rival", Hud.battleReportPanel.enemyName.text);
 
+			// View Battle plays the combat: the report's 100 attackers come in and lose their 10; skipped, its results show.
+			Click(Battle("Rival").viewBattleButton);
+			CombatPanel combat = Hud.combatPanel;
+			Assert.True(combat.isActiveAndEnabled);
+			Assert.True(game.RunUntil(() => combat.attackerScrollArea.GetComponentsInChildren<CombatUnit>().Any(u => u.GetCurrentValue() == 90)));
+			Click(combat.skipButton);
+			CombatResultsPanel results = Hud.combatResultsPanel;
+			Assert.False(combat.gameObject.activeSelf);
+			Assert.True(results.isActiveAndEnabled);
+			Assert.Equal("VICTORY!", results.mainHeaderText.text);
+			// The results open the battle's report; back on them, close leaves them.
+			Click(results.viewReportButton);
+			Assert.True(Hud.battleReportPanel.isActiveAndEnabled);
+			Assert.Contains("Rival", Hud.battleReportPanel.enemyName.text);
+			ActivityManager.Back();
+			Assert.True(game.RunUntil(() => results.isActiveAndEnabled));
+			Click(results.closeButton);
+			Assert.False(results.isActiveAndEnabled);
+			Assert.True(game.Scene.GetUiCanvas().gameObject.activeSelf);
+
 			OpenTab(Panel.hostileTab);
 			Click(Cards<ComponentPanelScoutingNotification>().First(c => c.marchDestination.text == "(62, 63)").button);
 			Assert.True(Hud.scoutReportPanel.isActiveAndEnabled);
