@@ -23,7 +23,7 @@ public static partial class GameStart
 		AddResearchTrees(ui.researchOverviewPanel);
 		AddUnitScreens(ui.mainHudPanel);
 		AddOutpostSlots(ui.mainHudPanel.outpostPanel);
-		AddTradeScreen(ui.mainHudPanel.tradePanel);
+		AddTradeSliders(ui.mainHudPanel.tradePanel.selectResourcesPanel.sliderController);
 		AddButton(ui.tutorialController.tutorial1WelcomeAPanel.gameObject, "Close Button", ui.tutorialController.tutorial1WelcomeAPanel.OnCloseOrBackClick);
 		AddButton(ui.tutorialController.tutorial1WelcomeBPanel.gameObject, "Close Button", ui.tutorialController.tutorial1WelcomeBPanel.OnCloseOrBackClick);
 	}
@@ -104,12 +104,12 @@ public static partial class GameStart
 	}
 
 	/// <summary>
-	/// The global network's trade screen: its resources step's slider for each currency that can be traded (tech,
-	/// food, oil, alloy), under the step's slider controller, which balances them against the load capacity.
+	/// A trade screen's slider for each currency that can be traded (tech, food, oil, alloy), under the screen's
+	/// slider controller, which balances them against the load capacity: the global network's trade screen's
+	/// resources step, and the march trade screen of an ally's tile.
 	/// </summary>
-	private static void AddTradeScreen(TradePanel trade)
+	private static void AddTradeSliders(BalancedSliderController sliders)
 	{
-		BalancedSliderController sliders = trade.selectResourcesPanel.sliderController;
 		foreach (CurrencyType currency in new[] { CurrencyType.Tech, CurrencyType.Food, CurrencyType.Oil, CurrencyType.Alloy })
 		{
 			MarchTradeSelectionPanel slider = Host.CreateSceneObject(currency + " Slider", typeof(MarchTradeSelectionPanel)).GetComponent<MarchTradeSelectionPanel>();

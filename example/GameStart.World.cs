@@ -17,7 +17,8 @@ public static partial class GameStart
 	/// The world's screens: the tile info panel prefab of each tile type, the world tile panel (closed until a
 	/// tile is selected) with its action buttons and the rankings' category buttons (children the panels
 	/// collect), the sector scan's location and level options, and the listeners of the buttons that the scene
-	/// wires: the march screens' (start, dropship, fill, clear, deploy, confirm), the outpost build screen's
+	/// wires: the march screens' (start, dropship, fill, clear, deploy, confirm, and the trade's continue, with its
+	/// currency sliders), the outpost build screen's
 	/// (use a mobile outpost vehicle, buy one with shards or alliance currency, cancel), recall, teleport, the
 	/// invader's hero deploy and loot (and the loot's close), the alien report's attack, the rally's create, the
 	/// combat's skip and its results' close and report, the region report's visit, and the mobile HUD's (the
@@ -53,6 +54,8 @@ public static partial class GameStart
 		Wire(march.marchDeployPanel.clearButton, march.marchDeployPanel.OnClearClick);
 		Wire(march.marchDeployPanel.deployButton, march.marchDeployPanel.OnDeployClick);
 		Wire(march.marchConfirmPanel.deployButton, march.marchConfirmPanel.OnConfirmButton);
+		AddTradeSliders(march.marchTradePanel.sliderController);
+		Wire(march.marchTradePanel.continueButton, march.marchTradePanel.OnContinueClick);
 		BuildOutpostPanel build = march.buildOutpostPanel;
 		AddButton(build.availablePanel.gameObject, "Use Button", build.OnUseButton);
 		AddButton(build.unavailablePanel.gameObject, "Shards Button", build.OnBuyShardsButton);

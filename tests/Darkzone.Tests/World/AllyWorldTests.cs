@@ -9,7 +9,7 @@ using Xunit;
 namespace Darkzone.Tests.World
 {
 	/// <summary>
-	/// The world's jobs of an alliance member: reinforcing an ally's city (Raider's at (54, 47)), securing the
+	/// The world's jobs of an alliance member: reinforcing and trading to an ally's city (Raider's at (54, 47)), securing the
 	/// contested silo at (58, 40) and starting a rally on the alien site at (47, 53) (realm.json).
 	/// </summary>
 	public class AllyWorldTests : IClassFixture<IronWolvesWorldFixture>
@@ -59,6 +59,31 @@ namespace Darkzone.Tests.World
 		}
 
 		[Fact]
+		public void AnAllysCityTileTradesResources()
+		{
+			game.ShowWorldAtHome();
+			game.Tap(game.SelectTile(54, 47, WorldActionType.Trade).GetComponent<Button>());
+			game.Tap(March.marchStartPanel.selectAndContinueButton);
+			game.Tap(March.marchDropshipPanel.assignButton);
+			MarchTradePanel trade = March.marchTradePanel;
+			Assert.Same(trade, GameStart.ShownPanel());
+			Assert.Equal("Raider", trade.receiverName.text);
+			game.Frame();
+			trade.sliderController.GetSliders().Cast<MarchTradeSelectionPanel>().Single(row => row.currencyType == CurrencyType.Alloy).SetAmount(100);
+			long alloy = game.Player.CurrencySet.Quantity("currency6");
+			game.Tap(trade.continueButton);
+			game.Tap(March.marchConfirmPanel.deployButton);
+
+			Assert.True(game.RunUntil(() => game.Player.GetMarches().Any(m => m.Intent == MarchIntent.Delivery && game.ServerMarch(m.Id) != null)));
+			JsonData march = game.ServerMarch(game.Player.GetMarches().Single(m => m.Intent == MarchIntent.Delivery).Id);
+			Assert.Equal(54, (int)march["x"]);
+			Assert.Equal("currency6", (string)march["currencies"][0]["subtype"]);
+			Assert.Equal(100, (int)march["currencies"][0]["quantity"]);
+			// the 100 and the trade's tax
+			Assert.True(game.Player.CurrencySet.Quantity("currency6") < alloy - 100);
+		}
+
+		[Fact]
 		public void ARallyIsCreatedOnTheAlienSiteWithinTheRoomsCapacityAndTheAlliancesLimit()
 		{
 			game.ShowWorldAtHome();
@@ -95,10 +120,12 @@ namespace Darkzone.Tests.World
 
 	/// <summary>
 	/// The world's game for a member of Iron Wolves (alliance 501) whose rank may rally, with 2000 infantry at
-	/// home and the alliance currency that a rally costs (2500).
+	/// home, a global network (which trades with allies) and the alliance currency that a rally costs (2500).
 	/// </summary>
 	public class IronWolvesWorldFixture : WorldGameFixture
 	{
+		private const string GlobalNetwork = "{\"subtype\":\"globalnetwork\",\"uid\":3050,\"position\":0,\"level\":1}";
+
 		protected override void Arrange(GameServer server)
 		{
 			base.Arrange(server);
@@ -107,6 +134,7 @@ namespace Darkzone.Tests.World
 			{
 				JsonData player = server.State.Player;
 				player["cities"][0]["units"][0]["quantity"] = 2000;
+				player["cities"][0]["structures"].Add(JsonMapper.ToObject(GlobalNetwork));
 				foreach (JsonData currency in player["currencies"])
 				{
 					if ((string)currency["subtype"] == "currency8")
