@@ -29,7 +29,21 @@ namespace GameServerStandIn.Commands
 		private const int IntentAttackScout = 0;
 		private const int IntentDelivery = 7;
 		private const int IntentBuild = 12;
+		private const int IntentRally = 15;
 		private const int IntentHunt = 16;
+
+		// The intents that march at a set speed (the client's March.MarchScoutSpeed, MarchDeliverySpeed and
+		// MarchRallySpeed; the stand-in's config sets no other).
+		private static readonly Dictionary<int, double> SetSpeeds = new Dictionary<int, double>
+		{
+			{ IntentAttackScout, 40 }, { IntentDelivery, 4 }, { IntentRally, 3 }
+		};
+
+		// The march speed boosts (UseMarchItemTask): the share of the march's time left that each takes off.
+		private static readonly Dictionary<string, double> SpeedBoosts = new Dictionary<string, double>
+		{
+			{ "march_25_percent_boost", 0.25 }, { "march_50_percent_boost", 0.5 }
+		};
 
 		private static readonly ConditionalWeakTable<ServerState, Realms> realmsByState = new ConditionalWeakTable<ServerState, Realms>();
 
@@ -362,6 +376,7 @@ namespace GameServerStandIn.Commands
 			march["y"] = y;
 			march["city_uid"] = Long(city, "uid");
 			march["stage_start_ts"] = Answer.Now();
+			march["stage_complete_ts"] = Answer.Now() + MarchSeconds(context, city, intent, x, y, unitSubtypes, heroUid);
 			if (carrierId > 0)
 				march["carrier_id"] = carrierId;
 			if (intent == IntentHunt)
@@ -373,6 +388,52 @@ namespace GameServerStandIn.Commands
 		}
 
 		/// <summary>
+		/// A march's seconds to its tile as the client counts them (March.CalculateMarchDuration): the distance
+		/// over 0.4 of its speed, in minutes, rounded up. The speed is the intent's set speed, else the slowest of
+		/// its units' and its hero's speeds in the game data (the stand-in counts no speed modifier of the
+		/// player's: its game data gives none that changes a speed).
+		/// </summary>
+		private static long MarchSeconds(CommandContext context, JsonData city, int intent, int x, int y, List<string> unitSubtypes, long heroUid)
+		{
+			double speed;
+			if (!SetSpeeds.TryGetValue(intent, out speed))
+			{
+				JsonData molds = context.State.ReadJson("molds.json");
+				speed = double.MaxValue;
+				foreach (string subtype in unitSubtypes)
+					speed = Math.Min(speed, Speed(molds["unit"]["subtypes"][subtype]));
+				JsonData hero = FindHero(city, heroUid);
+				if (hero != null)
+				{
+					JsonData levels = molds["hero"]["subtypes"][(string)hero["subtype"]]["levels"];
+					JsonData level = levels[0];
+					for (int i = 0; i < levels.Count; i++)
+						if (Long(hero, "xp") >= Long(levels[i], "xp_required"))
+							level = levels[i];
+					speed = Math.Min(speed, Speed(level));
+				}
+			}
+			if (speed <= 0 || speed == double.MaxValue)
+				return 0;
+			float dx = x - Long(city, "x");
+			float dy = y - Long(city, "y");
+			float distance = (float)Math.Sqrt(dx * dx + dy * dy);
+			return (long)Math.Ceiling(distance / (speed * 0.4) * 60);
+		}
+
+		/// <summary>
+		/// The "speed" of a unit's or a hero level's attributes; 0 without one.
+		/// </summary>
+		private static double Speed(JsonData mold)
+		{
+			if (mold.Keys.Contains("attributes"))
+				foreach (JsonData attribute in mold["attributes"])
+					if ((string)attribute["subtype"] == "speed")
+						return Long(attribute, "value");
+			return 0;
+		}
+
+		/// <summary>
 		/// A march of the player's heads home (recall, or stop at its destination); the march recall item is
 		/// spent for a march that has no free recall.
 		/// </summary>
@@ -381,20 +442,44 @@ namespace GameServerStandIn.Commands
 			JsonData march = FindMarch(context.Player, context.LongParam("march_id"));
 			if (Long(march, "stage") == StageReturning)
 				throw new CommandException(Answer.InvalidRequest, "The march is already returning");
-			march["stage"] = StageReturning;
-			march["stage_start_ts"] = Answer.Now();
+			Return(march);
 			return march;
 		}
 
+		/// <summary>
+		/// The march turns home; the way back takes as long as it has travelled, the whole way once it has
+		/// arrived (the client's March.RecallByPlayer).
+		/// </summary>
+		private static void Return(JsonData march)
+		{
+			long now = Answer.Now();
+			long start = Long(march, "stage_start_ts");
+			long duration = Math.Max(Long(march, "stage_complete_ts") - start, 0);
+			long travelled = Math.Min(Math.Max(now - start, 0), duration);
+			march["stage"] = StageReturning;
+			march["stage_start_ts"] = now - (duration - travelled);
+			march["stage_complete_ts"] = now + travelled;
+		}
+
+		/// <summary>
+		/// An item used on a march: the recall turns it home; a speed boost brings its arrival forward by its
+		/// share of the time left, answered as data.march with the march's times (UseMarchItemTask reads them).
+		/// </summary>
 		private static JsonData UseMarchItem(CommandContext context)
 		{
 			JsonData march = FindMarch(context.Player, context.LongParam("march_id"));
 			string itemSubtype = context.Param("item_subtype");
 			TakeItem(context.Player, itemSubtype);
+			double boost;
 			if (itemSubtype == "march_recall")
 			{
-				march["stage"] = StageReturning;
-				march["stage_start_ts"] = Answer.Now();
+				Return(march);
+			}
+			else if (SpeedBoosts.TryGetValue(itemSubtype, out boost))
+			{
+				long left = Math.Max(Long(march, "stage_complete_ts") - Answer.Now(), 0);
+				march["stage_complete_ts"] = Long(march, "stage_complete_ts") - (long)(left * boost);
+				context.Data["march"] = march;
 			}
 			return march;
 		}
@@ -495,6 +580,15 @@ namespace GameServerStandIn.Commands
 
 		private static bool HasHero(JsonData city, long heroUid, long ownerUid)
 		{
+			JsonData hero = FindHero(city, heroUid);
+			return hero != null && Long(hero, "owner") == ownerUid;
+		}
+
+		/// <summary>
+		/// A hero held in a structure of the city, or null.
+		/// </summary>
+		private static JsonData FindHero(JsonData city, long heroUid)
+		{
 			JsonData structures = Array(city, "structures");
 			for (int i = 0; i < structures.Count; i++)
 			{
@@ -502,10 +596,10 @@ namespace GameServerStandIn.Commands
 					continue;
 				JsonData heroes = structures[i]["heroes"];
 				for (int j = 0; j < heroes.Count; j++)
-					if (Long(heroes[j], "uid") == heroUid && Long(heroes[j], "owner") == ownerUid)
-						return true;
+					if (Long(heroes[j], "uid") == heroUid)
+						return heroes[j];
 			}
-			return false;
+			return null;
 		}
 
 		private static JsonData FindMarch(JsonData player, long marchId)

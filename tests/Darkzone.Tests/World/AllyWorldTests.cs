@@ -9,7 +9,7 @@ using Xunit;
 namespace Darkzone.Tests.World
 {
 	/// <summary>
-	/// The world's jobs of an alliance member: reinforcing and trading to an ally's city (Raider's at (54, 47)), securing the
+	/// The world's jobs of an alliance member: reinforcing an ally's city (Raider's at (54, 47)), securing the
 	/// contested silo at (58, 40) and starting a rally on the alien site at (47, 53) (realm.json).
 	/// </summary>
 	public class AllyWorldTests : IClassFixture<IronWolvesWorldFixture>
@@ -59,31 +59,6 @@ namespace Darkzone.Tests.World
 		}
 
 		[Fact]
-		public void AnAllysCityTileTradesResources()
-		{
-			game.ShowWorldAtHome();
-			game.Tap(game.SelectTile(54, 47, WorldActionType.Trade).GetComponent<Button>());
-			game.Tap(March.marchStartPanel.selectAndContinueButton);
-			game.Tap(March.marchDropshipPanel.assignButton);
-			MarchTradePanel trade = March.marchTradePanel;
-			Assert.Same(trade, GameStart.ShownPanel());
-			Assert.Equal("Raider", trade.receiverName.text);
-			game.Frame();
-			trade.sliderController.GetSliders().Cast<MarchTradeSelectionPanel>().Single(row => row.currencyType == CurrencyType.Alloy).SetAmount(100);
-			long alloy = game.Player.CurrencySet.Quantity("currency6");
-			game.Tap(trade.continueButton);
-			game.Tap(March.marchConfirmPanel.deployButton);
-
-			Assert.True(game.RunUntil(() => game.Player.GetMarches().Any(m => m.Intent == MarchIntent.Delivery && game.ServerMarch(m.Id) != null)));
-			JsonData march = game.ServerMarch(game.Player.GetMarches().Single(m => m.Intent == MarchIntent.Delivery).Id);
-			Assert.Equal(54, (int)march["x"]);
-			Assert.Equal("currency6", (string)march["currencies"][0]["subtype"]);
-			Assert.Equal(100, (int)march["currencies"][0]["quantity"]);
-			// the 100 and the trade's tax
-			Assert.True(game.Player.CurrencySet.Quantity("currency6") < alloy - 100);
-		}
-
-		[Fact]
 		public void ARallyIsCreatedOnTheAlienSiteWithinTheRoomsCapacityAndTheAlliancesLimit()
 		{
 			game.ShowWorldAtHome();
@@ -115,6 +90,46 @@ namespace Darkzone.Tests.World
 				}
 			}
 			return null;
+		}
+	}
+
+	/// <summary>
+	/// Trading to an ally's city (Raider's at (54, 47)) from its tile, in a game of its own: the other ally tests'
+	/// marches take the player's two dropships.
+	/// </summary>
+	public class AllyTradeTests : IClassFixture<IronWolvesWorldFixture>
+	{
+		private readonly IronWolvesWorldFixture game;
+
+		public AllyTradeTests(IronWolvesWorldFixture game)
+		{
+			this.game = game;
+		}
+
+		[Fact]
+		public void AnAllysCityTileTradesResources()
+		{
+			MarchUI ui = UIController.GetUIController().marchUI;
+			game.ShowWorldAtHome();
+			game.Tap(game.SelectTile(54, 47, WorldActionType.Trade).GetComponent<Button>());
+			game.Tap(ui.marchStartPanel.selectAndContinueButton);
+			game.Tap(ui.marchDropshipPanel.assignButton);
+			MarchTradePanel trade = ui.marchTradePanel;
+			Assert.Same(trade, GameStart.ShownPanel());
+			Assert.Equal("Raider", trade.receiverName.text);
+			game.Frame();
+			trade.sliderController.GetSliders().Cast<MarchTradeSelectionPanel>().Single(row => row.currencyType == CurrencyType.Alloy).SetAmount(100);
+			long alloy = game.Player.CurrencySet.Quantity("currency6");
+			game.Tap(trade.continueButton);
+			game.Tap(ui.marchConfirmPanel.deployButton);
+
+			Assert.True(game.RunUntil(() => game.Player.GetMarches().Any(m => m.Intent == MarchIntent.Delivery && game.ServerMarch(m.Id) != null)));
+			JsonData march = game.ServerMarch(game.Player.GetMarches().Single().Id);
+			Assert.Equal(54, (int)march["x"]);
+			Assert.Equal("currency6", (string)march["currencies"][0]["subtype"]);
+			Assert.Equal(100, (int)march["currencies"][0]["quantity"]);
+			// the 100 and the trade's tax
+			Assert.True(game.Player.CurrencySet.Quantity("currency6") < alloy - 100);
 		}
 	}
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientUnity.Core;
 using LitJson;
 using MeltaTro.Data;
@@ -25,6 +26,12 @@ namespace Darkzone.Tests.World
 				return game.Server.State.Player["items"].Cast<JsonData>().Where(i => (string)i["subtype"] == subtype).Sum(i => (int)i["quantity"]);
 		}
 
+		private long ServerArrival(long marchId)
+		{
+			lock (game.Server.State.Lock)
+				return (long)game.ServerMarch(marchId)["stage_complete_ts"];
+		}
+
 		[Fact]
 		public void AMarchsBoostOffersTheSpeedBoostsAndUsesOneBoughtThere()
 		{
@@ -47,9 +54,16 @@ namespace Darkzone.Tests.World
 
 			game.Tap(boosts[0].buyButton);
 			Assert.True(game.RunUntil(() => ServerItems("march_25_percent_boost") == 1));
+			// The server times the march as the client does; the boost brings its arrival a quarter of the time left forward.
+			long arrival = march.StageCompleteTime;
+			Assert.InRange(ServerArrival(march.Id), arrival - 1, arrival + 1);
+			long left = arrival - TimerManager.GetServerTimeSeconds();
 			game.Tap(boosts[0].useButton);
 
 			Assert.True(game.RunUntil(() => ServerItems("march_25_percent_boost") == 0));
+			Assert.True(game.RunUntil(() => march.StageCompleteTime < arrival));
+			Assert.InRange(arrival - march.StageCompleteTime, left / 4 - 1, left / 4 + 1);
+			Assert.Equal(ServerArrival(march.Id), march.StageCompleteTime);
 			Assert.Equal(0, game.Player.Inventory.Quantity("march_25_percent_boost"));
 			Assert.Empty(game.Desyncs);
 		}
