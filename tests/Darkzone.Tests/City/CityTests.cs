@@ -160,6 +160,7 @@ namespace Darkzone.Tests.CityArea
 		{
 			MainHUDPanel hud = UIController.GetUIController().mainHudPanel;
 			OutpostEngineeringPanel outposts = hud.outpostPanel;
+			game.Build(StructureType.Engineering, SlotType.Interior, 8);
 			game.Tap(SlotType.Interior, 2);
 			game.Click(SlotButtonType.Outposts, outposts);
 			Assert.Equal(new[] { OutpostEngineeringButtonPanel.OutpostState.strategic, OutpostEngineeringButtonPanel.OutpostState.available,
@@ -169,8 +170,11 @@ namespace Darkzone.Tests.CityArea
 			Assert.Equal("5", outposts.troopsStationedValue.text);
 			outposts.outposts[1].button.onClick.Invoke();
 			Assert.True(outposts.newOutpostPanel.activeSelf);
+			// The locked slot names what unlocks it: the engineering's level and the operations research.
 			outposts.outposts[2].button.onClick.Invoke();
 			Assert.True(outposts.unlockOutpostPanel.activeSelf);
+			Assert.Equal("Engineering Level 15", outposts.engineeringRequirementText.text);
+			Assert.Equal("Outpost Depot III", outposts.researchRequirementText.text);
 			outposts.outposts[0].button.onClick.Invoke();
 
 			outposts.troopsStationedInfoButton.onClick.Invoke();
