@@ -94,11 +94,53 @@ namespace Darkzone.Tests.World
 	}
 
 	/// <summary>
+	/// Trading to an ally's city (Raider's at (54, 47)) from its tile, in a game of its own: the other ally tests'
+	/// marches take the player's two dropships.
+	/// </summary>
+	public class AllyTradeTests : IClassFixture<IronWolvesWorldFixture>
+	{
+		private readonly IronWolvesWorldFixture game;
+
+		public AllyTradeTests(IronWolvesWorldFixture game)
+		{
+			this.game = game;
+		}
+
+		[Fact]
+		public void AnAllysCityTileTradesResources()
+		{
+			MarchUI ui = UIController.GetUIController().marchUI;
+			game.ShowWorldAtHome();
+			game.Tap(game.SelectTile(54, 47, WorldActionType.Trade).GetComponent<Button>());
+			game.Tap(ui.marchStartPanel.selectAndContinueButton);
+			game.Tap(ui.marchDropshipPanel.assignButton);
+			MarchTradePanel trade = ui.marchTradePanel;
+			Assert.Same(trade, GameStart.ShownPanel());
+			Assert.Equal("Raider", trade.receiverName.text);
+			game.Frame();
+			trade.sliderController.GetSliders().Cast<MarchTradeSelectionPanel>().Single(row => row.currencyType == CurrencyType.Alloy).SetAmount(100);
+			long alloy = game.Player.CurrencySet.Quantity("currency6");
+			game.Tap(trade.continueButton);
+			game.Tap(ui.marchConfirmPanel.deployButton);
+
+			Assert.True(game.RunUntil(() => game.Player.GetMarches().Any(m => m.Intent == MarchIntent.Delivery && game.ServerMarch(m.Id) != null)));
+			JsonData march = game.ServerMarch(game.Player.GetMarches().Single().Id);
+			Assert.Equal(54, (int)march["x"]);
+			Assert.Equal("currency6", (string)march["currencies"][0]["subtype"]);
+			Assert.Equal(100, (int)march["currencies"][0]["quantity"]);
+			// the 100 and the trade's tax
+			Assert.True(game.Player.CurrencySet.Quantity("currency6") < alloy - 100);
+		}
+	}
+
+	/// <summary>
 	/// The world's game for a member of Iron Wolves (alliance 501) whose rank may rally, with 2000 infantry at
-	/// home and the alliance currency that a rally costs (2500).
+	/// home, a global network (which trades with allies) and the alliance currency that a rally costs (2500).
 	/// </summary>
 	public class IronWolvesWorldFixture : WorldGameFixture
 	{
+		private const string GlobalNetwork = "{\"subtype\":\"globalnetwork\",\"uid\":3050,\"position\":0,\"level\":1}";
+
 		protected override void Arrange(GameServer server)
 		{
 			base.Arrange(server);
@@ -107,6 +149,7 @@ namespace Darkzone.Tests.World
 			{
 				JsonData player = server.State.Player;
 				player["cities"][0]["units"][0]["quantity"] = 2000;
+				player["cities"][0]["structures"].Add(JsonMapper.ToObject(GlobalNetwork));
 				foreach (JsonData currency in player["currencies"])
 				{
 					if ((string)currency["subtype"] == "currency8")
