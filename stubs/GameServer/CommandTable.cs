@@ -115,6 +115,7 @@ namespace GameServerStandIn
 			}
 			catch (CommandException e)
 			{
+				GameServer.Log("refused " + requestId + " " + command + ": " + e.Error + " " + e.Message);
 				return Answer.Failure(e.Error, e.Message, data).ToJson();
 			}
 		}

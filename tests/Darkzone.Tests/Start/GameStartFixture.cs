@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using BelsaNex.ClientFramework.Net.Common;
 using BelsaNex.ClientFramework.Net.Event;
+using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientUnity.Core;
 using BelsaNex.ClientUnity.Loading;
 using GameServerStandIn;
@@ -112,6 +113,7 @@ namespace Darkzone.Tests.Start
 		public void Dispose()
 		{
 			Host.Shutdown();
+			EndTimers();
 			Server.Dispose();
 			Environment.SetEnvironmentVariable(GameBuildInfo.ServerSetting, null);
 			Environment.SetEnvironmentVariable(SupportPanel.SupportUrlSetting, null);
@@ -123,6 +125,19 @@ namespace Darkzone.Tests.Start
 			catch (IOException)
 			{
 			}
+		}
+
+		/// <summary>
+		/// The game's timers (a training, a healing, a research, an upgrade under way) are held by the framework's
+		/// process-wide TimerManager, which the game's teardown leaves as they are; they end with the process, as
+		/// this start's game does. Left there, the next class's game would complete them on its own clock: a
+		/// healing adds its units to that player's home (TroopTimer, ProductionQueue.ProduceAll) and a research
+		/// counts as under way (ResearchUtils.IsPlayerResearching), neither of them on its server.
+		/// </summary>
+		private static void EndTimers()
+		{
+			foreach (ITimer timer in TimerManager.Instance().GetTimers())
+				TimerManager.RemoveTimer(timer);
 		}
 	}
 }
