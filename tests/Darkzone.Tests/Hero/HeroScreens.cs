@@ -13,8 +13,8 @@ using UnityEngine.UI;
 namespace Darkzone.Tests.Hero
 {
 	/// <summary>
-	/// The game started for a player who holds two helmets and is offered the starter pack and the supply
-	/// bundle on sale for a day.
+	/// The game started for a player past tutorial 1 (whose headquarters the start fixture gives), who holds two
+	/// helmets and is offered the starter pack and the supply bundle on sale for a day.
 	/// </summary>
 	public class HeroGameFixture : GameStartFixture
 	{
@@ -26,6 +26,7 @@ namespace Darkzone.Tests.Hero
 				server.State.Player["sales"] = new JsonData();
 				server.State.Player["sales"].Add(Sale("starter_sale", "starter_pack"));
 				server.State.Player["sales"].Add(Sale("supply_sale", "supply_bundle"));
+				server.State.Player["tutorials"].Add(JsonMapper.ToObject("{\"subtype\":\"1_build_hq\",\"step\":99}"));
 			}
 		}
 
