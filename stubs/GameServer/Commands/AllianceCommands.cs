@@ -710,14 +710,23 @@ namespace GameServerStandIn.Commands
 		{
 			if (subtype == "research")
 				return Entry(c.Player, "research", c.Params.Get("research_subtype"));
+			if (subtype == "structure")
+				return CityEntry(c, "structures", "uid", c.Params.Get("structure_uid"));
+			return CityEntry(c, "production_queues", "subtype", c.Params.Get("productionqueue_subtype"));
+		}
+
+		/// <summary>
+		/// The entry of a list of the player's cities (structures, production_queues) whose key holds the value, or null.
+		/// </summary>
+		private static JsonData CityEntry(CommandContext c, string list, string key, string value)
+		{
 			foreach (JsonData city in c.Player["cities"])
 			{
-				string list = subtype == "structure" ? "structures" : "production_queues";
 				if (!city.ContainsKey(list))
 					continue;
 				foreach (JsonData entry in city[list])
 				{
-					if (subtype == "structure" ? Str(entry, "uid") == c.Params.Get("structure_uid") : Str(entry, "subtype") == c.Params.Get("productionqueue_subtype"))
+					if (Str(entry, key) == value)
 						return entry;
 				}
 			}
@@ -796,19 +805,9 @@ namespace GameServerStandIn.Commands
 		{
 			JsonData alliance = OwnAlliance(c);
 			CheckPermission(c, Actor(c, alliance), "rally");
-			JsonData room = null;
-			foreach (JsonData city in c.Player["cities"])
-			{
-				if (!city.ContainsKey("structures"))
-					continue;
-				foreach (JsonData structure in city["structures"])
-				{
-					if (Str(structure, "uid") == c.Param("structure_uid") && Str(structure, "subtype") == "war_room")
-						room = structure;
-				}
-			}
+			JsonData room = CityEntry(c, "structures", "uid", c.Param("structure_uid"));
 			long seconds = c.LongParam("seconds");
-			if (room == null || seconds <= 0 || Long(room, "rally_start_ts") > Answer.Now())
+			if (room == null || Str(room, "subtype") != "war_room" || seconds <= 0 || Long(room, "rally_start_ts") > Answer.Now())
 				throw new CommandException(Answer.InvalidRequest, "No rally can be briefed in " + c.Param("structure_uid"));
 			JsonData config = c.State.ReadJson("config.json");
 			long cost = config != null && config.ContainsKey("rally_start_cost") ? Long(config, "rally_start_cost") : 2500;

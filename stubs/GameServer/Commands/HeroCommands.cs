@@ -473,7 +473,7 @@ namespace GameServerStandIn.Commands
 			return null;
 		}
 
-		private static int HeroLevel(CommandContext c, JsonData hero)
+		internal static int HeroLevel(CommandContext c, JsonData hero)
 		{
 			JsonData levels = Field(Mold(c, "hero", Str(hero, "subtype")), "levels");
 			int level = 0;

@@ -406,11 +406,7 @@ namespace GameServerStandIn.Commands
 				if (hero != null)
 				{
 					JsonData levels = molds["hero"]["subtypes"][(string)hero["subtype"]]["levels"];
-					JsonData level = levels[0];
-					for (int i = 0; i < levels.Count; i++)
-						if (Long(hero, "xp") >= Long(levels[i], "xp_required"))
-							level = levels[i];
-					speed = Math.Min(speed, Speed(level));
+					speed = Math.Min(speed, Speed(levels[HeroCommands.HeroLevel(context, hero)]));
 				}
 			}
 			if (speed <= 0 || speed == double.MaxValue)

@@ -152,17 +152,37 @@ namespace Darkzone.Tests.CityArea
 
 		private long ServerLevel(long structureUid)
 		{
+			return OnServer(player =>
+			{
+				JsonData structure = Find(player["cities"][0]["structures"], "uid", structureUid);
+				return structure == null ? -1 : JsonFields.Long(structure, "level");
+			});
+		}
+
+		/// <summary>
+		/// Reads the server stand-in's state of the player.
+		/// </summary>
+		public T OnServer<T>(Func<JsonData, T> read)
+		{
 			lock (Server.State.Lock)
 			{
-				foreach (JsonData structure in Server.State.Player["cities"][0]["structures"])
+				return read(Server.State.Player);
+			}
+		}
+
+		/// <summary>
+		/// The entry of a list of the server's state whose key holds the value, or null.
+		/// </summary>
+		public static JsonData Find(JsonData list, string key, object value)
+		{
+			foreach (JsonData entry in list)
+			{
+				if (entry.ContainsKey(key) && entry[key].ToString() == value.ToString())
 				{
-					if (JsonFields.Long(structure, "uid") == structureUid)
-					{
-						return JsonFields.Long(structure, "level");
-					}
+					return entry;
 				}
 			}
-			return -1;
+			return null;
 		}
 	}
 

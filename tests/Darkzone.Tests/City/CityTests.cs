@@ -9,6 +9,7 @@ using MeltaTro.Data;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Darkzone.Tests.CityArea.CityGameFixture;
 
 namespace Darkzone.Tests.CityArea
 {
@@ -25,29 +26,6 @@ namespace Darkzone.Tests.CityArea
 			this.game = game;
 		}
 
-		/// <summary>
-		/// Reads the server stand-in's state of the player.
-		/// </summary>
-		private T OnServer<T>(Func<JsonData, T> read)
-		{
-			lock (game.Server.State.Lock)
-			{
-				return read(game.Server.State.Player);
-			}
-		}
-
-		private static JsonData Find(JsonData list, string key, object value)
-		{
-			foreach (JsonData entry in list)
-			{
-				if (entry.ContainsKey(key) && entry[key].ToString() == value.ToString())
-				{
-					return entry;
-				}
-			}
-			return null;
-		}
-
 		private static long Long(JsonData data, string key)
 		{
 			return data.ContainsKey(key) ? long.Parse(data[key].ToString()) : 0;
@@ -58,12 +36,12 @@ namespace Darkzone.Tests.CityArea
 		/// </summary>
 		private T OnServer<T>(long structureUid, Func<JsonData, T> read)
 		{
-			return OnServer(player => read(Find(player["cities"][0]["structures"], "uid", structureUid)));
+			return game.OnServer(player => read(Find(player["cities"][0]["structures"], "uid", structureUid)));
 		}
 
 		private long ServerQueued(string queue, string unit)
 		{
-			return OnServer(player =>
+			return game.OnServer(player =>
 			{
 				JsonData units = Find(player["cities"][0]["production_queues"], "subtype", queue);
 				JsonData entry = units.ContainsKey("units") ? Find(units["units"], "subtype", unit) : null;
@@ -151,8 +129,8 @@ namespace Darkzone.Tests.CityArea
 			view.craftButton.onClick.Invoke();
 			Assert.Equal(held + 1, game.Player.Inventory.Quantity("gear_helmet_1"));
 			Assert.Equal(steel - 4, game.Player.Inventory.Quantity("crafting_steel"));
-			Assert.True(game.RunUntil(() => OnServer(player => Long(Find(player["items"], "subtype", "crafting_steel"), "quantity")) == steel - 4));
-			Assert.Equal(held + 1, OnServer(player => Long(Find(player["items"], "subtype", "gear_helmet_1"), "quantity")));
+			Assert.True(game.RunUntil(() => game.OnServer(player => Long(Find(player["items"], "subtype", "crafting_steel"), "quantity")) == steel - 4));
+			Assert.Equal(held + 1, game.OnServer(player => Long(Find(player["items"], "subtype", "gear_helmet_1"), "quantity")));
 		}
 
 		[Fact]
@@ -196,7 +174,7 @@ namespace Darkzone.Tests.CityArea
 			Assert.Same(hud.demolishOutpostPanel, GameStart.ShownPanel());
 			hud.demolishOutpostPanel.demolishButton.onClick.Invoke();
 			Assert.True(outpost.IsDemolishing());
-			Assert.True(game.RunUntil(() => OnServer(player => Long(Find(player["cities"], "uid", 2101), "demolition_ts")) > 0));
+			Assert.True(game.RunUntil(() => game.OnServer(player => Long(Find(player["cities"], "uid", 2101), "demolition_ts")) > 0));
 		}
 
 		[Fact]
@@ -320,7 +298,7 @@ namespace Darkzone.Tests.CityArea
 			Research scouting = game.Player.GetResearch().Get("offensivescouting");
 			Assert.True(scouting.IsUpgrading());
 			Assert.Equal(tech - 50, game.Player.CurrencySet.Quantity("currency3"));
-			Assert.True(game.RunUntil(() => OnServer(player => Long(Find(player["research"], "subtype", "offensivescouting"), "upgrade_ts") > 0)));
+			Assert.True(game.RunUntil(() => game.OnServer(player => Long(Find(player["research"], "subtype", "offensivescouting"), "upgrade_ts") > 0)));
 
 			// Troop training needs scouting done: its confirm shows that research's requirement unmet.
 			Assert.Same(overview.offensivePanel, GameStart.ShownPanel());
@@ -426,7 +404,7 @@ namespace Darkzone.Tests.CityArea
 
 			Assert.Empty(game.Player.stationedUnits);
 			Assert.Equal(inCity + 5, game.Home.GetUnitCountByUnit("tier_1_light_infantry"));
-			Assert.True(game.RunUntil(() => OnServer(player => player["_stationed_units"].Count == 0)));
+			Assert.True(game.RunUntil(() => game.OnServer(player => player["_stationed_units"].Count == 0)));
 		}
 	}
 }

@@ -6,6 +6,7 @@ using MeltaTro.Data;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Darkzone.Tests.CityArea.CityGameFixture;
 
 namespace Darkzone.Tests.CityArea
 {
@@ -21,26 +22,6 @@ namespace Darkzone.Tests.CityArea
 		public StructureTests(CityStructuresFixture game)
 		{
 			this.game = game;
-		}
-
-		private T OnServer<T>(Func<JsonData, T> read)
-		{
-			lock (game.Server.State.Lock)
-			{
-				return read(game.Server.State.Player);
-			}
-		}
-
-		private static JsonData Find(JsonData list, string key, object value)
-		{
-			foreach (JsonData entry in list)
-			{
-				if (entry.ContainsKey(key) && entry[key].ToString() == value.ToString())
-				{
-					return entry;
-				}
-			}
-			return null;
 		}
 
 		[Fact]
@@ -94,7 +75,7 @@ namespace Darkzone.Tests.CityArea
 				long queued = game.Home.GetProductionQueue(queue).CalculateUnitCount(unit);
 				Assert.True(queued > 0);
 				Assert.True(game.Player.CurrencySet.Quantity(currency) < held);
-				Assert.True(game.RunUntil(() => OnServer(player =>
+				Assert.True(game.RunUntil(() => game.OnServer(player =>
 				{
 					JsonData entry = Find(player["cities"][0]["production_queues"], "subtype", queue);
 					return entry.ContainsKey("units") && Find(entry["units"], "subtype", unit) != null;
@@ -124,7 +105,7 @@ namespace Darkzone.Tests.CityArea
 			Assert.True(game.RunUntil(() => GameStart.ShownPanel() == ui.marchUI.marchConfirmPanel));
 			ui.marchUI.marchConfirmPanel.deployButton.onClick.Invoke();
 			JsonData march = null;
-			Assert.True(game.RunUntil(() => (march = OnServer(player => Find(player["marches"], "intent", (int)MarchIntent.Delivery))) != null));
+			Assert.True(game.RunUntil(() => (march = game.OnServer(player => Find(player["marches"], "intent", (int)MarchIntent.Delivery))) != null));
 			Assert.Equal(54, (int)march["x"]);
 			Assert.Equal(47, (int)march["y"]);
 			Assert.Equal(100, (int)Find(march["currencies"], "subtype", "currency6")["quantity"]);

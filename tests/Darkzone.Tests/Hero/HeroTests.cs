@@ -119,6 +119,20 @@ namespace Darkzone.Tests.Hero
 			Assert.Equal(resets - 1, ServerItems("hero_skill_reset"));
 		}
 
+		/// <summary>
+		/// Taps a purchase's buy button and waits for the store's answer: the billing stand-in's unpaid refusal.
+		/// </summary>
+		private void AssertPaymentDeclined(Button buy)
+		{
+			PurchaseFailureReason? failure = null;
+			PurchasingManager.BuyFailed failed = (subtype, reason) => failure = reason;
+			PurchasingManager.instance.OnBuyFailed += failed;
+			Click(buy);
+			Assert.True(game.RunUntil(() => failure != null));
+			PurchasingManager.instance.OnBuyFailed -= failed;
+			Assert.Equal(PurchaseFailureReason.PaymentDeclined, failure);
+		}
+
 		[Fact]
 		public void APremiumPackIsGrantedOnlyWhenTheStoreTakesThePayment()
 		{
@@ -126,16 +140,10 @@ namespace Darkzone.Tests.Hero
 			ShopPurchaseBaseComponent row = Hud.shopPanel.normalContainer.GetComponentsInChildren<ShopPurchaseBaseComponent>()
 				.First(r => r.productName.text == "SHARD PACK 1");
 			Assert.Equal("+ Basic Alliance Cache", row.allianceText.text);
-			PurchaseFailureReason? failure = null;
-			PurchasingManager.BuyFailed failed = (subtype, reason) => failure = reason;
-			PurchasingManager.instance.OnBuyFailed += failed;
 			long premium = Premium;
 
 			// Billing answers unpaid: the store's failure comes back and nothing is granted.
-			Click(row.buyButton);
-			Assert.True(game.RunUntil(() => failure != null));
-			PurchasingManager.instance.OnBuyFailed -= failed;
-			Assert.Equal(PurchaseFailureReason.PaymentDeclined, failure);
+			AssertPaymentDeclined(row.buyButton);
 			Assert.True(row.buyButton.interactable);
 			Assert.Equal(premium, Premium);
 			Assert.Equal(premium, ServerCurrency("currency1"));
@@ -372,16 +380,9 @@ namespace Darkzone.Tests.Hero
 			BundleContentsPanel contents = Hud.shopPanel.bundleContentsPanel;
 			Assert.Same(contents, GameStart.ShownPanel());
 			Assert.Equal(8, contents.scrollview.GetComponentsInChildren<BundleContentsComponent>().Length);
-			PurchaseFailureReason? failure = null;
-			PurchasingManager.BuyFailed failed = (subtype, reason) => failure = reason;
-			PurchasingManager.instance.OnBuyFailed += failed;
 			long premium = Premium;
 
-			Click(contents.buyButton);
-
-			Assert.True(game.RunUntil(() => failure != null));
-			PurchasingManager.instance.OnBuyFailed -= failed;
-			Assert.Equal(PurchaseFailureReason.PaymentDeclined, failure);
+			AssertPaymentDeclined(contents.buyButton);
 			Assert.Same(Hud.shopPanel, GameStart.ShownPanel());
 			Assert.Equal(premium, Premium);
 			Assert.Equal(premium, ServerCurrency("currency1"));

@@ -92,12 +92,7 @@ namespace UnityEngine.Events
 	public enum PersistentListenerMode
 	{
 		EventDefined,
-		Void,
-		Object,
-		Int,
-		Float,
-		String,
-		Bool
+		Int
 	}
 
 	[Serializable]
