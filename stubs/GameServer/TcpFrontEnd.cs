@@ -16,6 +16,10 @@ namespace GameServerStandIn
 	{
 		public const string ServerVersion = "1";
 		private const int PingMillis = 15000;
+		// A command's answer comes back after a network's round trip, as a real server's does, not at once
+		// over loopback: the client's tasks may listen for an answer only after they have sent its command
+		// (BaseTask.NotifyServer, the realm grid requests of a timer thread).
+		private const int RoundTripMillis = 20;
 
 		private readonly GameServer server;
 		private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
@@ -110,7 +114,10 @@ namespace GameServerStandIn
 							break;
 						case "call":
 							if (loggedIn)
+							{
+								Thread.Sleep(RoundTripMillis);
 								send(Call(rest));
+							}
 							else
 								GameServer.Log("call before the login, not answered: " + rest);
 							break;
