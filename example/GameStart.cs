@@ -103,7 +103,8 @@ public static partial class GameStart
 	/// timing and the HUD layouts' timer strip (a TimerPanel; the expanded timer panel closed) as the HUD prefab
 	/// has them, the city's plots, and the cameras: the world and city cameras are the
 	/// objects of the world and city selections, and the city camera has a camera controller of its own (the
-	/// scene's other one moves the world camera).
+	/// scene's other one moves the world camera); each controller's camera holds its audio listener as a child,
+	/// which the controller moves with the zoom.
 	/// The maps wake with the scene's resource manager, before the objects that take their prefabs.
 	/// </summary>
 	private static void GameSceneData(GameObject root)
@@ -146,6 +147,10 @@ public static partial class GameStart
 		HudStateManager hud = scene.uiController.mainHudPanel.hudStateManager;
 		hud.worldCamera = scene.worldSelectionController.GetComponent<Camera>();
 		hud.cityCamera = scene.citySelectionController.GetComponent<Camera>();
+		foreach (Camera camera in new[] { scene.worldMapController.cameraController.GetComponent<Camera>(), hud.cityCamera })
+		{
+			Host.CreateSceneObject("Audio Listener", typeof(AudioListener)).transform.SetParent(camera.transform, false);
+		}
 		CameraController cityCameraController = hud.cityCamera.gameObject.AddComponent<CameraController>();
 		cityCameraController.cityBounds = new Rect(-2000f, -2000f, 4000f, 4000f);
 		cityCameraController.defaultCityView = new Vector3(10f, 0f, 10f);
