@@ -8,6 +8,7 @@ using MeltaTro.Data;
 using MeltaTro.Scene;
 using MeltaTro.UI;
 using UI.Windows.ShardReactor;
+using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -79,7 +80,8 @@ public static partial class GameStart
 	}
 
 	/// <summary>
-	/// The item store's chest row with its chances button, and the inventory's category tabs, each with
+	/// The item store's chest row with its chances button, the inventory's chest row, whose count field's
+	/// end of edit holds the typed count to the number held, and the inventory's category tabs, each with
 	/// its item category.
 	/// </summary>
 	private static void AddItemScreens(ItemsCategoryPanel store)
@@ -88,6 +90,8 @@ public static partial class GameStart
 		AddButton(chest.gameObject, "Chance Button", chest.OnChanceClick);
 
 		InventoryPanel inventory = store.inventoryPanelScript;
+		ScrollElementInventoryLootBox chests = inventory.lootBoxScrollElement.GetComponent<ScrollElementInventoryLootBox>();
+		UnityEventTools.AddVoidPersistentListener(chests.itemValueInput.onEndEdit, chests.OnDeselectInput);
 		InventoryCategoryPanel tabs = Host.CreateSceneObject("InventoryCategoryPanel", typeof(InventoryCategoryPanel)).GetComponent<InventoryCategoryPanel>();
 		tabs.parentPanel = inventory;
 		tabs.speedUpButton.itemType = MainShopCategoryType.Speedup;

@@ -251,7 +251,11 @@ namespace Darkzone.Tests.Hero
 			int chests = game.Player.Inventory.Quantity("bundle_crafting_loot");
 			long steel = ServerItems("crafting_steel"), scopes = ServerItems("crafting_scope");
 
-			Click(Row<ScrollElementInventory>(inventory, r => r.GetItem(), "bundle_crafting_loot").useButton);
+			ScrollElementInventoryLootBox row = Row<ScrollElementInventoryLootBox>(inventory, r => r.GetItem(), "bundle_crafting_loot");
+			row.itemValueInput.text = "5";
+			row.itemValueInput.onEndEdit.Invoke(row.itemValueInput.text);
+			Assert.Equal("1", row.itemValueInput.text);
+			Click(row.useButton);
 
 			Assert.True(game.RunUntil(() => Hud.lootBoxRewardPanel.itemPanel.GetComponentsInChildren<BundleContentsComponent>(true).Length == 1));
 			Assert.Equal(chests - 1, ServerItems("bundle_crafting_loot"));

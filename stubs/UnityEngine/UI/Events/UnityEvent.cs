@@ -15,8 +15,9 @@ namespace UnityEngine.Events
 		// serialized: a prefab's clone gets them with its own objects as targets
 		[SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
-		internal void AddPersistentCall(Delegate call) =>
-			m_PersistentCalls.Add(new PersistentCall { m_Target = (Object)call.Target, m_MethodName = call.Method.Name });
+		// a call with the event's own arguments, or with none whatever the event passes (the editor's void mode)
+		internal void AddPersistentCall(Delegate call, PersistentListenerMode mode = PersistentListenerMode.EventDefined) =>
+			m_PersistentCalls.Add(new PersistentCall { m_Target = (Object)call.Target, m_MethodName = call.Method.Name, m_Mode = mode });
 
 		// a call with the int argument that the file holds (the editor's int mode), whatever the event passes
 		internal void AddPersistentCall(UnityAction<int> call, int argument) =>
@@ -43,7 +44,8 @@ namespace UnityEngine.Events
 			List<Delegate> calls = new List<Delegate>();
 			foreach (PersistentCall call in m_PersistentCalls)
 				if (call.m_Target)
-					calls.Add(call.m_Mode == PersistentListenerMode.Int ? IntCall(call) : Delegate.CreateDelegate(action, call.m_Target, call.m_MethodName));
+					calls.Add(call.m_Mode == PersistentListenerMode.Int ? IntCall(call) : Delegate.CreateDelegate(
+						call.m_Mode == PersistentListenerMode.Void ? typeof(UnityAction) : action, call.m_Target, call.m_MethodName));
 			calls.AddRange(m_Calls);
 			return calls.ToArray();
 		}
@@ -92,6 +94,7 @@ namespace UnityEngine.Events
 	public enum PersistentListenerMode
 	{
 		EventDefined,
+		Void,
 		Int
 	}
 
@@ -115,5 +118,8 @@ namespace UnityEditor.Events
 
 		public static void AddIntPersistentListener(UnityEngine.Events.UnityEventBase unityEvent, UnityEngine.Events.UnityAction<int> call, int argument) =>
 			unityEvent.AddPersistentCall(call, argument);
+
+		public static void AddVoidPersistentListener(UnityEngine.Events.UnityEventBase unityEvent, UnityEngine.Events.UnityAction call) =>
+			unityEvent.AddPersistentCall(call, UnityEngine.Events.PersistentListenerMode.Void);
 	}
 }
