@@ -8,7 +8,8 @@ namespace Darkzone.Tests.Alliance
 {
 	/// <summary>
 	/// The alliance's rallies, from the situation room's Rally button: the open rallies of the members
-	/// (Orion's, on the invader) are listed against the alliance's limit; the info window opens and closes.
+	/// (Orion's, on the invader) are listed against the alliance's limit; the info window opens and closes; the
+	/// rally's troop information lists its contributors with their units.
 	/// </summary>
 	public class AllianceRalliesTests : IClassFixture<IronWolvesCityStart>
 	{
@@ -38,6 +39,19 @@ namespace Darkzone.Tests.Alliance
 			Assert.True(rallies.infoPanel.isActiveAndEnabled);
 			rallies.infoPanel.GetComponentsInChildren<Button>().Single().onClick.Invoke();
 			Assert.True(game.RunUntil(() => !rallies.infoPanel.isActiveAndEnabled));
+			Assert.Same(rallies, GameStart.ShownPanel());
+
+			// the rally's troop information lists its two contributors (Orion's own units and Raider's) and their power
+			RallyTroopInformationPanel troops = UIController.GetUIController().mainHudPanel.rallyTroopInformationPanel;
+			open.Single().infoButton.onClick.Invoke();
+			Assert.Same(troops, GameStart.ShownPanel());
+			Assert.Equal("2", troops.contributorsValue.text);
+			Assert.Equal("80", troops.powerValue.text);
+			ComponentPanelRallyTroopHeader[] rows = troops.spawnArea.GetComponentsInChildren<ComponentPanelRallyTroopHeader>(true);
+			Assert.Equal(new[] { "Orion", "Raider" }, rows.Select(row => row.playerName.text));
+			Assert.Equal(new[] { "Tier 1 Light Infantry 40", "Tier 1 Light Infantry 20, Tier 1 Heavy Infantry 10" }, rows.Select(row => string.Join(", ",
+				row.unitListParent.GetComponentsInChildren<RallyTroopsComponent>(true).Select(unit => unit.unitNameText.text + " " + unit.deployedValue.text))));
+			troops.backButton.GetComponent<Button>().onClick.Invoke();
 			Assert.Same(rallies, GameStart.ShownPanel());
 		}
 	}
