@@ -96,6 +96,9 @@ namespace Darkzone.Tests.CityArea
 				.SingleOrDefault(row => row.playerName.text == "Raider")) != null));
 			raider.selectionButton.onClick.Invoke();
 			trade.selectAllyPanel.nextButton.onClick.Invoke();
+			// the stat's 10% tax (value 0.1) less the network's 5% of it (modifier 1 - 0.05)
+			Assert.Equal("9.5%", trade.selectResourcesPanel.taxRateValue.text);
+			long alloy = game.Player.CurrencySet.Quantity("currency6");
 			trade.selectResourcesPanel.sliderController.GetSliders().Cast<MarchTradeSelectionPanel>().Single(row => row.currencyType == CurrencyType.Alloy).SetAmount(100);
 			trade.selectResourcesPanel.continueButton.onClick.Invoke();
 
@@ -110,6 +113,8 @@ namespace Darkzone.Tests.CityArea
 			Assert.Equal(47, (int)march["y"]);
 			Assert.Equal(100, (int)Find(march["currencies"], "subtype", "currency6")["quantity"]);
 			Assert.True(game.RunUntil(() => game.Player.GetMarches().Any(m => m.Intent == MarchIntent.Delivery)));
+			// the 100 and its tax, rounded up (9.5 to 10)
+			Assert.Equal(alloy - 110, game.Player.CurrencySet.Quantity("currency6"));
 		}
 
 		[Fact]
