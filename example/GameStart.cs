@@ -99,7 +99,8 @@ public static partial class GameStart
 	/// <summary>
 	/// The game scene's data: its resource maps under the scene's resource manager (the notification box
 	/// resources with blank sprites; the march, tile selection, structure, silo and effect resources, their
-	/// prefabs blank placeholders; the march path prefab's sizes and its four materials), the toast area's
+	/// prefabs blank placeholders; the march path prefab's sizes and its four materials, the world outpost prefab's
+	/// two materials, the second for the outpost's type), the toast area's
 	/// timing and the HUD layouts' timer strip (a TimerPanel; the expanded timer panel closed) as the HUD prefab
 	/// has them, the city's plots, and the cameras: the world and city cameras are the
 	/// objects of the world and city selections, and the city camera has a camera controller of its own (the
@@ -119,11 +120,13 @@ public static partial class GameStart
 	{
 		AddNotificationResources(scene);
 		AddResourceMap<MarchResources>(scene, "march_resources");
-		MarchMesh marchPath = AddResourceMap<TileSelectionResources>(scene, "tile_info_panel_resources").marchPrefab;
+		TileSelectionResources tileSelection = AddResourceMap<TileSelectionResources>(scene, "tile_info_panel_resources");
+		MarchMesh marchPath = tileSelection.marchPrefab;
 		marchPath.elementSize = 10f;
 		marchPath.arrowDistance = 25f;
 		marchPath.arrowWidth = 5f;
 		marchPath.meshRenderer.materials = new[] { new Material((Shader)null), new Material((Shader)null), new Material((Shader)null), new Material((Shader)null) };
+		tileSelection.sharedOutpostPrefab.meshRenderer.materials = new[] { new Material((Shader)null), new Material((Shader)null) };
 		AddResourceMap<StructureUpgradeResource>(scene, "structure_resources");
 		AddResourceMap<SiloWorldResources>(scene, "silo_world_resources");
 		AddResourceMap<EffectMap>(scene, "effect_resources").effects = new[] { Resources.Load<GameObject>("HQ Upgrade Effect") };

@@ -548,7 +548,7 @@ namespace GameServerStandIn.Commands
 			currency["quantity"] = Long(currency, "quantity") + delta;
 		}
 
-		private static void AddItem(JsonData player, string subtype, int quantity, int level)
+		internal static void AddItem(JsonData player, string subtype, int quantity, int level)
 		{
 			foreach (JsonData item in List(player, "items"))
 				if (Str(item, "subtype") == subtype && Int(item, "level", 0) == level)

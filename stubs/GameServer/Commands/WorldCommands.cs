@@ -482,7 +482,8 @@ namespace GameServerStandIn.Commands
 
 		/// <summary>
 		/// The items used on a city: a teleport moves it to a free tile of its realm, a random teleport to a
-		/// free tile the server picks (answered as data.x, data.y), a relocation to a tile of another realm.
+		/// free tile the server picks (answered as data.x, data.y), a relocation to a tile of another realm
+		/// (the player's outposts demolished).
 		/// </summary>
 		private static JsonData UseCityItem(CommandContext context)
 		{
@@ -519,10 +520,30 @@ namespace GameServerStandIn.Commands
 			if (FindAt(context, realmUid, x, y) != null)
 				throw new CommandException(BlockedTile, "The tile is taken");
 			TakeItem(player, itemSubtype);
+			if (realmUid != Long(player, "realm"))
+				DemolishOutposts(player);
 			city["x"] = x;
 			city["y"] = y;
 			player["realm"] = realmUid;
 			return city;
+		}
+
+		/// <summary>
+		/// A move to another realm demolishes the player's outposts, each replaced by a mobile outpost vehicle, as the
+		/// client's PlayerController.RelocateCity does.
+		/// </summary>
+		private static void DemolishOutposts(JsonData player)
+		{
+			JsonData cities = Array(player, "cities");
+			JsonData kept = ToArray(new List<JsonData>());
+			for (int i = 0; i < cities.Count; i++)
+			{
+				if ((string)cities[i]["subtype"] == "outpost")
+					HeroCommands.AddItem(player, "mobile_outpost_vehicle", 1, 0);
+				else
+					kept.Add(cities[i]);
+			}
+			player["cities"] = kept;
 		}
 
 		private static void FindFreeTile(CommandContext context, long realmUid, int fromX, int fromY, out int x, out int y)

@@ -24,9 +24,6 @@ namespace Darkzone.Tests.CityArea
 		/// </summary>
 		private const long Food = 250;
 		private const string Farm = "{\"subtype\":\"hydroponicfarm\",\"uid\":3030,\"position\":2,\"level\":1}";
-		private const string Outpost = "{\"subtype\":\"outpost\",\"uid\":2101,\"x\":44,\"y\":44,\"life\":1000,\"max_life\":1000,"
-			+ "\"demolition_time\":3600,\"structures\":[{\"subtype\":\"outpost_strategic\",\"uid\":3101,\"position\":0,\"level\":1,"
-			+ "\"units\":[{\"subtype\":\"tier_1_light_infantry\",\"owner\":1001,\"quantity\":5}]}]}";
 		private const string Airstrip = "{\"subtype\":\"airstrip\",\"uid\":3031,\"position\":0,\"level\":1}";
 		private const string AirstripSlot = "{\"subtype\":\"slot9\",\"quantity\":1}";
 
@@ -47,8 +44,7 @@ namespace Darkzone.Tests.CityArea
 
 		/// <summary>
 		/// A player past the tutorials, with less food, and a farm: the recommended objective that the HUD looks for at
-		/// the start is past the farm's; the city has an airstrip on its plot, and the player a
-		/// strategic outpost (city 2101) with 5 of the player's units stationed.
+		/// the start is past the farm's; the city has an airstrip on its plot.
 		/// </summary>
 		protected override void Arrange(GameServer server)
 		{
@@ -59,7 +55,6 @@ namespace Darkzone.Tests.CityArea
 				server.State.Player["cities"][0]["structures"].Add(JsonMapper.ToObject(Farm));
 				server.State.Player["cities"][0]["structures"].Add(JsonMapper.ToObject(Airstrip));
 				server.State.Player["cities"][0]["slots"].Add(JsonMapper.ToObject(AirstripSlot));
-				server.State.Player["cities"].Add(JsonMapper.ToObject(Outpost));
 			}
 		}
 

@@ -46,14 +46,20 @@ namespace Darkzone.Tests.World
 			Assert.Same(panel, GameStart.ShownPanel());
 			game.Frame();
 
-			// the relocate button waits for the player's tick of the confirmation box
+			// the player's outpost brings the second warning; the relocate button waits for the player's tick of the
+			// confirmation box
 			game.Tap(panel.firstAgreeButton);
+			Assert.Contains("<b>1</b></color> Outposts", panel.outpostWarning.text);
+			game.Tap(panel.secondAgreeButton);
 			Assert.False(panel.relocationButton.interactable);
 			game.Tap(panel.checkboxButton);
 			Assert.True(panel.relocationButton.interactable);
 			game.Tap(panel.relocationButton);
 			Assert.True(game.RunUntil(() => game.Player.realmUID.GetUniqueId() == 2 && game.Player.GetHome().X == 20));
 			Assert.False(game.Player.Inventory.HasItem("city_relocate"));
+			Assert.Equal(1, game.Player.Inventory.Quantity(Item.MobileOutpostVehicleItem));
+			lock (game.Server.State.Lock)
+				Assert.Equal(1, game.Server.State.Player["cities"].Count);
 		}
 	}
 }

@@ -24,14 +24,14 @@ namespace Darkzone.Tests.World
 			// a tile with a city on it offers no teleport
 			Assert.False(game.SelectTile(54, 47, WorldActionType.Teleport).gameObject.activeSelf);
 
-			game.Tap(game.SelectTile(45, 45, WorldActionType.Teleport).GetComponent<Button>());
+			game.Tap(game.SelectTile(46, 44, WorldActionType.Teleport).GetComponent<Button>());
 			TeleportPanel panel = UIController.GetUIController().mainHudPanel.teleportPanel;
 			Assert.Same(panel, GameStart.ShownPanel());
 			game.Tap(panel.UseAndContinuePanel.GetComponentInChildren<Button>());
-			Assert.True(game.RunUntil(() => game.Player.GetHome().X == 45 && game.Player.GetHome().Y == 45));
+			Assert.True(game.RunUntil(() => game.Player.GetHome().X == 46 && game.Player.GetHome().Y == 44));
 			Assert.False(game.Player.Inventory.HasItem("city_teleport"));
 			lock (game.Server.State.Lock)
-				Assert.Equal(45, (int)game.Server.State.Player["cities"][0]["x"]);
+				Assert.Equal(46, (int)game.Server.State.Player["cities"][0]["x"]);
 		}
 	}
 }
