@@ -103,8 +103,9 @@ public static partial class GameStart
 	/// two materials, the second for the outpost's type), the toast area's
 	/// timing and the HUD layouts' timer strip (a TimerPanel; the expanded timer panel closed) as the HUD prefab
 	/// has them, the city's plots, and the cameras: the world and city cameras are the
-	/// objects of the world and city selections, and the city camera has a camera controller of its own (the
-	/// scene's other one moves the world camera); each controller's camera holds its audio listener as a child,
+	/// objects of the world and city selections, and each of the world, region and city cameras holds the camera
+	/// controller that moves it (the world map's, the region map's, the city's: the settings' scroll speed takes
+	/// each camera's own, and the world selection follows a march with the world's); each holds its audio listener as a child,
 	/// which the controller moves with the zoom.
 	/// The maps wake with the scene's resource manager, before the objects that take their prefabs.
 	/// </summary>
@@ -150,7 +151,12 @@ public static partial class GameStart
 		HudStateManager hud = scene.uiController.mainHudPanel.hudStateManager;
 		hud.worldCamera = scene.worldSelectionController.GetComponent<Camera>();
 		hud.cityCamera = scene.citySelectionController.GetComponent<Camera>();
-		foreach (Camera camera in new[] { scene.worldMapController.cameraController.GetComponent<Camera>(), hud.cityCamera })
+		GameObject sharedCameraController = scene.worldMapController.cameraController.gameObject;
+		scene.worldMapController.cameraController = hud.worldCamera.gameObject.AddComponent<CameraController>();
+		scene.regionController.regionCamera = hud.regionCamera;
+		scene.regionController.cameraController = hud.regionCamera.gameObject.AddComponent<CameraController>();
+		UnityEngine.Object.Destroy(sharedCameraController);
+		foreach (Camera camera in new[] { hud.worldCamera, hud.regionCamera, hud.cityCamera })
 		{
 			Host.CreateSceneObject("Audio Listener", typeof(AudioListener)).transform.SetParent(camera.transform, false);
 		}

@@ -36,10 +36,11 @@ namespace Darkzone.Tests.World
 			// the tap on the region (the region selection's own opening of its report)
 			report.Init(region.GetRegion());
 			ActivityManager.Show(report, true);
+			// the visit keeps the world camera where it was, over the home's coordinates (50, 50)
 			game.Tap(report.visitRegionButton);
-			Assert.True(game.RunUntil(() => hud.State == HudState.RegionView && RealmController.Get().GetRealmCache(2).GetGridDataFromTile(20, 20) != null));
+			Assert.True(game.RunUntil(() => hud.State == HudState.RegionView && RealmController.Get().GetRealmCache(2).GetGridDataFromTile(55, 55) != null));
 
-			WorldActionButton relocate = game.SelectTile(20, 20, WorldActionType.Relocate);
+			WorldActionButton relocate = game.SelectTile(55, 55, WorldActionType.Relocate);
 			Assert.True(relocate.gameObject.activeSelf);
 			game.Tap(relocate.GetComponent<Button>());
 			RelocatePanel panel = ui.mainHudPanel.relocatePanel;
@@ -55,7 +56,7 @@ namespace Darkzone.Tests.World
 			game.Tap(panel.checkboxButton);
 			Assert.True(panel.relocationButton.interactable);
 			game.Tap(panel.relocationButton);
-			Assert.True(game.RunUntil(() => game.Player.realmUID.GetUniqueId() == 2 && game.Player.GetHome().X == 20));
+			Assert.True(game.RunUntil(() => game.Player.realmUID.GetUniqueId() == 2 && game.Player.GetHome().X == 55));
 			Assert.False(game.Player.Inventory.HasItem("city_relocate"));
 			Assert.Equal(1, game.Player.Inventory.Quantity(Item.MobileOutpostVehicleItem));
 			lock (game.Server.State.Lock)

@@ -181,6 +181,8 @@ namespace Darkzone.Tests.World
 			March march = game.Player.GetMarches().Single(m => m.Intent == MarchIntent.AttackNpc);
 			Assert.Equal(MarchStage.Marching, march.Stage);
 			Assert.Equal(0, game.Player.GetHome().GetUnitCountByUnit("tier_1_light_infantry"));
+			// the world camera follows the new march's dropship
+			Assert.NotNull(game.Scene.worldMapController.cameraController.GetFollowSelectionObject());
 
 			game.Tap(game.SelectMarch(march, WorldActionType.Recall).GetComponent<Button>());
 			RecallConfirmPanel recall = ui.mainHudPanel.recallConfirmPanel;
