@@ -74,6 +74,9 @@ namespace Darkzone.Tests.World
 			Assert.Equal("invasion_ufo_landing_site_1", WarRoom("rally_target_name"));
 			Assert.Equal("3600", WarRoom("rally_duration"));
 			Assert.True(game.Player.HasRallyInProgress());
+			// the rally holds the room's capacity on both sides
+			Assert.Equal("1000", WarRoom("rally_capacity"));
+			Assert.Equal(1000, game.Player.GetHome().GetHighestLevelStructureByBuildingType(StructureType.SituationRoom).RallyCapacity);
 		}
 
 		/// <summary>
