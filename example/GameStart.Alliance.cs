@@ -13,7 +13,7 @@ public static partial class GameStart
 	/// The alliance screens: the mobile HUD's (the layout the game uses) alliance button (it opens the alliance windows), whose help
 	/// allies panel (a member sees it) is the HUD's help button; the alliance list's search button, the
 	/// bulletin board's save button, the close buttons of the ranks' and the rallies' info windows, the back
-	/// button of a rally's troop information; the
+	/// and close buttons of a rally's troop information; the
 	/// members' refresh rate; a member's profile with its home realm on a
 	/// row of its own; the pact row's view and remove buttons; the alliance hub beside the alliance
 	/// windows, its buttons opening them; and the rankings' rows.
@@ -39,6 +39,7 @@ public static partial class GameStart
 		AddButton(ralliesInfo.gameObject, "Close Button", ralliesInfo.OnCloseClick);
 		RallyTroopInformationPanel rallyTroops = ui.mainHudPanel.rallyTroopInformationPanel;
 		Wire(rallyTroops.backButton.AddComponent<Button>(), rallyTroops.OnButtonBackClick);
+		AddButton(rallyTroops.gameObject, "Close Button", rallyTroops.OnButtonCloseClick);
 
 		PlayerProfileCompact profile = ui.playerProfileCompact;
 		GameObject homeRealmRow = new GameObject("Home Realm Row");
