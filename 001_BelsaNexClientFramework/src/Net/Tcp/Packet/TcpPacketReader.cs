@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Net.Sockets;
+using System.Threading;
 using BelsaNex.ClientFramework.Net.Event;
 using BelsaNex.ClientFramework.Log;
 using BelsaNex.ClientFramework.Utils;
@@ -45,10 +46,23 @@ namespace BelsaNex.ClientFramework.Net.Tcp.Packet {
 		public TcpPacketReader() {}
 
 		/// <summary>
+		/// The worker on a replaced stream ends when that stream is disposed: wait for it, so that
+		/// Start services the new one. The writer's worker serves whichever stream is set.
+		/// </summary>
+		protected override void Reset() {
+			Thread old = thread;
+			if (old != null && old != Thread.CurrentThread) {
+				old.Join();
+			}
+		}
+
+		/// <summary>
 		/// The loop ends on cancel, a closed socket or any exception. Errors are reported only
 		/// while not disposed, so closing through Dispose stays quiet.
 		/// </summary>
 		protected override void Run() {
+			// Each worker reads its own stream; one that SetStream has replaced ends quietly.
+			NetworkStream runStream = stream;
 			while (true) {
 				try {
 					if (cancelToken.IsCancelRequest) {
@@ -56,10 +70,10 @@ namespace BelsaNex.ClientFramework.Net.Tcp.Packet {
 						return;
 					}
 
-					bool connected = ReadPacketsSync();
+					bool connected = ReadPacketsSync(runStream);
 
 					if (!connected) {
-						if (!disposed) {
+						if (!disposed && runStream == stream) {
 							FrameworkLogger.Warning("Socket has been closed (read)");
 							OnPacketError();
 						}
@@ -67,14 +81,14 @@ namespace BelsaNex.ClientFramework.Net.Tcp.Packet {
 					}
 				}
 				catch (SocketException e) {
-					if (!disposed) {
+					if (!disposed && runStream == stream) {
 						FrameworkLogger.Warning("Socket exception: " + e.Message);
 						OnPacketError();
 					}
 					return;
 				}
 				catch (Exception e) {
-					if (!disposed) {
+					if (!disposed && runStream == stream) {
 						if (e.InnerException is SocketException) {
 							FrameworkLogger.Warning("Socket exception: " + e.Message);
 						}
@@ -91,7 +105,7 @@ namespace BelsaNex.ClientFramework.Net.Tcp.Packet {
 		/// <summary>
 		/// Reads packets from the stream. Returns false if there are no bytes to read (the socket has been closed).
 		/// </summary>
-		private bool ReadPacketsSync() {
+		private bool ReadPacketsSync(NetworkStream stream) {
 			// Read blocks until data arrives. 0 means the peer closed the connection.
 			int length = stream.Read(buffer, 0, buffer.Length);
 			if (length <= 0) return false;
