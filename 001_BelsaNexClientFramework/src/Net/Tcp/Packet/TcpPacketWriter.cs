@@ -104,10 +104,17 @@ namespace BelsaNex.ClientFramework.Net.Tcp.Packet {
 		}
 
 		private void WriteComplete(IAsyncResult result) {
-			// Complete sending the data to the remote device.
-			stream.EndWrite (result);
-
 			TcpPacket packet =  result.AsyncState as TcpPacket;
+			try {
+				// Complete sending the data to the remote device.
+				stream.EndWrite (result);
+			}
+			catch (Exception e) {
+				FrameworkLogger.Warning ("Write failed: " + e.Message);
+				TcpSendPacket failedPacket = packet as TcpSendPacket;
+				if(failedPacket != null) failedPacket.FailedToSend();
+				return;
+			}
 			
 			TcpSendPacket sendPacket = packet as TcpSendPacket;
 			if(sendPacket != null) sendPacket.Sent();
