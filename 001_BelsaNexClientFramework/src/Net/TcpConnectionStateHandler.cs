@@ -454,7 +454,9 @@ namespace BelsaNex.ClientFramework.Net
 			if (response == null || !response.success) {
 				// RetryRequest resends the login only while still connected; errors that
 				// ErrorUtils classes as desync errors skip ThrowDesync here.
-				if (response.error == Error.RetryRequest) {
+				if (response == null) {
+					ThrowDesync (Error.FatalSyncError);
+				} else if (response.error == Error.RetryRequest) {
 					if (networkHandler.tcpHandler.Connection.IsConnected ())
 						Login ();
 					else
