@@ -22,6 +22,18 @@ namespace BelsaNex.ClientUnity.Common
 			return loadingResources;
 		}
 
+		private void OnEnable()
+		{
+			if (!loadingResources && resourceRequests.Count > 0)
+				StartCoroutine(LoadResources());
+		}
+
+		private void OnDisable()
+		{
+			StopAllCoroutines();
+			loadingResources = false;
+		}
+
 		public void LoadResourceAsync<T>(string fileName, Action<T> resourceLoadedEvent)
 			where T : UnityEngine.Object
 		{
@@ -36,18 +48,24 @@ namespace BelsaNex.ClientUnity.Common
 		private IEnumerator LoadResources()
 		{
 			loadingResources = true;
-			while (resourceRequests.Count > 0)
+			try
 			{
-				// Iterates backwards so RemoveAt leaves unvisited indices unchanged.
-				for (int i = resourceRequests.Count - 1; i >= 0; i--)
+				while (resourceRequests.Count > 0)
 				{
-					IUnityAsyncResourceRequest value = resourceRequests[i];
-					if (value.Tick())
-						resourceRequests.RemoveAt(i);
+					// Iterates backwards so RemoveAt leaves unvisited indices unchanged.
+					for (int i = resourceRequests.Count - 1; i >= 0; i--)
+					{
+						IUnityAsyncResourceRequest value = resourceRequests[i];
+						if (value.Tick())
+							resourceRequests.RemoveAt(i);
+					}
+					yield return resourceDelay;
 				}
-				yield return resourceDelay;
 			}
-			loadingResources = false;
+			finally
+			{
+				loadingResources = false;
+			}
 		}
 	}
 }
