@@ -48,7 +48,7 @@ namespace BelsaNex.ClientUnity.Data {
       /// <summary>Readonly Number of members of this alliance</summary>
       [UsedImplicitly] public int _members_count;
       /// <summary>
-      /// Not copied by DoClone, so a clone's max_members is always zero.
+      /// Copied by DoClone along with the other fields.
       /// </summary>
       public int max_members;
       /// <summary>Readonly Power of the alliance</summary>
@@ -80,7 +80,7 @@ namespace BelsaNex.ClientUnity.Data {
 
       /// <summary>
       /// Shallow copy: arrays and the notifications list are shared with the source. max_members is
-      /// not among the copied fields.
+      /// among the copied fields.
       /// </summary>
       protected override object DoClone() {
          return new AllianceMold {
@@ -104,6 +104,7 @@ namespace BelsaNex.ClientUnity.Data {
             cache_levels = cache_levels,
             hasUid = hasUid,
             _members_count = _members_count,
+            max_members = max_members,
             _power = _power,
             _invited = _invited,
             _points = _points,
