@@ -119,6 +119,10 @@ namespace BelsaNex.ClientUnity.Data
 				this.production_queues = value.ParseBaseObjectArray<ProductionQueueMold>(moldManager, isMold); break;
 			case "resource_rewards":
 				this.resource_rewards = value.ParseBaseObjectArray<ResourceRewardMold>(moldManager, isMold); break;
+			case "activates":
+				this.activates = value.GetInt(false); break;
+			case "last_active_ts":
+				this.last_active_ts = value.GetLong(false); break;
 			// These four underscore keys are read with the same switch as the server fields.
 			case "_station_unit_count":
 				this._station_unit_count = value.GetLong(); break;
