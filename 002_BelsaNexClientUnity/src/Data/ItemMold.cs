@@ -150,11 +150,12 @@ namespace BelsaNex.ClientUnity.Data
         /// </summary>
         public int GetItemCostIndex(string currencySubtype)
         {
-            // Unlike GetCosts, this assumes item_costs and every option's costs array are
-            // non-null.
+            // Missing options and options without a costs array are skipped.
+            if (item_costs == null) return 0;
             for (var index = 0; index < item_costs.Length; index++)
             {
                 var itemCost = item_costs[index];
+                if (itemCost == null || itemCost.costs == null) continue;
                 foreach (var cost in itemCost.costs)
                 {
                     if (cost.subtype.Equals("currency") && currencySubtype.Equals(cost.target_subtype)) return index;
