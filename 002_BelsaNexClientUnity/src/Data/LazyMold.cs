@@ -64,7 +64,9 @@ namespace BelsaNex.ClientUnity.Data
       // later rather than parsed now.
       if (data.Count == 1 && data.Contains("subtype"))
       {
-        return new LazyMold<T>(jsonData["subtype"].GetString(true));
+        var lazy = new LazyMold<T>(jsonData["subtype"].GetString(true));
+        lazy.moldManager = moldManager;
+        return lazy;
       }
 
       T mold = jsonData.ParseBaseObject<T>(moldManager, isMold);
