@@ -87,7 +87,7 @@ namespace BelsaNex.ClientUnity.Data.Prerequisite
         {
             if ((object)lhs == null)
             {
-                return false;
+                return (object)rhs == null;
             }
 			return lhs.Equals(rhs);
         }
