@@ -49,11 +49,16 @@ namespace BelsaNex.ClientUnity.Data.Task
 			currentTask = tasks[currentTaskIndex];
 			currentTask.RequestReceivedEvent += OnTaskReceivedEvent;
 			currentTask.RequestFailedEvent += OnTaskFailedEvent;
-			// With allowFailures a local failure still returns true, but the chain does not move
-			// on, since no server reply will come.
-			if (!currentTask.Execute() && !allowFailures)
+			// With allowFailures a local failure moves the chain on at once, since no server reply
+			// will come.
+			if (!currentTask.Execute())
 			{
-				return false;
+				if (!allowFailures)
+				{
+					return false;
+				}
+				currentTaskIndex++;
+				return ExecuteNext();
 			}
 
 			return true;
@@ -73,8 +78,12 @@ namespace BelsaNex.ClientUnity.Data.Task
 		{
 			// The next task starts before listeners hear about this reply.
 			currentTaskIndex++;
-			ExecuteNext();
+			bool started = ExecuteNext();
 			MessageQueue.Invoke(TaskRequestReceivedEvent, sender, e);
+			if (!started)
+			{
+				Failed();
+			}
 		}
 
 		private void OnTaskFailedEvent ( object sender, EventArgs e )
