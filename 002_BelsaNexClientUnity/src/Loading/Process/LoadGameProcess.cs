@@ -323,8 +323,12 @@ namespace BelsaNex.ClientUnity.Loading.Process
 			Localization.LanguageContext languageContext =
 				Localization.LanguageContext.Instance;
 
-			int languageVersion =
-				state.loadingManager.GetGameManager().ConfigFile.GetLanguageVersionNumber();
+			int languageVersion = 0;
+			if (state.loadingManager.GetGameManager().ConfigFile != null)
+			{
+				languageVersion =
+					state.loadingManager.GetGameManager().ConfigFile.GetLanguageVersionNumber();
+			}
 
 			LanguageVersionInfo versionInfo =
 				new LanguageVersionInfo(
@@ -363,6 +367,14 @@ namespace BelsaNex.ClientUnity.Loading.Process
 		public override void Abort()
 		{
 			// Clearing state makes late callbacks (molds, response) see null and stop.
+			if (state != null)
+			{
+				state.OnMoldsLoaded -= OnMoldsLoaded;
+				if (state.IsLoadingMolds())
+				{
+					moldsLoading = false;
+				}
+			}
 			CleanupReferences();
 
 			Localization.LanguageContext languageContext =
