@@ -166,7 +166,10 @@ namespace BelsaNex.ClientUnity.Localization.Loader
         {
             var textAsset = Resources.Load<TextAsset>(fileName);
             var text = textAsset != null ? textAsset.text : null;
-            Resources.UnloadAsset(textAsset);
+            if (textAsset != null)
+            {
+                Resources.UnloadAsset(textAsset);
+            }
             return text;
         }
     }
