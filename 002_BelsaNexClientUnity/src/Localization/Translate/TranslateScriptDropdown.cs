@@ -104,8 +104,9 @@ namespace BelsaNex.ClientUnity.Localization.Translate
             ForEachOption(OptionOnReloadLanguage);
             SelectedOnReload();
 
-            // The handler stays subscribed after this, but OnDisable no longer removes it once the
-            // flag is cleared.
+            // The handler is removed here, as OnDisable no longer removes it once the flag is
+            // cleared.
+            LanguageContext.Instance.ReloadLanguage -= OnReloadLanguage;
             awaitLanguageReload = false;
         }
 
@@ -156,33 +157,28 @@ namespace BelsaNex.ClientUnity.Localization.Translate
             var thisListCount = translateNames.Length;
             var otherListCount = other.translateNames.Length;
 
-            // Every entry is compared against every entry of the other list, and the first
-            // non-zero result by name, then by defaultValue, is returned. For [a,b] against [a,b],
-            // the pair a/a is equal, but a/b is then non-zero. So only lists whose entries are all
-            // identical give 0.
-            for (var i = 0; i < thisListCount; i++)
+            // Entries are compared index by index, and the first non-zero result by name, then by
+            // defaultValue, is returned. If all shared entries are equal, the shorter list sorts
+            // first.
+            for (var i = 0; i < Math.Min(thisListCount, otherListCount); i++)
             {
                 var entry = translateNames[i];
+                var otherEntry = other.translateNames[i];
 
-                for (var j = 0; j < otherListCount; j++)
+                var compareName = entry.name.CompareTo(otherEntry.name);
+                if (compareName != 0)
                 {
-                    var otherEntry = other.translateNames[j];
+                    return compareName;
+                }
 
-                    var compareName = entry.name.CompareTo(otherEntry.name);
-                    if (compareName != 0)
-                    {
-                        return compareName;
-                    }
-
-                    var compareDefault = entry.defaultValue.CompareTo(otherEntry.defaultValue);
-                    if (compareDefault != 0)
-                    {
-                        return compareDefault;
-                    }
+                var compareDefault = entry.defaultValue.CompareTo(otherEntry.defaultValue);
+                if (compareDefault != 0)
+                {
+                    return compareDefault;
                 }
             }
 
-            return 0;
+            return thisListCount.CompareTo(otherListCount);
         }
 
         //Do not use
@@ -218,26 +214,28 @@ namespace BelsaNex.ClientUnity.Localization.Translate
             var thisListCount = translateNames.Length;
             var otherListCount = other.translateNames.Length;
 
-            // True only when each non-null entry's name equals every entry name of the other list.
-            // An empty translateNames gives true.
+            // True only when both lists have the same length and each entry's name equals the
+            // entry name at the same index of the other list.
+            if (thisListCount != otherListCount)
+            {
+                return false;
+            }
+
             for (var i = 0; i < thisListCount; i++)
             {
                 var entry = translateNames[i];
+                var otherEntry = other.translateNames[i];
 
-                for (var j = 0; j < otherListCount; j++)
+                if (entry == null)
                 {
-                    var otherEntry = other.translateNames[j];
-                    if (entry == null)
-                    {
-                        if (otherEntry != null)
-                        {
-                            return false;
-                        }
-                    }
-                    else if (!entry.name.Equals(otherEntry.name))
+                    if (otherEntry != null)
                     {
                         return false;
                     }
+                }
+                else if (otherEntry == null || !entry.name.Equals(otherEntry.name))
+                {
+                    return false;
                 }
             }
 
