@@ -174,7 +174,7 @@ namespace BelsaNex.ClientUnity.UI.Common
             if(rectResizing)
                 return;
 
-            float size = GetSize(true);
+            float size = GetSize(false);
 
             if (size < 0)
             {
