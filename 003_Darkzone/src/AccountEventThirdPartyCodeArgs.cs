@@ -1,5 +1,5 @@
  /// <summary>
- /// Carries a third-party code and one URL per service. The base event type is ExistingPlayer, so
+ /// Carries a third-party code and one URL per service. The base event type is Code, so
  /// handlers that switch on the type see it as that event.
  /// </summary>
  public class AccountEventThirdPartyCodeArgs : AccountEventArgs
@@ -11,7 +11,7 @@
 
     public AccountEventThirdPartyCodeArgs(SocialType socialType, string thirdPartyCode,
         string facebookUrl, string googleUrl, string steamUrl)
-        : base(AccountEventType.ExistingPlayer, socialType)
+        : base(AccountEventType.Code, socialType)
     {
         this.thirdPartyCode = thirdPartyCode;
         this.facebookUrl = facebookUrl;
