@@ -252,9 +252,16 @@ public class AllianceAssistsPanel : WindowPanel
                 break;
             case AllianceEventType.HelpAdded:
                 AllianceHelpRequestEventArgs helpAddedEvent = eventArgs as AllianceHelpRequestEventArgs;
-                // Added without the checks in CheckHelpList, so this entry may be the player's own
-                // request or one that is already full.
-                AddAssist (helpAddedEvent.Request);
+                // Added only if it passes the same checks as CheckHelpList.
+                AllianceHelpRequest addedRequest = helpAddedEvent.Request;
+                Player localPlayer = Player.GetCurrentPlayer ();
+                if (localPlayer != null
+                    && addedRequest.Player != localPlayer.UniqueId
+                    && addedRequest.helpers.Count < addedRequest.Limit
+                    && !addedRequest.helpers.Exists (AllianceHelpRequest.AlreadyHelpedPredicate))
+                {
+                    AddAssist (addedRequest);
+                }
                 break;
             case AllianceEventType.HelpRemove:
                 AllianceNumberEventArgs helpRemovedEvent = eventArgs as AllianceNumberEventArgs;
