@@ -82,7 +82,7 @@ public class AllianceHelpRequestComponentPanel : MonoBehaviour
                 break;
 
             case "hospital":
-                descriptionText.text = string.Format(LanguageContext.GetScriptLanguageEntry(allianceHelpHealRequestDescription), name+" Heal Troops");
+                descriptionText.text = string.Format(LanguageContext.GetScriptLanguageEntry(allianceHelpHealRequestDescription), playerNameText.text);
                 break;
         }
     }
