@@ -74,9 +74,8 @@ public class AllianceJoinTask : BaseTask {
 
                 long networkAllianceUID = createdAlliance.GetUniqueIdObject().GetUniqueId();
                 AllianceContainer allianceContainer = AllianceUtils.GetAllianceContainer(networkAllianceUID);
-                // The container is used before its null check, so a missing container throws here
-                // rather than being skipped.
-                allianceContainer.SetAlliance(createdAlliance);
+                // A missing container is skipped rather than used.
+                if (allianceContainer != null) { allianceContainer.SetAlliance(createdAlliance); }
                 // The player is added only when the member list is already cached; otherwise the
                 // next full load includes them.
                 if (allianceContainer != null && allianceContainer.HasMembersCached()) {
