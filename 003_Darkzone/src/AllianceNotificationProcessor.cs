@@ -443,6 +443,10 @@ public class AllianceNotificationProcessor : INotificationProcessor {
 		player.RemoveRalliedUnits(ownerUid);
 		if(player.NetworkAlliance != null) {
 			AllianceRallyCache rallyCache = player.Controller.GetRallyCache();
+			if(rallyCache == null) {
+				LogUtils.LogWarning("Unable to complete rally from player: " + ownerUid + ", rally cache not created!");
+				return null;
+			}
 			Rally rally = rallyCache.GetDeployedRally(ownerUid);
 			if(rally == null) {
 				LogUtils.LogWarning("Unable to complete rally from player: " + ownerUid + " not cached!");
@@ -459,6 +463,10 @@ public class AllianceNotificationProcessor : INotificationProcessor {
 		Player player = Player.GetCurrentPlayer();
 		if(player.NetworkAlliance != null) {
 			AllianceRallyCache rallyCache = player.Controller.GetRallyCache();
+			if(rallyCache == null) {
+				LogUtils.LogWarning("Unable to cancel rally from player: " + ownerUid + ", rally cache not created!");
+				return null;
+			}
 			// Only a rally in briefing can be cancelled. It is removed only when its target
 			// matches the notification's coordinates, so a rally the same owner started on another
 			// target is left alone.
