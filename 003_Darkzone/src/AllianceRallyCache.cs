@@ -134,6 +134,7 @@ public class AllianceRallyCache
         // created from the client data model.
         // However, we will stil want to flag the rally as home, in the case of canceling via the map screen
         // where there are no situation room option.
+        List<March> pendingJoinMarches = null;
         for (int i = 0, totalPlayerSize = players.Count; i < totalPlayerSize; ++i)
         {
             Player currentPlayerResult = players[i];
@@ -176,8 +177,8 @@ public class AllianceRallyCache
                 }
             }
 
-            // Join marches are matched by destination, so they attach only to briefing rallies
-            // already added earlier in this loop or from previous players.
+            // Join marches are matched by destination; those whose briefing rally is not yet added
+            // are attached after all players are processed.
             for (int j = 0, totalMarchSize = marches.Count; j < totalMarchSize; ++j)
             {
                 var march = marches[j];
@@ -210,6 +211,27 @@ public class AllianceRallyCache
                     {
                         briefingRally.AddJoinMarch(march);
                     }
+                    else
+                    {
+                        if (pendingJoinMarches == null)
+                        {
+                            pendingJoinMarches = new List<March>();
+                        }
+                        pendingJoinMarches.Add(march);
+                    }
+                }
+            }
+        }
+
+        if (pendingJoinMarches != null)
+        {
+            for (int k = 0, totalPendingSize = pendingJoinMarches.Count; k < totalPendingSize; ++k)
+            {
+                var pendingMarch = pendingJoinMarches[k];
+                Rally pendingRally = GetBriefingRally(pendingMarch.DestinationX, pendingMarch.DestinationY);
+                if (pendingRally != null)
+                {
+                    pendingRally.AddJoinMarch(pendingMarch);
                 }
             }
         }
