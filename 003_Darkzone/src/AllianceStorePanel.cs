@@ -26,16 +26,30 @@ public class AllianceStorePanel : WindowPanel
 	public Button helpButton;
 
 	private List<GameObject> scrollElements = new List<GameObject>();
+	private CurrencySet subscribedCurrencySet;
 
 	/// <summary>
 	/// Subscribes only once, in Awake, and only when a player and currency set already exist at
-	/// that point; no matching unsubscribe is shown.
+	/// that point; the subscription is removed in OnDestroy.
 	/// </summary>
 	public void Awake()
 	{
 		Player player = Player.GetCurrentPlayer();
 		if (player != null && player.CurrencySet != null)
-			player.CurrencySet.CurrencyChanged += OnCurrencyChanged;
+		{
+			subscribedCurrencySet = player.CurrencySet;
+			subscribedCurrencySet.CurrencyChanged += OnCurrencyChanged;
+		}
+	}
+
+	public override void OnDestroy()
+	{
+		if (subscribedCurrencySet != null)
+		{
+			subscribedCurrencySet.CurrencyChanged -= OnCurrencyChanged;
+			subscribedCurrencySet = null;
+		}
+		base.OnDestroy();
 	}
 
 	void OnCurrencyChanged(object sender, EventArgs e)
