@@ -22,7 +22,7 @@ namespace AssetBundles
 				return false;
 			}
 
-			return true;
+			return downloadingError == null;
 		}
 
 		public override bool IsDone()

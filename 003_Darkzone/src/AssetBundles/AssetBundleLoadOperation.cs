@@ -87,7 +87,7 @@ namespace AssetBundles
 			}
 			else
 			{
-				return true;
+				return downloadingError == null;
 			}
 		}
 
@@ -152,7 +152,7 @@ namespace AssetBundles
 			}
 			else
 			{
-				return true;
+				return downloadingError == null;
 			}
 		}
 

@@ -34,6 +34,10 @@ namespace AssetBundles
         AssetBundleLoadManifestOperation manifestLoadOperation;
         // stores asset dependencies
         Dictionary<string, string[]> dependencies = new Dictionary<string, string[]>();
+        // stores extra references requested while a bundle is still downloading
+        Dictionary<string, int> pendingReferences = new Dictionary<string, int>();
+        // stores errors of finished downloads that failed
+        Dictionary<string, string> downloadErrors = new Dictionary<string, string>();
 
         protected enum BundleLoadState
         {
@@ -115,6 +119,7 @@ namespace AssetBundles
                 loadedAssetBundles.TryGetValue(dependency, out dependentBundle);
                 if (dependentBundle == null)
                 {
+                    GetDownloadError(dependency, out error);
                     return null;
                 }
             }
@@ -174,7 +179,10 @@ namespace AssetBundles
         {
             // The bundle's own reference is released before its dependencies.
             UnloadAssetBundleInternal(assetBundleName);
-            UnloadDependencies(assetBundleName);
+            if (!loadedAssetBundles.ContainsKey(assetBundleName))
+            {
+                UnloadDependencies(assetBundleName);
+            }
         }
         #endregion
 
@@ -211,6 +219,10 @@ namespace AssetBundles
                     }
                     break;
                 }
+            }
+            if (downloadErrors.TryGetValue(assetBundleName, out error))
+            {
+                return true;
             }
             error = null;
             return false;
@@ -303,10 +315,13 @@ namespace AssetBundles
                 return BundleLoadState.Processed;
             }
 
-            // A bundle still downloading also reports Processed, and its reference count is not
-            // changed here.
+            // A bundle still downloading also reports Processed, and the extra reference is
+            // applied once the download completes.
             if (HasDownloadKey(assetBundleName))
             {
+                int pending;
+                pendingReferences.TryGetValue(assetBundleName, out pending);
+                pendingReferences[assetBundleName] = pending + 1;
                 return BundleLoadState.Processed;
             }
 
@@ -372,6 +387,7 @@ namespace AssetBundles
             // The request is sent before it is queued, so the first tick already sees it in
             // progress.
             download.SendWebRequest();
+            downloadErrors.Remove(assetBundleName);
 
             DownloadingRequest dlQueue = new DownloadingRequest(assetBundleName, download);
             downloadingRequests.Add(dlQueue);
@@ -411,9 +427,9 @@ namespace AssetBundles
                 return;
             }
 
-            // Add throws if this bundle already has an entry. Entries are removed only by
+            // An existing entry for this bundle is replaced. Entries are removed only by
             // UnloadDependencies.
-            this.dependencies.Add(assetBundleName, dependencies);
+            this.dependencies[assetBundleName] = dependencies;
             for (int i = 0; i < dependencies.Length; i++)
             {
                 LoadAssetBundleInternal(dependencies[i], false);
@@ -538,7 +554,11 @@ namespace AssetBundles
                         // Add throws on a duplicate name. HasDownloadKey in
                         // LoadAssetBundleInternal prevents a second download of a name that is
                         // still queued.
-                        loadedAssetBundles.Add(downloadQueue.assetBundleName, new LoadedAssetBundle(bundle));
+                        LoadedAssetBundle loaded = new LoadedAssetBundle(bundle);
+                        int pending;
+                        if (pendingReferences.TryGetValue(downloadQueue.assetBundleName, out pending))
+                            loaded.m_ReferencedCount += pending;
+                        loadedAssetBundles.Add(downloadQueue.assetBundleName, loaded);
 
                         // flush load pop from incoming queue
                         if (removalQueue == null)
@@ -556,13 +576,15 @@ namespace AssetBundles
                     int index = removalQueue[i];
                     DownloadingRequest downloadQueue = downloadingRequests[index];
                     UnityWebRequest download = downloadQueue.request;
-                    // Once an entry is removed, GetDownloadError can no longer report its error.
-                    // After this point the error exists only in the log.
+                    // Once an entry is removed, its error is kept in downloadErrors so
+                    // GetDownloadError can still report it.
                     downloadingRequests.RemoveAt(index);
                     download.Dispose();
+                    pendingReferences.Remove(downloadQueue.assetBundleName);
 
                     if (downloadQueue.error != null)
                     {
+                        downloadErrors[downloadQueue.assetBundleName] = downloadQueue.error;
                         LogUtils.LogError("Failed to download asset bundle [" + downloadQueue.assetBundleName + "]:" + Environment.NewLine + downloadQueue.error);
                     }
                 }
