@@ -973,6 +973,10 @@ public class BattleReportPanel : StandardPanel
 	protected void OnPlayerUpdateEvent(object sender, EventArgs e)
 	{
 		PlayerUpdateEventArgs args = e as PlayerUpdateEventArgs;
+		if(args.Player == null || args.Player.UniqueId != CombatMarchNotificationComponent.GetPlayerUid(displayData, true))
+		{
+			return;
+		}
 		
 		Player player = Player.GetCurrentPlayer();
 		// The handler unsubscribes only when the current player has a controller; otherwise it
@@ -993,8 +997,8 @@ public class BattleReportPanel : StandardPanel
 		MainHUDPanel 		UIIndicator		= UIController.GetUIController().mainHudPanel;
 		HudStateManager 	UIStateManager 	= UIIndicator.hudStateManager;
 
-		// When not on the world map the jump waits for the state change; the handler is added and
-		// never removed here.
+		// When not on the world map the jump waits for the state change; the handler is added here
+		// and removes itself once the world map is showing.
 		if (HudStateManager.GetHudState() != HudState.World) 
 		{
 			UIStateManager.ShowWorld(false);
@@ -1013,6 +1017,8 @@ public class BattleReportPanel : StandardPanel
 		{
 			return;
 		}
+
+		UIController.GetUIController().mainHudPanel.hudStateManager.OnStateChanged -= OnWorldMapTransitionComplete;
 
 		GameScene scene = GameScene.Get();
 		
@@ -1044,6 +1050,8 @@ public class BattleReportPanel : StandardPanel
 		{
 			return;
 		}
+
+		UIController.GetUIController().mainHudPanel.hudStateManager.OnStateChanged -= OnWorldMapAttackTransitionComplete;
 		
 		GameScene scene = GameScene.Get();
 		
