@@ -155,11 +155,11 @@ public class BuildStructurePanel : WindowPanel
 
         // Sorting changes only the list order; the sibling loop below applies that order to the
         // layout.
-        listObjects.Sort(CompareStructure);
+        listObjects.Sort(0, australis.Count, Comparer<StructurePanel>.Create(CompareStructure));
 
         // Walks backward from the second-to-last allowed entry, moving each to the front so that
-        // index 0 ends up first. Pooled panels that are hidden were also sorted, so they may fall
-        // among these indices.
+        // index 0 ends up first. Only the allowed range is sorted, so hidden pooled panels stay
+        // after these indices.
         for (int i = australis.Count - 2; i >= 0; i--)
         {
             listObjects[i].transform.SetAsFirstSibling();
