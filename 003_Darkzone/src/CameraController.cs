@@ -89,6 +89,8 @@ public class CameraController : MonoBehaviour, ICameraController
 	public Action ZoomCompleted;
 
 	private bool preventCameraManipulation = false;
+
+	private Coroutine smoothMoveRoutine;
 	
 	public void Awake()
 	{
@@ -100,7 +102,7 @@ public class CameraController : MonoBehaviour, ICameraController
 
 	public void ZoomToDefault()
 	{
-		StopCoroutine(ZoomRoutine());
+		StopZoom();
 		_camera.orthographicSize = defaultZoom;
 	}
 
@@ -142,7 +144,11 @@ public class CameraController : MonoBehaviour, ICameraController
 			SetDragging(false);
 		}
 		
-		StopCoroutine(SmoothCameraMove());
+		if (smoothMoveRoutine != null)
+		{
+			StopCoroutine(smoothMoveRoutine);
+			smoothMoveRoutine = null;
+		}
 		moving = false;
 	}
 
@@ -628,7 +634,7 @@ public class CameraController : MonoBehaviour, ICameraController
 		{
 			StopCoroutine(SmoothCameraMove());
 			StopZoom();
-			StartCoroutine(SmoothCameraMove());
+			smoothMoveRoutine = StartCoroutine(SmoothCameraMove());
 		}
 
 		SetAudioListenerZoom();
