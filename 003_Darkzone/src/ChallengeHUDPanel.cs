@@ -211,6 +211,22 @@ public class ChallengeHUDPanel : MonoBehaviour
     }
 
     /// <summary>
+    /// Returns the challenge with the earliest start time
+    /// </summary>
+    private Challenge GetSoonestStarting(List<Challenge> challengeList)
+    {
+        Challenge soonest = challengeList[0];
+        for (int k = 1; k < challengeList.Count; k++)
+        {
+            if (challengeList[k].StartTime < soonest.StartTime)
+            {
+                soonest = challengeList[k];
+            }
+        }
+        return soonest;
+    }
+
+    /// <summary>
     /// ONE_HOUR notification timer display for local notification
     /// </summary>
     private void ShowEndingNotification ()
@@ -399,7 +415,7 @@ public class ChallengeHUDPanel : MonoBehaviour
 
         if (futureChallengeList.Count > 0)
         {
-            futureChallenge = OrderChallenges(futureChallengeList)[0];
+            futureChallenge = GetSoonestStarting(futureChallengeList);
         }
         else
         {
@@ -454,7 +470,7 @@ public class ChallengeHUDPanel : MonoBehaviour
 
         if (futureChallengeList.Count > 0)
         {
-            futureChallenge = OrderChallenges(futureChallengeList)[0];
+            futureChallenge = GetSoonestStarting(futureChallengeList);
         }
 
         // A live event takes priority: both loops stop and Init picks UpdateHUD for the new state.
