@@ -215,6 +215,8 @@ public class CityCompass : MonoBehaviour
         mainFacilityText.text = LanguageContext.GetScriptLanguageEntry("main_facility_text");
 
         compassGroup.alpha = 0;
+        compassGroup.interactable = false;
+        compassGroup.blocksRaycasts = false;
 
         cityObject = new CompassObject(compassRect, compassIconRect, distanceText, Vector3.zero, Vector3.zero);
         distanceText.color = ClearWhite;
