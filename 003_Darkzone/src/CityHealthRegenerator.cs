@@ -79,11 +79,10 @@ public class CityHealthRegenerator : IResourceGenerator {
     }
 
     /// <summary>
-    /// A city reported twice while damaged is added twice and then regenerates twice per tick;
-    /// Remove only drops the first copy.
+    /// A city reported twice while damaged is listed only once, so it regenerates once per tick.
     /// </summary>
     private void AddDamagedCity(City city) {
-        if (city.Health >= city.MaxHealth) {
+        if (city.Health >= city.MaxHealth || cityPollList.Contains(city)) {
             return;
         }
 
