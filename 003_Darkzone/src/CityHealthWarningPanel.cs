@@ -119,7 +119,7 @@ public class CityHealthWarningPanel : MonoBehaviour
 
 				// While upgrading, the warning and the construction canvas take turns through
 				// Fade, so the two overlays share the space.
-				if (structure.IsUpgrading())
+				if (structure != null && structure.IsUpgrading())
 				{
 					FadeUI(worldUIController.GetConstructionCanvas());
 				}
@@ -190,7 +190,7 @@ public class CityHealthWarningPanel : MonoBehaviour
 			this.gameObject.SetActive(true);
 		}
 		animator.SetTrigger("NoAnim");
-		if (constructionCanvas.gameObject.activeSelf && structure.IsUpgrading()) constructionCanvas.animator.SetTrigger("NoAnim");
+		if (constructionCanvas.gameObject.activeSelf && structure != null && structure.IsUpgrading()) constructionCanvas.animator.SetTrigger("NoAnim");
 	}
 
 	public void RemoveUI(BuildingProgressPanel constructionCanvas)
@@ -199,7 +199,7 @@ public class CityHealthWarningPanel : MonoBehaviour
 		{
 			this.gameObject.SetActive(false);
 		}
-		if (constructionCanvas.gameObject.activeSelf && structure.IsUpgrading()) constructionCanvas.animator.SetTrigger("NoAnim");
+		if (constructionCanvas.gameObject.activeSelf && structure != null && structure.IsUpgrading()) constructionCanvas.animator.SetTrigger("NoAnim");
 	}
 
 	public void FadeUI(BuildingProgressPanel constructionCanvas)
