@@ -29,6 +29,16 @@ public class CityHeroOverviewEnergyTooltip : MonoBehaviour
 		UpdateEnergy(null, null);
 	}
 
+	private void OnDestroy()
+	{
+		PlayerEvents events = PlayerEvents.Get();
+		if (events != null)
+		{
+			events.HeroSkillEvent -= UpdateEnergy;
+			events.HeroEnergyChangedEvent -= UpdateEnergy;
+		}
+	}
+
 	private void UpdateEnergy(object sender, EventArgs e)
 	{
 		Player player = Player.GetCurrentPlayer();
