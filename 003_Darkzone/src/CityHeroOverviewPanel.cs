@@ -243,6 +243,7 @@ public class CityHeroOverviewPanel : MonoBehaviour
             case HeroEventArgs.HeroEventType.Recruited:
                 UpdateHero(Player.GetCurrentPlayer());
                 UpdateHeroImage(Player.GetCurrentPlayer());
+                UpdateHeroStatus(Player.GetCurrentPlayer());
                 break;
             case HeroEventArgs.HeroEventType.LevelUp:
                 UpdateHero(Player.GetCurrentPlayer());
