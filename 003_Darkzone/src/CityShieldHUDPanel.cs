@@ -19,7 +19,7 @@ public class CityShieldHUDPanel : MonoBehaviour {
         PlayerEvents playerEvents = PlayerEvents.Get();
         if (playerEvents != null)
         {
-            // This handler is added on start and is not removed here.
+            // This handler is added on start and removed on destroy.
             playerEvents.CityBuffEvent += this.OnCityBuffEvent;
         }
         RefreshHUD();
@@ -40,5 +40,14 @@ public class CityShieldHUDPanel : MonoBehaviour {
         Player player = Player.GetCurrentPlayer();
         City city = player.GetHome();
         shieldContainer.SetActive(city.HasShield());
+    }
+
+    public void OnDestroy()
+    {
+        PlayerEvents playerEvents = PlayerEvents.Get();
+        if (playerEvents != null)
+        {
+            playerEvents.CityBuffEvent -= this.OnCityBuffEvent;
+        }
     }
 }
