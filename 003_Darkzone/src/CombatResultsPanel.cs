@@ -221,7 +221,7 @@ public class CombatResultsPanel : WindowPanel
 				break;
 
 			case CombatOutcome.DrawPower:
-				HandleSettingHeaderData(CombatResultSprites.DrawIcon, CombatResultSprites.DrawBanner, "draw_text", battleStalemateText, null, shineDrawPrefab);
+				HandleSettingHeaderData(CombatResultSprites.DrawIcon, CombatResultSprites.DrawBanner, "draw_text", battleStalemateText, playName, shineDrawPrefab);
 				break;
 
 			case CombatOutcome.VictoryAnnihilation:
@@ -322,6 +322,11 @@ public class CombatResultsPanel : WindowPanel
 					}
 
 					DisplayRewards(displayData);
+
+					if (currencyObjectList.Count > 0)
+					{
+						spawnableArea.gameObject.SetActive(true);
+					}
 				}
 			}
 		}
@@ -868,10 +873,11 @@ public class CombatResultsPanel : WindowPanel
 
 		panelSequence.Join(combatHeaderBackgroundR.GetComponent<RectTransform>().DOAnchorPos(combatHeaderBackgroundDefaultPos, HeaderMoveTime).SetEase(Ease.OutQuad));
 
-		// Draws pass a null name, so the sub-header is the translated line alone followed by "!".
+		// Annihilation draws pass a null name, so the sub-header is the translated line alone followed by "!".
 		if (playerName != null)
 		{
-			panelSequence.Append( subHeaderText.DOText( LanguageContext.GetScriptLanguageEntry( subheaderString ) + playerName + "!", TextDrawTime ) );
+			var subheader = LanguageContext.GetScriptLanguageEntry( subheaderString );
+			panelSequence.Append( subHeaderText.DOText( subheader.Contains( "{player}" ) ? subheader.Replace( "{player}", playerName ) : subheader + playerName + "!", TextDrawTime ) );
 		}
 		else
 		{
