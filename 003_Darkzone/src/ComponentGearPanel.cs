@@ -55,6 +55,9 @@ public class ComponentGearPanel : MonoBehaviour
 	/// </summary>
 	public void OnDisable()
 	{
+		viewButton.onClick.RemoveListener(ViewGear);
+		equipButton.onClick.RemoveListener(EquipGear);
+
 		for (int i = 0; i < arrowStat.Length; i++)
 		{
 			arrowStat[i].gameObject.SetActive(false);
