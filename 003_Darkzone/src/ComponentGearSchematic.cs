@@ -123,8 +123,8 @@ public class ComponentGearSchematic : MonoBehaviour
                 buffs[1].color = TextUtils.inactiveColor;
             }
 
-            // statsText needs an entry for every attribute of the current level.
-            for (int i = 0; i < gear.levels[gear.Level].attributes.Count; i++)
+            // Only attributes that have a stat text are greyed.
+            for (int i = 0; i < gear.levels[gear.Level].attributes.Count && i < statsText.Length; i++)
             {
                 statsText[i].color = TextUtils.inactiveColor;
             }
@@ -242,12 +242,16 @@ public class ComponentGearSchematic : MonoBehaviour
     {
         ItemLevel itemLevel = gear.levels[gear.Level];
 
+        statsHolder[1].SetActive(true);
+        buffs[0].gameObject.SetActive(true);
+        buffs[1].gameObject.SetActive(true);
+
         for (int i = 0; i < itemLevel.attributes.Count; i++)
         {
             // The card has only two stat rows, so further attributes are not shown.
             if (i > 1)
             {
-                return;
+                break;
             }
 
             MeltaTro.Data.Attribute attribute = itemLevel.attributes[i];
@@ -317,6 +321,7 @@ public class ComponentGearSchematic : MonoBehaviour
         }
 
         Image statArrow = arrowStat[position];
+        statArrow.rectTransform.localRotation = Quaternion.identity;
 
         // Having no equipped gear at all counts as an upgrade.
         if (hero.equipped.Count == 0)
