@@ -313,6 +313,7 @@ public class ComponentMissionExpanded : MonoBehaviour
 		if (trackingProgress)
 		{
 			progressBar.gameObject.SetActive(true);
+			CancelInvoke("UpdateTimerProgressBar");
 			if (objectiveType == ObjectiveType.Structure || objectiveType == ObjectiveType.Research)
 			{
 				// Refreshes every second, starting now; it is cancelled on disable or when nothing
