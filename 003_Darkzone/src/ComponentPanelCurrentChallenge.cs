@@ -90,8 +90,6 @@ public class ComponentPanelCurrentChallenge : MonoBehaviour {
         tierPrizesPanelButton.onClick.AddListener(OnTierPrizesButtonClick);
         leaderBoardPanelButton.onClick.AddListener(OnLeaderboardButtonClick);
 
-        spawnedRewardPrefabList.Clear();
-
         // The IsInvoking guard keeps re-enabling from stacking a second one-second timer.
         if(!IsInvoking("UpdatePanel")) {
             InvokeRepeating("UpdatePanel", 0, 1f);
@@ -109,8 +107,6 @@ public class ComponentPanelCurrentChallenge : MonoBehaviour {
     public void OnDisable() {
 
         CancelInvoke();
-
-        spawnedRewardPrefabList.Clear();
 
         expandedChallengePanelButton.onClick.RemoveListener(OnExpandComponentClick);
 
