@@ -61,6 +61,7 @@ public class ComponentPanelDeployedRally : AbstractComponentPanelRally {
     private void ReInit() {
         Collapse();
         InitStageVisuals();
+        StageUpdate();
     }
 
     private void InitMarchDetails() {
@@ -259,7 +260,7 @@ public class ComponentPanelDeployedRally : AbstractComponentPanelRally {
 
     public void OnEnable() {
         // Before Init there is no march, so nothing is refreshed. After that, enabling restores
-        // the visuals, but the timer only restarts on the next StageUpdate.
+        // the visuals and restarts the timer.
         if (march != null) {
             ReInit();
         }
