@@ -192,13 +192,13 @@ public class ComponentPanelDeployment : MonoBehaviour
     }
 
     /// <summary>
-    /// Polls until a destination location exists and the march has left the Destination stage. It
+    /// Polls until the march has left the Destination stage. It
     /// then stops the poll before calling Init again, so InitStageUpdating does not schedule it a
     /// second time.
     /// </summary>
     private void CheckForDestinationInformation()
     {
-        if (MarchValidationUtils.GetDestinationLocation(march) != null && march.Stage != MarchStage.Destination)
+        if (march.Stage != MarchStage.Destination)
         {
             ToggleDestinationInformation(false);
 
@@ -450,6 +450,7 @@ public class ComponentPanelDeployment : MonoBehaviour
             resourceIcon.gameObject.SetActive(false);
             actionLabel.gameObject.SetActive(false);
 
+            timerLabel.gameObject.SetActive(true);
             long timeRemaining = Math.Max(0, march.StageCompleteTime - TimerManager.GetServerTimeSeconds());
             timerLabel.text = TimeUtils.GetTimeDurationText(timeRemaining);
         }
@@ -639,8 +640,7 @@ public class ComponentPanelDeployment : MonoBehaviour
         
         Carrier carrier = Player.GetCurrentPlayer().GetCarrier(march.CarrierId.GetUniqueId());
         
-        originLabel.text = LanguageContext.GetScriptLanguageEntry("level_generic_text", null)
-                                   + " " + (carrier.GetLevel() + 1) + " " + LanguageContext.GetServerLanguageEntry(carrier.GetName());
+        originLabel.text = GetOriginString(carrier);
         destinationLabel.text = SetDestinationLabel();
         ButtonUtils.ChangeButtonType(ButtonType.Disabled, boostButton);
     }
