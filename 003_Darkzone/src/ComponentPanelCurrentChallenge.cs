@@ -492,8 +492,9 @@ public class ComponentPanelCurrentChallenge : MonoBehaviour {
     /// </summary>
     void PopulateTierRewardPanel(Challenge challenge, Transform tierTransform) {
 
-        // Prizes are always taken from the bracket for level 1, whatever the player's own level.
-        ChallengeBracket bracket = challenge.GetChallengeBracket(1);
+        // Prizes are taken from the bracket for the player's Headquarters level.
+        Structure hq = Player.GetCurrentPlayer().GetHome().GetStructureByBuildingType(StructureType.Headquarters);
+        ChallengeBracket bracket = challenge.GetChallengeBracket(hq.Level);
 
         int maxTiers = bracket.tiers.Count;
 

@@ -75,9 +75,6 @@ public class ComponentPanelFutureChallenge : MonoBehaviour
         this.tierPrizesPanelButton.onClick.AddListener(this.OnTierPrizesButtonClick);
         this.leaderBoardPanelButton.onClick.AddListener(this.OnLeaderboardButtonClick);
 
-        // Only the list is cleared here; any panels already spawned are left in place.
-        this.spawnedRewardPrefabList.Clear();
-
         // The guard keeps a second repeating timer from stacking when the object is re-enabled;
         // the first tick runs right away, then once per second.
         if (!IsInvoking("UpdatePanel"))
@@ -89,8 +86,6 @@ public class ComponentPanelFutureChallenge : MonoBehaviour
     public void OnDisable()
     {
         CancelInvoke("UpdatePanel");
-        // Only the list is cleared here; any panels already spawned are left in place.
-        this.spawnedRewardPrefabList.Clear();
         // Listeners are removed here to match the ones added in OnEnable, so each enable adds just
         // one handler.
         this.expandedChallengePanelButton.onClick.RemoveListener(this.OnExpandComponentClick);
@@ -269,9 +264,9 @@ public class ComponentPanelFutureChallenge : MonoBehaviour
 
     private void PopulateTierRewardPanel(Challenge challenge, Transform tierTransform)
     {
-        // The bracket is looked up with a fixed level of 1 here, not the Headquarters level used
-        // in SetEvent.
-        var bracket = challenge.GetChallengeBracket(1);
+        // The bracket is looked up with the Headquarters level, as in SetEvent.
+        var hq = Player.GetCurrentPlayer().GetHome().GetStructureByBuildingType(StructureType.Headquarters);
+        var bracket = challenge.GetChallengeBracket(hq.Level);
 
         int tiersBracketCount = bracket.tiers.Count;
 
