@@ -202,6 +202,7 @@ public class ComponentPanelMissionDailyAlliance : ComponentDailyMissionBase {
 				// A normal start occupies the category, so the other start buttons in it are
 				// turned off.
 				missionPanel.QuestStartButtonActivationToggle (false, missionCategory);
+				UpdateState ();
 				UpdateMissionComponentDisplay ();
 			} else {
 				ButtonUtils.ChangeButtonType(buttonType: ButtonType.Disabled, button: dailyAllianceMissionStartButton);
