@@ -239,12 +239,15 @@ public class ComponentPanelOpenRally : AbstractComponentPanelRally {
     public void OnEnable () {
         if (rally != null) {
             UpdateAddTroopsButton(rally);
+            if (!IsInvoking ("RefreshRemainingDuration")) {
+                InvokeRepeating ("RefreshRemainingDuration", 0f, 1f);
+            }
         }
     }
 
     /// <summary>
-    /// Stops the timer while hidden. It is started again only by Init, not by OnEnable, so a panel
-    /// re-enabled without Init shows a frozen countdown.
+    /// Stops the timer while hidden. It is started again by Init, or by OnEnable once a rally has
+    /// been set.
     /// </summary>
     public void OnDisable () {
         if (IsInvoking ("RefreshRemainingDuration")) {
