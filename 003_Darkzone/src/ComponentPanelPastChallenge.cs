@@ -573,13 +573,31 @@ public class ComponentPanelPastChallenge : MonoBehaviour
             return;
         }
 
-        // Unlike SetUpTopPlayers, an empty currency list is not checked here before index 0.
-        Currency currency = currencyList[0];
-        long amount = currency.Quantity;
-        CurrencyType type = EnumUtils.GetCurrencyType(currency.Subtype);
-
+        // As in SetUpTopPlayers, a bracket paying no currency falls back to its first unit reward.
         ComponentPanelEventRankHeader comp = instance.GetComponent<ComponentPanelEventRankHeader>();
-		comp.SetRank(TextUtils.SafeGetRankColour(i), rankString, amount, type);
+        if (currencyList.Count > 0)
+        {
+            Currency currency = currencyList[0];
+            long amount = currency.Quantity;
+            CurrencyType type = EnumUtils.GetCurrencyType(currency.Subtype);
+
+		    comp.SetRank(TextUtils.SafeGetRankColour(i), rankString, amount, type);
+        }
+        else
+        {
+            List<Unit> unitList = positionBonus.Reward.GetUnits();
+            if (unitList == null)
+            {
+                LogUtils.LogError("Can't find units for header - " + i);
+                return;
+            }
+
+            if (unitList.Count > 0)
+            {
+                Unit unit = unitList[0];
+                comp.SetRank(TextUtils.SafeGetRankColour(i), rankString, unit.Quantity, unit.Subtype);
+            }
+        }
 	}
 
     private string GetPastEventEndTime()
