@@ -69,6 +69,31 @@ public class CurrencyPanel:MonoBehaviour
         currencyIcon.material = newMaterial;
     }
 
+    public void OnDestroy ()
+    {
+        GameSession session = GameSession.GetCurrentSession();
+        if (session == null)
+        {
+            return;
+        }
+
+        session.PlayerInitEvent -= new System.EventHandler(OnPlayerInit);
+        if (session.GetPlayerEvents() != null)
+        {
+            session.GetPlayerEvents().StructureEvent -= new System.EventHandler(OnStructureEvent);
+        }
+
+        Player player = (session.GetPlayer() as Player);
+        if (player != null && player.CurrencySet != null)
+        {
+            player.CurrencySet.CurrencyChanged -= new System.EventHandler(CurrencyChangedImmediate);
+            if (player.CurrencySet.GetEventBuffer() != null)
+            {
+                player.CurrencySet.GetEventBuffer().CurrencyChanged -= new System.EventHandler(CurrencyChangedBuffered);
+            }
+        }
+    }
+
     /// <summary>
     /// Runs when the player was not ready in Start; it subscribes the same way Start would, but
     /// does not subscribe to structure events.
