@@ -282,13 +282,14 @@ public class DailyRewardPanel : WindowPanel {
 	}
 
 	public void OnWatchVideo() {
-		// Game audio is muted before the availability check, so it stays muted when no video is
+		// Game audio is muted before the availability check and turned back on when no video is
 		// available.
 		SoundUtils.ToggleGameAudio(false);
 
 		if (IronSource.Agent.IsUnsupported()
 			|| !IronSource.Agent.isRewardedVideoAvailable())
 		{
+			SoundUtils.ToggleGameAudio(true);
 			NotificationBox.Show (LanguageContext.GetScriptLanguageEntry("info_text"), LanguageContext.GetScriptLanguageEntry(noVideoAvailable), NotificationStyle.Info);
 			return;
 		}
