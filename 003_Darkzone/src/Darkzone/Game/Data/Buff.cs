@@ -55,6 +55,7 @@ namespace Darkzone.Game.Data
             buff.Modifier = modifier;
             buff.Duration = duration;
             buff.ExpireTime = TimerManager.GetServerTimeSeconds() + duration;
+            buff.StartTimer();
             return buff;
         }
 
