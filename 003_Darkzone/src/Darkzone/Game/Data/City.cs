@@ -139,8 +139,8 @@ namespace Darkzone.Game.Data
 
                 // Each deduction is capped at what is still left to steal, so the total taken
                 // never goes above currencyStolen.Quantity.
-                var deductAmount = (long) System.Math.Ceiling(structureStorage.Quantity * quantityPerStructure);
-                deductAmount = System.Math.Min(deductAmount, currencyAmount);
+                var deductAmount = (long) System.Math.Ceiling(quantityPerStructure);
+                deductAmount = System.Math.Min(System.Math.Min(deductAmount, currencyAmount), structureStorage.Quantity);
                 structure.CurrencySet.Subtract(currencyStolen.Subtype, deductAmount);
 
                 currencyAmount -= deductAmount;
@@ -207,6 +207,7 @@ namespace Darkzone.Game.Data
         public void RemoveStructure(Structure structure)
         {
             structures.Remove(structure);
+            storageStructures.Remove(structure);
         }
 
         /// <summary>
@@ -779,6 +780,7 @@ namespace Darkzone.Game.Data
 
         private void AddStationedUnits(Unit unit, string ownerName, int ownerIcon)
         {
+            var remainingQuantity = unit.Quantity;
             for (int i = 0; i < structures.Count; i++)
             {
                 var structure = structures[i];
@@ -787,21 +789,23 @@ namespace Darkzone.Game.Data
                     long remainingCapacity = structure.GetUnitCapacity(Owner) - structure.GetTotalUnitCount();
                     if (remainingCapacity > 0)
                     {
-                        if (remainingCapacity < unit.Quantity)
+                        if (remainingCapacity < remainingQuantity)
                         {
                             var newUnit = Unit.Create(unit.Subtype, unit.Owner, remainingCapacity);
                             newUnit.NetworkOwnerName = ownerName;
                             newUnit.NetworkOwnerIcon = ownerIcon;
                             structure.AddUnit(newUnit);
+                            remainingQuantity -= remainingCapacity;
                             LogUtils.LogWarning("Could not add all the units: " + unit.Subtype + " Amount: " + unit.Quantity +
                                                 " Added: " + remainingCapacity);
                         }
                         else
                         {
-                            var newUnit = Unit.Create(unit.Subtype, unit.Owner, unit.Quantity);
+                            var newUnit = Unit.Create(unit.Subtype, unit.Owner, remainingQuantity);
                             newUnit.NetworkOwnerName = ownerName;
                             newUnit.NetworkOwnerIcon = ownerIcon;
                             structure.AddUnit(newUnit);
+                            return;
                         }
                     }
                 }
@@ -1599,7 +1603,7 @@ namespace Darkzone.Game.Data
                 var primaryHeroStructure = GetPrimaryHeroStructure();
                 // The hero comes from the first hero structure found. It may be null, which the
                 // HasHero check below relies on.
-                march.Hero = primaryHeroStructure.GetHero();
+                march.Hero = primaryHeroStructure?.GetHero();
 
                 // If the city was abandoned, reward player with what was on the tile prior to city founding
                 for (var i = 0; i < structures.Count; i++)
@@ -1636,7 +1640,7 @@ namespace Darkzone.Game.Data
 
                 // Set the hero
                 var primaryHeroStructure = GetPrimaryHeroStructure();
-                march.Hero = primaryHeroStructure.GetHero();
+                march.Hero = primaryHeroStructure?.GetHero();
 
                 // Don't bother sending the march if no hero and no troops
                 if (march.HasUnits() || march.HasHero())
