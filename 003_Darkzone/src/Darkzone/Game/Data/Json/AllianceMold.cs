@@ -64,8 +64,7 @@ namespace Darkzone.Game.Data.Json
         protected override object DoClone()
         {
             // Only the object references are copied, so arrays, the notifications list and nested
-            // molds stay shared between the original and the clone. max_members is not copied and
-            // reads 0 on the clone.
+            // molds stay shared between the original and the clone.
             return new AllianceMold
             {
                 tag = tag,
@@ -88,6 +87,7 @@ namespace Darkzone.Game.Data.Json
                 cache_levels = cache_levels,
                 hasUid = hasUid,
                 _members_count = _members_count,
+                max_members = max_members,
                 _power = _power,
                 _invited = _invited,
                 _points = _points,
