@@ -988,7 +988,7 @@ namespace Darkzone.Game.Data
 					LogUtils.LogWarning("Conversation with [" + conversation.Target + "] has no messages!");
 					continue;
 				}
-				else if (message.SentTime < mostRecentMessage.SentTime)
+				else if (mostRecentMessage == null || message.SentTime < mostRecentMessage.SentTime)
 				{
 					lruConversation = conversation;
 					mostRecentMessage = message;
@@ -1530,7 +1530,7 @@ namespace Darkzone.Game.Data
 			// Uses the entry before the current index, which is the reward just claimed. With a
 			// counter of 0, the C# remainder is negative (-1 % 7 = -1).
 			long indexFromCounter = GetCounterQuantity(Counter.Dailies) - 1;
-			int dailyRewardIndex = (int)(indexFromCounter % dailyRewards.Count);
+			int dailyRewardIndex = (int)(((indexFromCounter % dailyRewards.Count) + dailyRewards.Count) % dailyRewards.Count);
 
 			return dailyRewards[dailyRewardIndex];
 		}
