@@ -103,7 +103,10 @@ namespace Darkzone.Game.Data
 							items = new List<Item>();
 							currencyMap[currencyType] = items;
 						}
-						items.Add(item);
+						if (!items.Contains(item))
+						{
+							items.Add(item);
+						}
 					}
 				}
 			}
