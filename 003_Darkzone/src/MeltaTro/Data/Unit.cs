@@ -320,9 +320,8 @@ namespace MeltaTro.Data
 			}
 
 			long premiumCost = UpgradeUtils.GetPremiumCurrencyCosts(costs, true);
-			// hospital is passed both as includeReductions and as hospital, so speed reductions
-			// are applied only when healing.
-			premiumCost += CostUtils.GetTimeCost(CalculateProductionTimeSeconds(unitType, buildCost, hospital, unitQuantity, hospital), true);
+			// Reductions are applied for both hospital and normal training timing.
+			premiumCost += CostUtils.GetTimeCost(CalculateProductionTimeSeconds(unitType, buildCost, true, unitQuantity, hospital), true);
 			return premiumCost;
 		}
 		

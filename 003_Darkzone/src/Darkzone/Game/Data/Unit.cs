@@ -234,9 +234,8 @@ namespace Darkzone.Game.Data
 
             var currencyCost = UpgradeUtils.GetPremiumCurrencyCosts(costs, true);
 
-            // Reductions are applied only for hospital timing; normal training is priced at base
-            // time.
-            currencyCost += CostUtils.GetTimeCost(CalculateProductionTimeSeconds(unitType, buildCost, hospital ? true : false, unitQuantity, hospital), true);
+            // Reductions are applied for both hospital and normal training timing.
+            currencyCost += CostUtils.GetTimeCost(CalculateProductionTimeSeconds(unitType, buildCost, true, unitQuantity, hospital), true);
 
             return currencyCost;
         }
