@@ -134,8 +134,8 @@ namespace Darkzone.Game.Utils
             {
                 return HeroSkillValidationResult.UpgradeLevelReached;
             }
-            // Requirements are always read from level 1, whatever the skill's current level is.
-            HeroSkillLevel level = (HeroSkillLevel) mold.levels[1];
+            // Requirements are read from the level after the skill's current one, or level 1 if not learned.
+            HeroSkillLevel level = (HeroSkillLevel) mold.levels[skill != null ? skill.Level + 1 : 1];
             List<Requirement> upgradeRequirements = level.GetUpgradeRequirements();
             if (upgradeRequirements != null)
             {
