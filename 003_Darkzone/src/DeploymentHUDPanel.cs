@@ -18,8 +18,7 @@ public class DeploymentHUDPanel : MonoBehaviour {
         PlayerEvents events = PlayerEvents.Get ();
         if(events != null)
         {
-            // This subscription is never removed in OnDestroy; only the notification handler is
-            // unsubscribed.
+            // This subscription is removed in OnDestroy, as is the notification handler.
             events.MarchEvent += new System.EventHandler(OnMarchEvent);
         }
 
@@ -31,6 +30,11 @@ public class DeploymentHUDPanel : MonoBehaviour {
 
     public void OnDestroy ()
     {
+        PlayerEvents events = PlayerEvents.Get ();
+        if (events != null) {
+            events.MarchEvent -= new System.EventHandler (OnMarchEvent);
+        }
+
         GameSession session = GameSession.GetCurrentSession ();
         if (session != null) {
             session.NetworkEventHandler.NotificationEvents -= new System.EventHandler (OnNotificationEvent);
