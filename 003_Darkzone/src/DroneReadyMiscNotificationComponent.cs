@@ -25,10 +25,10 @@ public class DroneReadyMiscNotificationComponent : NotificationComponent<DroneRe
         ComponentPanelBasicButtonNotification notification = notificationInstance.GetComponent<ComponentPanelBasicButtonNotification>();
 
         var structure = Player.GetCurrentHome().GetStructureByUid(notificationData.structureUid);
-        var drone = structure.Drone;
-        // If the drone is busy, the button is hidden and the minimum height is dropped to zero so
-        // the card shrinks to the plain-card size.
-        if (drone.GetState() != Drone.DroneState.Idle)
+        var drone = structure != null ? structure.Drone : null;
+        // If the structure is gone or the drone is busy, the button is hidden and the minimum height
+        // is dropped to zero so the card shrinks to the plain-card size.
+        if (drone == null || drone.GetState() != Drone.DroneState.Idle)
         {
             notification.button.gameObject.SetActive(false);
             notificationInstance.GetComponent<LayoutElement>().minHeight = 0;
