@@ -216,9 +216,8 @@ public class EventLeaderboardPanel : MonoBehaviour {
                 allianceComponent.SetAllianceWithTag(alliance, j + 1, alliance.Name, alliance.Tag, alliance.Points, invertRow);
                 invertRow = !invertRow; // for the zebra stripes.
 
-                // The row is highlighted when the header index i equals the fetched position, not
-                // the row index j.
-                if (i == alliancePosition) {
+                // The row is highlighted when its displayed rank j + 1 equals the fetched position.
+                if (j + 1 == alliancePosition) {
                     allianceComponent.GetComponent<Image>().color = TextUtils.inactiveColor;
                 }
             } else {
@@ -235,7 +234,7 @@ public class EventLeaderboardPanel : MonoBehaviour {
                 playerComponent.SetPlayerWithAlliance(player, j + 1, player.Name, player.AllianceTag, player.Points, invertRow);
                 invertRow = !invertRow; // for the zebra stripes.
 
-                if (i == playerPosition) {
+                if (j + 1 == playerPosition) {
                     playerComponent.GetComponent<Image>().color = TextUtils.inactiveColor;
                 }
             }
