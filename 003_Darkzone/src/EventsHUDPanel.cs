@@ -77,7 +77,7 @@ public class EventsHUDPanel : MonoBehaviour
             
             //push notifications
             var device = player.GetActiveDevice();
-            if (device.PushEnabled && device.IsPushPreferenceSet(PushPreferenceType.EventStarting))
+            if (delay > 0 && device.PushEnabled && device.IsPushPreferenceSet(PushPreferenceType.EventStarting))
             {
                 var title = LanguageContext.GetScriptLanguageEntry(eventStartingTitle);
                 var message = string.Format(
@@ -152,6 +152,10 @@ public class EventsHUDPanel : MonoBehaviour
         if(activeChallenge == null)
         {
             var challenge = player.NetworkChallenges;
+            if (challenge == null)
+            {
+                return false;
+            }
             var active = challenge.activeChallenges;
 
             if (active.Count == 0)
@@ -204,6 +208,7 @@ public class EventsHUDPanel : MonoBehaviour
 		else
 		{
 			timeText = LanguageContext.GetScriptLanguageEntry(completed);
+			activeChallenge = null;
 			// Stops the one-second updates once the event ends, then re-runs Init after 60
 			// seconds.
 			CancelInvoke();
@@ -231,6 +236,7 @@ public class EventsHUDPanel : MonoBehaviour
 		{
 			CancelInvoke();
 			countdownTimerText.text = LanguageContext.GetScriptLanguageEntry(TextUtils.nowText);
+			futureChallenge = null;
 			Invoke("Init", 5f); //poll in 5 seconds to assure challenges service is updated by then.
 		}
 		else
@@ -247,7 +253,7 @@ public class EventsHUDPanel : MonoBehaviour
 	{
 		Player player = Player.GetCurrentPlayer();
 		PlayerChallenges challenges = player.NetworkChallenges;
-		List<Challenge> active = challenges.activeChallenges;
+		List<Challenge> active = challenges?.activeChallenges;
 		if (active != null && active.Count > 0)
 		{
 			return true;
