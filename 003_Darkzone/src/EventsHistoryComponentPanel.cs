@@ -751,6 +751,10 @@ public class EventsHistoryComponentPanel : MonoBehaviour
 			{
 				PopulateExpandedLeaderboard(challenge, bonusCounter);
 			}
+
+			isExtendedPopulated = true;
+			leaderboardButtonText.text = LanguageContext.GetScriptLanguageEntry(hideLeaderboardText);
+			extendedLeaderboardActive = true;
 		}
 
 		
