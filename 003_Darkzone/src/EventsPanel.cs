@@ -209,7 +209,7 @@ public class EventsPanel : Panel {
 
 		// The requirement labels are offset by one: label 0 is always "0" and tier i goes into
 		// label i+1, so tierRequirements needs at least one more entry than the bracket has tiers.
-		ChallengeBracket bracket = challenge.GetChallengeBracket(challengeContrib.CoreLevel);
+		ChallengeBracket bracket = challenge.GetChallengeBracket(challengeContrib != null ? challengeContrib.CoreLevel : 1);
 
 		int tierCount = bracket.tiers.Count;
 		tierRequirements [0].text = "0";
@@ -217,7 +217,7 @@ public class EventsPanel : Panel {
 			tierRequirements [i+1].text = CostUtils.DisplayShortenedValue(bracket.tiers [i].PointsRequired);
 		}
 
-        currentEventProgressSlider.value = CalculateCurrentSliderValue(bracket, challengeContrib);
+        currentEventProgressSlider.value = challengeContrib != null ? CalculateCurrentSliderValue(bracket, challengeContrib) : 0f;
 	}
 
 	private void PopulateTierRewardPanel(Challenge challenge, Transform tierTransform) {
@@ -669,7 +669,7 @@ public class EventsPanel : Panel {
 				PopulateNoEventPanel (null);
 				UIController.GetUIController().mainHudPanel.eventsHudPanel.ClearChallengeState();
 			} else if (currentTab == EventPanelTab.Future && futureChallengeList != null && futureChallengeList.Count > 0) {
-				Challenge futureChallenge = futureChallengeList [0];
+				futureChallenge = futureChallengeList [0];
 				PopulateFuturePanel (futureChallenge);
 				UIController.GetUIController().mainHudPanel.eventsHudPanel.SetFutureChallenge(futureChallengeList[0]);
 				if(!IsInvoking("UpdateFuture")) {
