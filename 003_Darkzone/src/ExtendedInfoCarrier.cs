@@ -103,9 +103,9 @@ public class ExtendedInfoCarrier : ExtendedInfoPanelDynamic, IPanel
             SetBackgroundColor(newScrollElement, alternateColor);
             alternateColor = !alternateColor;
 
-            // The label is i + 1, one above the array index, while the at-level check below
-            // compares against i itself.
-            PopulateScrollElement(i + 1, newScrollElementScript, levelMold.stats);
+            // The label is the array index i, which the at-level check below also compares
+            // against.
+            PopulateScrollElement(i, newScrollElementScript, levelMold.stats);
 
             if (newScrollElementScript.atLevelImage != null && carrier != null && carrier.GetLevel() > 0 && carrier.GetLevel() == i)
             {
