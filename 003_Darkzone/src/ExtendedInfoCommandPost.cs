@@ -15,8 +15,8 @@ public class ExtendedInfoCommandPost : ExtendedInfoPanelStructure
                 return CostUtils.DisplayModifierAsNeutralPercentage(value);
             }
 
-            // The int cast truncates, so any value between 0 and 1 displays as 0.
-            return CostUtils.LargeValueFormat((int)(value));
+            // Shown as a plain value with up to two decimal places.
+            return value.ToString("0.##");
         }
 
         return base.GetTextFromStat(statMold);
