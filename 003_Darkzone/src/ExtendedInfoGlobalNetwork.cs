@@ -17,12 +17,15 @@ public class ExtendedInfoGlobalNetwork : ExtendedInfoPanelStructure
 
             //Find stat.
             string statSubtype = statMolds[i].subtype;
-            // statMold may be null when a level lacks this subtype; the check on the next line
-            // would then throw.
+            // statMold may be null when a level lacks this subtype; a dash is shown then.
             StatMold statMold = stats.Get(statSubtype);
 
             const string globalStatSubtype = "march_currency_tax_modifier";
-            if (statMold.subtype.Equals(globalStatSubtype))
+            if (statMold == null)
+            {
+                dataField.text = "-";
+            }
+            else if (statMold.subtype.Equals(globalStatSubtype))
             {
                 StatMold globalStatMold = MoldManager.Get().GetMold<StatMold>(globalStatSubtype);
 
