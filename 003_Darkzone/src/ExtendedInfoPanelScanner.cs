@@ -19,7 +19,7 @@ public class ExtendedInfoPanelScanner : ExtendedInfoPanelCustom
         {
             StructureLevelMold levelMold = levels[i];
             // Scanner should only have 1 stat label.
-            StatMold[] stats = new StatMold[] { levelMold.stats[1] };
+            StatMold[] stats = (levelMold.stats == null || levelMold.stats.Length < 2) ? null : new StatMold[] { levelMold.stats[1] };
             if (stats == null)
             {
                 LogUtils.Log("STATS ARE NULL");
