@@ -296,6 +296,13 @@ public class FullScreenBaseSale : MonoBehaviour
             sequence.Append(particle.rectTransform.DOAnchorPosY(yPosTarget, duration));
             sequence.Join(particle.DOFade(opacity, duration * 0.3f));
             sequence.Insert(duration * 0.7f, particle.DOFade(0, duration * 0.3f));
+            sequence.OnComplete(() =>
+            {
+                if (particle != null)
+                {
+                    Destroy(particle.gameObject);
+                }
+            });
 
             sequence.Play();
 
