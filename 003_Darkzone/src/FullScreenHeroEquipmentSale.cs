@@ -65,8 +65,9 @@ public class FullScreenHeroEquipmentSale : FullScreenNormalSale
         lootBoxQuantity.text = item.Quantity.ToString();
         lootBoxImage.sprite = SpriteUtils.GetSprite(EnumUtils.GetItemTypeFromSubtype(item.Subtype));
 
-        // Listeners are added and never removed, so each Init that finds a loot box adds another
-        // handler to the same button.
+        // Handlers from earlier Inits are cleared first, so the button only opens the current
+        // loot box.
+        infoButton.onClick.RemoveAllListeners();
         infoButton.onClick.AddListener(() => {
             OnLootBoxInfoClick(item);
         });
