@@ -28,6 +28,7 @@ public class FullScreenNormalSale : Scripts.Sales.FullScreenBaseScrollListSale
         // productName.
         ProductNameColor(purchase);
         List<Currency> currencies = reward.GetCurrencies();
+        shards.text = string.Empty;
         for (int i = 0; i < currencies.Count; i++)
         {
             Currency currency = currencies[i];
