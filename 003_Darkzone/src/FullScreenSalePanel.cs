@@ -45,9 +45,10 @@ public class FullScreenSalePanel : WindowPanel
 
     public void Show(Sale sale)
     {
-        // Every layout is hidden first so only the chosen one is visible. The Infiltrator and
-        // Halloween layouts are not in this list.
+        // Every layout is hidden first so only the chosen one is visible.
         fullScreenNormalSale.gameObject.SetActive(false);
+        fullScreenInfiltratorSale.gameObject.SetActive(false);
+        fullScreenHalloweenSale.gameObject.SetActive(false);
         fullScreenTrickleSale.gameObject.SetActive(false);
         fullScreenUnitSale.gameObject.SetActive(false);
         fullScreenBlackFridaySale.gameObject.SetActive(false);
@@ -209,7 +210,8 @@ public class FullScreenSalePanel : WindowPanel
         if (ActivityManager.HasActivity())
         {
             ActivityManager manager = ActivityManager.GetActivityManager();
-            // Calling Show again while waiting subscribes the handler a second time.
+            // Calling Show again while waiting keeps a single subscription.
+            manager.LastActivityEnded -= OnActivityEnded;
             manager.LastActivityEnded += OnActivityEnded;
         }
         else
