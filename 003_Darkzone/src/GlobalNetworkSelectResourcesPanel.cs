@@ -177,6 +177,7 @@ public class GlobalNetworkSelectResourcesPanel : MonoBehaviour
 		switch (args.EventType)
 		{
 			case PlayerUpdateEventType.LookupPlayer:
+				PlayerEvents.Get().PlayerUpdateEvent -= this.OnPlayerUpdateEvent;
 				this.tradingTarget.SetPlayer(args.Player);
 				this.OnContinueButtonClick();
 				break;
