@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Settings panel. It compares the on-screen choices with GraphicsManager.instance.savedSettings
-/// and styles the save button green only when they match.
+/// and styles the save button green only when they differ.
 /// </summary>
 public class GraphicsPanel : MonoBehaviour
 {
@@ -222,7 +222,7 @@ public class GraphicsPanel : MonoBehaviour
             var isFullscreen = GetFullScreenSelection();
             var gameSettings = GraphicsManager.instance.savedSettings;
             var doAllSettingsMatch = gameSettings.DoSettingsMatch(isVsyncOn, isAntiAliasingOn, isAnisotropicTexturesOn, resolution.height, resolution.width, isFullscreen,brightnessSlider.value);
-            StyleSaveButton(doAllSettingsMatch);
+            StyleSaveButton(!doAllSettingsMatch);
         }
         catch (ArgumentOutOfRangeException e)
         {
