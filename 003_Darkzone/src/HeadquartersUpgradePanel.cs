@@ -486,7 +486,9 @@ public class HeadquartersUpgradePanel : WindowPanel
     private List<StructureAllowance> GetUnlockedStructures(StructureLevel currentLevel, StructureLevel previousLevel)
     {
         List<StructureAllowance> currentAllowances = currentLevel.GetStructureAllowances();
-        List<StructureAllowance> previousAllowances = previousLevel.GetStructureAllowances();
+        List<StructureAllowance> previousAllowances = previousLevel != null
+            ? previousLevel.GetStructureAllowances()
+            : new List<StructureAllowance>();
 
         List<StructureAllowance> unlockedAllowances = new List<StructureAllowance>();
 
