@@ -80,6 +80,11 @@ public class HeroRevivePanel : WindowPanel
 	    if (!IsInvoking("RefreshReviveTimerAndCost")) InvokeRepeating("RefreshReviveTimerAndCost", 0, 1);
     }
 
+	public void OnDisable()
+	{
+		CancelInvoke("RefreshReviveTimerAndCost");
+	}
+
     /// <summary>
     /// Runs every second. It updates the countdown, closes the panel when time runs out, and
     /// otherwise recomputes both costs, since they shrink as time passes.
