@@ -35,9 +35,9 @@ public class HeroSkillButton : MonoBehaviour
 		this.heroSkillType = heroSkillType;
 	    this.links = links;
 		var uiController = UIController.GetUIController ();
-		// Which panel is used depends on the category: Normal skills go to heroSkillPanel and
+		// Which panel is used depends on the category: General skills go to heroSkillPanel and
 		// every other category goes to heroInvaderSkillPanel.
-		this.panel = heroSkillCategoryType == HeroSkillCategoryType.Normal ? uiController.mainHudPanel.heroPanel.heroSkillPanel : uiController.mainHudPanel.heroPanel.heroInvaderSkillPanel;
+		this.panel = heroSkillCategoryType == HeroSkillCategoryType.General ? uiController.mainHudPanel.heroPanel.heroSkillPanel : uiController.mainHudPanel.heroPanel.heroInvaderSkillPanel;
 
         skillIcon.sprite = SpriteUtils.GetSprite(heroSkillType);
 
