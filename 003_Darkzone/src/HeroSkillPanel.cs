@@ -77,14 +77,16 @@ public class HeroSkillPanel : WindowPanel
 
 	/// <summary>
 	/// Also called directly by the reset panel after a reset, so it must be safe to run while
-	/// already enabled; handlers are subscribed again on each call.
+	/// already enabled; handlers are removed before being subscribed, so each stays attached once.
 	/// </summary>
 	public void OnEnable() 
 	{
 		PlayerEvents playerEvents = PlayerEvents.Get();
 		if (playerEvents != null)
 		{
+			playerEvents.HeroEvent -= OnHeroEvent;
 			playerEvents.HeroEvent += OnHeroEvent;
+			playerEvents.HeroSkillEvent -= OnHeroSkillEvent;
 			playerEvents.HeroSkillEvent += OnHeroSkillEvent;
 		}
 
@@ -130,8 +132,8 @@ public class HeroSkillPanel : WindowPanel
 	}
 
 	/// <summary>
-	/// Assumes a skill is selected, since theSelectedHeroButton is dereferenced; args is not
-	/// null-checked either.
+	/// The bottom panel is redrawn only when a skill is selected; args is not
+	/// null-checked.
 	/// </summary>
 	private void OnHeroSkillEvent(object sender, EventArgs e)
 	{
@@ -143,8 +145,11 @@ public class HeroSkillPanel : WindowPanel
 				ShowRequirements();
 				// Redraws the bottom panel from the button's new state, then reselects it because
 				// the redraw can change the button's look.
-				handleUpdatedBottomPanel(theSelectedHeroButton.GetComponent<HeroSkillButton>().GetHeroSkillType(), theSelectedHeroButton.GetComponent<HeroSkillButton>());
-				theSelectedHeroButton.MakeSelected();
+				if (theSelectedHeroButton != null)
+				{
+					handleUpdatedBottomPanel(theSelectedHeroButton.GetComponent<HeroSkillButton>().GetHeroSkillType(), theSelectedHeroButton.GetComponent<HeroSkillButton>());
+					theSelectedHeroButton.MakeSelected();
+				}
 				break;
 
 			default:
