@@ -49,10 +49,25 @@ public class HudHidingController
         mainHudPanel.cityShieldHUDPanel.transform.localScale = Vector3.one;
 
         var hud = mainHudPanel.GetCurrentHUD();
-        hud.topGroup.transform.localScale = Vector3.one;
-        hud.bottomGroup.transform.localScale = Vector3.one;
-        hud.leftGroup.transform.localScale = Vector3.one;
-        hud.rightGroup.transform.localScale = Vector3.one;
+        if (hud.topGroup != null)
+        {
+            hud.topGroup.transform.localScale = Vector3.one;
+        }
+
+        if (hud.bottomGroup != null)
+        {
+            hud.bottomGroup.transform.localScale = Vector3.one;
+        }
+
+        if (hud.leftGroup != null)
+        {
+            hud.leftGroup.transform.localScale = Vector3.one;
+        }
+
+        if (hud.rightGroup != null)
+        {
+            hud.rightGroup.transform.localScale = Vector3.one;
+        }
         hud.mainCurrencyHUDPanel.transform.localScale = Vector3.one;
         hud.chatPanel.transform.localScale = Vector3.one;
     }
