@@ -153,8 +153,7 @@ public class IncomingMarchReportPanel : WindowPanel
 	}
 
 	/// <summary>
-	/// Same as InitAttack minus the hero, so the hero and heroLevel fields keep whatever an earlier
-	/// call on this instance left.
+	/// Same as InitAttack minus the hero, so the hero and heroPresent fields are cleared.
 	/// </summary>
 	public void InitAssist(string ownerName, string allianceTag, int startX, int startY, int destinationX, int destinationY, List<Stat> stats,
 		Dictionary<UnitType, long> unitTypes, long? totalPower, long? totalUnits,
@@ -170,6 +169,8 @@ public class IncomingMarchReportPanel : WindowPanel
 		this.stats = stats;
 		this.unitTypes = unitTypes;
 		this.totalPower = totalPower;
+		this.hero = null;
+		this.heroPresent = null;
 		this.totalUnits = totalUnits;
 		this.estimateTotalUnits = estimateTotalUnits;
 		this.secondsToArrival = secondsToArrival;
@@ -266,6 +267,7 @@ public class IncomingMarchReportPanel : WindowPanel
 			troopHeader.SetActive(false);
 			troopPanel.SetActive(false);
 			statsAndSkillHeader.SetActive(false);
+			statsPanel.gameObject.SetActive(false);
 			return;
 		}
 		else
@@ -283,6 +285,7 @@ public class IncomingMarchReportPanel : WindowPanel
 				radarLevelText.text = LanguageContext.GetScriptLanguageEntry("radar_radar_level") + ": " + radarLevel;
 				noInformationPanel.SetActive(false);
 				attackerPanel.SetActive(true);
+				statsPanel.gameObject.SetActive(false);
 
 				attackerName.text = ownerName;
                 // A null or empty tag hides the alliance panel, so the tag text is never set to
@@ -368,12 +371,12 @@ public class IncomingMarchReportPanel : WindowPanel
 						}
 					}
 
-                    // From level 5 on, the hero's level shows as well. This checks only that a
-                    // hero exists, and heroLevel must hold a value whenever hero is set.
+                    // From level 5 on, the hero's level shows as well. This checks that a hero
+                    // exists and is not marked absent, and heroLevel must hold a value whenever hero is set.
                     if (this.radarLevelValue >= 5)
                     {
                         // Display level appropriate hero info
-                        if (this.HasHero())
+                        if (this.HasHero() && this.heroPresent != false)
                         {
                             this.heroPresentPanel.SetActive(true);
                             heroStatus.text = LanguageContext.GetScriptLanguageEntry("radar_hero_present") + ": <color=#6CDE96>" + LanguageContext.GetScriptLanguageEntry("present_text") + "</color>";
