@@ -136,12 +136,10 @@ public class InvaderAttackAttackContainer : MonoBehaviour
 		}
 
 		Stat heroAttackEnergyCostModifierStat = Player.GetCurrentPlayer().CalculateStat("hunt_energy_modifier");
-		// Truncates the per-hit cost; with cost 10 and a modifier of 0.75 this gives 7, while
-		// UpdateHitsAndCost rounds up to 8. A per-hit cost below 1 truncates to 0 and the division
-		// below then throws.
-		int heroEnergyCost = (int) (location.MonsterEnergyCost * heroAttackEnergyCostModifierStat.CalculateValue());
-		// Integer division: 50 energy at 7 per hit gives 7 hits.
-		int maxHitsBasedOnEnergy = hero.Energy / heroEnergyCost;
+		// Keeps the fractional per-hit cost, matching the total that UpdateHitsAndCost rounds up.
+		double heroEnergyCost = location.MonsterEnergyCost * heroAttackEnergyCostModifierStat.CalculateValue();
+		// Rounds down: 50 energy at 7.5 per hit gives 6 hits.
+		int maxHitsBasedOnEnergy = (int) Math.Min (Math.Floor (hero.Energy / heroEnergyCost), int.MaxValue);
 
 		Stat heroAttackChainLimitStat = Player.GetCurrentPlayer ().CalculateStat ("hero_hunting_chain");
 		int maxChainAttackBasedOnModifier = (int)heroAttackChainLimitStat.CalculateValue ();
