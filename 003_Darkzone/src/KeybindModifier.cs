@@ -11,7 +11,7 @@ public class KeybindModifier
     /// Must be declared before the static instances below, because static fields initialise in text
     /// order and Create writes into this array.
     /// </summary>
-    private static readonly KeybindModifier[] modifiers = new KeybindModifier[(int)KeybindModifierType.COUNT];
+    private static readonly KeybindModifier[] modifiers = new KeybindModifier[(int)KeybindModifierType.MAX_SIZE];
 
     public static readonly KeybindModifier[] empty = new KeybindModifier[0];
 
@@ -72,7 +72,7 @@ public class KeybindModifier
 
     /// <summary>
     /// Decoding starts at Control, so it only matches the encoding when Control is the first enum
-    /// value; bits at or beyond COUNT are ignored.
+    /// value; bits at or beyond MAX_SIZE are ignored.
     /// </summary>
     public static KeybindModifier[] GetModifiersFromFlags(int flags)
     {
@@ -87,7 +87,7 @@ public class KeybindModifier
             if ((flags & 1) != 0)
                 list.Add(Get(t));
             t = (KeybindModifierType)((int)t + 1);
-            if (t >= KeybindModifierType.COUNT) break;
+            if (t >= KeybindModifierType.MAX_SIZE) break;
         }
 
         return (list.Count > 0) ? list.ToArray() : empty;
@@ -100,7 +100,7 @@ public class KeybindModifier
     {
         int flags = 0;
 
-        for (KeybindModifierType t = KeybindModifierType.Control; t < KeybindModifierType.COUNT; t++)
+        for (KeybindModifierType t = KeybindModifierType.Control; t < KeybindModifierType.MAX_SIZE; t++)
         {
             KeybindModifier mod = modifiers[(int)t];
             foreach (var key in mod.keyCodes)
