@@ -206,7 +206,7 @@ public class MainHUDPanel : MonoBehaviour {
 				// A negative target coordinate means there is no target to show, so no popup.
 				if (targetX >= 0 && targetY >= 0) {
 					LitJson.JsonData aName = data.Get("alliance_name");
-					string name = (string) aName;
+					string name = aName != null ? (string) aName : string.Empty;
 					LitJson.JsonData aTag = data.Get("alliance_tag");
 					// The tag is wrapped in brackets only when present, e.g. "ABC" becomes
 					// "[ABC]". Otherwise it is an empty string.
@@ -224,12 +224,13 @@ public class MainHUDPanel : MonoBehaviour {
 						return; //Don't show nuke messages to players in the tutorial
 					}
 					// The popup only opens on an empty activity stack. Otherwise it waits for the
-					// last activity to close. Several nukes arriving while busy each add one more
+					// last activity to close. Several nukes arriving while busy share one
 					// subscription.
 					if (!ActivityManager.HasActivity ()) {
 						ActivityManager.Show (uiController.mainHudPanel.nuclearSiloLaunchPanel);
 					} else {
 						ActivityManager activityManager = ActivityManager.GetActivityManager();
+						activityManager.LastActivityEnded -= OnActivityEnded;
 						activityManager.LastActivityEnded += OnActivityEnded;
 					}
 				} 
