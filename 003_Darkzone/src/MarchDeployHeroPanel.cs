@@ -348,6 +348,9 @@ public class MarchDeployHeroPanel : MonoBehaviour
 		heroPortrait.gameObject.SetActive(true);
 		topDivider.gameObject.SetActive(true);
 		bottomDivider.gameObject.SetActive(true);
+		startCapturedTimer = false;
+		startHospitalisedTimer = false;
+		startDeployedTimer = false;
 	}
 
 	/// <summary>
@@ -378,14 +381,13 @@ public class MarchDeployHeroPanel : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Takes the first leader of the first captured entry. The list is assumed to hold at least one
-	/// entry once it is not null, since index 0 is read without a count check.
+	/// Takes the first leader of the first captured entry, or null when the list is null or empty.
 	/// </summary>
 	private MeltaTro.Data.Hero GetCapturedHero()
 	{
 		MeltaTro.Data.Hero result = null;
 		System.Collections.Generic.List<MeltaTro.Data.CapturedHeroes> networkCapturedHeroes = MeltaTro.Data.Player.GetCurrentPlayer().NetworkCapturedHeroes;
-		if (networkCapturedHeroes != null)
+		if (networkCapturedHeroes != null && networkCapturedHeroes.Count > 0)
 		{
 			MeltaTro.Data.CapturedHeroes capturedHeroes = networkCapturedHeroes[0];
 			if (capturedHeroes != null)
