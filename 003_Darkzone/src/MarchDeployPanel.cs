@@ -319,6 +319,7 @@ public class MarchDeployPanel : WindowPanel
 		// before filling.
 		if (MarchValidationUtils.GetDestinationCity(march).player.UniqueId == player.UniqueId)
 		{
+			Player.GetContainer(player.UniqueId).PlayerRetrieved -= OnPlayerRetrievedFill;
 			OnFillClick();
 			PlayerEvents playerEvents = PlayerEvents.Get();
 
@@ -557,7 +558,7 @@ public class MarchDeployPanel : WindowPanel
 
 			// Rows are filled in list order, which follows the load or power sort, so earlier rows
 			// take the room first. Example: 100 free, row holding 20 with 50 possible gives
-			// min(50, 120) = 50, and 50 free remains.
+			// min(50, 120) = 50, and 70 free remains.
 			long newValue = Math.Min(unitCapacity, availableCapacity + currentValue);
 
 			unitPanel.SetVirtualMaxValue(newValue);
@@ -572,7 +573,7 @@ public class MarchDeployPanel : WindowPanel
 			else
 			{
 				unitPanel.SetAmount(newValue);
-				availableCapacity -= newValue;
+				availableCapacity -= newValue - currentValue;
 			}
 
 		}
