@@ -60,7 +60,9 @@ namespace MeltaTro.Bookmark
 		{
 			var realmCity = data.GetRealmCityAt(x, y);
 			// Format example: "<main facility text> (PlayerName)".
-			return LanguageContext.GetScriptLanguageEntry("main_facility_text") + " (" + realmCity.player.GetDisplayName() + ")";
+			return realmCity.player != null
+				? LanguageContext.GetScriptLanguageEntry("main_facility_text") + " (" + realmCity.player.GetDisplayName() + ")"
+				: LanguageContext.GetScriptLanguageEntry("main_facility_text");
 		}
 
 		static string GetOutpostName(RealmGridData data, int x, int y)
