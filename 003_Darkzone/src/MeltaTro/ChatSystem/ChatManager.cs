@@ -159,11 +159,15 @@ namespace MeltaTro.ChatSystem
                 isExistingChannel = false;
             }
 
-            // Only an uninitialised handler builds its channel, so revisiting a realm does not
-            // resubscribe.
+            // Only an uninitialised handler builds its channel, so revisiting a realm reuses it and
+            // only subscribes it again.
             if (info.state == RealmChannelHandler.State.Uninitialised)
             {
                 info.CreateRealmChannel();
+            }
+            else if (info.state != RealmChannelHandler.State.AwaitingRealm && !info.channel.subscribed)
+            {
+                info.channel.Subscribe();
             }
 
             this.activeRealmChannel = info;
