@@ -106,7 +106,7 @@ namespace MeltaTro.Data {
             int carrierTotalCount = (marchHealthStat != null) ? (int) marchHealthStat.Value : 0;
 
             // Start searching from the structure's current level.
-            for (int l = structure.GetMaxLevel(), i = structure.GetLevel(); i < l; i++) {
+            for (int l = structure.GetMaxLevel(), i = structure.GetLevel(); i <= l; i++) {
                 structureLevel = (StructureLevel) structure.GetLevelAt(i);
 
                 if (structureLevel != null) {
@@ -172,7 +172,7 @@ namespace MeltaTro.Data {
             int carrierTotalCount = (marchHealthStat != null) ? (int) marchHealthStat.value : 0;
 
             // Start searching from the mold's level.
-            for (int l = structureMold.levels.Length - 1, i = structureMold.level; i < l; i++) {
+            for (int l = structureMold.levels.Length - 1, i = structureMold.level; i <= l; i++) {
                 structureLevel = structureMold.GetLevelAt(i);
 
                 if (structureLevel != null) {
