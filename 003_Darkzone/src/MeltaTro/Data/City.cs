@@ -203,7 +203,7 @@ public class City : GameData, IPowerContributor, IRealmLocation {
 				continue;
 			}
 
-			long stealAmount = (long) Math.Ceiling(thisCurrency.Quantity * quota);
+			long stealAmount = Math.Min((long) Math.Ceiling(quota), thisCurrency.Quantity);
 			// A single structure never loses more than is still owed in total.
 			stealAmount = Math.Min(stealAmount, total);
 
@@ -274,6 +274,7 @@ public class City : GameData, IPowerContributor, IRealmLocation {
 
 	public void RemoveStructure(Structure structure) {
 		structures.Remove(structure);
+		storageStructures.Remove(structure);
 	}
 
 	public void AddStructureAllowances(Structure structure) {
@@ -722,6 +723,7 @@ public class City : GameData, IPowerContributor, IRealmLocation {
 	}
 
 	private void AddStationedUnits(Unit unit, string ownerName, int ownerIcon) {
+		long count = unit.Quantity;
 		for (int i = 0; i < structures.Count; i++) {
 			Structure structure = structures[i];
 			if (!structure.IsUnitStation()) {
@@ -730,19 +732,23 @@ public class City : GameData, IPowerContributor, IRealmLocation {
 
 			long remainingCapacity = structure.GetUnitCapacity(Owner) - structure.GetTotalUnitCount();
 			if (remainingCapacity > 0) {
-				if (remainingCapacity < unit.Quantity) {
+				if (remainingCapacity < count) {
 					Unit remainingUnit = Unit.Create(unit.Subtype, unit.Owner, remainingCapacity);
 					remainingUnit.NetworkOwnerName = ownerName;
 					remainingUnit.NetworkOwnerIcon = ownerIcon;
 					structure.AddUnit(remainingUnit);
-					LogUtils.LogWarning("Could not add all the units: " + unit.Subtype + " Amount: " + unit.Quantity + " Added: " + remainingCapacity);
+					count -= remainingCapacity;
 				} else {
-					Unit addUnit = Unit.Create(unit.Subtype, unit.Owner, unit.Quantity);
+					Unit addUnit = Unit.Create(unit.Subtype, unit.Owner, count);
 					addUnit.NetworkOwnerName = ownerName;
 					addUnit.NetworkOwnerIcon = ownerIcon;
 					structure.AddUnit(addUnit);
+					return;
 				}
 			}
+		}
+		if (count > 0) {
+			LogUtils.LogWarning("Could not add all the units: " + unit.Subtype + " Amount: " + unit.Quantity + " Added: " + (unit.Quantity - count));
 		}
 	}
 
