@@ -264,7 +264,7 @@ namespace MeltaTro.Data {
 
         public void Add(string subtype, long quantity) {
             Item item = Get(subtype);
-            if (item == null) {
+            if (subtype == null) {
                 throw new ArgumentNullException("No currency can be added.");
             }
             Player.GetCurrentPlayer().Inventory.AddItem(subtype, (int) quantity);
