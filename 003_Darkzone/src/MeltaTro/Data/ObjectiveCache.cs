@@ -105,6 +105,10 @@ namespace MeltaTro.Data
             {
                 NewPriorityObjective priorityObjective = priorityObjectives[i];
                 Objective objective = priorityObjective.GetObjective();
+                if (objective == null)
+                {
+                    continue;
+                }
 
                 // An entry whose objective has no category is logged and skipped, so it appears in
                 // no category list. Later entries are still grouped.
@@ -181,6 +185,10 @@ namespace MeltaTro.Data
         public NewPriorityObjective GetPriorityObjective(string objectiveSubtype, int level)
         {
             List<NewPriorityObjective> matchingObjectives = GetObjectiveCategory(objectiveSubtype);
+            if (matchingObjectives == null)
+            {
+                return null;
+            }
             for (int i = 0; i < matchingObjectives.Count; i++)
             {
                 NewPriorityObjective matchingObjective = matchingObjectives[i];
@@ -403,6 +411,11 @@ namespace MeltaTro.Data
             for (int i = 0; i < priorityObjectives.Length; i++)
             {
                 NewPriorityObjective priorityObjective = priorityObjectives[i];
+                Objective objective = priorityObjective.GetObjective();
+                if (objective == null || objective.Category == null || !objective.Category.Subtype.Equals(objectiveCategorySubtype))
+                {
+                    continue;
+                }
                 if (priorityObjective.IsComplete())
                 {
                     result.Add(priorityObjective);
@@ -420,6 +433,11 @@ namespace MeltaTro.Data
             for (int i = 0; i < priorityObjectives.Length; i++)
             {
                 NewPriorityObjective priorityObjective = priorityObjectives[i];
+                Objective objective = priorityObjective.GetObjective();
+                if (objective == null || objective.Category == null || !objective.Category.Subtype.Equals(objectiveCategorySubtype) || priorityObjective.IsComplete())
+                {
+                    continue;
+                }
                 result.Add(priorityObjective);
                 if (result.Count == maximum)
                 {
