@@ -1289,7 +1289,7 @@ namespace MeltaTro.Data
 			// Uses the reward one step behind the current index, which is the one most recently
 			// collected. For example, with 7 rewards and 9 dailies it reads index 1.
 			long dailies = GetCounterQuantity(Counter.Dailies) - 1;
-			int index = (int)(dailies % dailyRewards.Count);
+			int index = (int)(((dailies % dailyRewards.Count) + dailyRewards.Count) % dailyRewards.Count);
 			return dailyRewards[index];
 		}
 
