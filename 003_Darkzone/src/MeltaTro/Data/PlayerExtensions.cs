@@ -51,7 +51,7 @@ namespace MeltaTro.Data
 
 			Conversation mostRecentConversation = player.conversations[0];
 			// Seeds from the first conversation; if it has no messages, mostRecentMessage is null
-			// and the comparison below dereferences it.
+			// and the first conversation with messages replaces it.
 			Message mostRecentMessage = mostRecentConversation.GetMostRecentMessage();
 
 			for (int i = 0; i < conversations.Count; ++i)
@@ -65,7 +65,7 @@ namespace MeltaTro.Data
 				}
 
 				// Strict comparison keeps the earlier conversation on a tie.
-				if (message.SentTime > mostRecentMessage.SentTime)
+				if (mostRecentMessage == null || message.SentTime > mostRecentMessage.SentTime)
 				{
 					mostRecentConversation = conversation;
 					mostRecentMessage = message;
@@ -77,7 +77,7 @@ namespace MeltaTro.Data
 
 		/// <summary>
 		/// Finds a "social" invite notification for this alliance; a missing "source" value is not
-		/// null-checked.
+		/// treated as an invite.
 		/// </summary>
 		public static BelsaNex.ClientUnity.Data.Notification GetInviteNotification(this Player player, long allianceUid)
 		{
@@ -88,7 +88,7 @@ namespace MeltaTro.Data
 				if (notification.Subtype.Equals("social"))
 				{
 					string source = notification.GetData("source");
-					if (source.Equals("invite"))
+					if ("invite".Equals(source))
 					{
 						long _allianceUid = ParseLong(notification, "alliance_uid");
 						if(_allianceUid == allianceUid)
