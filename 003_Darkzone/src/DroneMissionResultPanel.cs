@@ -92,6 +92,10 @@ public class DroneMissionResultPanel : WindowPanel
             // Each entry is rolled through RandomReward.Create, so the shown amounts come from
             // that roll and not from fixed values in the container.
             RandomReward randomReward = RandomReward.Create(droneMissionReward.subtype);
+            if (randomReward == null)
+            {
+                continue;
+            }
             Reward rewardMold = randomReward.Reward;
 
             List<MeltaTro.Data.Currency> currencies = rewardMold.GetCurrencies();

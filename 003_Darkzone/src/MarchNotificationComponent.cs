@@ -50,6 +50,8 @@ public class MarchNotificationComponent<T> : NotificationComponent<T> where T : 
 		// The reward is built from a subtype, and every item and currency amount is multiplied by
 		// the given quantity. Example: 3 packets of an item worth 50 come to 150.
 		RandomReward rewardPacket = RandomReward.Create(randomRewardSubtype);
+		if (rewardPacket == null)
+			return total;
 		Reward rewardData = rewardPacket.Reward;
 		List<Item> items = rewardData.GetItems();
 		for (int i = 0; i < items.Count; i++)

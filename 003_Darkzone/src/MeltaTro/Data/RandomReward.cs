@@ -76,6 +76,7 @@ namespace MeltaTro.Data
             if (randomRewardMold == null)
             {
                 LogUtils.LogError("Missing random reward: "+ randomRewardSubtype);
+                return null;
             }
 
             return new RandomReward(randomRewardMold);
