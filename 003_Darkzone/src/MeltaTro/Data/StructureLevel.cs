@@ -148,14 +148,21 @@ namespace MeltaTro.Data
 
 
 		/// <summary>
-		/// The structure argument and the level's own attributes are unused; the result comes only
-		/// from the current player's stat, one plus the named modifier.
+		/// The structure argument is unused; the result is the level's own attribute value scaled
+		/// by the current player's stat, one plus the named modifier.
 		/// </summary>
 		public int GetAttributeValue(Structure structure, string attributeSubtype)
 		{
 			Player player = Player.GetCurrentPlayer();
 
-			double value = 1d + player.GetStatValue("structure_" + attributeSubtype + "_modifier");
+			// A level without the named attribute reports zero, as GetAttack does.
+			Attribute attribute = attributes.Get(attributeSubtype);
+			if (attribute == null)
+			{
+				return 0;
+			}
+
+			double value = attribute.Value * (1d + player.GetStatValue("structure_" + attributeSubtype + "_modifier"));
 
 			// Rounding to five places before truncation keeps a sum like 1.9999999 from dropping
 			// to 1; a value of 1.5 still truncates to 1.
