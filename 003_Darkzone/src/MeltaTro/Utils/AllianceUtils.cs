@@ -200,8 +200,8 @@ namespace MeltaTro.Utils {
             int num = 0;
             foreach(WorldMapMarch march in GetMotherShipContestingMarches(mothership, gridData))
             {
-                // Throws if a contesting player has no NetworkAlliance.
-                if (march.player.NetworkAlliance.Tag.Equals(tag)) num++;
+                // A contesting player with no NetworkAlliance is not counted.
+                if (march.player.NetworkAlliance != null && march.player.NetworkAlliance.Tag.Equals(tag)) num++;
             }
             return num;
         }
@@ -247,7 +247,7 @@ namespace MeltaTro.Utils {
             int num = 0;
             foreach (WorldMapMarch march in GetMotherShipContestingMarches(mothership))
             {
-                if (march.player.NetworkAlliance.Tag.Equals(tag)) num++;
+                if (march.player.NetworkAlliance != null && march.player.NetworkAlliance.Tag.Equals(tag)) num++;
             }
             return num;
         }
