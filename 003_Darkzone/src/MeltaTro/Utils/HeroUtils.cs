@@ -96,7 +96,7 @@ namespace MeltaTro.Utils
         }
 
         /// <summary>
-        /// Checks run in a fixed order: mold levels, max level reached, requirements of level 1,
+        /// Checks run in a fixed order: mold levels, max level reached, requirements of the next level,
         /// then skill points; the first failure is returned.
         /// </summary>
         public static HeroSkillValidationResult ValidateUpgrade(string heroSkillSubtype)
@@ -114,9 +114,9 @@ namespace MeltaTro.Utils
             if (heroSkill != null && heroSkill.GetLevelAt(heroSkill.Level + 1) == null)
                 return HeroSkillValidationResult.UpgradeLevelReached;
 
-            // Always reads the requirements of levels[1], whatever the hero's current skill level
-            // is.
-            HeroSkillLevel nextLevelMold = (HeroSkillLevel)heroSkillMold.levels[1];
+            // Reads the requirements of the level after the hero's current skill level, or levels[1]
+            // for a skill the hero does not have yet.
+            HeroSkillLevel nextLevelMold = (HeroSkillLevel)heroSkillMold.levels[heroSkill != null ? heroSkill.Level + 1 : 1];
             List<Requirement> reqs = nextLevelMold.GetUpgradeRequirements();
             if (reqs != null)
             {
