@@ -209,6 +209,10 @@ internal abstract class MarchMenuOption : GoToMenuOption
         PlayerEvents.Get().PlayerUpdateEvent -= OnPlayerUpdateEvent;
 
         Player target = RetrievePlayer();
+        if (target == null || target.GetHome() == null)
+        {
+            return;
+        }
         WorldMapController gameMapController = WorldSelectionController.GetSelectionController().controller;
         gameMapController.ZoomToCity(target.GetHome());
 
@@ -231,8 +235,8 @@ internal abstract class MarchMenuOption : GoToMenuOption
 
     public override void Stop()
     {
-        base.Stop();
         Player target = RetrievePlayer();
+        base.Stop();
         if (target != null)
         {
             RealmController realmController = GetRealmController();
