@@ -385,14 +385,14 @@ public class MeshUtils {
 		newVertices [vertexOffSet + 2] = new Vector3 (0, height);
 		newVertices [vertexOffSet + 3] = new Vector3 (width, height);
 
-		// Triangles (0,1,2) and (2,3,1) share the diagonal from vertex 1 to vertex 2.
+		// Triangles (0,1,2) and (2,1,3) share the diagonal from vertex 1 to vertex 2.
 		int [] newTris = new int[6];
 		newTris [0] = 0;
 		newTris [1] = 1;
 		newTris [2] = 2;
 		newTris [3] = 2;
-		newTris [4] = 3;
-		newTris [5] = 1;
+		newTris [4] = 1;
+		newTris [5] = 3;
 
 		Vector2 [] newUV = new Vector2[4];
 		newUV[vertexOffSet + 0] = Vector2.zero;
@@ -416,7 +416,7 @@ public class MeshUtils {
 	public static Mesh GenerateMapEdgeFade(int worldWidth, int worldHeight, float tileWidth, float tileHeight, float bufferSize, int fadeTileWidth) {
 		Vector3 nwCorner = new Vector3((-worldHeight*tileWidth) - bufferSize, 0.5f, worldHeight*tileHeight);
 		Vector3 seCorner = new Vector3((worldWidth-worldHeight)*tileWidth, 0.5f, bufferSize + ((worldHeight + worldWidth)*tileHeight));
-		Vector3 neCorner = new Vector3(bufferSize + worldHeight*tileWidth, 0.5f, worldHeight*tileHeight);
+		Vector3 neCorner = new Vector3(bufferSize + worldWidth*tileWidth, 0.5f, worldWidth*tileHeight);
 
 		List<Vector3> verts = new List<Vector3> ();
 		// Vertices come in outer/inner pairs per corner: the outer one is pushed out by
