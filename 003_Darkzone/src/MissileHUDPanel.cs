@@ -18,6 +18,7 @@ public class MissileHUDPanel : MonoBehaviour
     public void Start()
     {
         Init();
+        UpdateUi();
     }
 
     public void OnEnable()
