@@ -122,11 +122,11 @@ public class MissionUtils
 
       case ObjectiveType.Research:
         var research = ResearchUtils.GetCurrentResearch();
-        selectedBoostTarget = research.Subtype.Equals(targetSubtype) ? research : null;
+        selectedBoostTarget = research != null && research.Subtype.Equals(targetSubtype) ? research : null;
         break;
       case ObjectiveType.Structure:
         var structure = StructureUtils.GetCurrentlyUpgradingBuilding();
-        selectedBoostTarget = structure.Subtype.Equals(targetSubtype) ? structure : null;
+        selectedBoostTarget = structure != null && structure.Subtype.Equals(targetSubtype) ? structure : null;
         break;
     }
 
