@@ -53,6 +53,18 @@ public class MissionsHUDPanel : MonoBehaviour {
         
     }
     
+    private void OnDestroy()
+    {
+        PlayerEvents events = PlayerEvents.Get();
+        if (events != null)
+        {
+            events.MissionEvent -= OnMissionEvent;
+            events.ObjectiveEvent -= OnObjectiveEvent;
+            events.VipEvent -= OnVipEvent;
+        }
+        IronSourceEvents.onRewardedVideoAdRewardedEvent -= OnRewardedVideoAdRewarded;
+    }
+
     public void AddVideoMissionToWaiting(Mission mission)
     {
         if (videoMissions == null)
@@ -69,12 +81,16 @@ public class MissionsHUDPanel : MonoBehaviour {
         PlayerEvents events = PlayerEvents.Get();
         if(events != null)
         {
+            events.MissionEvent -= OnMissionEvent;
+            events.ObjectiveEvent -= OnObjectiveEvent;
+            events.VipEvent -= OnVipEvent;
             events.MissionEvent += new System.EventHandler(OnMissionEvent);
             events.ObjectiveEvent += new System.EventHandler(OnObjectiveEvent);
             events.VipEvent += new System.EventHandler(OnVipEvent);
         }
 
-        // This ironSource handler is added here and never removed in this class.
+        // This ironSource handler is added here and removed when the panel is destroyed.
+        IronSourceEvents.onRewardedVideoAdRewardedEvent -= OnRewardedVideoAdRewarded;
         IronSourceEvents.onRewardedVideoAdRewardedEvent += (OnRewardedVideoAdRewarded);
 
         UpdateNotificationCount();
