@@ -130,13 +130,14 @@ public class MusicManager : MonoBehaviour
         Volume = PlayerPrefs.GetFloat(SettingsPanel.musicVolumePrefKey, DefaultVolume);
 
         // Setup the facility music manager.
-        facilityMusicResources = ShuffleArray(FacilityMusicResources);
+        facilityMusicResources = ShuffleArray((string[])FacilityMusicResources.Clone());
         previousFacilityMusicIndex = UnityEngine.Random.Range(0, facilityMusicResources.Length - 1);
 
         // If the manager already exists, set this object to the new loading music type if it is loading.
         if (Manager != null && Manager != this)
         {
-            if (currentMusicResources != null && !currentMusicResources[currentMusicIndex].Equals(Manager.currentMusicResources[Manager.currentMusicIndex]))
+            SetMusicResource(startUpType);
+            if (currentMusicResources != null && (Manager.currentMusicResources == null || !currentMusicResources[currentMusicIndex].Equals(Manager.currentMusicResources[Manager.currentMusicIndex])))
                 Manager.SetMusic(startUpType);
             Destroy(gameObject);
             return;
