@@ -85,9 +85,12 @@ public class ObjectiveCollectTask : BaseTask
             if (lastObjectiveLevel == null)
             {
                 LogUtils.LogWarning("Previous level was null for: " + objective.Subtype);
+                powerDifference = objectiveLevel.GetPowerGain();
             }
-
-            powerDifference = objectiveLevel.GetPowerGain() - lastObjectiveLevel.GetPowerGain();
+            else
+            {
+                powerDifference = objectiveLevel.GetPowerGain() - lastObjectiveLevel.GetPowerGain();
+            }
         }
         else
         {
