@@ -80,7 +80,7 @@ public class ObjectiveRewardCollectedToastPanel : QueuedToastPanel<ObjectiveRewa
 		// Display the power gained at this level.
 		if ( entry.objective.GetCurrentPower() > 0 ) {
 			long powerReward = 0;
-			int objectiveLevel = entry.objective.Level;
+			int objectiveLevel = entry.objectiveLevel;
 			ObjectiveLevel desiredLevelInfo = entry.objective.GetLevelAt( objectiveLevel );
 			if(objectiveLevel > 1){
 
