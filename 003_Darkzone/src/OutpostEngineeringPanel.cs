@@ -477,6 +477,10 @@ public class OutpostEngineeringPanel : WindowPanel
       LogUtils.Log("No outpost data");
       return;
     }
+    if (selectedOutpost.outpostState == OutpostEngineeringButtonPanel.OutpostState.available || selectedOutpost.outpostState == OutpostEngineeringButtonPanel.OutpostState.unavailable)
+    {
+      return;
+    }
     RefreshSelectedOutpost(selectedOutpost);
   }
 
