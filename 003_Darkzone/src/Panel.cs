@@ -73,6 +73,8 @@ public abstract class Panel : MonoBehaviour, IPanel, IResizablePanel
         }
         else
         {
+            transform.DOKill();
+            transform.localScale = Vector3.one;
             OnShown();
         }
     }
