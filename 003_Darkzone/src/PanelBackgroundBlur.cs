@@ -271,9 +271,13 @@ public class PanelBackgroundBlur : MonoBehaviour
         camera.targetTexture = null;
 
         TextureFormat format = TextureFormat.RGB24;
+        if (texture != null)
+        {
+            Destroy(texture);
+        }
         texture = new Texture2D(blurWidth, blurHeight, format, false);
-        // Each capture allocates a new Texture2D. It is destroyed only in ClearData, when the blur
-        // is disabled.
+        // Each capture allocates a new Texture2D and destroys the previous one. The last one is
+        // destroyed in ClearData, when the blur is disabled.
         texture.ReadPixels(screenRect, 0, 0, false);
         texture.Apply();
 
