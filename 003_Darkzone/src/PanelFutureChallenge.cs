@@ -57,8 +57,8 @@ public class PanelFutureChallenge : AbstractChallengePanel
 
         Challenge challenge = GetChallenge(challengeUid);
 
-        // we only want to add challenges that are active(ie only activeList)
-        if (challenge.IsActive())
+        // we only want to add challenges that are not yet active(ie only futureList)
+        if (!challenge.IsActive() && !challenge.IsFinished())
         {
             // Don't add a challenge if we already know about it.
             ComponentPanelFutureChallenge component = GetChallengePanel(challengeUid);
