@@ -105,6 +105,7 @@ public class PlayerContainer
     private void OnPlayerReceived( object sender, EventArgs e )
     {
         Player player = sender as Player;
+        playerLookupTask = null;
         SetPlayer( player );
     }
 
