@@ -29,6 +29,7 @@ public class PlayerController : IController<Player>, IDisposable, IResourceGener
 	public HeroEnergyRegenerator energyRegenerator;
 	
 	private AllianceRallyCache rallyCache;
+	private long rallyCacheAllianceId;
 	
 	public bool isVideoShowing = false;
 	
@@ -701,7 +702,7 @@ public class PlayerController : IController<Player>, IDisposable, IResourceGener
 		
 		//demolish all outposts
 		var cities = player.GetCities();
-		for (int i = 0; i < cities.Count; i++) {
+		for (int i = cities.Count - 1; i >= 0; i--) {
 			var tempCity = cities[i];
 			if (tempCity.IsOutpost()) {
 				//grant the player a mobile outpost vehicle
@@ -797,9 +798,10 @@ public class PlayerController : IController<Player>, IDisposable, IResourceGener
 			LogUtils.LogWarning("Alliance does not yet have a unique id.");
 			return null;
 		}
-		// Built once, using the alliance id at that moment, and reused afterwards.
-		if (rallyCache == null) {
-			rallyCache = new AllianceRallyCache(player.allianceUID.GetUniqueId());
+		// Built for the current alliance id and rebuilt whenever that id changes.
+		if (rallyCache == null || rallyCacheAllianceId != player.allianceUID.GetUniqueId()) {
+			rallyCacheAllianceId = player.allianceUID.GetUniqueId();
+			rallyCache = new AllianceRallyCache(rallyCacheAllianceId);
 		}
 		return rallyCache;
 	}
