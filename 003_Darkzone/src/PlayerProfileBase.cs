@@ -320,6 +320,9 @@ public class PlayerProfileBase : WindowPanel
 	private void OpenMarchUI( MarchIntent intent ) 
 	{
 		City city = targetPlayer.GetHome();
+		if ( city == null ) {
+			return;
+		}
 		UIController controller = UIController.GetUIController();
 		MarchStartPanel marchStartUI = controller.marchUI.marchStartPanel;
 		marchStartUI.Init( intent, new RealmVector( city.X, city.Y),null );
