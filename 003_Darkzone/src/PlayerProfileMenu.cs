@@ -45,6 +45,8 @@ public class PlayerProfileMenu : WindowPanel
     public LitePanel maxPlayersLitePanel;
     public LitePanel alreadyBlockedLitePanel;
 
+    private AllianceContainer pendingAllianceContainer;
+
     public PlayerProfileMenu()
     {
         
@@ -228,6 +230,11 @@ public class PlayerProfileMenu : WindowPanel
 
     private void EnableAllianceContainer(Player currentPlayer)
     {
+        if(pendingAllianceContainer != null)
+        {
+            pendingAllianceContainer.AllianceRetrieved -= OnAllianceRetrieved;
+            pendingAllianceContainer = null;
+        }
         // Set the color to friendly if both players are in the same alliance, otherwise
         // display in enemy color
         allianceTagLabel.color = currentPlayer.allianceUID.GetUniqueId() == targetPlayer.allianceUID.GetUniqueId() ? TextUtils.friendlyColor : TextUtils.enemyColor;
@@ -247,6 +254,7 @@ public class PlayerProfileMenu : WindowPanel
             // Lookup the alliance now since we dont have the tag cached
             if(alliance == null)
             {
+                pendingAllianceContainer = container;
                 container.AllianceRetrieved += OnAllianceRetrieved;
             }
             else
@@ -260,10 +268,15 @@ public class PlayerProfileMenu : WindowPanel
     }
 
     /// <summary>
-    /// This handler is never unsubscribed, so each lookup that arrives later rewrites the label.
+    /// This handler is attached to one pending alliance container at a time and detaches itself when it fires.
     /// </summary>
     private void OnAllianceRetrieved(object sender, EventArgs e)
     {
+        if(pendingAllianceContainer != null)
+        {
+            pendingAllianceContainer.AllianceRetrieved -= OnAllianceRetrieved;
+            pendingAllianceContainer = null;
+        }
         Alliance alliance = sender as Alliance;
         allianceTagLabel.text = "[" + alliance.Tag + "]";
     }
