@@ -39,11 +39,15 @@ public class PriorityObjective
     }
 
     /// <summary>
-    /// Uses the level number from the container. Depends on GetObjective returning an objective.
+    /// Uses the level number from the container. Reports not complete when GetObjective returns no objective.
     /// </summary>
     public bool IsComplete()
     {
         Objective objective = GetObjective();
+        if( objective == null )
+        {
+            return false;
+        }
         return objective.IsCompleteAtLevel( level.level );
     }
 }
