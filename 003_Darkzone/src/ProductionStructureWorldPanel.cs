@@ -210,7 +210,7 @@ public class ProductionStructureWorldPanel : MonoBehaviour
 
     private void OnProductionEvent( object sender, EventArgs e )
     {
-        if ( this.IsDestroyed() )
+        if ( this.IsDestroyed() || !HasStructure() )
         {
             return;
         }
