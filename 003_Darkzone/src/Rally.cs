@@ -95,6 +95,7 @@ public class Rally
         if (march == null)
         {
             LogUtils.LogError("Cannot start rally without a march");
+            return;
         } 
         else if (state == RallyState.Deployed)
         {
