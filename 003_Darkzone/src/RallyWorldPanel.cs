@@ -59,11 +59,10 @@ public class RallyWorldPanel : MonoBehaviour
         if ( player.HasAlliance() )
         {
             rallyCache = player.Controller.GetRallyCache();
-            // RequestRallies is called before the null check, so the check does not guard this
-            // call.
-            rallyCache.RequestRallies();
+            // RequestRallies is called only once a rally cache has been returned.
             if ( rallyCache != null )
             {
+                rallyCache.RequestRallies();
                 rallyCache.OnRalliesChanged += OnRallyChangeEvent;
             }
         }
@@ -141,7 +140,7 @@ public class RallyWorldPanel : MonoBehaviour
             border.SetActive( false );
             return;
         }
-        System.Collections.Generic.List<Rally> rallies = rallyCache.GetRallies();
+        System.Collections.Generic.List<Rally> rallies = rallyCache != null ? rallyCache.GetRallies() : null;
         System.Collections.Generic.List<Rally> available = new System.Collections.Generic.List<Rally>();
         if ( rallies != null )
         {
