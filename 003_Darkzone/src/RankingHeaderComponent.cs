@@ -236,6 +236,7 @@ public class RankingHeaderComponent : MonoBehaviour
         int displayed = rank < 0 ? 0 : rank + 1;
 
         nameText.gameObject.SetActive(true);
+        powerValue.gameObject.SetActive(true);
         nameText.color = Color.white;
         nameText.text = "<b>" + name + ": <color=#FFAC4BFF>" + CostUtils.LargeValueFormat(displayed) + "</color></b>"; 
     }
@@ -249,6 +250,7 @@ public class RankingHeaderComponent : MonoBehaviour
         int displayed = rank < 0 ? 0 : rank + 1;
 
         nameText.gameObject.SetActive(true);
+        powerValue.gameObject.SetActive(true);
         nameText.color = Color.white;
         nameText.text = LanguageContext.GetScriptLanguageEntry("your_leaderboard_rank_text") + " <color=#FFAC4BFF><b>" + CostUtils.LargeValueFormat(displayed) + "</b></color>"; 
     }
@@ -309,12 +311,12 @@ public class RankingHeaderComponent : MonoBehaviour
     }
 
     /// <summary>
-    /// Ratio to two decimals, for example 7 wins and 2 losses give "3.50". Zero losses divides a
-    /// float by zero and produces no exception.
+    /// Ratio to two decimals, for example 7 wins and 2 losses give "3.50". Zero losses is treated
+    /// as one loss.
     /// </summary>
     private void SetWinLossRatio(long combatVictories, long combatLosses)
     {
-        powerValue.text = ((float)combatVictories / (float)combatLosses).ToString("0.00");
+        powerValue.text = ((float)combatVictories / (float)Math.Max(1L, combatLosses)).ToString("0.00");
         powerIcon.gameObject.SetActive(false);
     }
 
