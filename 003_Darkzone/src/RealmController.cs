@@ -84,9 +84,9 @@ public class RealmController {
 
 	/* Creates a single request to the server for grid data. */
 	public RealmSectorRequest RequestGridSingle(long realmUid, int tileX, int tileY, bool force = false) {
-		// Unlike the overload above, this passes tile coordinates to IsRequestingGrid, not grid
+		// Like the overload above, this passes grid coordinates to IsRequestingGrid, not tile
 		// coordinates.
-		if (!force && this.requestQueue.IsRequestingGrid(realmUid, tileX, tileY)) {
+		if (!force && this.requestQueue.IsRequestingGrid(realmUid, GetGrid(tileX, tileY).x, GetGrid(tileX, tileY).y)) {
 			return this.requestQueue.GetRequest();
 		}
 
