@@ -79,7 +79,8 @@ public class RealmMarchCache
 
 		// An entry with the same player and march id is swapped for the new wrapper, which moves
 		// to the end. Adding the same wrapper again changes nothing.
-		RealmMarch existingMarch = GetMarch(realmMarch);
+		RealmMarch existingMarch = marches.Find(m => m.player.UniqueId == realmMarch.player.UniqueId
+			&& (ReferenceEquals(m.march, realmMarch.march) || m.march.Id == realmMarch.march.Id));
 		if (existingMarch == null)
 		{
 			marches.Add(realmMarch);
