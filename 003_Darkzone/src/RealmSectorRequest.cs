@@ -122,12 +122,10 @@ public class RealmSectorRequest : IDisposable
 			{
 				RealmRetrieveGridTask getRealmGridTask = new RealmRetrieveGridTask(realmUid, vector.x, vector.y);
 				// Skipped and failed sections recurse directly, one stack frame each.
-				if (getRealmGridTask.Execute())
+				getRealmGridTask.GridResponseEvent += OnResponse;
+				if (!getRealmGridTask.Execute())
 				{
-					getRealmGridTask.GridResponseEvent += OnResponse;
-				}
-				else
-				{
+					getRealmGridTask.GridResponseEvent -= OnResponse;
 					RequestNext();
 				}
 			}
