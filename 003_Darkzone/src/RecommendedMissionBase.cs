@@ -100,6 +100,10 @@ public abstract class RecommendedMissionBase : MonoBehaviour
         ObjectiveEventArgs objectiveEventArgs = (ObjectiveEventArgs)e;
         // Only a completion of the objective subtype currently tracked counts; completions of
         // other objectives are ignored.
+        if (currentObjective == null)
+        {
+            return;
+        }
         bool isObjectiveComplete = objectiveEventArgs.Objective.Subtype.Equals(currentObjective.objectiveSubtype);
         if (objectiveEventArgs.EventType == ObjectiveEventArgs.ObjectiveEventType.Complete && isObjectiveComplete) //listen complete events, not gather events
         {
@@ -117,6 +121,10 @@ public abstract class RecommendedMissionBase : MonoBehaviour
         }
 
         // Production queue events only apply to defense and troop objectives.
+        if (currentObjective == null)
+        {
+            return;
+        }
         bool isCorrectUnitProductionEvent = EnumUtils.GetObjectiveType(currentObjective.GetObjective().Category.Subtype)
             == ObjectiveType.Defenses || EnumUtils.GetObjectiveType(currentObjective.GetObjective().Category.Subtype) == ObjectiveType.Troops;
         if (isCorrectUnitProductionEvent)
@@ -129,6 +137,10 @@ public abstract class RecommendedMissionBase : MonoBehaviour
     {
         ResearchEventArgs researchEventArgs = (ResearchEventArgs)e;
         if (researchEventArgs.EventType != ResearchEventType.ResearchStarted)
+        {
+            return;
+        }
+        if (currentObjective == null)
         {
             return;
         }
@@ -149,6 +161,10 @@ public abstract class RecommendedMissionBase : MonoBehaviour
             return;
         }
 
+        if (currentObjective == null)
+        {
+            return;
+        }
         bool isStructureEvent = EnumUtils.GetObjectiveType(currentObjective.GetObjective().Category.Subtype) == ObjectiveType.Structure;
         if (isStructureEvent)
         {
@@ -160,6 +176,10 @@ public abstract class RecommendedMissionBase : MonoBehaviour
     {
         var boostEventArgs = (BoostEventArgs)eventArgs;
 
+        if (currentObjective == null)
+        {
+            return;
+        }
         bool isCorrectBoostType = BoostTypeMatchesObjective(boostEventArgs.GetEventType(), EnumUtils.GetObjectiveType(currentObjective.GetObjective().Category.Subtype));
         if (isCorrectBoostType)
         {
