@@ -29,6 +29,7 @@ public class RegionHUDPanel : MonoBehaviour
     public GameObject spinner;
     public Image lockedIcon;
     public Text regionStatus;
+    private RealmCache subscribedRealmCache;
 
     public void Start()
     {
@@ -157,6 +158,16 @@ public class RegionHUDPanel : MonoBehaviour
         // Subscription stays in place after the realm arrives, so later updates refresh the name
         // and timer too.
         realmCache.RealmUpdateEvent += OnRealmInfoRetrieved;
+        subscribedRealmCache = realmCache;
+    }
+
+    private void OnDestroy()
+    {
+        if (subscribedRealmCache != null)
+        {
+            subscribedRealmCache.RealmUpdateEvent -= OnRealmInfoRetrieved;
+            subscribedRealmCache = null;
+        }
     }
 
     private void OnRealmInfoRetrieved(object sender, EventArgs e)
