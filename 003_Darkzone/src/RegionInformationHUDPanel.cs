@@ -9,6 +9,8 @@ public class RegionInformationHUDPanel : MonoBehaviour
     public Text populationLabel;
     public Text regionMapLabel;
 
+    private RealmCache subscribedRealmCache;
+
     public void ShowRegionMap()
     {
         regionName.enabled = false;
@@ -47,6 +49,8 @@ public class RegionInformationHUDPanel : MonoBehaviour
             {
                 realmCache.RequestRealm();
             }
+            StopListeningForRealm();
+            subscribedRealmCache = realmCache;
             realmCache.RealmUpdateEvent += OnRealmUpdate;
         }
     }
@@ -60,7 +64,22 @@ public class RegionInformationHUDPanel : MonoBehaviour
             LogUtils.LogError("Unable to retrieve realm");
             return;
         }
+        StopListeningForRealm();
         ShowRegion(realmCache.Realm);
+    }
+
+    private void OnDestroy()
+    {
+        StopListeningForRealm();
+    }
+
+    private void StopListeningForRealm()
+    {
+        if (subscribedRealmCache != null)
+        {
+            subscribedRealmCache.RealmUpdateEvent -= OnRealmUpdate;
+            subscribedRealmCache = null;
+        }
     }
 
     public void ShowRegion(MeltaTro.Data.Realm realm)
