@@ -121,7 +121,7 @@ public class RelocatePanel : WindowPanel
             return;
         }
 
-        // The realm may not be loaded yet; the confirm step then fails when it reads realm.Name.
+        // The realm may not be loaded yet; the confirm step then looks it up again.
         RealmCache realmCache = realmController.GetRealmCache(realmUid);
         realm = realmCache.Realm;
 
@@ -160,7 +160,13 @@ public class RelocatePanel : WindowPanel
             itemState = true;
         }
 
-        relocationInformation.text = LanguageContext.GetScriptLanguageEntry("region_colon") + " " + realm.Name + " [" + coordinates.x + "," + coordinates.y + "]";
+        if(realm == null)
+        {
+            SetRealm();
+        }
+
+        string realmName = realm != null ? realm.Name : string.Empty;
+        relocationInformation.text = LanguageContext.GetScriptLanguageEntry("region_colon") + " " + realmName + " [" + coordinates.x + "," + coordinates.y + "]";
     }
 
     /// <summary>
