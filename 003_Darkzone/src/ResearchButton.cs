@@ -67,14 +67,14 @@ public class ResearchButton : MonoBehaviour {
 
         Research current = ResearchUtils.GetCurrentResearch();
 
-        if (current != null && EnumUtils.GetResearchType(current.Subtype) == researchType) {
-            // Everything after the null check still uses panel, so a research type without a panel
-            // fails here or at the selected-type check.
+        if (panel != null && current != null && EnumUtils.GetResearchType(current.Subtype) == researchType) {
+            // The radial and selection steps need a panel, so a research type without one skips
+            // them.
             panel.SpawnRadialComponent(current);
         }
 
 		// Restores the selection highlight when the tree is rebuilt with this type already chosen.
-		if (panel.GetSelectedResearchType() == researchType) {
+		if (panel != null && panel.GetSelectedResearchType() == researchType) {
 			panel.SetSelectedButton(this);
 		}
 	}
