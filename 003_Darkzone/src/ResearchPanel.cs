@@ -410,10 +410,10 @@ public class ResearchPanel : WindowPanel
 			{
 				LogUtils.Log("Error - Script for Extended Window is Null");
 			}
-			// Detail data is read for selectedResearchType, which may differ from researchType
-			// when nothing is selected.
-			Research research = Player.GetCurrentPlayer().GetResearch().Get(EnumUtils.GetResearchSubtype(selectedResearchType));
-			extendedInfoPanel2.PopulateInfoPanel(research, selectedResearchType);
+			// Detail data is read for researchType, which follows the running research when
+			// nothing is selected.
+			Research research = Player.GetCurrentPlayer().GetResearch().Get(EnumUtils.GetResearchSubtype(researchType));
+			extendedInfoPanel2.PopulateInfoPanel(research, researchType);
 			ActivityManager.Show(extendedInfoPanel2);
 		}
 		else if (researchType == ResearchType.drone_power_cell_1 || researchType == ResearchType.drone_power_cell_2)
@@ -423,8 +423,8 @@ public class ResearchPanel : WindowPanel
 			{
 				LogUtils.Log("Error - Script for Extended Window is Null");
 			}
-			Research research2 = Player.GetCurrentPlayer().GetResearch().Get(EnumUtils.GetResearchSubtype(selectedResearchType));
-			extendedInfoPanel3.PopulateInfoPanel(research2, selectedResearchType);
+			Research research2 = Player.GetCurrentPlayer().GetResearch().Get(EnumUtils.GetResearchSubtype(researchType));
+			extendedInfoPanel3.PopulateInfoPanel(research2, researchType);
 			ActivityManager.Show(extendedInfoPanel3);
 		}
 		else if (researchType == ResearchType.specialized_mech_attack || researchType == ResearchType.specialized_mech_defense || researchType == ResearchType.specialized_mech_health || researchType == ResearchType.specialized_prototype_attack || researchType == ResearchType.specialized_prototype_defense || researchType == ResearchType.specialized_prototype_health || researchType == ResearchType.specialized_alien_attack || researchType == ResearchType.specialized_alien_defense || researchType == ResearchType.specialized_alien_health)
@@ -434,8 +434,8 @@ public class ResearchPanel : WindowPanel
 			{
 				LogUtils.Log("Error - Script for Extended Window is Null");
 			}
-			Research research3 = Player.GetCurrentPlayer().GetResearch().Get(EnumUtils.GetResearchSubtype(selectedResearchType));
-			extendedInfoPanel4.PopulateInfoPanel(research3, selectedResearchType);
+			Research research3 = Player.GetCurrentPlayer().GetResearch().Get(EnumUtils.GetResearchSubtype(researchType));
+			extendedInfoPanel4.PopulateInfoPanel(research3, researchType);
 			ActivityManager.Show(extendedInfoPanel4);
 		}
 		else if (playerDisplayerStatsType == PlayerDisplayStatsType.stat_defense || playerDisplayerStatsType == PlayerDisplayStatsType.no_display_stat)
