@@ -63,7 +63,7 @@ public class ScoutingReportCityTilePanel : MonoBehaviour
         {
             allianceNameBox.SetActive(false);
             cityBackground.sprite = resources.iconCityBackground;
-            cityBackground.material = resources.defenderHueShift;
+            cityBackground.material = null;
         }
 
         if(notification.city != null)
