@@ -105,12 +105,13 @@ public class ScoutingReportPanel : WindowPanel
     }
 
     /// <summary>
-    /// The missile silo and mothership panels are not hidden here, so they can stay active from an
-    /// earlier report.
+    /// Hides every tile and sub-panel, so none can stay active from an earlier report.
     /// </summary>
     void ResetPanels(){
         emptyTilePanel.gameObject.SetActive(false);
         harvestTilePanel.gameObject.SetActive(false);
+        missileSiloTilePanel.gameObject.SetActive(false);
+        mothershipTilePanel.gameObject.SetActive(false);
         resourceDepositTile.gameObject.SetActive(false);
         cityTilePanel.gameObject.SetActive(false);
         alienActivityTilePanel.gameObject.SetActive( false );
