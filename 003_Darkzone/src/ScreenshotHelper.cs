@@ -24,6 +24,7 @@ public class ScreenshotHelper : MonoBehaviour
         Texture2D texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
 
         texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+        texture.Apply();
 
         return texture;
     }
