@@ -194,9 +194,9 @@ namespace Scripts.Facebook
 			{
 				if (CanDoAuth())
 				{
-					LogUtils.Log("Starting Auth from Coroutine");
+					LogUtils.Log("Starting Login from Coroutine");
 
-					StartAuth(DefaultNotLoggedOn);
+					StartLogin(DefaultNotLoggedOn);
 
 					break;
 				}
@@ -422,6 +422,7 @@ namespace Scripts.Facebook
 					
 					PlayerEvents.HandlePlayerEvents(events =>
 					{
+						events.AccountEvent -= OnAccountEvent;
 						events.AccountEvent += OnAccountEvent;
 					});
 
@@ -499,6 +500,11 @@ namespace Scripts.Facebook
 			/* Remove OnLogin subscribers */
 
 			OnLogin = null;
+
+			PlayerEvents.HandlePlayerEvents(events =>
+			{
+				events.AccountEvent -= OnAccountEvent;
+			});
 		}
 
 		/// <summary>
