@@ -23,6 +23,8 @@ public class ScrollElementAllianceNap : MonoBehaviour
 
     private NapAlliance napAlliance;
 
+    private RealmCache subscribedRealmCache;
+
     public void Init(bool permissionToRemove, NapAlliance napAlliance)
     {
         this.napAlliance = napAlliance;
@@ -113,13 +115,23 @@ public class ScrollElementAllianceNap : MonoBehaviour
         RealmController realmController = RealmController.Get();
         RealmCache realmCache = realmController.GetRealmCache(napAlliance.RealmUid);
 
-        // The subscription is never removed in this class.
+        // The subscription is removed when the row is destroyed.
         realmCache.RealmUpdateEvent += OnRealmNameRetrieved;
+        subscribedRealmCache = realmCache;
     }
 
     private void OnRealmNameRetrieved(object sender, System.EventArgs e)
     {
         UpdateRealmName();
+    }
+
+    private void OnDestroy()
+    {
+        if (subscribedRealmCache != null)
+        {
+            subscribedRealmCache.RealmUpdateEvent -= OnRealmNameRetrieved;
+            subscribedRealmCache = null;
+        }
     }
 
     public void OnViewAllianceClick()
