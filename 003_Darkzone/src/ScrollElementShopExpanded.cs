@@ -112,10 +112,12 @@ public class ScrollElementShopExpanded : MonoBehaviour, IUseItemContainer
 	}
 
 	/// <summary>
-	/// Listeners are added without clearing first, so each call adds another buy handler.
+	/// Listeners are cleared first, so a repeated call leaves a single buy handler.
 	/// </summary>
 	protected void InitBuyButton()
 	{
+		buyButton.onClick.RemoveAllListeners ();
+
 		// Did the item have a valid price?
 		if (item.ItemCosts != null && item.ItemCosts.Count > 0) {
 			buyButton.onClick.AddListener (OnBuyButton);
