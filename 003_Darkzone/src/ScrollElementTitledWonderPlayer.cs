@@ -70,7 +70,7 @@ public class ScrollElementTitledWonderPlayer : MonoBehaviour
 			removeTitleButton.onClick.AddListener(() => OnRemoveTitleClick(player));
 			// This look reflects cooldown at Init time. OnRemoveTitleClick checks again when
 			// clicked.
-			if (!IsOnCooldown(player.Title))
+			if (player.Title == null || !IsOnCooldown(player.Title))
 			{
 				ButtonUtils.ChangeButtonType(ButtonType.PrimaryActive, removeTitleButton);
 
