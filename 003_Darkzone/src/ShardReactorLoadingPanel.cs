@@ -126,13 +126,18 @@ public class ShardReactorLoadingPanel : WindowPanel
                 LogUtils.Log("Starting fresh friend poll");
                 friendPollTask = new FriendsPollTask(AccessToken.CurrentAccessToken.TokenString);
                 // Handlers are attached only after Execute succeeds; if it returns false the task
-                // stays set and later polls are skipped as already running.
+                // is cleared so a retry can poll again.
                 if (friendPollTask.Execute())
                 {
                     messageText.text = LanguageContext.GetScriptLanguageEntry(ShardReactorRetrievingFriendsMessage);
                     lastFriendsPollTime = serverTime;
                     friendPollTask.FriendsReceivedEvent += OnFriendsReceivedEvent;
                     friendPollTask.RequestFailedEvent += OnRequestFailedEvent;
+                }
+                else
+                {
+                    friendPollTask = null;
+                    SetupFailDisplay();
                 }
             }
             else
