@@ -350,11 +350,9 @@ public class ShelterProtectPanel : MonoBehaviour
 			}
 
 			scrollElement.SetAmount(newAmount);
-			// Only the amount added beyond the existing pick should come off the remaining space;
-			// because capacity was already reduced by every current pick, subtracting the whole
-			// new amount takes the existing pick off twice, so later rows are offered less than
-			// the space that is really left.
-			capacity -= newAmount;
+			// Only the amount added beyond the existing pick comes off the remaining space, since
+			// capacity was already reduced by every current pick.
+			capacity -= newAmount - currentAmount;
 		}
 
 		//rebalance only once at the end
