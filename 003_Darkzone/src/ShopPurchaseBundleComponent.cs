@@ -69,9 +69,14 @@ public class ShopPurchaseBundleComponent : ShopPurchaseBaseComponent {
 			valueLabel.text = string.Format(FullScreenBaseSale.extraValue.GetScriptLanguageEntry(), CostUtils.LargeValueFormat(purchase.ExtraValue));
 		}
 
+		buyButton.onClick.RemoveListener(OnBuy);
 		buyButton.onClick.AddListener(OnBuy);
+		viewMoreButton.onClick.RemoveListener(ViewMoreRewards);
 		viewMoreButton.onClick.AddListener(ViewMoreRewards);
 
+		foreach (Transform child in listObject.transform) {
+			Destroy(child.gameObject);
+		}
 		BuildItemPreviewList();
 
 		this.sale = sale;
