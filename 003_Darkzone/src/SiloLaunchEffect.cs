@@ -15,6 +15,7 @@ public class SiloLaunchEffect
     Vector3 targetLocation;
     readonly bool track;
     SiloController siloController;
+    Coroutine siloTimeoutRoutine;
 
     public SiloLaunchEffect(int siloX, int siloY, Vector3 targetLocation, bool track)
     {
@@ -28,8 +29,8 @@ public class SiloLaunchEffect
         if (track)
         {
             WorldMapController worldMapController = WorldMapController.Get();
+            siloTimeoutRoutine = worldMapController.StartCoroutine(SiloTimeout());
             worldMapController.StartCoroutine(WaitForSilo());
-            worldMapController.StartCoroutine(SiloTimeout());
 
             WorldSelectionController selectionController = WorldSelectionController.GetSelectionController();
             selectionController.selection.Deselect();
@@ -122,7 +123,10 @@ public class SiloLaunchEffect
             siloController = worldMapController.GetSiloLocation(siloX, siloY);
             if (siloController != null)
             {
-                worldMapController.StopCoroutine(SiloTimeout());
+                if (siloTimeoutRoutine != null)
+                {
+                    worldMapController.StopCoroutine(siloTimeoutRoutine);
+                }
                 worldMapController.StartCoroutine(DoNuke(targetLocation));
             }
             else
