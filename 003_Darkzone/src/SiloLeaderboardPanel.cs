@@ -101,6 +101,8 @@ public class SiloLeaderboardPanel : WindowPanel {
         // location's own list.
         allianceControls.Sort((AllianceControl y, AllianceControl x) => x.Points.CompareTo(y.Points));
 
+        UnityUtils.ClearGameObjectList(scrollElements);
+
         // With no entries, only the placeholder first row is shown and no extra rows are added.
         if (allianceControls.Count == 0) {
             rankedFirst.InitNoScore ();
@@ -118,8 +120,7 @@ public class SiloLeaderboardPanel : WindowPanel {
         for (int i = 1; i < allianceControls.Count; i++)
         {
             AllianceControl allianceControl2 = allianceControls [i];
-        	// Rows are appended without clearing, so repeated updates add to the rows already in
-        	// the list.
+        	// Rows are appended to the list, which is cleared above before each rebuild.
         	AddElement(switchBackgroundColor, i + 1, allianceControl2.networkAllianceTag, allianceControl2.networkAllianceName, allianceControl2.Points, allianceControl2.Alliance);
             switchBackgroundColor = !switchBackgroundColor;
         }
