@@ -230,13 +230,12 @@ public class SlotInstance : CitySelectable, ISlotIdentifier
 	    ResourceList resourceList = ResourceManager.GetStructureResource(structure.StructureType);
 	    // Level is 1-based while the prefab list is 0-based, so level 1 uses index 0.
 	    GameObject prefab = resourceList.GetByIndex(structure.Level - 1);
-	    ConstructionObject = Instantiate(prefab,
+	    GameObject movedObject = Instantiate(prefab,
 		    new Vector3(transform.position.x, transform.position.y + ConstructionHeightOffset, transform.position.z),
 		    Quaternion.identity,
 		    GameScene.Get().cityObjectGroup.transform);
-	    // The same object is kept as both the construction and the structure object, so each
-	    // assignment hides the outline.
-	    StructureObject = ConstructionObject.GetComponent<StructureInstance>();
+	    // The object is kept as the structure object, and that assignment hides the outline.
+	    StructureObject = movedObject.GetComponent<StructureInstance>();
 	    if (StructureObject != null)
 	    {
 		    StructureObject.Set(structure, this);
