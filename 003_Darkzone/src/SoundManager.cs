@@ -111,7 +111,7 @@ public class SoundManager : MonoBehaviour
     // With no saved world volume, the world level starts at the saved UI volume.
     WorldVolume = PlayerPrefs.GetFloat(SettingsPanel.worldSoundFXVolumePrefKey, Volume);
     // This must run after WorldVolume is set. Both write worldSfxVolume, and the mute state has to
-    // be the last write. An unmuted world group gets 0 dB here, not the stored world level.
+    // be the last write. An unmuted world group gets the stored world level here.
     OnMuteWorldToggle(PlayerPrefs.GetInt(SettingsPanel.worldSoundFXEnabledPrefKey, 1) == 0);
 
     // The first SoundManager becomes the shared instance. Any later one removes its own
@@ -184,7 +184,7 @@ public class SoundManager : MonoBehaviour
 
   public void OnMuteWorldToggle(bool muted)
   {
-    audioMixer.SetFloat("worldSfxVolume", muted ? -80f : 0f);
+    audioMixer.SetFloat("worldSfxVolume", muted ? -80f : SoundUtils.Linear01ToDB(worldVolume));
   }
 
   public void PlaySingleUISFX(AudioClip clip)
