@@ -247,13 +247,17 @@ public class SpeedUpPanel : WindowPanel
     {
         if (upgradeable != null)
         {
+            if (!IsInvoking("UpdateProgress"))
+            {
+                InvokeRepeating("UpdateProgress", 1.0f, 1.0f);
+            }
             UpdateProgress();
         }
     }
 
     /// <summary>
-    /// Stopping the repeat here means no ticks run while hidden; OnEnable restarts progress only
-    /// through a direct call, and the repeat itself only restarts in Init.
+    /// Stopping the repeat here means no ticks run while hidden; OnEnable refreshes progress with
+    /// a direct call and restarts the repeat.
     /// </summary>
     public void OnDisable()
     {
