@@ -358,7 +358,7 @@ public class SteamAuth : MonoBehaviour
             {
                 // While an activity or a tutorial is running, the popup is deferred until the last
                 // activity ends.
-                if (BelsaNex.ClientUnity.Activity.ActivityManager.HasActivity() || UIController.GetUIController().tutorialController.IsTutorialInProgress())
+                if (BelsaNex.ClientUnity.Activity.ActivityManager.HasActivity() || (UIController.GetUIController().tutorialController != null && UIController.GetUIController().tutorialController.IsTutorialInProgress()))
                 {
                     ActivityManager activityManager = BelsaNex.ClientUnity.Activity.ActivityManager.GetActivityManager();
                     activityManager.LastActivityEnded += OnActivityEndedPanel;
