@@ -197,8 +197,7 @@ public class StorageLockerPanel : Panel
 
     /// <summary>
     /// Replaces the clicked card with one for the item now equipped in that slot, placed at the
-    /// top. The first cards are then rebound in order to the inventory gear of the last category,
-    /// so scrollElements must hold at least as many cards as that gear list.
+    /// top. The list is then rebuilt for the last category, so the cards match the inventory again.
     /// </summary>
     public void RefreshGearItemsList(ComponentGearPanel panelScript)
     {
@@ -220,14 +219,7 @@ public class StorageLockerPanel : Panel
         scrollElements.Remove(panelScript.gameObject);
         AddGearElement(hero.GetEquippedItem(panelScript.Gear.Slot), true);
 
-        List<Item> gearItems = new List<Item>();
-
-        gearItems.AddRange(playerInfo.Inventory.GetGearItemsBySlotSubstype(EnumUtils.GetGearComponentCategory(previousCategory)));
-
-        for (int i = 0; i < gearItems.Count; i++)
-        {
-            scrollElements[i].GetComponent<ComponentGearPanel>().SetGear(gearItems[i], false);
-        }
+        UpdateInventoryGearComponents(previousCategory);
     }
     public override bool BlockInput()
     {
