@@ -109,6 +109,11 @@ public class TerritoryMeshManager : MonoBehaviour {
 
 		// Set new paused state
 		meshManagerState = paused ? MeshManagerState.Paused : MeshManagerState.Running;
+
+		// Builds skipped while paused run on the next update
+		if (!paused) {
+			dirty = true;
+		}
 	}
 
 	/// <summary>
@@ -133,7 +138,7 @@ public class TerritoryMeshManager : MonoBehaviour {
 	/// </summary>
 	/// <param name="grids"></param>
 	public void BuildChunks(IList<RealmVectorStruct> grids) {
-		if (meshManagerState == MeshManagerState.Disabled) {
+		if (meshManagerState != MeshManagerState.Running) {
 			return;
 		}
 
@@ -201,8 +206,8 @@ public class TerritoryMeshManager : MonoBehaviour {
 	}
 
 	private void Update() {
-		// Only process if we are enabled
-		if (meshManagerState == MeshManagerState.Disabled) {
+		// Only process if we are running
+		if (meshManagerState != MeshManagerState.Running) {
 			return;
 		}
 
