@@ -13,15 +13,21 @@ public class TileInfoOutgoingAttack : TileInfoPanel
 	public Slider marchProgressBar;
 	public Button marchReportButton;
 
+	private Coroutine marchProgressCoroutine;
+
 	/// <summary>
-	/// Each call starts another refresh coroutine, and none of them ever closes the panel.
+	/// Each call replaces the refresh coroutine, and it never closes the panel.
 	/// </summary>
 	public void SetMarch(March march)
 	{
 		marchOrigin.text = "[" + march.StartX + ", " + march.StartY + "]";
 		marchDestination.text = "[" + march.DestinationX + ", " + march.DestinationY + "]";
 
-		StartCoroutine(UpdateMarchProgress(march, 1.0f));
+		if (marchProgressCoroutine != null)
+		{
+			StopCoroutine(marchProgressCoroutine);
+		}
+		marchProgressCoroutine = StartCoroutine(UpdateMarchProgress(march, 1.0f));
 	}
 
 	/// <summary>
