@@ -53,6 +53,9 @@ public class TileInfoPanelAlien : TileInfoPanel {
         
         RealmCache realmCache = realmController.GetRealmCache(gameSceneRealmId);
         RealmGridData gridData = realmCache.GetGridDataFromTile(x, y);
+        if (gridData == null) {
+            return;
+        }
         Location location = gridData.GetLocationAt(x, y);
 
         // When the location is gone, polling stops and the tooltip panel is removed instead of
