@@ -70,12 +70,13 @@ public class TileInfoPanelCity : TileInfoPanel {
         if (player.UniqueId == currPlayer.UniqueId) {
             divider.sprite = marchResources.dropShipDividerFriendly;
 
-            // In this branch the tag label is only hidden, never re-enabled, so it depends on the
+            // In this branch the tag label is shown or hidden explicitly, independent of the
             // panel's prior state.
             if (player.HasAlliance() && player.NetworkAlliance != null) {
                 // tag text
                 allianceTag.text = " [ " + player.NetworkAlliance.Tag + " ] ";
                 allianceTag.color = TextUtils.friendlyColor;
+                allianceTag.gameObject.SetActive(true);
             } else {
                 allianceTag.gameObject.SetActive(false);
             }
@@ -96,10 +97,14 @@ public class TileInfoPanelCity : TileInfoPanel {
                 allianceTag.color = TextUtils.enemyColor;
             }
 
-            // Reaching this line means HasAlliance is true, and NetworkAlliance is dereferenced
-            // without the null check used in the own-city branch.
-            allianceTag.text = " [ " + player.NetworkAlliance.Tag + " ] ";
-            allianceTag.gameObject.SetActive(true);
+            // Reaching this line means HasAlliance is true, and NetworkAlliance is checked for null
+            // as in the own-city branch.
+            if (player.NetworkAlliance != null) {
+                allianceTag.text = " [ " + player.NetworkAlliance.Tag + " ] ";
+                allianceTag.gameObject.SetActive(true);
+            } else {
+                allianceTag.gameObject.SetActive(false);
+            }
 
         // not friendly, no alliance
         } else {
