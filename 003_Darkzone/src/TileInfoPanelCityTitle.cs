@@ -20,9 +20,11 @@ public class TileInfoPanelCityTitle : TileInfoPanelCity {
             return;
         }
         
-        // The base call fills the city fields first; title fields are only changed when the owner
-        // has a title, so otherwise they keep earlier values.
+        // The base call fills the city fields first; title fields are cleared and only filled when
+        // the owner has a title.
         base.SetCity(realmCity, x, y);
+        titleName.text = "";
+        medalIcon.enabled = false;
         
         Player player = realmCity.player;
         if (player == null) {
@@ -34,6 +36,7 @@ public class TileInfoPanelCityTitle : TileInfoPanelCity {
             return;
         }
         
+        medalIcon.enabled = true;
         // first value should be the positive or negative stat (our design is only to have 1 stat)
         bool isBuff = (title.stats [0].Modifier >= 0);
         
