@@ -105,8 +105,12 @@ public class TimerComponentPanel : MonoBehaviour
 
         unadjustedRemainingTime = Math.Max (unadjustedRemainingTime, 0);
         timerText.text = TimeUtils.GetTimeDurationText (unadjustedRemainingTime);
-        // Requires a GameTimer, because the cast throws for any other ITimer.
-        progressBar.value = UnityUtils.UpdateProgressSlider (((GameTimer)timer).GetDuration (), unadjustedRemainingTime);
+        // Only a GameTimer provides a duration, so other timers leave the progress bar as it is.
+        GameTimer gameTimer = timer as GameTimer;
+        if (gameTimer != null)
+        {
+            progressBar.value = UnityUtils.UpdateProgressSlider (gameTimer.GetDuration (), unadjustedRemainingTime);
+        }
     }
 
     /// <summary>
