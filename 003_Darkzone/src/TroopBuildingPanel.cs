@@ -236,6 +236,7 @@ public class TroopBuildingPanel : WindowPanel
     /// </summary>
     private void SetupPanel()
     {
+        refreshProgressBar = false;
         UpdateHousedUnitsLabel();
         // Specialized infantry and vehicles cannot be produced here and only show their
         // description.
