@@ -75,6 +75,44 @@ namespace Darkzone.Tests.Framework
 			}
 		}
 
+		[Fact]
+		public void AReplacedStreamIsReadByANewWorkerAndItsOldWorkerEndsQuietly()
+		{
+			TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+			server.Start();
+			int port = ((IPEndPoint)server.LocalEndpoint).Port;
+			TcpPacketReader reader = new TcpPacketReader();
+			int packets = 0;
+			int errors = 0;
+			reader.PacketReceived += (s, e) => Interlocked.Increment(ref packets);
+			reader.PacketError += (s, e) => errors++;
+			try
+			{
+				TcpClient first = new TcpClient();
+				first.Connect(IPAddress.Loopback, port);
+				using (TcpClient firstPeer = server.AcceptTcpClient())
+				{
+					reader.SetStream(first.GetStream());
+					Thread.Sleep(50);
+					TcpClient second = new TcpClient();
+					second.Connect(IPAddress.Loopback, port);
+					using (TcpClient secondPeer = server.AcceptTcpClient())
+					{
+						reader.SetStream(second.GetStream());
+						Send(secondPeer.GetStream(), Encoding.UTF8.GetBytes("ping\n"));
+						Assert.True(FrameworkPump.Until(() => Volatile.Read(ref packets) == 1));
+						FrameworkPump.Until(() => errors > 0, 200);
+						Assert.Equal(0, errors);
+					}
+				}
+			}
+			finally
+			{
+				reader.Dispose();
+				server.Stop();
+			}
+		}
+
 		private static void Send(NetworkStream stream, byte[] data)
 		{
 			stream.Write(data, 0, data.Length);
