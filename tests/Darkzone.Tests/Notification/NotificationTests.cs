@@ -194,6 +194,23 @@ namespace Darkzone.Tests.Notification
 		}
 
 		[Fact]
+		public void AStalemateByPowerNamesTheEnemyInItsResults()
+		{
+			long me = game.Player.UniqueId;
+			// outcome 3: DrawPower
+			Send("march", Combat(Values("source", "interact_attack_city", "intent", 3, "outcome", 3, "owner_uid", me,
+				"owner_name", game.Player.Name, "target_owner_uid", 5007, "target_owner_name", "Stalwart", "start_x", 50,
+				"start_y", 50, "destination_x", 64, "destination_y", 65), me, 5007));
+
+			Click(Battle("Stalwart").viewBattleButton);
+			Click(Hud.combatPanel.skipButton);
+			CombatResultsPanel results = Hud.combatResultsPanel;
+			Assert.True(results.isActiveAndEnabled);
+			Assert.True(game.RunUntil(() => results.subHeaderText.text == "The battle with Stalwart was a stalemate.", 5), results.subHeaderText.text);
+			Click(results.closeButton);
+		}
+
+		[Fact]
 		public void AnIncomingHostileMarchWarnsAndItsReportOpens()
 		{
 			// A march joining the player's rally (14: JoinRally) is no warning (the hostile tab seen first).
