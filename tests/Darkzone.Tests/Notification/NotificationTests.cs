@@ -234,6 +234,27 @@ namespace Darkzone.Tests.Notification
 		}
 
 		[Fact]
+		public void AnIncomingMarchsReportShowsTheStatsOnlyAtTheRadarLevelThatRevealsThem()
+		{
+			Send("march", Values("source", "incoming_march", "intent", 3, "owner_uid", 5005, "owner_name", "Stats",
+				"start_x", 72, "start_y", 73, "destination_x", 50, "destination_y", 50, "radar_level", 8,
+				"total_power", 500, "seconds_to_arrival", 300));
+			Send("march", Values("source", "incoming_march", "intent", 3, "owner_uid", 5005, "owner_name", "Estimate",
+				"start_x", 74, "start_y", 75, "destination_x", 50, "destination_y", 50, "radar_level", 2,
+				"estimate_total_units", 100, "seconds_to_arrival", 300));
+
+			OpenTab(Panel.hostileTab);
+			Click(Cards<ComponentPanelIncomingMarchNotification>().First(c => c.info.text.Contains("Stats")).button);
+			Assert.True(Hud.incomingMarchReportPanel.statsPanel.gameObject.activeSelf);
+
+			// the same report screen, opened next for a level 2 report, hides the stats that level does not reveal
+			OpenTab(Panel.hostileTab);
+			Click(Cards<ComponentPanelIncomingMarchNotification>().First(c => c.info.text.Contains("Estimate")).button);
+			Assert.Equal("74,75", Hud.incomingMarchReportPanel.sourceCoordinates.text);
+			Assert.False(Hud.incomingMarchReportPanel.statsPanel.gameObject.activeSelf);
+		}
+
+		[Fact]
 		public void ANukedCityLosesHealthAndTheNoticeShowsUnderGeneral()
 		{
 			City home = game.Player.GetHome();
