@@ -228,6 +228,26 @@ namespace Darkzone.Tests.World
 		}
 
 		[Fact]
+		public void TheRankingsHeaderShowsTheWinLossRatioOfAPlayerWithoutLossesAfterTheAllianceRankings()
+		{
+			RankingsCategoryPanel categories = Ui.mainHudPanel.rankingsCategoryPanel;
+			RankingHeaderComponent header = Ui.mainHudPanel.rankingsPanel.rankingHeader;
+			// the alliance rankings of a player without an alliance hide the header's value
+			game.Tap(game.Hud.powerHUDPanel.GetComponent<Button>());
+			game.Tap(categories.GetComponentsInChildren<RankingsCategoryButton>().Single(b => b.toplistType == RealmTopListType.AlliancePower).GetComponent<Button>());
+			Assert.True(game.RunUntil(() => header.positionContainer.activeSelf));
+			Assert.False(header.powerValue.gameObject.activeSelf);
+			BelsaNex.ClientUnity.Activity.ActivityManager.Close(false);
+
+			// the player's win/loss ratio, with no battle fought, shows again and as a number
+			game.Tap(game.Hud.powerHUDPanel.GetComponent<Button>());
+			game.Tap(categories.GetComponentsInChildren<RankingsCategoryButton>().Single(b => b.toplistType == RealmTopListType.PlayerCombatWinLossRatio).GetComponent<Button>());
+			Assert.True(game.RunUntil(() => header.positionContainer.activeSelf));
+			Assert.True(header.powerValue.gameObject.activeSelf);
+			Assert.Equal("0.00", header.powerValue.text);
+		}
+
+		[Fact]
 		public void MothershipPanelShowsItsLeaderAndTheRealmTitles()
 		{
 			game.ShowWorldAtHome();
