@@ -292,6 +292,15 @@ namespace Darkzone.Tests.Missions
 			Assert.True(game.RunUntil(() => ServerLong(p => p["research"].Cast<JsonData>().Where(r => (string)r["subtype"] == "dronepowercell1")
 				.Select(r => r.ContainsKey("upgrade_ts") ? r["upgrade_ts"] : null).FirstOrDefault()) > 0));
 			Assert.True(game.Player.GetResearch().Single(r => r.Subtype == "dronepowercell1").IsUpgrading());
+
+			// the running research's info opens from its progress bar, after another was selected
+			Tap(drones.GetButton(ResearchType.drone_power_cell_2).buttonComponent);
+			ActivityManager.Back(false);
+			Tap(overview.droneComponent.button);
+			Tap(drones.extendedInfoProgressButton);
+			info = Assert.IsType<DronePowerCellExtendedInfoPanel>(GameStart.ShownPanel());
+			Assert.Equal("dronepowercell1", info.research?.Subtype);
+			ActivityManager.Back(false);
 		}
 
 		[Fact]
