@@ -48,6 +48,22 @@ namespace Darkzone.Tests.Account
 		}
 
 		/// <summary>
+		/// The world sounds switched off and on again play at the world volume that the player set, not at full level.
+		/// </summary>
+		[Fact]
+		public void WorldSoundsSwitchedBackOnKeepTheirVolume()
+		{
+			SettingsPanel settings = AccountTests.OpenSettings();
+			settings.worldSoundFXVolume.value = 0.25f;
+			settings.worldSoundFXToggle.isOn = false;
+			settings.worldSoundFXToggle.isOn = true;
+			float volume;
+			Assert.True(SoundManager.instance.audioMixer.GetFloat("worldSfxVolume", out volume));
+			Assert.Equal(SoundUtils.Linear01ToDB(0.25f), volume);
+			SettingsButton().onClick.Invoke();
+		}
+
+		/// <summary>
 		/// The settings' daily rewards: the guide, shown in the settings' place, lists the player's daily rewards
 		/// with the next one chosen, and its back closes it.
 		/// </summary>
