@@ -52,6 +52,29 @@ namespace Darkzone.Tests.World
 			Assert.Equal(1000, (int)march["units"][0]["quantity"]);
 		}
 
+		/// <summary>
+		/// The tile info of a city without an alliance (Nomad's at (44, 56)), then of the player's own at (50, 50):
+		/// the own city shows its alliance's tag.
+		/// </summary>
+		[Fact]
+		public void TheOwnCitysTileInfoShowsItsAllianceTagAfterACityWithoutOne()
+		{
+			game.ShowWorldAtHome();
+			Assert.False(SelectCity(44, 56).allianceTag.gameObject.activeSelf);
+			TileInfoPanelCity own = SelectCity(50, 50);
+			Assert.True(own.allianceTag.gameObject.activeSelf);
+			Assert.Contains("IRW", own.allianceTag.text);
+		}
+
+		private TileInfoPanelCity SelectCity(int x, int y)
+		{
+			WorldSelectionController.GetSelectionController().selection.SelectTile(new RealmVector(x, y));
+			TileInfoPanelCity[] found = null;
+			string location = "[" + x + ", " + y + "]";
+			Assert.True(game.RunUntil(() => (found = UnityEngine.Object.FindObjectsOfType<TileInfoPanelCity>().Where(p => p.location.text == location).ToArray()).Length == 1));
+			return found[0];
+		}
+
 		[Fact]
 		public void AContestedSiloIsSecured()
 		{
