@@ -478,6 +478,51 @@ public class ComponentPanelPastChallenge : MonoBehaviour
 			}
         }
 
+		SetRankHeader(instance, positionBonus, i, rankString);
+	}
+
+	private void SetUpTopAlliances(Challenge challenge, int i)
+	{
+		if(i > alliancePowerList.Count)
+			return;
+
+        GameObject instance = UnityUtils.Instantiate2D(this.headerPrefab.gameObject, this.spawnArea.gameObject);
+        headerInstanceList.Add(instance);
+
+		ChallengePositionBonus positionBonus = challenge.positionBonuses[i];
+		int minPos = positionBonus.MinPosition;
+		int maxPos = positionBonus.MaxPosition;
+
+		if (maxPos == 10)
+		{
+			maxPos = 5;
+		}
+
+		bool showBackground = false;
+        string rankString;
+        if (minPos == maxPos)
+		{
+            rankString = LanguageContext.GetScriptLanguageEntry("rank_text") + " " + minPos;
+            SpawnAlliance(challenge, i, false);
+        }
+		else
+		{
+            rankString = LanguageContext.GetScriptLanguageEntry("rank_text") + " " + minPos + " - " + maxPos;
+			for (int j = 1; j < NumAlliances; j++)
+			{
+				SpawnAlliance(challenge, j, showBackground);
+				showBackground = !showBackground;
+			}
+        }
+
+		SetRankHeader(instance, positionBonus, i, rankString);
+	}
+
+	/// <summary>
+	/// Fills a rank header with the bracket's first currency reward, or its first unit reward when it pays no currency.
+	/// </summary>
+	private void SetRankHeader(GameObject instance, ChallengePositionBonus positionBonus, int i, string rankString)
+	{
 		if (positionBonus.Reward == null)
 		{
 			LogUtils.LogError("Can't find reward for header - " + i);
@@ -522,82 +567,6 @@ public class ComponentPanelPastChallenge : MonoBehaviour
                 comp.SetRank(TextUtils.SafeGetRankColour(i), rankString, amount, type);
             }
 		}
-	}
-
-	private void SetUpTopAlliances(Challenge challenge, int i)
-	{
-		if(i > alliancePowerList.Count)
-			return;
-
-        GameObject instance = UnityUtils.Instantiate2D(this.headerPrefab.gameObject, this.spawnArea.gameObject);
-        headerInstanceList.Add(instance);
-
-		ChallengePositionBonus positionBonus = challenge.positionBonuses[i];
-		int minPos = positionBonus.MinPosition;
-		int maxPos = positionBonus.MaxPosition;
-
-		if (maxPos == 10)
-		{
-			maxPos = 5;
-		}
-
-		bool showBackground = false;
-        string rankString;
-        if (minPos == maxPos)
-		{
-            rankString = LanguageContext.GetScriptLanguageEntry("rank_text") + " " + minPos;
-            SpawnAlliance(challenge, i, false);
-        }
-		else
-		{
-            rankString = LanguageContext.GetScriptLanguageEntry("rank_text") + " " + minPos + " - " + maxPos;
-			for (int j = 1; j < NumAlliances; j++)
-			{
-				SpawnAlliance(challenge, j, showBackground);
-				showBackground = !showBackground;
-			}
-        }
-
-        if (positionBonus.Reward == null)
-        {
-            LogUtils.LogError("Can't find reward for header - " + i);
-            return;
-        }
-
-        //Only the first currency should display at the rank header, as it is the reward item.
-        List<Currency> currencyList = positionBonus.Reward.GetCurrencies();
-
-        if (currencyList == null)
-        {
-            LogUtils.LogError("Can't find currency for header - " + i);
-            return;
-        }
-
-        // As in SetUpTopPlayers, a bracket paying no currency falls back to its first unit reward.
-        ComponentPanelEventRankHeader comp = instance.GetComponent<ComponentPanelEventRankHeader>();
-        if (currencyList.Count > 0)
-        {
-            Currency currency = currencyList[0];
-            long amount = currency.Quantity;
-            CurrencyType type = EnumUtils.GetCurrencyType(currency.Subtype);
-
-		    comp.SetRank(TextUtils.SafeGetRankColour(i), rankString, amount, type);
-        }
-        else
-        {
-            List<Unit> unitList = positionBonus.Reward.GetUnits();
-            if (unitList == null)
-            {
-                LogUtils.LogError("Can't find units for header - " + i);
-                return;
-            }
-
-            if (unitList.Count > 0)
-            {
-                Unit unit = unitList[0];
-                comp.SetRank(TextUtils.SafeGetRankColour(i), rankString, unit.Quantity, unit.Subtype);
-            }
-        }
 	}
 
     private string GetPastEventEndTime()
