@@ -241,10 +241,10 @@ public class Tutorial1NewPlayer : TutorialBase
     #region CheckSteps
 	void CheckStepShowNewPlayerWelcome(TutorialEventArgs eventArgs)
 	{
-		// Both welcome stages require panel events, and any other kind throws. The two cases are
+		// Both welcome stages require panel events, and any other kind is ignored. The two cases are
 		// told apart by which welcome panel was closed.
 		if (!(eventArgs is TutorialEventPanelArgs))
-			throw new System.InvalidCastException("[eventArgs=" + eventArgs.GetType() + " is not TutorialEventPanelArgs]");
+			return;
 		TutorialEventPanelArgs args = (TutorialEventPanelArgs)eventArgs;
 		if (eventArgs.EventType == TutorialEventType.Panel && args.opened == false && object.ReferenceEquals(args.panel, tutorialController.tutorial1WelcomeAPanel))
 		{
