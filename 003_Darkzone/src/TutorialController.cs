@@ -234,7 +234,7 @@ public class TutorialController : MonoBehaviour
 
     /// <summary>
     /// Only the activity and desync handlers are detached here. The PlayerEvents handlers are
-    /// detached in OnApplicationQuit and, for TutorialEvent, when the current tutorial is cleared.
+    /// detached in OnDestroy, OnApplicationQuit and, for TutorialEvent, when the current tutorial is cleared.
     /// </summary>
     public void OnDisable()
     {
@@ -280,6 +280,23 @@ public class TutorialController : MonoBehaviour
         tutorialInProgress = false;
     }
 
+    public void OnDestroy()
+    {
+        PlayerEvents playerEvents = PlayerEvents.Get();
+        if (playerEvents != null)
+        {
+            playerEvents.TutorialEvent -= OnTutorialEvent;
+            playerEvents.StructureEvent -= OnStructureEvent;
+            playerEvents.HeroEvent -= OnHeroEvent;
+        }
+
+        GameSession session = GameSession.GetCurrentSession();
+        if (session != null)
+        {
+            session.PlayerInitEvent -= OnPlayerInitEvent;
+        }
+    }
+
     public void Start()
     {
     }
@@ -301,8 +318,10 @@ public class TutorialController : MonoBehaviour
 
         // attach to PlayerEvents
         PlayerEvents playerEvents = PlayerEvents.Get();
-        // These handlers are added on every Init. Init runs from PlayerInitEvent, so each extra
-        // init event adds another subscription.
+        // Init runs from PlayerInitEvent, so any earlier subscription is removed first to keep a
+        // single handler across repeated init events.
+        playerEvents.StructureEvent -= OnStructureEvent;
+        playerEvents.HeroEvent -= OnHeroEvent;
         playerEvents.StructureEvent += OnStructureEvent;
         playerEvents.HeroEvent += OnHeroEvent;
 
@@ -451,7 +470,10 @@ public class TutorialController : MonoBehaviour
         // itself, is destroyed.
         if (type != TutorialType.Disabled && IsTutorialInProgress())
         {
-            tutorialBlock.SetActive(true);
+            if (tutorialBlock != null)
+            {
+                tutorialBlock.SetActive(true);
+            }
         }
         else
         {
@@ -922,6 +944,11 @@ public class TutorialController : MonoBehaviour
             {
                 if (componentMission.GetObjective().Subtype.Equals(objective.Subtype) && componentMission.GetLevel() == objectiveLevel)
                 {
+                    if (objectiveCollectRewardIndicatorInstance != null)
+                    {
+                        Destroy(objectiveCollectRewardIndicatorInstance);
+                    }
+
                     GameObject instance = Instantiate(objectiveCollectRewardIndicator);
                     ActivateButtonAndSetPositionAndText(componentMission.collectButton.gameObject, instance);
                     objectiveCollectRewardIndicatorInstance = instance;
@@ -1382,8 +1409,8 @@ public class TutorialController : MonoBehaviour
     }
 
     /// <summary>
-    /// Indicators are only deactivated, not destroyed, because they are shared prefab instances
-    /// that later prompts reuse.
+    /// Shared indicators are only deactivated, not destroyed, because they are shared prefab instances
+    /// that later prompts reuse. The runtime reward indicator copy is destroyed.
     /// </summary>
     private void CleanupActiveIndicators()
     {
@@ -1398,6 +1425,11 @@ public class TutorialController : MonoBehaviour
         CleanupIndicator(collectIndicator);
         CleanupIndicator(recommendedObjectiveIndicator);
         CleanupIndicator(objectiveCollectRewardIndicator);
+        if (objectiveCollectRewardIndicatorInstance != null)
+        {
+            Destroy(objectiveCollectRewardIndicatorInstance);
+            objectiveCollectRewardIndicatorInstance = null;
+        }
 
         if (tutorialSelectPlotWorldCanvas != null)
         {
@@ -1524,6 +1556,7 @@ public class TutorialController : MonoBehaviour
                          || (structureEvent == StructureEventType.StructureInstantCompleted && args.Structure.Level == 7))
                 {
                     UAManager.SendAdjustEvent(AdjustToken.startedHQ7);
+                    new Tutorial16Operations().Activate();
                     if (Facebook.Unity.FB.IsInitialized)
                     {
                         Facebook.Unity.FB.LogAppEvent("HQ7");
@@ -1542,11 +1575,6 @@ public class TutorialController : MonoBehaviour
                          || (structureEvent == StructureEventType.StructureInstantCompleted && args.Structure.Level == 6))
                 {
                     new Tutorial10WorldMap().Activate();
-                }
-                else if ((structureEvent == StructureEventType.StructureConstructionStarted && args.Structure.Level == 6)
-                         || (structureEvent == StructureEventType.StructureInstantCompleted && args.Structure.Level == 7))
-                {
-                    new Tutorial16Operations().Activate();
                 }
                 else if ((structureEvent == StructureEventType.StructureConstructionStarted && args.Structure.Level == 7)
                          || (structureEvent == StructureEventType.StructureInstantCompleted && args.Structure.Level == 8))
