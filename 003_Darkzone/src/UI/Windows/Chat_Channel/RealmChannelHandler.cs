@@ -74,6 +74,7 @@ namespace UI.Windows.Chat_Channel
         {
             RealmCache realmCache = GetCache();
             if (realmCache == null) return;   
+            realmCache.RealmUpdateEvent -= OnRealmReceived;
             ReadyRealmChannel(realmCache.Realm);
         }
 
