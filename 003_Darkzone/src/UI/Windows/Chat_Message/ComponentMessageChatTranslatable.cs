@@ -106,9 +106,9 @@ namespace UI.Windows.Chat_Message {
 		}
 
 		private void OnRequestReceived(object sender, EventArgs e) {
-			// The task can finish after this entry was destroyed or hidden, so the button is then
+			// The task can finish after this entry was destroyed, so the button is then
 			// left alone.
-			if (this.IsDestroyed() || !isActiveAndEnabled) {
+			if (this.IsDestroyed()) {
 				return;
 			}
 
@@ -116,7 +116,7 @@ namespace UI.Windows.Chat_Message {
 		}
 
 		private void OnRequestFailed(object sender, EventArgs e) {
-			if (this.IsDestroyed() || !isActiveAndEnabled) {
+			if (this.IsDestroyed()) {
 				return;
 			}
 
