@@ -73,7 +73,7 @@ namespace UI.Windows.Chat_Message
             {
                 SetName(currentPlayer.GetDisplayName());
             }
-            else if (currentPlayer.allianceUID.HasUniqueId())
+            else if (currentPlayer != null && currentPlayer.allianceUID.HasUniqueId())
             {
                 AllianceUtils.SearchMember(currentPlayer.allianceUID.GetUniqueId(), SearchPredicate, OnMemberFound, OnMemberNotFound);
             }
@@ -178,7 +178,8 @@ namespace UI.Windows.Chat_Message
             string color = "<b>" + PlayerColorTag;
             string endColor = "</color></b>";
             Chat chat = message as Chat;
-            bool isPlayerSender = (message.Sender == Player.GetCurrentPlayer().UniqueId);
+            Player currentPlayer = Player.GetCurrentPlayer();
+            bool isPlayerSender = (currentPlayer != null && message.Sender == currentPlayer.UniqueId);
 
             if (!isPlayerSender)
             {
@@ -295,7 +296,7 @@ namespace UI.Windows.Chat_Message
         {
             get
             {
-                return "<color=#white>";
+                return "<color=white>";
             }
         }
 
