@@ -111,7 +111,7 @@ public class UnitDescriptions {
     [Translate("Prototype unit that is strong against vehicles.")]
     public const string prototype_vehicle_description = "prototype_tier4_vehicle_description";
     [Translate("Prototype vehicle that is strong in offense, especially against vehicles.")]
-    public const string prototype_vehicle_attack_description = "prototype_tier4_vehicle_description";
+    public const string prototype_vehicle_attack_description = "prototype_tier4_vehicle_attack_description";
     [Translate("Prototype unit that is strong in defense.")]
     public const string prototype_infantry_defense_description = "prototype_tier4_infantry_defense_description";
 
@@ -221,9 +221,7 @@ public class UnitDescriptions {
 		descriptionMap.Add (UnitSpecificType.PrototypeVehicle_Tier4, prototype_vehicle_description);
 		descriptionMap.Add (UnitSpecificType.PrototypeSniper_Tier4, prototype_sniper_description);
 		descriptionMap.Add (UnitSpecificType.PrototypeAir_Tier4, prototype_air_description);
-		// This entry reuses an existing constant, so this unit shows the same text as the one it
-		// shares with.
-		descriptionMap.Add (UnitSpecificType.MechVehicle_Tier4_Attack, prototype_vehicle_description);
+		descriptionMap.Add (UnitSpecificType.MechVehicle_Tier4_Attack, prototype_vehicle_attack_description);
 		descriptionMap.Add (UnitSpecificType.PrototypeInfantry_Tier4_Defense, prototype_infantry_defense_description);
 
 		descriptionMap.Add (UnitSpecificType.BlackOps_Tier1, blackops_tier1_description);
