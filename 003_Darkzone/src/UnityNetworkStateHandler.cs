@@ -129,11 +129,11 @@ public class UnityNetworkStateHandler : AbstractNetworkStateHandler {
     }
 
     /// <summary>
-    /// The tertiary button reloads at once and leaves blockingMessageBox set, so no further notice
-    /// can be shown before the reload.
+    /// The tertiary button clears blockingMessageBox and reloads at once.
     /// </summary>
     private void OnSupportResult(AbstractNotificationBox messageBox, NotificationBoxResult result) {
         if(result == NotificationBoxResult.TertiaryButton) {
+            blockingMessageBox = null;
             ReloadGame();
             return;
         }
