@@ -178,8 +178,8 @@ public class UseBoostItemTask : UseItemTask
         if (player == null)
             return false;
 
-        // Only presence is checked here, not the full quantity, unlike the base validation.
-        if (!player.Inventory.HasItem(itemSubtype))
+        // As in the base validation, the quantity must be positive and held in full.
+        if (itemQuantity <= 0 || !player.Inventory.HasItem(itemSubtype, itemQuantity))
             return false;
 
         GameTimer timer = boostable.GetTimer();

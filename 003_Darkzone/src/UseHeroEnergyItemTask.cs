@@ -44,12 +44,11 @@ public class UseHeroEnergyItemTask : UseItemTask
     /// </summary>
     public override bool Validate()
     {
-        // This check does not look at the inventory, and it does not call the base validation, so
-        // quantity and item count are not checked here.
+        // The base validation checks the quantity and item count.
         Player player = Player.GetCurrentPlayer();
         if (player == null || hero == null)
             return false;
-        return true;
+        return base.Validate();
     }
 
     /// <summary>
