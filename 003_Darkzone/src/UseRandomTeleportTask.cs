@@ -35,7 +35,7 @@ public class UseRandomTeleportTask : UseItemTask
 	protected override NetCommand CreateNetCommand()
 	{
 		var postData = new HttpPostParamBuilder();
-		// The request uses the city passed in, but the response moves the player's home city.
+		// The request uses the city passed in, and the response moves that same city.
 		postData.AddParam( "city_uid", city.UniqueIdObject.GetUniqueId() );
         postData.AddParam( "item_subtype", itemSubtype );
 		
@@ -66,7 +66,7 @@ public class UseRandomTeleportTask : UseItemTask
 
             player.Inventory.TakeItem(itemSubtype, 1, 0);
 
-            player.Controller.TeleportCity(player.GetHome(), x, y);
+            player.Controller.TeleportCity(city, x, y);
         }
     }
 }
