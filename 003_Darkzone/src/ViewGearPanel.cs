@@ -674,6 +674,9 @@ public class ViewGearPanel:WindowPanel {
         }
         else if ( lastSpinner == 2 ) {
             ButtonUtils.ChangeButtonType(ButtonType.PrimaryActive, upgradeButton);
+            for ( int i = 0; i < upgradeComponentHolders.Length; i++ ) {
+                upgradeComponentHolders[i].SetActive(false);
+            }
             PopulatePanel(false);
         }
         else if ( lastSpinner == 3 ) {
