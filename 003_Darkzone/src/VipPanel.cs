@@ -418,6 +418,7 @@ public class VipPanel : WindowPanel
             if (ActivityManager.HasActivity())
             {
                 ActivityManager activityManager = ActivityManager.GetActivityManager();
+                activityManager.LastActivityEnded -= OnActivityEnded;
                 activityManager.LastActivityEnded += OnActivityEnded;
             }
             else
