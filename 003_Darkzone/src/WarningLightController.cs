@@ -127,11 +127,13 @@ public class WarningLightController : MonoBehaviour
                 float homeHealthPercent = home.MaxHealth != 0 ? (float)home.Health / (float)home.MaxHealth : 0f;
                 if (homeHealthPercent < (City.CityCriticalHealthPercent * 0.01f))
                 {
-                    state = WarningState.Damaged;
+                    if (state == WarningState.Danger) returnState = WarningState.Damaged;
+                    else state = WarningState.Damaged;
                 }
                 else
                 {
-                    state = WarningState.Idle;
+                    if (state == WarningState.Danger) returnState = WarningState.Idle;
+                    else state = WarningState.Idle;
                 }
             }
 
