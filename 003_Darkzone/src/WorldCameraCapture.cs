@@ -37,7 +37,7 @@ public class WorldCameraCapture : MonoBehaviour
 
     /// <summary>
     /// Counts ticks of the upgrade replay. The replay stops when it reaches maxStructures. It is
-    /// never reset, so a second replay in the same session starts where the first one stopped.
+    /// reset to 0 each time the replay begins.
     /// </summary>
     private int spawned; 
     /// <summary>
@@ -59,7 +59,7 @@ public class WorldCameraCapture : MonoBehaviour
     void Update()
     {
         // Comma is read twice in the same frame: here it lowers the speed, and below it toggles
-        // the upgrade replay. One press does both.
+        // the upgrade replay only while idle or during that replay, so a camera capture keeps running.
         if (Input.GetKeyUp(KeyCode.Comma)){
             // Steps of 10 from the default 80 go down to 21 at the lowest allowed value before
             // stopping. Starting at 80 the speed goes 70, 60, 50, 40, 30, 20 and stops, because 20
@@ -77,8 +77,8 @@ public class WorldCameraCapture : MonoBehaviour
             }
         }
 
-        // Each key sets the mode before toggling. Pressing any capture key while capturing ends
-        // the capture, whatever mode was running.
+        // Each key sets the mode before toggling. Pressing B, N or M while capturing ends the
+        // capture, whatever mode was running; comma ends only the upgrade replay.
         if (Input.GetKeyUp(KeyCode.B))
         {
             cameraMode = CaptureCameraMode.Random;
@@ -95,7 +95,7 @@ public class WorldCameraCapture : MonoBehaviour
             cameraMode = CaptureCameraMode.Controlled;
             ToggleCaptureState();
         }
-        else if (Input.GetKeyUp(KeyCode.Comma))
+        else if (Input.GetKeyUp(KeyCode.Comma) && (cameraState == CaptureCameraState.Idle || cameraMode == CaptureCameraMode.None))
         {
             cameraMode = CaptureCameraMode.None;
             ToggleCaptureState();
@@ -153,6 +153,7 @@ public class WorldCameraCapture : MonoBehaviour
             case CaptureCameraMode.None:
                 var structureList = Player.GetCurrentHome().GetStructureList();
                 maxStructures = structureList.Count;
+                spawned = 0;
                 for (int i = 0; i < structureList.Count; i++)
                 {
                     var structure = structureList[i];
