@@ -125,7 +125,7 @@ public class WorldMapBuilder : MonoBehaviour {
 	}
 
 	public void BuildChunks(IList<RealmVectorStruct> grids) {
-		if (loadStage == WorldLoadStage.Init) {
+		if (loadStage == WorldLoadStage.Init || chunkLoaded == null) {
 			return;
 		}
 
@@ -180,7 +180,7 @@ public class WorldMapBuilder : MonoBehaviour {
 		int arrayHeight = (int)Mathf.Ceil((float)worldMap.height / chunkHeight);
 		int subMeshCount = chunkPrefab.GetComponent<MeshRenderer>().sharedMaterials.Length;
 		WorldMapChunkBuffer chunk = new WorldMapChunkBuffer(chunkWidth, chunkHeight, subMeshCount);
-		loadStage = WorldLoadStage.Init;
+		loadStage = WorldLoadStage.Loading;
 		int count = 0;
 
 		for (int chunkX = 0; chunkX < arrayWidth; chunkX++) {
