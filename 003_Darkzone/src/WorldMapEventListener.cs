@@ -371,8 +371,12 @@ public class WorldMapEventListener
         RealmController realmController = RealmController.Get();
         RealmCache realmCache = realmController.GetRealmCache(controller.GetCurrentRealmId());
         // Any loaded node among the intersects expires the whole realm cache, not just that tile.
-        // A null intersect list would throw here.
-        for (int i = 0; i < intersects.Length; i++)
+        // A missing intersect list affects everything, so the whole cache is expired.
+        if (intersects == null)
+        {
+            realmCache.Expire(false);
+        }
+        for (int i = 0; intersects != null && i < intersects.Length; i++)
         {
             BelsaNex.ClientUnity.Data.GridNodeMold node = intersects[i];
 
