@@ -53,7 +53,11 @@ public static class WorldMapUtils
         }
 
         WorldMap worldMap = GameManager.Instance.InstanceManager.WorldMapCache.WorldMap;
-        if (worldMap != null && worldMap.IsBlocked(x, y))
+        if (worldMap == null)
+        {
+            return TeleportValidation.FailSystem;
+        }
+        if (worldMap.IsBlocked(x, y))
         {
             return TeleportValidation.Blocked;
         }
@@ -173,11 +177,11 @@ public static class WorldMapUtils
 
         List<GridNode> crossingGrids = new List<GridNode>();
         int gridTileSize = GetGridTileSize();
-        // The upper bounds are exclusive, so a purely horizontal or vertical march (equal
-        // coordinates) yields no cells.
-        for (int x = smallestX; x < biggestX; x += gridTileSize)
+        // Iteration runs from the grid holding the smallest coordinate through the grid holding the
+        // biggest one.
+        for (int x = smallestX - smallestX % gridTileSize; x <= biggestX; x += gridTileSize)
         {
-            for (int y = smallestY; y < biggestY; y += gridTileSize)
+            for (int y = smallestY - smallestY % gridTileSize; y <= biggestY; y += gridTileSize)
             {
                 if (PointInBox(start, end, new RealmVectorStruct(x, y), new RealmVectorStruct(x + gridTileSize, y + gridTileSize)))
                 {
@@ -207,14 +211,15 @@ public static class WorldMapUtils
         int yMaxRange = lineB.y;
 
         int dx = lineB.x - lineA.x;
-        if (dx > 0)
+        if (dx != 0)
         {
-            // Integer division truncates the slope, so a rise of 3 over 4 becomes 0 and the line
-            // is treated as flat.
-            int gradient = (lineB.y - lineA.y) / dx;
-            int yIntercept = lineA.y - gradient * lineA.x;
-            yMinRange = gradient * rangeMinX + yIntercept;
-            yMaxRange = gradient * rangeMaxX + yIntercept;
+            // The slope is kept fractional so shallow lines are not treated as flat.
+            float gradient = (float)(lineB.y - lineA.y) / dx;
+            float yIntercept = lineA.y - gradient * lineA.x;
+            float yAtMinX = gradient * rangeMinX + yIntercept;
+            float yAtMaxX = gradient * rangeMaxX + yIntercept;
+            yMinRange = Mathf.FloorToInt(Math.Min(yAtMinX, yAtMaxX));
+            yMaxRange = Mathf.CeilToInt(Math.Max(yAtMinX, yAtMaxX));
         }
         // Swapping keeps the range ordered for descending lines before clipping against the box.
         if (yMinRange > yMaxRange)
