@@ -505,8 +505,8 @@ public class WorldSelectionPanel : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only grid-null combined with no march is rejected. With a march but no grid, GetRealmCityAt
-	/// below is still called on null.
+	/// Only grid-null combined with no march is rejected. With a march but no grid, the city and
+	/// location lookups below are skipped.
 	/// </summary>
 	private void StartRally() {
 		var uiController = UIController.GetUIController();
@@ -525,8 +525,8 @@ public class WorldSelectionPanel : MonoBehaviour {
             return;
         }
 
-		RealmCity realmCity = grid.GetRealmCityAt(position.x, position.y);
-		Location location = grid.GetLocationAt(position.x, position.y);
+		RealmCity realmCity = grid != null ? grid.GetRealmCityAt(position.x, position.y) : null;
+		Location location = grid != null ? grid.GetLocationAt(position.x, position.y) : null;
 		
 		var createRallyPanel = uiController.mainHudPanel.createRallyPanel;
         // A selected march names the rally after its owner. Otherwise the city owner, then the
@@ -780,12 +780,12 @@ public class WorldSelectionPanel : MonoBehaviour {
 		if (player == null) {
 			return;
 		}
-		// Looks up the silo from the player's own realm cache, using the selected position.
-		var siloLocation = GetSiloLocation(player.realmUID.GetUniqueId());
+		// Looks up the silo from the viewed realm's cache, using the selected position.
+		var siloLocation = GetSiloLocation(realmUid);
 		if (siloLocation == null) {
 			return;
 		}
-		WorldMapSecurableController securableController = WorldMapSecurableController.Get();
+		WorldMapSecurableController securableController = WorldMapSecurableController.Get(realmUid);
 		WorldMapSilo worldMapSilo = securableController.GetSilo(siloLocation);
 		if (worldMapSilo != null) {
 			var siloLeaderboardPanel = uiController.mainHudPanel.siloLeaderboardPanel;
@@ -909,7 +909,7 @@ public class WorldSelectionPanel : MonoBehaviour {
 			GetMarchAvailableButtons(data);
 		} else {
 	        Location location = GetSiloLocation(realmUid);
-	        WorldMapSilo worldSilo = WorldMapSecurableController.Get().GetSilo(location);
+	        WorldMapSilo worldSilo = WorldMapSecurableController.Get(realmUid).GetSilo(location);
 	        if (worldSilo != null) {
 		        GetSiloButtons(player, worldSilo);
 		        return;
