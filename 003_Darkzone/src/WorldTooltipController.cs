@@ -150,7 +150,7 @@ public class WorldTooltipController
 						// The silo may cover several tiles, so its location is looked up from the
 						// surrounding area rather than taken from this exact tile.
 						Location location = GetSiloLocation(vector.x, vector.y);
-                        WorldMapSilo silo = WorldMapSecurableController.Get().GetSilo(location);
+                        WorldMapSilo silo = WorldMapSecurableController.Get(GameScene.Get().worldMapController.GetCurrentRealmId()).GetSilo(location);
                         p.SetSilo(silo, vector.x, vector.y);
                         break;
                     }
@@ -194,8 +194,8 @@ public class WorldTooltipController
     }
 
     /// <summary>
-    /// Finds a missile silo near (x, y) using a 3 by 3 search in the current player's home realm
-    /// cache; null if there is no player or realm controller.
+    /// Finds a missile silo near (x, y) using a 3 by 3 search in the cache of the realm currently
+    /// shown on the map; null if there is no player or realm controller.
     /// </summary>
     private Location GetSiloLocation(int x, int y)
     {
@@ -211,7 +211,7 @@ public class WorldTooltipController
             return null;
         }
 
-        RealmCache cache = realmController.GetRealmCache(player.realmUID.GetUniqueId());
+        RealmCache cache = realmController.GetRealmCache(GameScene.Get().worldMapController.GetCurrentRealmId());
         return cache.GetAdjacentLocation(Location.MissileSiloSubtype, x, y, 3, 3);
     }
 
@@ -233,7 +233,7 @@ public class WorldTooltipController
             return null;
         }
 
-        RealmCache cache = realmController.GetRealmCache(player.realmUID.GetUniqueId());
+        RealmCache cache = realmController.GetRealmCache(GameScene.Get().worldMapController.GetCurrentRealmId());
         return cache.GetAdjacentLocation(Location.MotherShipSubtype, x, y, 5, 5);
     }
 
