@@ -270,13 +270,14 @@ public class WorldUIController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Unsubscribes what Start and SceneInit subscribed. CollectEvent is not removed here.
+    /// Unsubscribes what Start and SceneInit subscribed.
     /// </summary>
     public void OnDestroy() {
         PlayerEvents playerEvents = PlayerEvents.Get ();
         if (playerEvents != null) {
             playerEvents.StructureEvent -= OnStructureEvent;
             playerEvents.ResearchEvent -= OnResearchEvent;
+            playerEvents.CollectEvent -= OnCollectEvent;
         }
 
         CitySelectionController cityCitySelection = CitySelectionController.GetSelectionController ();
