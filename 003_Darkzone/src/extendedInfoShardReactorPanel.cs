@@ -84,8 +84,7 @@ public class ExtendedInfoShardReactorPanel : WindowPanel
             }
         }
 
-        // Rows are built only on the first enable, so a later change of band does not move the
-        // highlight to another row.
+        // Rows are built only on the first enable; the highlight is refreshed on every enable.
         if (scrollElements == null)
         {
             bool alternateColor = true;
@@ -103,6 +102,15 @@ public class ExtendedInfoShardReactorPanel : WindowPanel
                 {
                     newScrollElement.atLevelImage.gameObject.SetActive(true);
                 }
+            }
+        }
+
+        for (int i = 0; i < scrollElements.Count; i++)
+        {
+            ScrollElement element = scrollElements[i].GetComponent<ScrollElement>();
+            if (element.atLevelImage != null)
+            {
+                element.atLevelImage.gameObject.SetActive(currentBand == i);
             }
         }
 
