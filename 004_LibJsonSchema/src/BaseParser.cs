@@ -13,10 +13,12 @@ namespace LibJsonSchema
         private Stack<JsonObjectCache> objectStack;
         private JsonKeyValueCache keyValueObject;
         private string key;
+        private Stack<KeyValuePair<string, JsonKeyValueCache>> stateStack;
 
         public BaseParser()
         {
             objectStack = new Stack<JsonObjectCache>();
+            stateStack = new Stack<KeyValuePair<string, JsonKeyValueCache>>();
         }
 
         public abstract void Parse(JsonObjectCache rootObject);
@@ -77,6 +79,7 @@ namespace LibJsonSchema
                     objectStack.Peek().Add(new JsonKeyObjectCache(key, newObject));
                 }
 
+                stateStack.Push(new KeyValuePair<string, JsonKeyValueCache>(key, keyValueObject));
                 objectStack.Push(newObject);
             }
         }
@@ -86,6 +89,9 @@ namespace LibJsonSchema
             if (objectStack.Count > 0 && token == JsonToken.ObjectEnd)
             {
                 JsonObjectCache popObject = objectStack.Pop();
+                KeyValuePair<string, JsonKeyValueCache> saved = stateStack.Pop();
+                key = saved.Key;
+                keyValueObject = saved.Value;
                 // Only the closing of the outermost object triggers Parse; a second top-level
                 // object would trigger it again.
                 if (objectStack.Count == 0 && popObject != null)
