@@ -109,7 +109,9 @@ namespace LibJsonSchema
                 {
                     string doc = dependency.dependencies[i];
                     // A dependency name with no matching document yields null here.
-                    MapDependencies(dependencyChain, schema, schema.GetDocument(doc));
+                    JsonDocument dependencyDocument = schema.GetDocument(doc);
+                    if (dependencyDocument == null) { continue; }
+                    MapDependencies(dependencyChain, schema, dependencyDocument);
                 }
             }
         }
