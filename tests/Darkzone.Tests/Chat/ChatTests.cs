@@ -142,11 +142,14 @@ namespace Darkzone.Tests.Chat
 			Assert.True(row.translatePanel.activeSelf);
 
 			row.translateButton.onClick.Invoke();
+			// The chat is closed before the answer comes and opened again: the row's button works again.
+			Expanded.collapseButton.onClick.Invoke();
 
 			Assert.True(game.RunUntil(() => Manager.RealmChannel.chat.First(c => c.Sender == Raider).Translations.Count == 1));
 			Translation translation = Manager.RealmChannel.chat.First(c => c.Sender == Raider).Translations[0];
 			Assert.Equal("en-US", translation.Language);
 			Assert.Equal("Guten Tag, Nachbarn!", translation.Content);
+			OpenRoom(Expanded.realmButton, ChatRoomType.Realm);
 			Assert.True(game.RunUntil(() => row.translateButton.interactable));
 			// A translation into a language the game doesn't speak is refused.
 			Assert.False(new ChatTranslateTask(ChatRoomType.Realm, Manager.RealmChannel.UniqueId, 1, "xx-XX").Execute());
