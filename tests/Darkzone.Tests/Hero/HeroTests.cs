@@ -354,6 +354,36 @@ namespace Darkzone.Tests.Hero
 		}
 
 		[Fact]
+		public void TheEnergyItemLeftInTheStoreAfterTwoUsedTogetherIsNotUsedAsTwo()
+		{
+			ScrollElementShopExpanded row = OpenStore(items => items.heroButton, "Hero Energy 100");
+			for (int i = 0; i < 3; i++)
+				Click(row.buyButton);
+			Assert.True(game.RunUntil(() => ServerItems("hero_energy_100") == 3));
+			long energy = game.Player.GetHero().Energy;
+			Click(row.useButton);
+			Hud.multipleItemUsePanel.slider.value = 2;
+			Click(Hud.multipleItemUsePanel.useButton);
+			Assert.True(game.RunUntil(() => Server(p => OwnHero(p)["energy"]) == energy + 200));
+
+			// The row's task still holds the two picked: with one left it is refused, no energy given.
+			Click(row.useButton);
+			Assert.Equal(energy + 200, game.Player.GetHero().Energy);
+			Assert.Equal(1, game.Player.Inventory.Quantity("hero_energy_100"));
+			Assert.IsType<NotificationBox>(GameStart.ShownPanel());
+
+			// The hero's energy window uses it.
+			ActivityManager.Back();
+			Click(Hud.itemsPanel.itemsCategoryPanel.closeButton);
+			Click(Hud.GetCurrentHUD().heroHUDPanel.GetComponent<Button>());
+			Click(Hud.heroPanel.mainPanel.addHeroEnergyButton);
+			Click(Hud.heroPanel.heroAddEnergyPanel.componentPanelOffset.GetComponentsInChildren<ScrollElementShopExpanded>().Single().useButton);
+			Assert.True(game.RunUntil(() => Server(p => OwnHero(p)["energy"]) == energy + 300));
+			Assert.Equal(energy + 300, game.Player.GetHero().Energy);
+			Assert.Equal(0, ServerItems("hero_energy_100"));
+		}
+
+		[Fact]
 		public void TheHerosAvatarIsChangedWithTheAvatarItemBoughtInTheEditWindow()
 		{
 			Click(Hud.GetCurrentHUD().heroHUDPanel.GetComponent<Button>());
