@@ -180,6 +180,8 @@ namespace Darkzone.Tests.World
 			Assert.True(game.RunUntil(() => game.Player.GetMarches().Any(m => m.Intent == MarchIntent.AttackNpc && game.ServerMarch(m.Id) != null)));
 			March march = game.Player.GetMarches().Single(m => m.Intent == MarchIntent.AttackNpc);
 			Assert.Equal(MarchStage.Marching, march.Stage);
+			// the march crosses the grids of both its ends: the home's (1, 1) and the alien site's (0, 1)
+			Assert.Equal(new[] { "0,1", "1,1" }, march.intersects.Select(g => g.X + "," + g.Y).OrderBy(g => g));
 			Assert.Equal(0, game.Player.GetHome().GetUnitCountByUnit("tier_1_light_infantry"));
 			// the world camera follows the new march's dropship
 			Assert.NotNull(game.Scene.worldMapController.cameraController.GetFollowSelectionObject());
