@@ -1,6 +1,7 @@
 using System.Linq;
 using BelsaNex.ClientUnity.Activity;
 using BelsaNex.ClientUnity.Core;
+using BelsaNex.ClientUnity.Localization;
 using MeltaTro.Data;
 using UnityEngine.UI;
 using Xunit;
@@ -61,6 +62,59 @@ namespace Darkzone.Tests.World
 			Assert.Equal(1, game.Player.Inventory.Quantity(Item.MobileOutpostVehicleItem));
 			lock (game.Server.State.Lock)
 				Assert.Equal(1, game.Server.State.Player["cities"].Count);
+		}
+	}
+
+	/// <summary>
+	/// Realm 1's silo at (60, 60) seen from realm 3 (ClosingRealmFixture's player), its region visited from
+	/// the region map: the tile shows the silo of the realm on screen, not of the player's own realm.
+	/// </summary>
+	public class OtherRealmSiloTests : IClassFixture<ClosingRealmFixture>
+	{
+		private readonly ClosingRealmFixture game;
+
+		public OtherRealmSiloTests(ClosingRealmFixture game)
+		{
+			this.game = game;
+		}
+
+		private void VisitRealm1()
+		{
+			HudStateManager hud = UIController.GetUIController().mainHudPanel.hudStateManager;
+			if (hud.State == HudState.RegionView)
+				return;
+			game.Tap(game.Hud.worldHUDPanel.GetComponent<Button>());
+			Assert.True(game.RunUntil(() => hud.State == HudState.World));
+			game.Tap(game.Hud.regionHUDPanel.regionPanelButton);
+			Region region = null;
+			Assert.True(game.RunUntil(() => (region = UnityEngine.Object.FindObjectsOfType<Region>().FirstOrDefault(r => r.GetRegion() != null && r.GetRegion().UniqueId == 1)) != null));
+			RegionReportPanel report = game.Scene.regionController.regionReportPanel;
+			report.Init(region.GetRegion());
+			ActivityManager.Show(report, true);
+			game.Tap(report.visitRegionButton);
+			Assert.True(game.RunUntil(() => hud.State == HudState.RegionView && RealmController.Get().GetRealmCache(1).GetGridDataFromTile(60, 60) != null
+				&& RealmController.Get().GetRealmCache(1).GetSecurableController().IsLoaded()));
+		}
+
+		[Fact]
+		public void TheTileInfoOfAnotherRealmsSiloShowsTheSilo()
+		{
+			VisitRealm1();
+			WorldSelectionController.GetSelectionController().selection.SelectTile(new RealmVector(60, 60));
+			TileInfoPanelSilo silo = null;
+			Assert.True(game.RunUntil(() => (silo = UnityEngine.Object.FindObjectsOfType<TileInfoPanelSilo>().FirstOrDefault(p => p.location.text == "[60, 60]")) != null));
+			// realm 1's silo, secured until its expiry
+			Assert.Equal(LanguageContext.GetScriptLanguageEntry("secured_text"), silo.status.text);
+		}
+
+		[Fact]
+		public void TheSiloInfoOfAnotherRealmsSiloOpensItsLeaderboard()
+		{
+			VisitRealm1();
+			game.Tap(game.SelectTile(60, 60, WorldActionType.SiloInfo).GetComponent<Button>());
+			SiloLeaderboardPanel panel = UIController.GetUIController().mainHudPanel.siloLeaderboardPanel;
+			Assert.Same(panel, GameStart.ShownPanel());
+			Assert.Contains("IRW", panel.siloName.text);
 		}
 	}
 }
