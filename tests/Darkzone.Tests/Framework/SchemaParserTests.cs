@@ -38,5 +38,13 @@ namespace Darkzone.Tests.Framework
 			Assert.Null(Parse("{\"player\":{\"name\":[\"str\",3,16]"));
 			Assert.Null(SchemaParser.ParseSchema(Path.Combine(Path.GetTempPath(), "no-such-schema.json")));
 		}
+
+		[Fact]
+		public void ADependencyOnADocumentThatTheSchemaLacksStillCounts()
+		{
+			JsonSchema schema = Parse("{\"player\":{\"city\":[\"doc\",\"city\"]}}");
+
+			Assert.Equal(new[] { 1 }, schema.GetComplexity());
+		}
 	}
 }
