@@ -1,6 +1,9 @@
+using System.Collections.Generic;
 using System.IO;
 using LibJsonSchema;
+using LibJsonSchema.Cache;
 using LibJsonSchema.Constraints;
+using LitJson;
 using Xunit;
 
 namespace Darkzone.Tests.Framework
@@ -45,6 +48,32 @@ namespace Darkzone.Tests.Framework
 			JsonSchema schema = Parse("{\"player\":{\"city\":[\"doc\",\"city\"]}}");
 
 			Assert.Equal(new[] { 1 }, schema.GetComplexity());
+		}
+
+		private class TreeParser : BaseParser
+		{
+			public JsonObjectCache Root;
+
+			public override void Parse(JsonObjectCache rootObject)
+			{
+				Root = rootObject;
+			}
+		}
+
+		[Fact]
+		public void APropertyWhoseValueIsAnArrayOfTwoObjectsKeepsBothUnderItsName()
+		{
+			TreeParser parser = new TreeParser();
+			JsonReader reader = new JsonReader("{\"ranks\":[{\"a\":1},{\"b\":2}],\"c\":3}");
+			while (reader.Read())
+				parser.Parse(reader.Token, reader.Value);
+
+			List<IKeyValue> entries = parser.Root.GetKeyValues();
+			Assert.Equal(new[] { "ranks", "ranks", "ranks", "c" }, entries.ConvertAll(e => e.GetKey()));
+			// the array's brackets stay under its name; the second object's value holds its own token only
+			Assert.Equal(new[] { JsonToken.ArrayStart, JsonToken.ArrayEnd }, ((JsonValueCache)entries[0].GetValue()).GetTokenList().ConvertAll(t => t.token));
+			JsonObjectCache second = (JsonObjectCache)entries[2].GetValue();
+			Assert.Single(((JsonValueCache)second.GetKeyValues()[0].GetValue()).GetTokenList());
 		}
 	}
 }
