@@ -178,8 +178,8 @@ public class UseBoostItemTask : UseItemTask
         if (player == null)
             return false;
 
-        // As in the base validation, the quantity must be positive and held in full.
-        if (itemQuantity <= 0 || !player.Inventory.HasItem(itemSubtype, itemQuantity))
+        // The base validation checks the quantity and item count.
+        if (!base.Validate())
             return false;
 
         GameTimer timer = boostable.GetTimer();
