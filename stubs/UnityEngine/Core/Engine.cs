@@ -799,7 +799,7 @@ namespace UnityEngine
 				child.m_Clone = holder.m_Clone;
 				child.m_ActiveSelf = !IsWindow(type);
 				(once ? holder.transform.root : holder.transform).AttachChildRaw(child.transform);
-				object made = type == typeof(GameObject) ? child : (object)AddComponent(child, type, true);
+				object made = type == typeof(GameObject) ? child : AddComponent(child, type, true);
 				child.m_Building = false;
 				return made;
 			}

@@ -17,7 +17,7 @@ namespace Darkzone.Tests.Framework
 
 			Assert.True(MessageQueue.Invoke(handler, "first"));
 			Assert.True(MessageQueue.Invoke(handler, "second", EventArgs.Empty));
-			Assert.False(MessageQueue.Invoke((EventHandler)null, "nobody listens"));
+			Assert.False(MessageQueue.Invoke(null, "nobody listens"));
 			Assert.Empty(senders);
 
 			MessageHandler.Instance().ProcessQueue();
