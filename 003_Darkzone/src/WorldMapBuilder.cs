@@ -334,40 +334,40 @@ public class WorldMapBuilder : MonoBehaviour {
 	}
 
 	public Vector3 GetTileLeft(int x, int z) {
-		// Isometric projection. Tile (3,1) gives ponyX = 4 and ponyZ = 2, so the centre is at (2w,
+		// Isometric projection. Tile (3,1) gives isoRow = 4 and isoColumn = 2, so the centre is at (2w,
 		// 0, 5h).
-		int ponyX = z + x;
-		int ponyZ = x - z;
-		return new Vector3((ponyZ - 1) * tileWidth, 0, (ponyX + 1) * tileHeight);
+		int isoRow = z + x;
+		int isoColumn = x - z;
+		return new Vector3((isoColumn - 1) * tileWidth, 0, (isoRow + 1) * tileHeight);
 	}
 
 	public Vector3 GetTileRight(int x, int z) {
-		int ponyX = z + x;
-		int ponyZ = x - z;
-		return new Vector3((ponyZ + 1) * tileWidth, 0, (ponyX + 1) * tileHeight);
+		int isoRow = z + x;
+		int isoColumn = x - z;
+		return new Vector3((isoColumn + 1) * tileWidth, 0, (isoRow + 1) * tileHeight);
 	}
 
 	public Vector3 GetTileTop(int x, int z) {
-		int ponyX = z + x;
-		int ponyZ = x - z;
-		return new Vector3((ponyZ) * tileWidth, 0, (ponyX + 2) * tileHeight);
+		int isoRow = z + x;
+		int isoColumn = x - z;
+		return new Vector3((isoColumn) * tileWidth, 0, (isoRow + 2) * tileHeight);
 	}
 
 	public Vector3 GetTileBottom(int x, int z) {
-		int ponyX = z + x;
-		int ponyZ = x - z;
-		return new Vector3((ponyZ) * tileWidth, 0, ponyX * tileHeight);
+		int isoRow = z + x;
+		int isoColumn = x - z;
+		return new Vector3((isoColumn) * tileWidth, 0, isoRow * tileHeight);
 	}
 
 	public Vector3 GetTileCenter(int x, int z) {
-		int ponyX = z + x;
-		int ponyZ = x - z;
-		return new Vector3((ponyZ) * tileWidth, 0, (ponyX + 1) * tileHeight);
+		int isoRow = z + x;
+		int isoColumn = x - z;
+		return new Vector3((isoColumn) * tileWidth, 0, (isoRow + 1) * tileHeight);
 	}
 
 	private void BuildChunkTile(WorldMapChunkBuffer chunk, int x, int z, int tile) {
-		int ponyX = z + x;
-		int ponyZ = x - z;
+		int isoRow = z + x;
+		int isoColumn = x - z;
 		// The tile id is split into an atlas page and a slot. With 64 slots, tile 70 is page 1,
 		// slot 6.
 		int textureIndex = tile / maximumTiles;
@@ -375,6 +375,6 @@ public class WorldMapBuilder : MonoBehaviour {
 			tile -= maximumTiles;
 		}
 		Vector2 textureCoord = tileInfo[tile];
-		chunk.Build(ponyZ, ponyX, textureIndex, tileWidth, tileHeight, textureTileSize, textureCoord);
+		chunk.Build(isoColumn, isoRow, textureIndex, tileWidth, tileHeight, textureTileSize, textureCoord);
 	}
 }

@@ -22,15 +22,15 @@ public class WorldMapChunkBuffer {
 	}
 
 	/// <summary>
-	/// Adds the tile whose isometric position is (ponyZ, ponyX): its corners are those of
+	/// Adds the tile whose isometric position is (isoColumn, isoRow): its corners are those of
 	/// WorldMapBuilder's GetTileBottom, GetTileLeft, GetTileTop and GetTileRight.
 	/// </summary>
-	public void Build(int ponyZ, int ponyX, int textureIndex, float tileWidth, float tileHeight, float textureTileSize, Vector2 textureCoord) {
+	public void Build(int isoColumn, int isoRow, int textureIndex, float tileWidth, float tileHeight, float textureTileSize, Vector2 textureCoord) {
 		int first = vertices.Count;
-		vertices.Add(new Vector3(ponyZ * tileWidth, 0, ponyX * tileHeight));
-		vertices.Add(new Vector3((ponyZ - 1) * tileWidth, 0, (ponyX + 1) * tileHeight));
-		vertices.Add(new Vector3(ponyZ * tileWidth, 0, (ponyX + 2) * tileHeight));
-		vertices.Add(new Vector3((ponyZ + 1) * tileWidth, 0, (ponyX + 1) * tileHeight));
+		vertices.Add(new Vector3(isoColumn * tileWidth, 0, isoRow * tileHeight));
+		vertices.Add(new Vector3((isoColumn - 1) * tileWidth, 0, (isoRow + 1) * tileHeight));
+		vertices.Add(new Vector3(isoColumn * tileWidth, 0, (isoRow + 2) * tileHeight));
+		vertices.Add(new Vector3((isoColumn + 1) * tileWidth, 0, (isoRow + 1) * tileHeight));
 
 		uvs.Add(textureCoord);
 		uvs.Add(new Vector2(textureCoord.x, textureCoord.y + textureTileSize));
