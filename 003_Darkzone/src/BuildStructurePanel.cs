@@ -122,10 +122,10 @@ public class BuildStructurePanel : WindowPanel
 
     public void RebuildList()
     {
-        List<StructureType> australis = GameManager.Instance.InstanceManager.StructureCache.GetAllowedStructures(slotIdentifier.GetSlotSubtype());
-        for (int i = 0; i < australis.Count; i++)
+        List<StructureType> allowedStructures = GameManager.Instance.InstanceManager.StructureCache.GetAllowedStructures(slotIdentifier.GetSlotSubtype());
+        for (int i = 0; i < allowedStructures.Count; i++)
         {
-            StructureType type = australis[i];
+            StructureType type = allowedStructures[i];
             // Reuses the pooled panel at the same index if one exists and only instantiates when
             // the pool is too short.
             StructurePanel listObject = GetStructurePanel(i);
@@ -148,19 +148,19 @@ public class BuildStructurePanel : WindowPanel
         }
 
         // Disable all structure panels not available to the player but use a pool for speed
-        for (int i = australis.Count; i < listObjects.Count; i++)
+        for (int i = allowedStructures.Count; i < listObjects.Count; i++)
         {
             listObjects[i].gameObject.SetActive(false);
         }
 
         // Sorting changes only the list order; the sibling loop below applies that order to the
         // layout.
-        listObjects.Sort(0, australis.Count, Comparer<StructurePanel>.Create(CompareStructure));
+        listObjects.Sort(0, allowedStructures.Count, Comparer<StructurePanel>.Create(CompareStructure));
 
         // Walks backward from the second-to-last allowed entry, moving each to the front so that
         // index 0 ends up first. Only the allowed range is sorted, so hidden pooled panels stay
         // after these indices.
-        for (int i = australis.Count - 2; i >= 0; i--)
+        for (int i = allowedStructures.Count - 2; i >= 0; i--)
         {
             listObjects[i].transform.SetAsFirstSibling();
         }

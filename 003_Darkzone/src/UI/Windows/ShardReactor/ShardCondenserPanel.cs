@@ -112,23 +112,23 @@ public class ShardCondenserPanel : WindowPanel
 
         // Collected first and moved afterwards, because removing from claimedFriendPanels inside
         // its own foreach would throw.
-        List<ShardCondenserFriendElement> summoned = null;
+        List<ShardCondenserFriendElement> expiredClaims = null;
         foreach (GameObject elementGO in claimedFriendPanels)
         {
             var element = elementGO.GetComponent<ShardCondenserFriendElement>();
             if (element.Friend.LastCollectedTime < midnightTime)
             {
-                UnityUtils.EnsureList(ref summoned);
-                summoned.Add(element);
+                UnityUtils.EnsureList(ref expiredClaims);
+                expiredClaims.Add(element);
             }
         }
 
-        if (summoned == null)
+        if (expiredClaims == null)
         {
             return;
         }
 
-        foreach (var element in summoned)
+        foreach (var element in expiredClaims)
         {
             var elementGO = element.gameObject;
             claimedFriendPanels.Remove(elementGO);
