@@ -49,11 +49,11 @@ public abstract class AssetBundleHandler : MonoBehaviour {
 
 	protected T GetAssetByName<T>(string name, UnityEngine.Object[] assets) where T : UnityEngine.Object  {
 		for (int i = 0; i < assets.Length; i++) {
-			UnityEngine.Object texture = assets[i];
+			UnityEngine.Object asset = assets[i];
 			// The first asset whose name matches is returned; it is null if the type does not
 			// match or if no asset matches.
-			if (name.Equals(texture.name)) {
-				return texture as T;
+			if (name.Equals(asset.name)) {
+				return asset as T;
 			}
 		}
 		return null;

@@ -163,12 +163,12 @@ public class HeroMainCapturedPanel : MonoBehaviour
     {
         Player player = Player.GetCurrentPlayer();
 
-        List<CapturedHeroes> cities = player.NetworkCapturedHeroes;
+        List<CapturedHeroes> capturedHeroes = player.NetworkCapturedHeroes;
 
-        if(cities != null && cities.Count != 0)
+        if(capturedHeroes != null && capturedHeroes.Count != 0)
         {
             // Only the first entry is used when several are listed.
-            CapturedHeroes heroCapturedLocation = cities[0];
+            CapturedHeroes heroCapturedLocation = capturedHeroes[0];
 
             WorldMapController mapController = WorldSelectionController.GetSelectionController().controller;
 

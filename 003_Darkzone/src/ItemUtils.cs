@@ -385,8 +385,8 @@ public static class ItemUtils
 				return null;
 			case ShopCategoryType.Rename:
 				{
-					string derp;
-					string baseItemSubtype = TrimItemSubtype(item.Subtype, out derp);
+					string trimmedValue;
+					string baseItemSubtype = TrimItemSubtype(item.Subtype, out trimmedValue);
 					// The base subtype is trimmed of its value and then of trailing digits before
 					// matching rename items; these open the rename panel and return no task.
 					switch (ChopValue(baseItemSubtype))

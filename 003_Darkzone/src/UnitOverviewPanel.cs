@@ -74,8 +74,8 @@ public class UnitOverviewPanel : WindowPanel
             UnitOverviewComponent currentBtnComponent = currentBtnGO.GetComponent<UnitOverviewComponent>();
             scrollElements.Add(currentBtnGO);
 
-            var icon = isEven ? TextUtils.evenColor : TextUtils.oddColor;
-            currentBtnComponent.Init(current, icon);
+            var rowColor = isEven ? TextUtils.evenColor : TextUtils.oddColor;
+            currentBtnComponent.Init(current, rowColor);
 
             isEven = !isEven;
         }

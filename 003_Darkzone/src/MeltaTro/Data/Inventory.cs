@@ -248,8 +248,8 @@ namespace MeltaTro.Data {
         /// Only the first stack of the subtype is checked, whatever its level.
         /// </summary>
         public bool CanSubtract(string subtype, long quantity) {
-            Item currency = Get(subtype);
-            return currency != null ? currency.Quantity >= quantity : false;
+            Item item = Get(subtype);
+            return item != null ? item.Quantity >= quantity : false;
         }
 
         public void Subtract(string subtype, long quantity) {
