@@ -46,10 +46,10 @@ public class TextChangeItem : MonoBehaviour
     {
         SetBuyMode(false);
 
-        string text = LanguageContext.GetScriptLanguageEntry(haveNumItems);
+        string haveNumFormat = LanguageContext.GetScriptLanguageEntry(haveNumItems);
 
         // The count is wrapped in a color tag before being put into the localized text.
-        currentRenameItems.text = string.Format(text, "<color=#9AD5FEFF>" + count + "</color>");
+        currentRenameItems.text = string.Format(haveNumFormat, "<color=#9AD5FEFF>" + count + "</color>");
 
     }
 
