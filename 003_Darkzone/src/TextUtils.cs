@@ -1350,17 +1350,17 @@ public static class TextUtils
             string trillions = LanguageContext.GetScriptLanguageEntry(TextUtils.trillionsShort);
             // The offsets from here on are past the int range, so they are cast to long. The
             // product with toggle is then computed as long rather than int.
-            return string.Format("{0:#,,,,.##}" + trillions, (value - (long)5000000000 * toggle));
+            return string.Format("{0:#,,,,.##}" + trillions, (value - 5000000000 * toggle));
         }
         else if (value < 100000000000000)
         {
             string trillions = LanguageContext.GetScriptLanguageEntry(TextUtils.trillionsShort);
-            return string.Format("{0:#,,,,.#}" + trillions, (value - (long)50000000000 * toggle));
+            return string.Format("{0:#,,,,.#}" + trillions, (value - 50000000000 * toggle));
         }
         else
         {
             string trillions = LanguageContext.GetScriptLanguageEntry(TextUtils.trillionsShort);
-            return string.Format("{0:#,,,,.}" + trillions, (value - (long)500000000000 * toggle));
+            return string.Format("{0:#,,,,.}" + trillions, (value - 500000000000 * toggle));
         }
     }
 
