@@ -41,7 +41,7 @@ public class TileInfoOutgoingAttack : TileInfoPanel
 			long totalMarchTime = march.StageCompleteTime - march.StageStartTime;
 			long currentMarchTime = TimerManager.GetServerTimeSeconds() - march.StageStartTime;
 			// A stage with equal start and end times divides by zero.
-			float amountOfMarchComplete = (float)currentMarchTime / (float)totalMarchTime;
+			float amountOfMarchComplete = (float)currentMarchTime / totalMarchTime;
 			marchProgressBar.value = amountOfMarchComplete;
 			yield return new WaitForSeconds(updateDelay);
 		}
