@@ -219,12 +219,12 @@ public class TimerPanel : MonoBehaviour
 
     private void AddTimerPanel(ITimer timer)
     {
-        GameObject obj = GameObject.Instantiate(timerPanelPrefab);
+        GameObject timerPanelObject = GameObject.Instantiate(timerPanelPrefab);
         // SetParent keeps the world transform by default, so the local scale is reset to one under
         // the scaled UI parent.
-        obj.transform.SetParent(parent);
-        obj.transform.localScale = Vector3.one;
-        TimerComponentPanel panel = obj.GetComponent<TimerComponentPanel>();
+        timerPanelObject.transform.SetParent(parent);
+        timerPanelObject.transform.localScale = Vector3.one;
+        TimerComponentPanel panel = timerPanelObject.GetComponent<TimerComponentPanel>();
         panel.Init(timer);
 
         timerPanels.Add(panel);
@@ -232,11 +232,11 @@ public class TimerPanel : MonoBehaviour
 
     private void AddOverflow()
     {
-        GameObject obj = GameObject.Instantiate(overflowPanelPrefab);
-        obj.transform.SetParent(parent);
-        obj.transform.localScale = Vector3.one;
-        obj.transform.localPosition = Vector3.zero;
-        overflowPanel = obj.GetComponent<TimerOverflowPanel>();
+        GameObject overflowPanelObject = GameObject.Instantiate(overflowPanelPrefab);
+        overflowPanelObject.transform.SetParent(parent);
+        overflowPanelObject.transform.localScale = Vector3.one;
+        overflowPanelObject.transform.localPosition = Vector3.zero;
+        overflowPanel = overflowPanelObject.GetComponent<TimerOverflowPanel>();
         
     }
 
