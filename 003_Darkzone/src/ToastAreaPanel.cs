@@ -319,8 +319,8 @@ public class ToastAreaPanel : MonoBehaviour {
 	private void EndDisplay() {
 
 		// Reset position for next display
-		RectTransform transform = activeToast.RectTransform;		
-		transform.anchoredPosition = Vector2.zero;
+		RectTransform toastTransform = activeToast.RectTransform;		
+		toastTransform.anchoredPosition = Vector2.zero;
 
 		activeToast.ToastEnd ();
 		
