@@ -355,12 +355,12 @@ public class TroopBuildingPanel : WindowPanel
         standardTrainButton.gameObject.SetActive(value: false);
         // Makes OnEnable restart the progress coroutine for a queue already running this unit.
         refreshProgressBar = true;
-        long num = currentHome.CalculateProductionCapacity(queue);
-        long num2 = queue.CalculateUnitCount(unit.Subtype);
-        num = AdjustCapacityForStaticCapacity(num);
+        long productionCapacity = currentHome.CalculateProductionCapacity(queue);
+        long unitCount = queue.CalculateUnitCount(unit.Subtype);
+        productionCapacity = AdjustCapacityForStaticCapacity(productionCapacity);
         // Guards the division so a zero capacity shows an empty slider instead of NaN.
-        trainingSlider.value = num > 0 ? (float)num2 / num : 0f;
-        trainingSliderLabel.text = TextUtils.DisplayShortenedValue(num2) + "/" + TextUtils.DisplayShortenedValue(num);
+        trainingSlider.value = productionCapacity > 0 ? (float)unitCount / productionCapacity : 0f;
+        trainingSliderLabel.text = TextUtils.DisplayShortenedValue(unitCount) + "/" + TextUtils.DisplayShortenedValue(productionCapacity);
         trainingTimeCounter.gameObject.SetActive(value: true);
         trainingTimeCounter.text = LanguageContext.GetScriptLanguageEntry(building) + "\n<b><color=#9AD5FE>" + BelsaNex.ClientUnity.Data.Utils.TimeUtils.GetTimeDurationTextLargeNumbers(queue.GetRemainingProductionTime()) + "</color></b> " + LanguageContext.GetScriptLanguageEntry(remainingLabel);
     }
@@ -503,11 +503,11 @@ public class TroopBuildingPanel : WindowPanel
             {
                 instantTrainButtonLabel.color = Color.white;
                 City currentHome = Player.GetCurrentHome();
-                long num = currentHome.CalculateProductionCapacity(queue);
-                num = AdjustCapacityForStaticCapacity(num);
+                long productionCapacity = currentHome.CalculateProductionCapacity(queue);
+                productionCapacity = AdjustCapacityForStaticCapacity(productionCapacity);
                 // The instant label uses the quantity currently chosen on the slider, so the
                 // slider value must be set before this call.
-                long instantUpgradeCost = GetProductionFromSlider(trainingSlider.value, num);
+                long instantUpgradeCost = GetProductionFromSlider(trainingSlider.value, productionCapacity);
                 StructureType structureType = EnumUtils.GetStructureType(structure.Subtype);
                 if (structureType == StructureType.Wall || structureType == StructureType.Factory)
                 {
@@ -571,9 +571,9 @@ public class TroopBuildingPanel : WindowPanel
     private long GetInstantUpgradeCost(long quantity)
     {
         List<Cost> productionCosts = unit.GetProductionCosts(false, quantity);
-        long num = UpgradeUtils.GetPremiumCurrencyCosts(productionCosts);
-        num += CostUtils.GetTimeCost(Unit.CalculateProductionTimeSeconds(unit.UnitType, unit.BuildCost, true, quantity, false), true);
-        return num;
+        long premiumCost = UpgradeUtils.GetPremiumCurrencyCosts(productionCosts);
+        premiumCost += CostUtils.GetTimeCost(Unit.CalculateProductionTimeSeconds(unit.UnitType, unit.BuildCost, true, quantity, false), true);
+        return premiumCost;
     }
 
     /// <summary>
@@ -630,52 +630,52 @@ public class TroopBuildingPanel : WindowPanel
     {
         // Capacity times the slider fraction, truncated toward zero. Example: capacity 250 at 0.5
         // gives 125; capacity 3 at 0.2 gives 0, which is raised to 1.
-        long num = (long)((float)productionCapacity * value);
+        long quantity = (long)(productionCapacity * value);
         // The result is never below 1, so a zero capacity still yields a quantity of 1; callers
         // that care about an empty facility check capacity themselves.
-        if (num <= 0)
+        if (quantity <= 0)
         {
-            num = 1L;
+            quantity = 1L;
         }
-        else if (num > productionCapacity)
+        else if (quantity > productionCapacity)
         {
-            num = productionCapacity;
+            quantity = productionCapacity;
         }
-        return num;
+        return quantity;
     }
 
     private void OnInstantTrainClick()
     {
         City currentHome = Player.GetCurrentHome();
-        long num = currentHome.CalculateProductionCapacity(queue);
-        num = AdjustCapacityForStaticCapacity(num);
-        long num2 = GetProductionFromSlider(trainingSlider.value, num);
-        ProduceUnitTask produceUnitTask = new ProduceUnitTask(structure, unit.Subtype, num2, instant: true);
+        long productionCapacity = currentHome.CalculateProductionCapacity(queue);
+        productionCapacity = AdjustCapacityForStaticCapacity(productionCapacity);
+        long quantity = GetProductionFromSlider(trainingSlider.value, productionCapacity);
+        ProduceUnitTask produceUnitTask = new ProduceUnitTask(structure, unit.Subtype, quantity, instant: true);
         if (produceUnitTask.Execute())
         {
-            string text = string.Empty;
-            string text2 = string.Empty;
+            string toastTitle = string.Empty;
+            string toastMessage = string.Empty;
             StructureType structureType = EnumUtils.GetStructureType(structure.Subtype);
             if (structureType == StructureType.Wall)
             {
-                text = LanguageContext.GetScriptLanguageEntry(defensesCompleteTitle);
-                text2 = string.Format(LanguageContext.GetScriptLanguageEntry(buildingCompleteInfo), CostUtils.LargeValueFormat(num2), LanguageContext.GetServerLanguageEntry(unit.Name));
+                toastTitle = LanguageContext.GetScriptLanguageEntry(defensesCompleteTitle);
+                toastMessage = string.Format(LanguageContext.GetScriptLanguageEntry(buildingCompleteInfo), CostUtils.LargeValueFormat(quantity), LanguageContext.GetServerLanguageEntry(unit.Name));
             }
             else if (structureType == StructureType.Factory)
             {
-                text = LanguageContext.GetScriptLanguageEntry(vehiclesCompleteTitle);
-                text2 = string.Format(LanguageContext.GetScriptLanguageEntry(buildingCompleteInfo), CostUtils.LargeValueFormat(num2), LanguageContext.GetServerLanguageEntry(unit.Name));
+                toastTitle = LanguageContext.GetScriptLanguageEntry(vehiclesCompleteTitle);
+                toastMessage = string.Format(LanguageContext.GetScriptLanguageEntry(buildingCompleteInfo), CostUtils.LargeValueFormat(quantity), LanguageContext.GetServerLanguageEntry(unit.Name));
             }
             else
             {
-                text = LanguageContext.GetScriptLanguageEntry(trainingCompleteTitle);
-                text2 = string.Format(LanguageContext.GetScriptLanguageEntry(trainingCompleteInfo), CostUtils.LargeValueFormat(num2), LanguageContext.GetServerLanguageEntry(unit.Name));
+                toastTitle = LanguageContext.GetScriptLanguageEntry(trainingCompleteTitle);
+                toastMessage = string.Format(LanguageContext.GetScriptLanguageEntry(trainingCompleteInfo), CostUtils.LargeValueFormat(quantity), LanguageContext.GetServerLanguageEntry(unit.Name));
             }
             // The success toast is suppressed while a tutorial runs, but the tutorial click event
             // still fires.
             if (!UIController.GetUIController().tutorialController.IsTutorialInProgress())
             {
-                GenericToastPanel.ShowToast(text, text2, ToastStyle.Success);
+                GenericToastPanel.ShowToast(toastTitle, toastMessage, ToastStyle.Success);
             }
             // Refreshes capacity, costs and button states after the instant batch has been added.
             OnSliderValueChange(trainingSlider.value);
@@ -686,9 +686,9 @@ public class TroopBuildingPanel : WindowPanel
     private void OnStandardTrainClick()
     {
         City currentHome = Player.GetCurrentHome();
-        long num = currentHome.CalculateProductionCapacity(queue);
-        num = AdjustCapacityForStaticCapacity(num);
-        long quantity = GetProductionFromSlider(trainingSlider.value, num);
+        long productionCapacity = currentHome.CalculateProductionCapacity(queue);
+        productionCapacity = AdjustCapacityForStaticCapacity(productionCapacity);
+        long quantity = GetProductionFromSlider(trainingSlider.value, productionCapacity);
         ProduceUnitTask produceUnitTask = new ProduceUnitTask(structure, unit.Subtype, quantity, instant: false);
         // The panel updates only after the task succeeds. It then closes with Back, so the
         // progress coroutine stops when the panel is disabled.
@@ -762,11 +762,11 @@ public class TroopBuildingPanel : WindowPanel
     private long GetTotalTimeToTrain()
     {
         City currentHome = Player.GetCurrentHome();
-        long num = currentHome.CalculateProductionCapacity(queue);
-        num = AdjustCapacityForStaticCapacity(num);
-        long num2 = GetProductionFromSlider(trainingSlider.value, num);
+        long productionCapacity = currentHome.CalculateProductionCapacity(queue);
+        productionCapacity = AdjustCapacityForStaticCapacity(productionCapacity);
+        long quantity = GetProductionFromSlider(trainingSlider.value, productionCapacity);
         // Unlike the instant price, this time ignores reductions and accounts for hospital queues.
-        return Unit.CalculateProductionTimeSeconds(unit.UnitType, unit.BuildCost, false, num2, queue.IsHospital());
+        return Unit.CalculateProductionTimeSeconds(unit.UnitType, unit.BuildCost, false, quantity, queue.IsHospital());
     }
 
     private void OnSliderValueChange(float value)
@@ -813,31 +813,31 @@ public class TroopBuildingPanel : WindowPanel
         {
             trainingTimeCounter.text = StringUtils.SafeFormat(LanguageContext.GetScriptLanguageEntry(trainingTime), BelsaNex.ClientUnity.Data.Utils.TimeUtils.GetTimeDurationText(totalTimeToTrain));
         }
-        bool flag = false;
+        bool hasUnaffordableCost = false;
         List<Cost> productionCosts = unit.GetProductionCosts(false, productionFromSlider);
         // Each existing panel is updated by its currency subtype. A currency missing from the cost
         // for this quantity shows 0 and never blocks training.
         for (int i = 0; i < costPanels.Count; i++)
         {
-            CurrencyRequirementPanel component = costPanels[i].GetComponent<CurrencyRequirementPanel>();
-            string currencySubtype = component.GetCurrencySubtype();
+            CurrencyRequirementPanel currencyPanel = costPanels[i].GetComponent<CurrencyRequirementPanel>();
+            string currencySubtype = currencyPanel.GetCurrencySubtype();
             Cost cost = productionCosts.GetCostTargetSubtype("currency", currencySubtype);
             if (cost == null)
             {
-                component.SetValue(0L);
+                currencyPanel.SetValue(0L);
             }
             else
             {
-                component.SetCost(cost);
+                currencyPanel.SetCost(cost);
             }
             // Any unaffordable currency disables only the standard button. The instant button is
             // judged by premium currency below.
             if (cost != null && !cost.CheckCostMet(currentPlayer))
             {
-                flag = true;
+                hasUnaffordableCost = true;
             }
         }
-        if (flag)
+        if (hasUnaffordableCost)
         {
             ButtonActivationToggle(active: false, instant: false);
         }
@@ -845,10 +845,10 @@ public class TroopBuildingPanel : WindowPanel
         {
             ButtonActivationToggle(active: true, instant: false);
         }
-        long num2 = currentPlayer.CurrencySet.Quantity(Currency.PremiumCurrency);
+        long premiumBalance = currentPlayer.CurrencySet.Quantity(Currency.PremiumCurrency);
         // Instant production is enabled only when the premium balance covers the full instant cost
         // for the chosen quantity.
-        if (num2 < instantUpgradeCost)
+        if (premiumBalance < instantUpgradeCost)
         {
             ButtonActivationToggle(active: false, instant: true);
         }
@@ -875,18 +875,18 @@ public class TroopBuildingPanel : WindowPanel
         // Free room is the level's fixed unit limit minus the units already counted for this
         // queue. Example: limit 40 with 35 housed leaves 5, so a dynamic capacity of 100 becomes
         // 5.
-        long num = structureLevel.StaticUnitCapacity - unitCountByQueue;
+        long freeCapacity = structureLevel.StaticUnitCapacity - unitCountByQueue;
         // Negative room means the city holds more than the level allows. Returning 0 locks
         // production through the zero-capacity path in OnSliderValueChange.
-        if (num < 0)
+        if (freeCapacity < 0)
         {
             LogUtils.LogError("MORE UNITS THAN ALLOWED INSIDE " + structure.Name);
             return 0L;
         }
         // The smaller of the dynamic capacity and the free room wins.
-        if (num < capacity)
+        if (freeCapacity < capacity)
         {
-            capacity = num;
+            capacity = freeCapacity;
         }
         return capacity;
     }
@@ -899,14 +899,14 @@ public class TroopBuildingPanel : WindowPanel
         City home = Player.GetCurrentPlayer().GetHome();
         long unitCountByUnit = home.GetUnitCountByUnit(unit.Subtype);
         long bunkerUnitCountByUnit = home.GetBunkerUnitCountByUnit(unit.Subtype);
-        long num = unitCountByUnit + bunkerUnitCountByUnit;
-        unitCountLabel.text = TextUtils.AddColorTags("<b><size=60>" + CostUtils.LargeValueFormat(num) + "</size></b> ", TextUtils.highlightedHex) + LanguageContext.GetScriptLanguageEntry(housedLabel);
+        long housedUnitCount = unitCountByUnit + bunkerUnitCountByUnit;
+        unitCountLabel.text = TextUtils.AddColorTags("<b><size=60>" + CostUtils.LargeValueFormat(housedUnitCount) + "</size></b> ", TextUtils.highlightedHex) + LanguageContext.GetScriptLanguageEntry(housedLabel);
     }
 
     private void SetupCostPanel()
     {
-        List<Cost> list = unit.costs;
-        if (list == null)
+        List<Cost> costs = unit.costs;
+        if (costs == null)
         {
             return;
         }
@@ -914,28 +914,28 @@ public class TroopBuildingPanel : WindowPanel
         // panel always holds at least one row.
         GameObject containerPanel = UnityUtils.Instantiate2D(currencyCostContainer, currencyRequirementPanel.gameObject);
         containerPanels.Add(containerPanel);
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < costs.Count; i++)
         {
-            Cost cost = list[i];
+            Cost cost = costs[i];
             // Only positive currency costs get a panel. Other cost kinds and zero amounts are
             // skipped.
             if (!cost.Subtype.Equals("currency") || cost.Quantity <= 0)
             {
                 continue;
             }
-            GameObject gameObject = UnityEngine.Object.Instantiate(currencyCostComponent);
-            gameObject.transform.SetParent(containerPanel.transform);
-            gameObject.transform.localScale = Vector3.one;
-            costPanels.Add(gameObject);
-            CurrencyRequirementPanel component = gameObject.GetComponent<CurrencyRequirementPanel>();
-            component.SetCost(cost);
+            GameObject costPanel = UnityEngine.Object.Instantiate(currencyCostComponent);
+            costPanel.transform.SetParent(containerPanel.transform);
+            costPanel.transform.localScale = Vector3.one;
+            costPanels.Add(costPanel);
+            CurrencyRequirementPanel currencyPanel = costPanel.GetComponent<CurrencyRequirementPanel>();
+            currencyPanel.SetCost(cost);
         }
         ArrangeCostPanels();
     }
 
     private void ArrangeCostPanels()
     {
-        float num = 0f;
+        float rowWidth = 0f;
         GameObject panel = null;
         // Wraps cost panels onto extra rows once their summed widths pass
         // currencyRequirementPanelWidth. After the first overflow, later panels are reparented to
@@ -950,13 +950,13 @@ public class TroopBuildingPanel : WindowPanel
             // reparenting above.
             float spacing = costPanel.transform.parent.GetComponent<HorizontalLayoutGroup>().spacing;
             float height = spacing + costPanel.GetComponent<RectTransform>().rect.width;
-            num += height;
+            rowWidth += height;
             // The panel that overflows starts a new row, and the running width restarts with that
             // panel alone.
-            if (num > (float)currencyRequirementPanelWidth)
+            if (rowWidth > currencyRequirementPanelWidth)
             {
                 panel = AddNewCostLine(costPanel);
-                num = height;
+                rowWidth = height;
             }
         }
     }
