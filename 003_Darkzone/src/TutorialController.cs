@@ -454,7 +454,7 @@ public class TutorialController : MonoBehaviour
                     // is sent both as the event value and as a parameter.
                     int daysLoggedIn = PlayerPrefs.GetInt(DailyRewardPanel.playerPrefDaysLoggedIn, 1);
                     parameters["days_logged_in"] = daysLoggedIn;
-                    Facebook.Unity.FB.LogAppEvent("30_logins", (float)daysLoggedIn, parameters);
+                    Facebook.Unity.FB.LogAppEvent("30_logins", daysLoggedIn, parameters);
                 }
             }
 
@@ -937,9 +937,9 @@ public class TutorialController : MonoBehaviour
     {
         MainHUDPanel mainHUDPanel = UIController.GetUIController().mainHudPanel;
         List<GameObject> gameObjects = mainHUDPanel.missionPanel.GetMainScrollElements();
-        foreach (GameObject gameObject in gameObjects)
+        foreach (GameObject missionRow in gameObjects)
         {
-            ComponentMissionExpanded componentMission = gameObject.GetComponent<ComponentMissionExpanded>();
+            ComponentMissionExpanded componentMission = missionRow.GetComponent<ComponentMissionExpanded>();
             if (componentMission != null)
             {
                 if (componentMission.GetObjective().Subtype.Equals(objective.Subtype) && componentMission.GetLevel() == objectiveLevel)
@@ -1031,15 +1031,15 @@ public class TutorialController : MonoBehaviour
             ExecuteEvents.Execute(UIController.GetUIController().baseConfirmPanel.confirmButton.gameObject, pointer, ExecuteEvents.pointerClickHandler);
         });
 
-        Sequence s = DOTween.Sequence();
+        Sequence sequence = DOTween.Sequence();
         // The indicator is placed only after the panel's open animation ends. Before that, the
         // confirm button is still moving and its world position would be wrong.
-        s.AppendInterval(MeltaTroPanelPresenter.PanelAnimationTime).OnComplete(delegate ()
+        sequence.AppendInterval(MeltaTroPanelPresenter.PanelAnimationTime).OnComplete(delegate ()
         {
             Vector3 panelUiLocation = UIController.GetUIController().baseConfirmPanel.confirmButton.gameObject.transform.position;
             ActivateButtonAndSetPositionAndTextNoAnchor(panelUiLocation, buildConfirmIndicator);
         });
-        s.Play();
+        sequence.Play();
     }
 
     public void DisplayTutorialUIElementRecommendedObjectiveIndicator(GameObject recommendedObjectiveIndicator)
@@ -1072,9 +1072,9 @@ public class TutorialController : MonoBehaviour
         SlotController slotController = SlotController.GetSlotController();
         SlotInstance slotInstance = slotController.Get(slotType, slotPosition);
 
-        Vector3 vector3 = slotInstance.gameObject.transform.position;
+        Vector3 slotWorldPosition = slotInstance.gameObject.transform.position;
         WorldUIController worldUIController = UIController.GetUIController().worldUIController;
-        worldUIController.ZoomToPosition(vector3);
+        worldUIController.ZoomToPosition(slotWorldPosition);
     }
 
     /// <summary>
