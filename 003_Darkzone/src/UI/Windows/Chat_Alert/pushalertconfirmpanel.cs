@@ -60,8 +60,8 @@ namespace UI.Windows.Chat_Alert
                 string scriptLanguageEntry = LanguageContext.GetScriptLanguageEntry("error_text", null);
                 // The notice always shows the generic unknown-error description; the request's own
                 // error only decides whether it appears.
-                string str = ErrorDescriptions.Instance.Get(BelsaNex.ClientFramework.Net.Common.Error.CLIENT_UNKNOW_ERROR);
-                NotificationBox.Show(scriptLanguageEntry, str, NotificationStyle.Error, NotificationBoxDisplayType.DefaultConfirm, new NotificationButtonStyle[]
+                string errorDescription = ErrorDescriptions.Instance.Get(BelsaNex.ClientFramework.Net.Common.Error.CLIENT_UNKNOW_ERROR);
+                NotificationBox.Show(scriptLanguageEntry, errorDescription, NotificationStyle.Error, NotificationBoxDisplayType.DefaultConfirm, new NotificationButtonStyle[]
                 {
                     NotificationButtonStyle.DefaultButtonOk
                 });
