@@ -68,11 +68,11 @@ namespace UI.Windows.Chat_Conversation {
             bool isPlayerSender = message.Sender == player.UniqueId;
             GameObject messageObject = UnityUtils.InstantiateFromPrefab(isPlayerSender ? playerMessagePrefab : otherMessagePrefab, contentTransform);
             spawnedMessages.Add(messageObject);
-            ComponentMessageMessage component = messageObject.GetComponent<ComponentMessageMessage>();
+            ComponentMessageMessage messageComponent = messageObject.GetComponent<ComponentMessageMessage>();
             if (isPlayerSender) {
-                component.Init(player.GetDisplayName(), new MessageWrapper(message), player.HeroIcon, player.GetDisplayVipLevel());
+                messageComponent.Init(player.GetDisplayName(), new MessageWrapper(message), player.HeroIcon, player.GetDisplayVipLevel());
             } else {
-                component.Init(conversation.TargetName, new MessageWrapper(message), conversation.TargetIcon, conversation.TargetVipLevel);
+                messageComponent.Init(conversation.TargetName, new MessageWrapper(message), conversation.TargetIcon, conversation.TargetVipLevel);
             }
         }
 
