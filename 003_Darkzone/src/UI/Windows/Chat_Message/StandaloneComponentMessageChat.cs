@@ -131,7 +131,7 @@ namespace UI.Windows.Chat_Message
 
                 // The local player's own realm messages may lack a tag, so the player's current
                 // alliance tag is used instead.
-                if (chat.Sender == (long)currentPlayer.UniqueId && currentPlayer.allianceUID.HasUniqueId())
+                if (chat.Sender == currentPlayer.UniqueId && currentPlayer.allianceUID.HasUniqueId())
                 {
                     return currentPlayer.NetworkAlliance.Tag;
                 }

@@ -79,7 +79,7 @@ namespace UI.Windows.Chat_Message
 
                 // For the local player's own messages without a tag, the current alliance tag
                 // fills in.
-                if (chat.Sender == (long)currentPlayer.UniqueId && currentPlayer.allianceUID.HasUniqueId())
+                if (chat.Sender == currentPlayer.UniqueId && currentPlayer.allianceUID.HasUniqueId())
                 {
                     return currentPlayer.NetworkAlliance.Tag;
                 }
