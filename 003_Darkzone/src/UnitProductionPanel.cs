@@ -286,7 +286,7 @@ public class UnitProductionPanel : WindowPanel {
             return;
 
         List<Unit> units = new List<Unit>();
-        UnitCache model = ((InstanceManager)GameManager.Instance.InstanceManager).UnitCache;
+        UnitCache model = GameManager.Instance.InstanceManager.UnitCache;
         // If a type has no cached units, an error is logged and the remaining types are still
         // added.
         foreach (UnitTypeMold unitType in unitTypes) {
@@ -306,7 +306,7 @@ public class UnitProductionPanel : WindowPanel {
     }
 
     private GameObject CreateUnitPanel(Unit unit) {
-        GameObject newObject = Instantiate(spawnableUnitPanel) as GameObject;
+        GameObject newObject = Instantiate(spawnableUnitPanel);
         UnitPanel panel = newObject.GetComponent<UnitPanel>();
         panel.Init(unit, unlearnTroopsInfoPanel);
         // Passing false keeps the prefab's local layout instead of preserving its world position
@@ -476,8 +476,7 @@ public class UnitProductionPanel : WindowPanel {
     private void ClearList() {
 
         for (int i = 0; i < listObjects.Count; i++) {
-            GameObject gameObject = listObjects[i];
-            Destroy(gameObject);
+            Destroy(listObjects[i]);
         }
         listObjects.Clear();
     }
