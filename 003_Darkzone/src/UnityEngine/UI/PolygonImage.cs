@@ -55,8 +55,8 @@ namespace UnityEngine.UI
 
 				// Maps a sprite vertex into 0..1 of the sprite bounds, e.g. x at the bounds center
 				// gives 0.5, which lerps to the rect's middle.
-				float percentX = (((Vector2)srite.vertices[i]).x - bCenter.x) * inverseBounds.x + 0.5f;
-				float percentY = (((Vector2)srite.vertices[i]).y - bCenter.y) * inverseBounds.y + 0.5f;
+				float percentX = (srite.vertices[i].x - bCenter.x) * inverseBounds.x + 0.5f;
+				float percentY = (srite.vertices[i].y - bCenter.y) * inverseBounds.y + 0.5f;
 				newVert.position = new Vector2(Mathf.Lerp(rectMin.x, rectMax.x, percentX), Mathf.Lerp(rectMin.y, rectMax.y, percentY));
 				newVert.color = img.color;
                 newVert.uv0 = srite.uv[i];
