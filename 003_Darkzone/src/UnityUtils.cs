@@ -42,10 +42,10 @@ public static class UnityUtils
 	{
 		T instance = Instantiate(prefab, parent);
 		instance.name = prefab.name;
-		GameObject gameObject = GetGameObject(instance);
-		if (gameObject != null)
+		GameObject instanceObject = GetGameObject(instance);
+		if (instanceObject != null)
 		{
-			gameObject.transform.localScale = Vector3.one;
+			instanceObject.transform.localScale = Vector3.one;
 		}
 		return instance;
 	}
@@ -60,9 +60,9 @@ public static class UnityUtils
 	/// </summary>
 	public static GameObject Instantiate2D(GameObject prefab, GameObject parent, Vector3 scale)
 	{
-		GameObject gameObject = InstantiateFromPrefab(prefab, parent);
-		Place2D(gameObject, scale);
-		return gameObject;
+		GameObject instance = InstantiateFromPrefab(prefab, parent);
+		Place2D(instance, scale);
+		return instance;
 	}
 
 	public static GameObject Instantiate2D(GameObject prefab, GameObject parent)
@@ -108,10 +108,10 @@ public static class UnityUtils
 		}
 		for (int i = 0; i < list.Count; i++)
 		{
-			GameObject gameObject = GetGameObject(list[i]);
-			if (gameObject != null)
+			GameObject entryObject = GetGameObject(list[i]);
+			if (entryObject != null)
 			{
-				Object.Destroy(gameObject);
+				Object.Destroy(entryObject);
 			}
 		}
 		list.Clear();
