@@ -128,7 +128,7 @@ public class UpgradeOutpost : WindowPanel
             stat1.labelText.text = LanguageContext.GetScriptLanguageEntry("neutronium_production_text");
             // Only the first generated resource is shown, scaled by 60; a quantity of 5 shows as
             // 300. The cast to long comes before the multiply so the product cannot overflow int.
-            stat1.labelValueBefore.text = TextUtils.DisplayShortenedValue((long)generateResources[0].Quantity * 60);
+            stat1.labelValueBefore.text = TextUtils.DisplayShortenedValue(generateResources[0].Quantity * 60);
             //NTO capacity
             stat2.labelText.text = LanguageContext.GetScriptLanguageEntry("neutronium_capacity_text");
             stat2.labelValueBefore.text = TextUtils.DisplayShortenedValue(generateLimits[0].Quantity);
@@ -138,7 +138,7 @@ public class UpgradeOutpost : WindowPanel
             {
                 generateResources = nextLevel.GeneratedResources;
                 generateLimits = nextLevel.GenerateLimits;
-                stat1.labelValueAfter.text = TextUtils.DisplayShortenedValue((long)generateResources[0].Quantity * 60);
+                stat1.labelValueAfter.text = TextUtils.DisplayShortenedValue(generateResources[0].Quantity * 60);
                 stat2.labelValueAfter.text = TextUtils.DisplayShortenedValue(generateLimits[0].Quantity);
             }
         }
@@ -169,7 +169,7 @@ public class UpgradeOutpost : WindowPanel
     /*Creates an input panel to display key metric values on the current upgrade level.*/
     private HangarDropshipStatPanel CreateStatPanel()
     {
-        GameObject statObject = (GameObject)Instantiate(statPrefab);
+        GameObject statObject = Instantiate(statPrefab);
         spawnedObjects.Add(statObject);
         HangarDropshipStatPanel requirementDisplay = statObject.GetComponent<HangarDropshipStatPanel>();
         // Reparenting keeps world scale by default, so local scale is reset to one afterwards to
