@@ -84,7 +84,7 @@ public class VipBuyPointsPanel : WindowPanel {
 
             // Accumulated points are divided by the level span. With 500 points and a span of
             // 2000, progress is 0.25 and 1500 points remain.
-            float progress = (float)playerAccumulatedPoints / (float)pointsRequiredToNextLevel;
+            float progress = (float)playerAccumulatedPoints / pointsRequiredToNextLevel;
             pointsProgressBar.value = progress;
 
             nextLevelPoints.text = CostUtils.LargeValueFormat(pointsRequiredToNextLevel - playerAccumulatedPoints);
@@ -116,7 +116,7 @@ public class VipBuyPointsPanel : WindowPanel {
 	private void InitList() {
 		shopItems = new List<ScrollElementShopExpanded>();
 
-		MeltaTro.Data.Shop shop = ((InstanceManager)GameManager.Instance.InstanceManager).Shop;
+		MeltaTro.Data.Shop shop = GameManager.Instance.InstanceManager.Shop;
 
 		List<Item> items = shop.GetItems(ShopCategoryType.VipPoints);
 		for (int i = 0; i < items.Count; i++) {
