@@ -17,25 +17,25 @@ public class VipLevelupProgressNotificationComponent : NotificationComponent<Vip
     public override GameObject GetNotificationUI(VipLevelupProgressNotification notificationData, Transform transform){
 
         var notificationUI = UnityUtils.InstantiateFromPrefab(UIController.GetUIController().mainHudPanel.notificationsPanel.vipLevelupNotificationPrefab, transform );        
-        var component = notificationUI.GetComponent<ComponentPanelVIPLevelupNotification>();
+        var vipNotificationPanel = notificationUI.GetComponent<ComponentPanelVIPLevelupNotification>();
 
         var title = LanguageContext.GetScriptLanguageEntry(vipLevelupTitle);        
         string info = string.Format(LanguageContext.GetScriptLanguageEntry(vipLevelupInfo), notificationData.level);
 
-        component.title.text = title;
-        component.info.text = info;
+        vipNotificationPanel.title.text = title;
+        vipNotificationPanel.info.text = info;
         // The "time_ago" entry is formatted with the elapsed time since the notification was sent.
-        component.timeLabel.text = string.Format(LanguageContext.GetScriptLanguageEntry("time_ago"), TimeUtils.GetTimeSince(notificationData.notification.SentTime));
-        component.vipLevel.text = notificationData.level.ToString();
+        vipNotificationPanel.timeLabel.text = string.Format(LanguageContext.GetScriptLanguageEntry("time_ago"), TimeUtils.GetTimeSince(notificationData.notification.SentTime));
+        vipNotificationPanel.vipLevel.text = notificationData.level.ToString();
 
         // Unread entries get bold text, a highlighted time label and the new indicator; read
         // entries keep the prefab's defaults.
         if( !notificationData.notification.Read ){
-            component.title.fontStyle = FontStyle.Bold;
-            component.info.fontStyle = FontStyle.Bold;
-            component.timeLabel.fontStyle = FontStyle.Bold;
-            component.timeLabel.color = TextUtils.highlightedColor;
-            component.newIndicator.gameObject.SetActive(true);
+            vipNotificationPanel.title.fontStyle = FontStyle.Bold;
+            vipNotificationPanel.info.fontStyle = FontStyle.Bold;
+            vipNotificationPanel.timeLabel.fontStyle = FontStyle.Bold;
+            vipNotificationPanel.timeLabel.color = TextUtils.highlightedColor;
+            vipNotificationPanel.newIndicator.gameObject.SetActive(true);
         }
 
         return notificationUI;
