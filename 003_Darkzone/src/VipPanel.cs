@@ -224,7 +224,7 @@ public class VipPanel : WindowPanel
         if ((scrollRect != null) && (currentLevel > 1))
         {
             int maxLevel = player.GetVipLevels().Count;
-            float scrollPos = ((float)(currentLevel - 1)) / ((float)(maxLevel - 1));
+            float scrollPos = ((float)(currentLevel - 1)) / (maxLevel - 1);
             scrollRect.normalizedPosition = new Vector2 { y = 1 - scrollPos }; // scroll rect's direction is top to bottom
         }
         else {
@@ -300,7 +300,7 @@ public class VipPanel : WindowPanel
         //calculate the range of points to go from this level to the next level
         long pointDiff = maxPoints - minPoints;
         //get the ratio of the current points to the max points
-        float ratioBetweenPoints = (float)currentVipPoints / (float)pointDiff;
+        float ratioBetweenPoints = (float)currentVipPoints / pointDiff;
 
         //based on where were at theoretically, the amount of the distance to suble
         float totalAmount = ((player.GetDisplayVipLevel() - 1) * 0.05f) + (ratioBetweenPoints * 0.05f) + (0.05f / 2f);
@@ -321,9 +321,9 @@ public class VipPanel : WindowPanel
 
     private void UpdateButtons(bool vipActive)
     {
-        Text text = addVipTime.gameObject.GetComponentInChildren<Text>();
-        if (text != null) {
-            text.text = vipActive ? LanguageContext.GetScriptLanguageEntry(addTimeString) : LanguageContext.GetScriptLanguageEntry(activateVipString);
+        Text buttonLabel = addVipTime.gameObject.GetComponentInChildren<Text>();
+        if (buttonLabel != null) {
+            buttonLabel.text = vipActive ? LanguageContext.GetScriptLanguageEntry(addTimeString) : LanguageContext.GetScriptLanguageEntry(activateVipString);
         }
     }
 
