@@ -124,7 +124,7 @@ public class WarningLightController : MonoBehaviour
             {
                 // MaxHealth of 0 counts as 0% health, which turns on the damaged lights. Example:
                 // 30/200 = 0.15, below a critical percent of 20 (0.2).
-                float homeHealthPercent = home.MaxHealth != 0 ? (float)home.Health / (float)home.MaxHealth : 0f;
+                float homeHealthPercent = home.MaxHealth != 0 ? (float)home.Health / home.MaxHealth : 0f;
                 if (homeHealthPercent < (City.CityCriticalHealthPercent * 0.01f))
                 {
                     if (state == WarningState.Danger) returnState = WarningState.Damaged;
