@@ -67,7 +67,7 @@ public class WonderPlayerTitlesPanel : MonoBehaviour
         MoldManager moldManager = MoldManager.Get ();
         // The cast assumes GetMolds returns a List; removals below change that list in place, so
         // it is treated as a working copy for this call.
-        List<TitleMold> titleMolds = (List<TitleMold>) moldManager.GetMolds<TitleMold> ();
+        List<TitleMold> titleMolds = moldManager.GetMolds<TitleMold> ();
 
         // The realm leader title is shown in the parent panel, so it never gets an unassigned row.
         int index = titleMolds.FindIndex ((t) =>
