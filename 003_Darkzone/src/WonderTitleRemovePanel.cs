@@ -51,8 +51,8 @@ public class WonderTitleRemovePanel : MonoBehaviour
 			// The tag part is empty for a player with no alliance, so the {1} slot collapses to
 			// nothing.
 			string allianceTag = (player.HasAlliance()) ? " <b><color=" + allianceColor + ">(" + player.AllianceTag + ")</color></b>" : string.Empty;
-			string text = LanguageContext.GetScriptLanguageEntry(WonderTitleRemovePanel.infoString, null);
-			this.infoLabel.text = string.Format(text, playerName, allianceTag);
+			string infoFormat = LanguageContext.GetScriptLanguageEntry(WonderTitleRemovePanel.infoString, null);
+			this.infoLabel.text = string.Format(infoFormat, playerName, allianceTag);
 		}
 
 		// Each Init starts unchecked with the remove button disabled, so a previous confirmation
