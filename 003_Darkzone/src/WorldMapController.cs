@@ -488,10 +488,10 @@ public class WorldMapController : MonoBehaviour
 
     public SiloController GetSiloLocation(int x, int y)
     {
-        AbstractLocationCanvas obj = ((AbstractLocationCanvas) missileSilos.GetObjectAt(x, y));
-        if (obj != null)
+        AbstractLocationCanvas locationCanvas = ((AbstractLocationCanvas) missileSilos.GetObjectAt(x, y));
+        if (locationCanvas != null)
         {
-            SiloController silo = (obj as SiloController);
+            SiloController silo = (locationCanvas as SiloController);
             if (silo != null)
             {
                 return silo;
@@ -517,10 +517,10 @@ public class WorldMapController : MonoBehaviour
             return null;
         }
         
-        AbstractLocationCanvas obj = ((AbstractLocationCanvas) pool.GetObjectAt(location.X, location.Y));
-        if (obj != null)
+        AbstractLocationCanvas locationCanvas = ((AbstractLocationCanvas) pool.GetObjectAt(location.X, location.Y));
+        if (locationCanvas != null)
         {
-            SiloController silo = (obj as SiloController);
+            SiloController silo = (locationCanvas as SiloController);
             if (silo != null)
             {
                 return silo;
@@ -1298,8 +1298,8 @@ public class WorldMapController : MonoBehaviour
         // the camera tile. Example: corners 30 tiles apart in x and 40 in y give dist 50, so
         // bounds run from camera tile minus 50 to camera tile plus 50 on both axes, which covers a
         // tilted view generously.
-        int dist = (int)Math.Ceiling(Math.Sqrt((float)(topLeft.x - bottomRight.x) * (float)(topLeft.x - bottomRight.x) +
-                                               (float)(topLeft.y - bottomRight.y) * (float)(topLeft.y - bottomRight.y)));
+        int dist = (int)Math.Ceiling(Math.Sqrt((float)(topLeft.x - bottomRight.x) * (topLeft.x - bottomRight.x) +
+                                               (float)(topLeft.y - bottomRight.y) * (topLeft.y - bottomRight.y)));
         RealmVectorStruct tile = GetCameraTile();
         // These bounds are not clamped to the realm, so they can go negative near an edge;
         // IsWithinCameraTileBounds and DeactivateOutOfBounds both read them as they are.
