@@ -93,7 +93,7 @@ public class WorldMapMarch {
     {
         // Spawn the batte prefab at the selected location
         TileSelectionResources resources = ResourceManager.GetTileInfoPanelResources();
-        battle = GameObject.Instantiate(resources.marchBattlePrefab) as MarchBattle;
+        battle = GameObject.Instantiate(resources.marchBattlePrefab);
 
         // Places the battle at a fixed explosion height, whatever y the caller passed.
         position.y = WorldMapController.ExplosionHeight;
