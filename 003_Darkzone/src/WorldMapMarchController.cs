@@ -462,7 +462,7 @@ public class WorldMapMarchController
   {
     long stageTime = march.GetStageTime(stage);
     long timeElapsed = stageTime - march.GetStageTimeRemaining();
-    float alpha = (float)timeElapsed / (float)stageTime; // 0-1
+    float alpha = (float)timeElapsed / stageTime; // 0-1
     return Vector2.Lerp(a, b, alpha);
   }
 
