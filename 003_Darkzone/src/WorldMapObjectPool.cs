@@ -169,17 +169,17 @@ public class WorldMapObjectPool
       return furthestPoolable;
     }
 
-    GameObject gameObject;
+    GameObject spawnedObject;
     if (parent != null)
     {
-        gameObject = MonoBehaviour.Instantiate(prefab.GetGameObject(), parent.transform);
+        spawnedObject = MonoBehaviour.Instantiate(prefab.GetGameObject(), parent.transform);
     }
     else
     {
-        gameObject = MonoBehaviour.Instantiate(prefab.GetGameObject());
+        spawnedObject = MonoBehaviour.Instantiate(prefab.GetGameObject());
     }
 
-    IWorldMapPoolable poolableObject = gameObject.GetComponent<IWorldMapPoolable>();
+    IWorldMapPoolable poolableObject = spawnedObject.GetComponent<IWorldMapPoolable>();
     if (poolableObject == null)
     {
       LogUtils.LogError("Pool object must implement IWorldMapPoolable");
@@ -245,17 +245,17 @@ public class WorldMapObjectPool
 
   public void SpawnInactiveObject()
   {
-    GameObject gameObject;
+    GameObject spawnedObject;
     if (parent != null)
     {
-      gameObject = MonoBehaviour.Instantiate(prefab.GetGameObject(), parent.transform);
+      spawnedObject = MonoBehaviour.Instantiate(prefab.GetGameObject(), parent.transform);
     }
     else
     {
-        gameObject = MonoBehaviour.Instantiate(prefab.GetGameObject());
+        spawnedObject = MonoBehaviour.Instantiate(prefab.GetGameObject());
     }
 
-    IWorldMapPoolable poolableObject = gameObject.GetComponent<IWorldMapPoolable>();
+    IWorldMapPoolable poolableObject = spawnedObject.GetComponent<IWorldMapPoolable>();
     if (poolableObject == null)
     {
       LogUtils.LogError("Pool object must implement IWorldMapPoolable");
