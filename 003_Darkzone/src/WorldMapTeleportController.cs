@@ -37,10 +37,10 @@ public class WorldMapTeleportController
         Player player = Player.GetCurrentPlayer();
         bool ally = player.IsFriendlyWith(city.Owner);
 
-        TeleportScript gameObject = ally ? UnityEngine.Object.Instantiate(resource.teleportOutPrefabFriendly) : UnityEngine.Object.Instantiate(resource.teleportOutPrefabEnemy);
-        gameObject.gameObject.transform.position = position;
+        TeleportScript teleportEffect = ally ? UnityEngine.Object.Instantiate(resource.teleportOutPrefabFriendly) : UnityEngine.Object.Instantiate(resource.teleportOutPrefabEnemy);
+        teleportEffect.gameObject.transform.position = position;
 
-        TeleportOut teleportOut = new TeleportOut(city, gameObject);
+        TeleportOut teleportOut = new TeleportOut(city, teleportEffect);
         return teleportOut;
     }
 
@@ -59,10 +59,10 @@ public class WorldMapTeleportController
         Player player = Player.GetCurrentPlayer();
         bool ally = player.IsFriendlyWith(city.Owner);
 
-        TeleportScript gameObject = ally ? UnityEngine.Object.Instantiate(resource.teleportInPrefabFriendly) : UnityEngine.Object.Instantiate(resource.teleportInPrefabEnemy);
-        gameObject.gameObject.transform.position = position;
+        TeleportScript teleportEffect = ally ? UnityEngine.Object.Instantiate(resource.teleportInPrefabFriendly) : UnityEngine.Object.Instantiate(resource.teleportInPrefabEnemy);
+        teleportEffect.gameObject.transform.position = position;
 
-        TeleportIn teleportIn = new TeleportIn(city, gameObject);
+        TeleportIn teleportIn = new TeleportIn(city, teleportEffect);
         return teleportIn;
     }
 }
