@@ -66,8 +66,8 @@ public static class WorldMapUtils
         // be free.
         int endX = x + 1;
         int endY = y + 1;
-        int mapWidth = (int)worldMap.width;
-        int mapHeight = (int)worldMap.height;
+        int mapWidth = worldMap.width;
+        int mapHeight = worldMap.height;
 
         // Cells outside the map are skipped rather than failing, so edge tiles are judged only on
         // their in-bounds neighbours.
