@@ -192,7 +192,7 @@ public class WorldSelectionPanel : MonoBehaviour {
 		}
 	    RealmGridData data = GetCurrentGrid();
 		if (data != null) {
-            WorldMap worldMap = ((InstanceManager)GameManager.Instance.InstanceManager).WorldMapCache.WorldMap;
+            WorldMap worldMap = GameManager.Instance.InstanceManager.WorldMapCache.WorldMap;
 			if (IsViewingOtherRealm()) {
 				GetCrossRealmButtons(data);
 			} else if (HudStateManager.GetHudState() == HudState.NuclearWorldView) {
@@ -985,7 +985,7 @@ public class WorldSelectionPanel : MonoBehaviour {
 	    if (player == null) {
 		    return;
 	    }
-        WorldMap worldMap = ((InstanceManager)GameManager.Instance.InstanceManager).WorldMapCache.WorldMap;
+        WorldMap worldMap = GameManager.Instance.InstanceManager.WorldMapCache.WorldMap;
         if (worldMap != null && worldMap.IsBlocked(position.x, position.y)) {
 			GetAvailableButtonsBlocked(data);
 		} else {
