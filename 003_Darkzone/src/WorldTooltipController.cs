@@ -25,18 +25,18 @@ public class WorldTooltipController
     /// </summary>
     public void OnSelectionChanged(WorldMapSelection selection)
     {
-        RealmVector vector = selection.GetSelection();
+        RealmVector selectedPosition = selection.GetSelection();
         March selectedMarch = selection.GetSelectedMarch();
 
-        if (vector == null)
+        if (selectedPosition == null)
         {
             RemoveTileInfoPanel();
             return;
         }
 
-        if (vector != null)
+        if (selectedPosition != null)
         {
-            RealmGridData data = GetGridData(vector);
+            RealmGridData data = GetGridData(selectedPosition);
             if (data == null)
             {
                 RemoveTileInfoPanel();
@@ -45,90 +45,90 @@ public class WorldTooltipController
 
             // A selected march takes priority over whatever the tile holds, so its popup replaces
             // any tile popup.
-            TileInfoPanelType type = GetPanelType(data, vector, selection.GetSelectedMarch());
+            TileInfoPanelType type = GetPanelType(data, selectedPosition, selection.GetSelectedMarch());
 
             // The panel has to exist before it is positioned and filled; the casts below assume
             // the spawned panel matches the chosen type.
             SpawnTileInfoPanel(type, selectedMarch);
             if (type == TileInfoPanelType.March)
             {
-                PositionMarchInfoPanel(vector);
+                PositionMarchInfoPanel(selectedPosition);
             }
             else
             {
-                PositionTileInfoPanel(vector);
+                PositionTileInfoPanel(selectedPosition);
             }
 
             switch (type)
             {
                 case TileInfoPanelType.City:
                     {
-                        RealmCity city = data.GetRealmCityAt(vector.x, vector.y);
+                        RealmCity city = data.GetRealmCityAt(selectedPosition.x, selectedPosition.y);
                         // The cast throws if the panel was not respawned for this type, so
                         // SpawnTileInfoPanel must keep the panel in step with the type.
                         TileInfoPanelCity p = (TileInfoPanelCity) tileInfoPanel;
-                        p.SetCity(city, vector.x, vector.y);
+                        p.SetCity(city, selectedPosition.x, selectedPosition.y);
                         break;
                     }
 
                 case TileInfoPanelType.CityTitle:
                     {
-                        RealmCity city = data.GetRealmCityAt(vector.x, vector.y);
+                        RealmCity city = data.GetRealmCityAt(selectedPosition.x, selectedPosition.y);
                         TileInfoPanelCityTitle p = (TileInfoPanelCityTitle) tileInfoPanel;
-                        p.SetCity(city, vector.x, vector.y);
+                        p.SetCity(city, selectedPosition.x, selectedPosition.y);
                         break;
                     }
 
                 case TileInfoPanelType.Outpost:
                     {
-                        RealmCity city = data.GetRealmCityAt(vector.x, vector.y);
+                        RealmCity city = data.GetRealmCityAt(selectedPosition.x, selectedPosition.y);
                         TileInfoPanelOutpost p = (TileInfoPanelOutpost) tileInfoPanel;
-                        p.SetCity(city, vector.x, vector.y);
+                        p.SetCity(city, selectedPosition.x, selectedPosition.y);
                         break;
                     }
 
                 case TileInfoPanelType.Resource:
                     {
-                        Location location = data.GetLocationAt(vector.x, vector.y);
+                        Location location = data.GetLocationAt(selectedPosition.x, selectedPosition.y);
                         TileInfoPanelResource p = (TileInfoPanelResource) tileInfoPanel;
-                        p.SetLocation(location, vector.x, vector.y);
+                        p.SetLocation(location, selectedPosition.x, selectedPosition.y);
                         break;
                     }
 
                 case TileInfoPanelType.Alien:
                     {
-                        Location location = data.GetLocationAt(vector.x, vector.y);
+                        Location location = data.GetLocationAt(selectedPosition.x, selectedPosition.y);
                         TileInfoPanelAlien p = (TileInfoPanelAlien) tileInfoPanel;
-                        p.SetAlienLocation(location, vector.x, vector.y);
+                        p.SetAlienLocation(location, selectedPosition.x, selectedPosition.y);
                         break;
                     }
 
                 case TileInfoPanelType.BlackOps:
                     {
-                        Location location = data.GetLocationAt(vector.x, vector.y);
+                        Location location = data.GetLocationAt(selectedPosition.x, selectedPosition.y);
                         TileInfoBlackOps p = (TileInfoBlackOps)tileInfoPanel;
-                        p.SetAlienLocation(location, vector.x, vector.y);
+                        p.SetAlienLocation(location, selectedPosition.x, selectedPosition.y);
                         break;
                     }
                 case TileInfoPanelType.CrashedDropship:
                     {
-                        Location location = data.GetLocationAt(vector.x, vector.y);
+                        Location location = data.GetLocationAt(selectedPosition.x, selectedPosition.y);
                         TileInfoCrashedDropship p = (TileInfoCrashedDropship)tileInfoPanel;
-                        p.SetAlienLocation(location, vector.x, vector.y);
+                        p.SetAlienLocation(location, selectedPosition.x, selectedPosition.y);
                         break;
                     }
                 case TileInfoPanelType.CovertTestingStation:
                     {
-                        Location location = data.GetLocationAt(vector.x, vector.y);
+                        Location location = data.GetLocationAt(selectedPosition.x, selectedPosition.y);
                         TileInfoResearchStation p = (TileInfoResearchStation)tileInfoPanel;
-                        p.SetAlienLocation(location, vector.x, vector.y);
+                        p.SetAlienLocation(location, selectedPosition.x, selectedPosition.y);
                         break;
                     }
                 case TileInfoPanelType.Invader:
                     {
-                        Location location = data.GetLocationAt(vector.x, vector.y);
+                        Location location = data.GetLocationAt(selectedPosition.x, selectedPosition.y);
                         TileInfoPanelInvader p = (TileInfoPanelInvader) tileInfoPanel;
-                        p.SetAlienLocation(location, vector.x, vector.y);
+                        p.SetAlienLocation(location, selectedPosition.x, selectedPosition.y);
                         break;
                     }
 
@@ -141,7 +141,7 @@ public class WorldTooltipController
                 case TileInfoPanelType.Wonder:
                     {
                         TileInfoPanelWonder p = (TileInfoPanelWonder)tileInfoPanel;
-                        p.SetWonderXY(vector.x, vector.y);
+                        p.SetWonderXY(selectedPosition.x, selectedPosition.y);
                         break;
                     }
                 case TileInfoPanelType.Silo:
@@ -149,41 +149,41 @@ public class WorldTooltipController
                         TileInfoPanelSilo p = (TileInfoPanelSilo)tileInfoPanel;
 						// The silo may cover several tiles, so its location is looked up from the
 						// surrounding area rather than taken from this exact tile.
-						Location location = GetSiloLocation(vector.x, vector.y);
+						Location location = GetSiloLocation(selectedPosition.x, selectedPosition.y);
                         WorldMapSilo silo = WorldMapSecurableController.Get(GameScene.Get().worldMapController.GetCurrentRealmId()).GetSilo(location);
-                        p.SetSilo(silo, vector.x, vector.y);
+                        p.SetSilo(silo, selectedPosition.x, selectedPosition.y);
                         break;
                     }
                 default:
                     {
                         // This is reached for the Basic type and any other type without its own
                         // case, and tries a named location first, then the territory state.
-                        Location location = data?.GetLocationAt(vector.x, vector.y);
+                        Location location = data?.GetLocationAt(selectedPosition.x, selectedPosition.y);
                         if (location != null)
                         {
-                            ((TileInfoPanel) tileInfoPanel).Set(LanguageContext.GetServerLanguageEntry(location.GetName()), vector.x, vector.y);
+                            ((TileInfoPanel) tileInfoPanel).Set(LanguageContext.GetServerLanguageEntry(location.GetName()), selectedPosition.x, selectedPosition.y);
                         }
                         else
                         {
                             // Territory tiles are checked in order: no tile or no alliance shows
                             // empty, locked comes before alliance control.
-                            TerritoryTile tile = data.GetTerritoryAt(vector.x, vector.y);
+                            TerritoryTile tile = data.GetTerritoryAt(selectedPosition.x, selectedPosition.y);
 
                             if (tile == null)
                             {
-                                ((TileInfoPanel) tileInfoPanel).SetEmpty(vector.x, vector.y);
+                                ((TileInfoPanel) tileInfoPanel).SetEmpty(selectedPosition.x, selectedPosition.y);
                             }
                             else if (tile.IsLocked())
                             {
-                                ((TileInfoPanel) tileInfoPanel).SetLocked(vector.x, vector.y);
+                                ((TileInfoPanel) tileInfoPanel).SetLocked(selectedPosition.x, selectedPosition.y);
                             }
                             else if (tile.HasAlliance())
                             {
-                                ((TileInfoPanel) tileInfoPanel).SetControl(tile.GetAllianceUid(), data.GetAllianceTag(tile.GetAllianceUid()), vector.x, vector.y);
+                                ((TileInfoPanel) tileInfoPanel).SetControl(tile.GetAllianceUid(), data.GetAllianceTag(tile.GetAllianceUid()), selectedPosition.x, selectedPosition.y);
                             }
                             else
                             {
-                                ((TileInfoPanel) tileInfoPanel).SetEmpty(vector.x, vector.y);
+                                ((TileInfoPanel) tileInfoPanel).SetEmpty(selectedPosition.x, selectedPosition.y);
                             }
                         }
 
