@@ -795,7 +795,7 @@ public class WorldUIController : MonoBehaviour {
             var city = Player.GetCurrentHome ();
             // Health as a percentage: 300 of 1200 gives 25. This relies on MaxHealth being
             // non-zero, otherwise the float division yields NaN or infinity.
-            float healthPercent = ((float)city.Health) / ((float)city.MaxHealth) * 100;
+            float healthPercent = ((float)city.Health) / city.MaxHealth * 100;
 
             if (healthPercent < City.CityCriticalHealthPercent) {
                 if (structure.IsUpgrading ()) {
