@@ -125,7 +125,7 @@ public class ExtendedInfoShardReactorPanel : WindowPanel
             if (band > 1) {
                 // This divides by the band count, not count minus one; for example, band 5 gives
                 // 0.5, so y = 0.5. Bands 0 and 1 go to the top.
-                float normalizedPosition = (float)band / (float)numberOfBands;
+                float normalizedPosition = (float)band / numberOfBands;
                 scrollRect.normalizedPosition = new Vector2 {
                     y = 1.0f - normalizedPosition
                 };
