@@ -228,7 +228,7 @@ namespace LibJsonSchema.Constraints
             if (other == null) { return false; }
             if (this == other) { return true; }
 
-            JsonConstraint cons = other as JsonConstraint;
+            JsonConstraint cons = other;
             if (cons == null || !cons.GetType ().Equals (GetType ())) 
             {
                 return false;
