@@ -45,12 +45,12 @@ namespace LibJsonSchema
                 string docName = keyValue.GetKey();
                 // Top-level entries that are plain values rather than objects are not documents
                 // and are skipped.
-                JsonObjectCache obj = keyValue.GetValue() as JsonObjectCache;
-                if (obj != null)
+                JsonObjectCache documentObject = keyValue.GetValue() as JsonObjectCache;
+                if (documentObject != null)
                 {
                     JsonDocument document = new JsonDocument(docName);
                     documents.Add(document);
-                    ParseDocument(document, obj);
+                    ParseDocument(document, documentObject);
                 }
             }
         }
