@@ -1348,7 +1348,7 @@ public static class TextUtils
         else if (value < 10000000000000)
         {
             string trillions = LanguageContext.GetScriptLanguageEntry(TextUtils.trillionsShort);
-            // The offsets from here on are past the int range, so they are cast to long. The
+            // The offsets from here on are past the int range, so they are long literals. The
             // product with toggle is then computed as long rather than int.
             return string.Format("{0:#,,,,.##}" + trillions, (value - 5000000000 * toggle));
         }

@@ -127,7 +127,7 @@ public class UpgradeOutpost : WindowPanel
             List<Currency> generateLimits = currentLevel.GenerateLimits;
             stat1.labelText.text = LanguageContext.GetScriptLanguageEntry("neutronium_production_text");
             // Only the first generated resource is shown, scaled by 60; a quantity of 5 shows as
-            // 300. The cast to long comes before the multiply so the product cannot overflow int.
+            // 300. Quantity is a long, so the product cannot overflow int.
             stat1.labelValueBefore.text = TextUtils.DisplayShortenedValue(generateResources[0].Quantity * 60);
             //NTO capacity
             stat2.labelText.text = LanguageContext.GetScriptLanguageEntry("neutronium_capacity_text");

@@ -65,7 +65,7 @@ public class WonderPlayerTitlesPanel : MonoBehaviour
         UnityUtils.ClearGameObjectList (scrollElements);
 
         MoldManager moldManager = MoldManager.Get ();
-        // The cast assumes GetMolds returns a List; removals below change that list in place, so
+        // GetMolds returns a List; removals below change that list in place, so
         // it is treated as a working copy for this call.
         List<TitleMold> titleMolds = moldManager.GetMolds<TitleMold> ();
 
