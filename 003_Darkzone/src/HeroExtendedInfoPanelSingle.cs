@@ -44,7 +44,7 @@ public class HeroExtendedInfoPanelSingle : WindowPanel
 		scrollElements = new List<GameObject>();
 		string skillNameFromMold = LanguageContextHelper.GetSkillNameFromMold(heroSkillType);
 		headerPanelLabel.text = LanguageContext.GetScriptLanguageEntry("extended_info_text") + skillNameFromMold;
-		string text = skillDescription.text = "<color=#C3CEE6>[" + skillNameFromMold + "]</color> " + GameScene.GetHeroDescription(heroSkillType);
+		skillDescription.text = "<color=#C3CEE6>[" + skillNameFromMold + "]</color> " + GameScene.GetHeroDescription(heroSkillType);
 		string heroSkillSubtype = EnumUtils.GetHeroSkillSubtype(heroSkillType);
 		Hero currentHero = Player.GetCurrentHero();
 		heroSkill = currentHero.GetSkills().Get(heroSkillSubtype);
@@ -67,36 +67,36 @@ public class HeroExtendedInfoPanelSingle : WindowPanel
 			List<Stat> stats = heroSkillLevel.GetStats();
 			if (stats != null)
 			{
-				GameObject gameObject = UnityUtils.InstantiateFromPrefab(scrollElement, scrollView);
-				ScrollElement component = gameObject.GetComponent<ScrollElement>();
-				scrollElements.Add(gameObject);
+				GameObject rowObject = UnityUtils.InstantiateFromPrefab(scrollElement, scrollView);
+				ScrollElement rowElement = rowObject.GetComponent<ScrollElement>();
+				scrollElements.Add(rowObject);
 				if (i % 2 == 0)
 				{
-					gameObject.GetComponent<Image>().color = TextUtils.evenColor;
+					rowObject.GetComponent<Image>().color = TextUtils.evenColor;
 				}
 				else
 				{
-					gameObject.GetComponent<Image>().color = TextUtils.oddColor;
+					rowObject.GetComponent<Image>().color = TextUtils.oddColor;
 				}
-				component.levelField.text = i.ToString();
+				rowElement.levelField.text = i.ToString();
 				// Uses only stats[0]: a positive value is shown as a number, otherwise a positive
 				// modifier as a signed percentage, otherwise "-". An empty stats list would throw
 				// here.
 				if (stats[0].Value > 0.0)
 				{
-					component.dataFields[0].text = stats[0].Value.ToString();
+					rowElement.dataFields[0].text = stats[0].Value.ToString();
 				}
 				else if (stats[0].Modifier > 0.0)
 				{
-					component.dataFields[0].text = CostUtils.DisplayModifierAsSignedPercentage(stats[0].Modifier);
+					rowElement.dataFields[0].text = CostUtils.DisplayModifierAsSignedPercentage(stats[0].Modifier);
 				}
 				else
 				{
-					component.dataFields[0].text = "-";
+					rowElement.dataFields[0].text = "-";
 				}
-				if (component.atLevelImage != null && heroSkill.Level == i)
+				if (rowElement.atLevelImage != null && heroSkill.Level == i)
 				{
-					component.atLevelImage.gameObject.SetActive(true);
+					rowElement.atLevelImage.gameObject.SetActive(true);
 				}
 			}
 		}
@@ -129,10 +129,10 @@ public class HeroExtendedInfoPanelSingle : WindowPanel
 		{
 			// Same scroll math as the multi-column panel: (level-1)/(max-1). Level 3 of a maximum
 			// of 5 gives 0.5.
-			float num = ((float)currentLevel - 1f) / ((float)heroSkill.GetMaxLevel() - 1f);
+			float levelFraction = (currentLevel - 1f) / (heroSkill.GetMaxLevel() - 1f);
 			scrollRect.normalizedPosition = new Vector2
 			{
-				y = 1f - num
+				y = 1f - levelFraction
 			};
 		}
 		else
