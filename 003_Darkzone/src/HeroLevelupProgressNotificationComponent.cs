@@ -19,7 +19,7 @@ public class HeroLevelupProgressNotificationComponent : NotificationComponent<He
     public override GameObject GetNotificationUI(HeroLevelupProgressNotification notificationData, Transform transform)
     {
         var notificationUI = UnityUtils.InstantiateFromPrefab(UIController.GetUIController().mainHudPanel.notificationsPanel.basicButtonAndIconNotificationPrefab, transform );
-        var component = notificationUI.GetComponent<ComponentPanelBasicButtonAndIconNotification>();
+        var notificationPanel = notificationUI.GetComponent<ComponentPanelBasicButtonAndIconNotification>();
 
         // Format arguments are hero name then level, matching the {0} and {1} placeholders of the
         // translated text.
@@ -30,19 +30,19 @@ public class HeroLevelupProgressNotificationComponent : NotificationComponent<He
         var thumbnailIcon = ResourceManager.GetHeroThumbnailSpriteResource(EnumUtils.GetHeroThumbnailAvatarSpriteName((HeroAvatarType)notificationData.heroIcon.Value));
         var actionIcon = ResourceManager.GetActionSpriteResource("icon_hero");
         
-        SetBasicButtonAndIconNotificationData(notificationData, component, LanguageContext.GetScriptLanguageEntry(heroLevelupTitle), info, actionIcon, thumbnailIcon, LanguageContext.GetScriptLanguageEntry(buttonText));
+        SetBasicButtonAndIconNotificationData(notificationData, notificationPanel, LanguageContext.GetScriptLanguageEntry(heroLevelupTitle), info, actionIcon, thumbnailIcon, LanguageContext.GetScriptLanguageEntry(buttonText));
 
         var hero = Player.GetCurrentHero();
         // The button is live only when a current hero has unspent general skill points, so zero or
         // negative points leave it disabled.
         if( hero == null || hero.GetAvailableGeneralSkillPoints() <= 0 )
-            ButtonUtils.ChangeButtonType(ButtonType.Disabled, component.button);
+            ButtonUtils.ChangeButtonType(ButtonType.Disabled, notificationPanel.button);
         else
         {
-            ButtonUtils.ChangeButtonType(ButtonType.PrimaryActive, component.button);
+            ButtonUtils.ChangeButtonType(ButtonType.PrimaryActive, notificationPanel.button);
             // The listener is added only on the active branch, so a disabled button never opens
             // the skill panel.
-            component.button.onClick.AddListener(this.OnButtonPress);
+            notificationPanel.button.onClick.AddListener(this.OnButtonPress);
         }
 
         return notificationUI;
