@@ -34,7 +34,7 @@ public class HeroOverviewPanel : MonoBehaviour
     public void Awake()
     {
         Material original = heroPortrait.material;
-        heroPortrait.material = Instantiate(original) as Material;
+        heroPortrait.material = Instantiate(original);
     }
 
     #endregion
