@@ -37,7 +37,7 @@ public class IPhoneXCanvas : MonoBehaviour
     /// </summary>
     private static Vector2 GetAspectRatio(int x, int y)
     {
-        float val = ((float)x / (float)y);
+        float val = ((float)x / y);
         int pass = 0; 
         do 
         { 
