@@ -143,7 +143,7 @@ public class IncomingMarchMarchNotificationComponent : MarchNotificationComponen
 
         // Each intent sets friendly explicitly. Gather, Contest and default instead decide it from
         // the alliance tag through IsAllyMarch.
-        switch ((MarchIntent)notificationData.intent)
+        switch (notificationData.intent)
         {
             case MarchIntent.Assist:
                 friendly = true;
@@ -226,7 +226,7 @@ public class IncomingMarchMarchNotificationComponent : MarchNotificationComponen
             return;
         }
         IncomingMarchReportPanel theIncomingMarchReportPanel = uiController.mainHudPanel.incomingMarchReportPanel;
-        switch ((MarchIntent)notificationData.intent)
+        switch (notificationData.intent)
         {
             case MarchIntent.AttackMarch:
             case MarchIntent.AttackPlayerRaid:
