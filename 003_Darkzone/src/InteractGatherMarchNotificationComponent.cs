@@ -54,9 +54,9 @@ public class InteractGatherMarchNotificationComponent : MarchNotificationCompone
             else
             {
                 if (notificationData.randomRewardSubtype != null)
-                    rewardIcons = AddRandomRewardIcons(cpmn, notificationData.randomRewardSubtype, (long)notificationData.randomRewardQuantity);
+                    rewardIcons = AddRandomRewardIcons(cpmn, notificationData.randomRewardSubtype, notificationData.randomRewardQuantity);
                 if (notificationData.heroRewardSubtype != null)
-                    rewardIcons += AddRandomRewardIcons(cpmn, notificationData.heroRewardSubtype, (long)notificationData.heroRewardQuantity);
+                    rewardIcons += AddRandomRewardIcons(cpmn, notificationData.heroRewardSubtype, notificationData.heroRewardQuantity);
             }
             
             // The header shows the number of icons added, not the reward quantities.
