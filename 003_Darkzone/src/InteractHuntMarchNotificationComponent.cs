@@ -122,7 +122,7 @@ public class InteractHuntMarchNotificationComponent : MarchNotificationComponent
 
         // Float division keeps the fraction; integer division would give 0 for any partly damaged
         // monster.
-        float percentage = ((float)healthRemaining / (float)initialHealth) * 100;
+        float percentage = ((float)healthRemaining / initialHealth) * 100;
 
         return healthRemainingText.GetScriptLanguageEntry() + " " + CostUtils.LargeValueFormat(healthRemaining) + " (" + percentage.ToString("n2") + "%)";
     }
@@ -138,11 +138,11 @@ public class InteractHuntMarchNotificationComponent : MarchNotificationComponent
             // With a null hero only the header changes and the section stays empty.
             if (marchHero != null)
             {
-                GameObject gameObject = UnityUtils.Instantiate2D(
+                GameObject rewardObject = UnityUtils.Instantiate2D(
                     marchNotification.rewardPrefab,
                     marchNotification.marchUnitsContainer.gameObject);
 
-                RewardItemPanel rewardItemPanel = gameObject.GetComponent<RewardItemPanel>();
+                RewardItemPanel rewardItemPanel = rewardObject.GetComponent<RewardItemPanel>();
                 rewardItemPanel.rewardText.text = string.Empty;
 
                 var spriteRes = ResourceManager.GetHeroThumbnailSpriteResource(
