@@ -148,7 +148,7 @@ public class InvaderAttackAttackContainer : MonoBehaviour
 		}
 
 		// Assigning maxValue clamps the current slider value, which may fire onValueChanged.
-		attackIntensitySlider.maxValue = (float) maxHitsBasedOnEnergy;
+		attackIntensitySlider.maxValue = maxHitsBasedOnEnergy;
 	}
 
 	private void UpdateHitsAndCost (int heroEnergy)
