@@ -88,7 +88,7 @@ public class InvaderAttackEnergyContainer : MonoBehaviour
 
 		// Energy can exceed the max, so the fill is capped at 1; a max of zero gives a float
 		// infinity or NaN instead of an exception.
-		float sliderValue = (float)current / (float)max;
+		float sliderValue = (float)current / max;
 		if (sliderValue > 1) {
 			sliderValue = 1;
 		}
