@@ -58,10 +58,10 @@ public class InvaderAttackInformationContainer : MonoBehaviour
 		int currentHealth = location.MonsterHealth;
 		// A max health of zero gives infinity or NaN as text rather than throwing. Example: 250 of
 		// 1000 shows "25.00%".
-		string healthPercent = (((float)currentHealth / (float)maxHealth) * 100).ToString ("n2") + "%";
+		string healthPercent = (((float)currentHealth / maxHealth) * 100).ToString ("n2") + "%";
 		
 		locationHealthLabel.text = LanguageContext.GetScriptLanguageEntry ("health_generic_text", null) + " <b>" + TextUtils.AddColorTags (healthPercent, TextUtils.highlightedHex) + "</b>";
-		healthSlider.value = (float)currentHealth / (float)maxHealth;
+		healthSlider.value = (float)currentHealth / maxHealth;
 		
 	}
 	 
