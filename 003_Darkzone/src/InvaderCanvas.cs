@@ -55,7 +55,7 @@ public class InvaderCanvas : LocationBaseCanvas
 
 		if (totalHealthValue > 0)
 		{
-			float healthPercent = ((float)healthValue / (float)totalHealthValue) * 100;
+			float healthPercent = ((float)healthValue / totalHealthValue) * 100;
 			if (healthPercent == 0) 
 			{
 				healthPercent = 1;
