@@ -15,16 +15,16 @@ public class InviteSocialNotificationComponent : NotificationComponent<InviteSoc
     {
     
         var notificationUI = UnityUtils.InstantiateFromPrefab(UIController.GetUIController().mainHudPanel.notificationsPanel.inviteNotificationPrefab, transform);
-        var component = notificationUI.GetComponent<ComponentPanelInviteNotification>();
+        var invitePanel = notificationUI.GetComponent<ComponentPanelInviteNotification>();
 
         // Only the alliance name is highlighted, wrapped in white color tags before formatting.
         string formattedString = string.Format(LanguageContext.GetScriptLanguageEntry(info), "<color=white>" + notificationData.allianceName + "</color>");
         var actionIcon = ResourceManager.GetActionSpriteResource("icon_alliance");
         
-        SetBasicNotificationData(notificationData, component, LanguageContext.GetScriptLanguageEntry(title), formattedString, actionIcon);
+        SetBasicNotificationData(notificationData, invitePanel, LanguageContext.GetScriptLanguageEntry(title), formattedString, actionIcon);
         // The invite panel keeps the notification data itself, set after the basic fields are
         // filled.
-        component.Notification = notificationData;
+        invitePanel.Notification = notificationData;
 
         return notificationUI;
     }
