@@ -19,8 +19,8 @@ public class JoinRallyReturningNotificationComponent : MarchNotificationComponen
 	public override GameObject GetNotificationUI(MarchNotification notificationData, Transform transform)
 	{
 		var mainHudPanel = UIController.GetUIController().mainHudPanel;
-		GameObject obj = UnityUtils.InstantiateFromPrefab(mainHudPanel.notificationsPanel.marchNotificationPrefab, transform);
-		ComponentPanelMarchNotification marchNotification = obj.GetComponent<ComponentPanelMarchNotification>();
+		GameObject notificationObject = UnityUtils.InstantiateFromPrefab(mainHudPanel.notificationsPanel.marchNotificationPrefab, transform);
+		ComponentPanelMarchNotification marchNotification = notificationObject.GetComponent<ComponentPanelMarchNotification>();
 
 		// Passing true puts the destination in the start slot and the start in the target slot, so
 		// the card reads from the receiving player's side.
@@ -36,6 +36,6 @@ public class JoinRallyReturningNotificationComponent : MarchNotificationComponen
 		// This card never lists rewards.
 		marchNotification.marchRewardsSection.SetActive(false);
 
-		return obj;
+		return notificationObject;
 	}
 }
