@@ -78,19 +78,19 @@ public class KeybindModifier
     {
         if (flags == 0) return empty;
 
-        List<KeybindModifier> list = new List<KeybindModifier>();
+        List<KeybindModifier> decodedModifiers = new List<KeybindModifier>();
 
         KeybindModifierType t = KeybindModifierType.Control;
         // Unsigned shift stops a negative mask from filling in sign bits and looping forever.
         for (; flags != 0; flags = (int)((uint)flags >> 1))
         {
             if ((flags & 1) != 0)
-                list.Add(Get(t));
+                decodedModifiers.Add(Get(t));
             t = (KeybindModifierType)((int)t + 1);
             if (t >= KeybindModifierType.MAX_SIZE) break;
         }
 
-        return (list.Count > 0) ? list.ToArray() : empty;
+        return (decodedModifiers.Count > 0) ? decodedModifiers.ToArray() : empty;
     }
 
     /// <summary>
@@ -124,13 +124,13 @@ public class KeybindModifier
     {
         if (modifiers == null || modifiers.Length == 0) return string.Empty;
 
-        string str = modifiers[0].GetModifierType().ToString();
+        string joinedNames = modifiers[0].GetModifierType().ToString();
 
         for (int i = 1; i < modifiers.Length; i++)
         {
-            str += "+" + modifiers[i].GetModifierType().ToString();
+            joinedNames += "+" + modifiers[i].GetModifierType().ToString();
         }
 
-        return str;
+        return joinedNames;
     }
 }
