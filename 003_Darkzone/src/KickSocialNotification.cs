@@ -21,13 +21,13 @@ public class KickSocialNotification : SocialNotification
 
 	public override GameObject GetNotificationUI(Transform transform)
 	{
-		GameObject gameObject = UnityUtils.InstantiateFromPrefab(UIController.GetUIController().mainHudPanel.notificationsPanel.basicNotificationPrefab, transform);
-		ComponentPanelBasicNotification component = gameObject.GetComponent<ComponentPanelBasicNotification>();
+		GameObject notificationObject = UnityUtils.InstantiateFromPrefab(UIController.GetUIController().mainHudPanel.notificationsPanel.basicNotificationPrefab, transform);
+		ComponentPanelBasicNotification basicNotification = notificationObject.GetComponent<ComponentPanelBasicNotification>();
 		// Placeholder {0} takes the alliance name and {1} the acting player; the order must match
 		// the translated string.
-		string text = string.Format(LanguageContext.GetScriptLanguageEntry(info, null), this.allianceName, this.playerName);
+		string infoText = string.Format(LanguageContext.GetScriptLanguageEntry(info, null), this.allianceName, this.playerName);
 		Sprite actionSpriteResource = ResourceManager.GetActionSpriteResource("icon_alliance");
-		this.SetBasicNotificationData(component, LanguageContext.GetScriptLanguageEntry(title, null), text, actionSpriteResource);
-		return gameObject;
+		this.SetBasicNotificationData(basicNotification, LanguageContext.GetScriptLanguageEntry(title, null), infoText, actionSpriteResource);
+		return notificationObject;
 	}
 }

@@ -20,16 +20,16 @@ public class LeaderSocialNotification : SocialNotification
 
 	public override GameObject GetNotificationUI(Transform transform)
 	{
-		GameObject gameObject = UnityUtils.InstantiateFromPrefab(UIController.GetUIController().mainHudPanel.notificationsPanel.basicNotificationPrefab, transform);
-		ComponentPanelBasicNotification component = gameObject.GetComponent<ComponentPanelBasicNotification>();
+		GameObject notificationObject = UnityUtils.InstantiateFromPrefab(UIController.GetUIController().mainHudPanel.notificationsPanel.basicNotificationPrefab, transform);
+		ComponentPanelBasicNotification basicNotification = notificationObject.GetComponent<ComponentPanelBasicNotification>();
 		// An empty or null player name means no player acted, so the localized support text is
 		// credited instead.
-		string str = string.IsNullOrEmpty(this.playerName) ? LanguageContext.GetScriptLanguageEntry("support_text", null) : this.playerName;
+		string promoterName = string.IsNullOrEmpty(this.playerName) ? LanguageContext.GetScriptLanguageEntry("support_text", null) : this.playerName;
 		// Placeholder {0} takes the alliance name and {1} the promoter or support text; keep this
 		// order to match the translation.
-		string text = string.Format(LanguageContext.GetScriptLanguageEntry(info, null), this.allianceName, str);
+		string infoText = string.Format(LanguageContext.GetScriptLanguageEntry(info, null), this.allianceName, promoterName);
 		Sprite actionSpriteResource = ResourceManager.GetActionSpriteResource("icon_alliance");
-		this.SetBasicNotificationData(component, LanguageContext.GetScriptLanguageEntry(title, null), text, actionSpriteResource);
-		return gameObject;
+		this.SetBasicNotificationData(basicNotification, LanguageContext.GetScriptLanguageEntry(title, null), infoText, actionSpriteResource);
+		return notificationObject;
 	}
 }
