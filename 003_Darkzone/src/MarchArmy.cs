@@ -90,10 +90,10 @@ public class MarchArmy
 		long total = 0;
 		for (int i = 0; i < troopData.Count; i++)
 		{
-			List<Unit> list = dead ? troopData[i].deadUnits : troopData[i].units;
-			for (int u = 0; u < list.Count; u++)
+			List<Unit> units = dead ? troopData[i].deadUnits : troopData[i].units;
+			for (int u = 0; u < units.Count; u++)
 			{
-				total += list[u].Quantity;
+				total += units[u].Quantity;
 			}
 		}
 		return total;
