@@ -133,7 +133,7 @@ public class MarchBoostPanel : WindowPanel
 		long stageDuration = this.march.StageCompleteTime - this.march.StageStartTime;
 		long timeRemaining = TimerManager.GetServerTimeSeconds() - this.march.StageStartTime;
 
-		float percentComplete = (float)timeRemaining / (float)stageDuration;
+		float percentComplete = (float)timeRemaining / stageDuration;
 
 		return percentComplete;
 	}
@@ -191,9 +191,9 @@ public class MarchBoostPanel : WindowPanel
 				continue;
 
 			GameObject boost = UnityUtils.InstantiateFromPrefab(this.scrollingElement, this.scrollView);
-			ScrollElementShopDeploymentBoost component = boost.GetComponent<ScrollElementShopDeploymentBoost>();
-			component.Init(this.march, item, this.rally);
-			this.speedUpItems.Add(component);
+			ScrollElementShopDeploymentBoost boostElement = boost.GetComponent<ScrollElementShopDeploymentBoost>();
+			boostElement.Init(this.march, item, this.rally);
+			this.speedUpItems.Add(boostElement);
 		}
 	}
 
