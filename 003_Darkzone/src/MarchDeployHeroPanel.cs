@@ -251,9 +251,9 @@ public class MarchDeployHeroPanel : MonoBehaviour
 		long totalAmount = sliderController.GetTotalAmount();
 		// The picked amount comes from the slider controller, so this must be called again
 		// whenever the sliders move.
-		long num = unitCount + totalAmount;
-		long emptySpace = rallyCapacity - num;
-		rallyCapacityValue.text = TextUtils.DisplayShortenedValue(num) + "/" + TextUtils.DisplayShortenedValue(rallyCapacity);
+		long usedSpace = unitCount + totalAmount;
+		long emptySpace = rallyCapacity - usedSpace;
+		rallyCapacityValue.text = TextUtils.DisplayShortenedValue(usedSpace) + "/" + TextUtils.DisplayShortenedValue(rallyCapacity);
 		rallyCapacitySlider.value = UnityUtils.UpdateProgressSlider(rallyCapacity, emptySpace);
 	}
 
@@ -278,9 +278,9 @@ public class MarchDeployHeroPanel : MonoBehaviour
 		long station_unit_count = marchCity._station_unit_count;
 		long station_capacity = marchCity._station_capacity;
 		long totalAmount = sliderController.GetTotalAmount();
-		long num = station_unit_count + totalAmount;
-		long emptySpace = station_capacity - num;
-		assistCapacityValue.text = TextUtils.DisplayShortenedValue(num) + "/" + TextUtils.DisplayShortenedValue(station_capacity);
+		long usedSpace = station_unit_count + totalAmount;
+		long emptySpace = station_capacity - usedSpace;
+		assistCapacityValue.text = TextUtils.DisplayShortenedValue(usedSpace) + "/" + TextUtils.DisplayShortenedValue(station_capacity);
 		assistCapacitySlider.value = UnityUtils.UpdateProgressSlider(station_capacity, emptySpace);
 	}
 
@@ -292,11 +292,11 @@ public class MarchDeployHeroPanel : MonoBehaviour
 	{
 		long uniqueId = MarchValidationUtils.GetDestinationCity(march).city.UniqueIdObject.GetUniqueId();
 		MeltaTro.Data.City city = null;
-		foreach (MeltaTro.Data.City city2 in targetPlayer.GetCities())
+		foreach (MeltaTro.Data.City candidateCity in targetPlayer.GetCities())
 		{
-			if (city2.UniqueIdObject.GetUniqueId() == uniqueId)
+			if (candidateCity.UniqueIdObject.GetUniqueId() == uniqueId)
 			{
-				city = city2;
+				city = candidateCity;
 				break;
 			}
 		}
@@ -304,9 +304,9 @@ public class MarchDeployHeroPanel : MonoBehaviour
 		long station_unit_count = city._station_unit_count;
 		long station_capacity = city._station_capacity;
 		long totalAmount = sliderController.GetTotalAmount();
-		long num = station_unit_count + totalAmount;
-		long emptySpace = station_capacity - num;
-		assistCapacityValue.text = TextUtils.DisplayShortenedValue(num) + "/" + TextUtils.DisplayShortenedValue(station_capacity);
+		long usedSpace = station_unit_count + totalAmount;
+		long emptySpace = station_capacity - usedSpace;
+		assistCapacityValue.text = TextUtils.DisplayShortenedValue(usedSpace) + "/" + TextUtils.DisplayShortenedValue(station_capacity);
 		assistCapacitySlider.value = UnityUtils.UpdateProgressSlider(station_capacity, emptySpace);
 	}
 
@@ -362,20 +362,20 @@ public class MarchDeployHeroPanel : MonoBehaviour
 	{
 		while (true)
 		{
-			long num = 0L;
+			long timeRemaining = 0L;
 			if (hero != null)
 			{
-				num = hero.ReturnTime - TimerManager.GetServerTimeSeconds();
+				timeRemaining = hero.ReturnTime - TimerManager.GetServerTimeSeconds();
 			}
 			else
 			{
 				hero = GetCapturedHero();
 				if (hero != null)
 				{
-					num = hero.ReturnTime - TimerManager.GetServerTimeSeconds();
+					timeRemaining = hero.ReturnTime - TimerManager.GetServerTimeSeconds();
 				}
 			}
-			heroCapturedTimer.text = ((num <= 0) ? Localization.LanguageContext.GetScriptLanguageEntry("calculating_text") : TimeUtils.GetTimeDurationText(num));
+			heroCapturedTimer.text = ((timeRemaining <= 0) ? Localization.LanguageContext.GetScriptLanguageEntry("calculating_text") : TimeUtils.GetTimeDurationText(timeRemaining));
 			yield return new WaitForSeconds(1f);
 		}
 	}
@@ -402,8 +402,8 @@ public class MarchDeployHeroPanel : MonoBehaviour
 	{
 		while (true)
 		{
-			long num = hero.ReturnTime - TimerManager.GetServerTimeSeconds();
-			heroHospitalisedTimer.text = ((num <= 0) ? Localization.LanguageContext.GetScriptLanguageEntry("calculating_text") : TimeUtils.GetTimeDurationText(num));
+			long timeRemaining = hero.ReturnTime - TimerManager.GetServerTimeSeconds();
+			heroHospitalisedTimer.text = ((timeRemaining <= 0) ? Localization.LanguageContext.GetScriptLanguageEntry("calculating_text") : TimeUtils.GetTimeDurationText(timeRemaining));
 			yield return new WaitForSeconds(1f);
 		}
 	}
@@ -440,10 +440,10 @@ public class MarchDeployHeroPanel : MonoBehaviour
 			{
 				heroDeployedStageLabel.text = Localization.LanguageContext.GetScriptLanguageEntry("returning_deployment_text");
 			}
-			long num = heroMarch.StageCompleteTime - TimerManager.GetServerTimeSeconds();
+			long timeRemaining = heroMarch.StageCompleteTime - TimerManager.GetServerTimeSeconds();
 			// Unlike the other timers, zero still shows as a duration here; "calculating" appears
 			// only once the time is past.
-			heroDeployedTimer.text = ((num < 0) ? Localization.LanguageContext.GetScriptLanguageEntry("calculating_text") : TimeUtils.GetTimeDurationText(num));
+			heroDeployedTimer.text = ((timeRemaining < 0) ? Localization.LanguageContext.GetScriptLanguageEntry("calculating_text") : TimeUtils.GetTimeDurationText(timeRemaining));
 			yield return new WaitForSeconds(1f);
 		}
 	}
