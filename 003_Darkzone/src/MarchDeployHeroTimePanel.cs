@@ -53,13 +53,13 @@ public class MarchDeployHeroTimePanel : MonoBehaviour
 			long serverTimeSeconds = TimerManager.GetServerTimeSeconds();
 			if (marchCompleteTime > serverTimeSeconds)
 			{
-				long num = marchCompleteTime - serverTimeSeconds;
-				long num2 = marchCompleteTime - marchTotalDuration;
-				long num3 = serverTimeSeconds - num2;
+				long timeRemaining = marchCompleteTime - serverTimeSeconds;
+				long marchStartTime = marchCompleteTime - marchTotalDuration;
+				long elapsedTime = serverTimeSeconds - marchStartTime;
 				// Fraction elapsed. Example: total 600, end at 1600, now 1300 gives a start of
 				// 1000, 300 elapsed, value 0.5.
-				float value = (float)num3 / (float)marchTotalDuration;
-				timeRemainingText.text = TimeUtils.GetTimeDurationText(num);
+				float value = (float)elapsedTime / marchTotalDuration;
+				timeRemainingText.text = TimeUtils.GetTimeDurationText(timeRemaining);
 				timeRemainingSlider.value = value;
 			}
 			else
