@@ -255,17 +255,17 @@ public class MarchDeployInformationPanel : MonoBehaviour
 		{
 			return;
 		}
-		long num = 0L;
+		long marchLoad = 0L;
 		if (destinationLocation.IsResourceTile())
 		{
 			Currency currency = destinationLocation.CurrencySet.First();
-			num = ((EnumUtils.GetCurrencyType(currency.Subtype) != Currency.PremiumCurrency) ? march.CalculateLoad() : march.CalculateShardLoad());
+			marchLoad = ((EnumUtils.GetCurrencyType(currency.Subtype) != Currency.PremiumCurrency) ? march.CalculateLoad() : march.CalculateShardLoad());
 		}
 		else
 		{
-			num = march.CalculateLoad();
+			marchLoad = march.CalculateLoad();
 		}
-		marchPower.text = TextUtils.DisplayShortenedValue(num);
+		marchPower.text = TextUtils.DisplayShortenedValue(marchLoad);
 		marchLoadBoostImage.enabled = march.IsCapacityBoostedByItem();
 	}
 
@@ -278,10 +278,10 @@ public class MarchDeployInformationPanel : MonoBehaviour
 	{
 		// The troop limit is the lower of the march capacity and the room left in the rally.
 		// Example: capacity 500, 200 room left gives 200.
-		long num = ((rally == null || march.GetMarchCapacity() < rally.GetRemainingRallyCapacity()) ? march.GetMarchCapacity() : rally.GetRemainingRallyCapacity());
-		long num2 = march.GetTotalUnitCount();
-		marchTroops.text = TextUtils.DisplayShortenedValue(num2) + "/" + TextUtils.DisplayShortenedValue(num);
-		loadedUnitsSlider.value = UnityUtils.UpdateProgressSlider(num, num - num2);
+		long troopLimit = ((rally == null || march.GetMarchCapacity() < rally.GetRemainingRallyCapacity()) ? march.GetMarchCapacity() : rally.GetRemainingRallyCapacity());
+		long unitCount = march.GetTotalUnitCount();
+		marchTroops.text = TextUtils.DisplayShortenedValue(unitCount) + "/" + TextUtils.DisplayShortenedValue(troopLimit);
+		loadedUnitsSlider.value = UnityUtils.UpdateProgressSlider(troopLimit, troopLimit - unitCount);
 	}
 
 	public void OnCombatInfoClick()
