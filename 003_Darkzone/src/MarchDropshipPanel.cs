@@ -388,7 +388,7 @@ public class MarchDropshipPanel : WindowPanel
             var contentWidth = rect.content.transform.GetComponent<RectTransform>().sizeDelta.x;
             // Spreads the width evenly across the ships, shifts by the offset, and clamps. With a
             // width of 1000, 5 ships, index 3 and an offset of -100: 1000 / 5 × 3 − 100 = 500 px.
-            var targetPosPixel = Mathf.Clamp(viewPortWidth / carrierCount * (float)panel.CarrierIndex + scrollSnapOffset, 0f, contentWidth);
+            var targetPosPixel = Mathf.Clamp(viewPortWidth / carrierCount * panel.CarrierIndex + scrollSnapOffset, 0f, contentWidth);
             var targetPos = targetPosPixel / contentWidth;
             rect.horizontalNormalizedPosition = targetPos;
         }
