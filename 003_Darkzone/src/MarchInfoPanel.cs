@@ -246,7 +246,7 @@ public class MarchInfoPanel : MonoBehaviour, ITileInfoPanel
 		// zero.
 		long totalMarchTime = march.StageCompleteTime - march.StageStartTime;
 		long currentMarchTime = TimerManager.GetServerTimeSeconds() - march.StageStartTime;
-		float amountOfMarchComplete = (float)currentMarchTime / (float)totalMarchTime;
+		float amountOfMarchComplete = (float)currentMarchTime / totalMarchTime;
 		marchProgressBar.value = amountOfMarchComplete;
 	}
 
