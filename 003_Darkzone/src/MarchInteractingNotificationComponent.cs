@@ -24,8 +24,8 @@ public class MarchInteractingNotificationComponent : MarchNotificationComponent<
     public override GameObject GetNotificationUI(MarchInteractingNotification notificationData, Transform transform)
 	{
 		var mainHudPanel = UIController.GetUIController().mainHudPanel;
-        GameObject obj = UnityUtils.InstantiateFromPrefab(mainHudPanel.notificationsPanel.marchNotificationPrefab, transform);
-		ComponentPanelMarchNotification marchNotification = obj.GetComponent<ComponentPanelMarchNotification>();
+        GameObject notificationObject = UnityUtils.InstantiateFromPrefab(mainHudPanel.notificationsPanel.marchNotificationPrefab, transform);
+		ComponentPanelMarchNotification marchNotification = notificationObject.GetComponent<ComponentPanelMarchNotification>();
 
 		// Each branch picks its own title. An intent with no branch here leaves the title unset,
 		// but the units are still filled in below.
@@ -65,6 +65,6 @@ public class MarchInteractingNotificationComponent : MarchNotificationComponent<
 		// Unlike the rally cards, this card starts collapsed.
 		marchNotification.SetExpanded(false);
 
-		return obj;
+		return notificationObject;
 	}
 }
