@@ -82,7 +82,7 @@ public class MarchNotification : BaseNotification
 	/// </summary>
 	protected List<Unit> ParseUnits(string prefix, long owner)
 	{
-		List<Unit> list = new List<Unit>();
+		List<Unit> parsedUnits = new List<Unit>();
 		for (int i = 0; i < notification.Count(); i++)
 		{
 			string key = notification[i];
@@ -91,25 +91,25 @@ public class MarchNotification : BaseNotification
 				Unit unit = Unit.Create(key.Substring(prefix.Length), owner, ParseLong(key));
 				if (unit != null)
 				{
-					list.Add(unit);
+					parsedUnits.Add(unit);
 				}
 			}
 		}
-		return list;
+		return parsedUnits;
 	}
 
 	protected List<Currency> ParseCurrencies(string prefix)
 	{
-		List<Currency> list = new List<Currency>();
+		List<Currency> parsedCurrencies = new List<Currency>();
 		for (int i = 0; i < notification.Count(); i++)
 		{
 			string key = notification[i];
 			if (key.StartsWith(prefix))
 			{
-				list.Add(Currency.Create(key.Substring(prefix.Length), ParseLong(key)));
+				parsedCurrencies.Add(Currency.Create(key.Substring(prefix.Length), ParseLong(key)));
 			}
 		}
-		return list;
+		return parsedCurrencies;
 	}
 
 	/// <summary>
@@ -214,14 +214,14 @@ public class HeroReleasedMarchNotification : CapturedHeroMarchNotification
 	{
 		GameObject playerGO = UnityUtils.InstantiateFromPrefab(UIController.GetUIController().mainHudPanel.notificationsPanel.basicIconNotificationPrefab, transform);
 		// Argument 1 is the captor, matching the "released by" text.
-		string text = string.Format(LanguageContext.GetScriptLanguageEntry(info), hero.name, captorName);
+		string infoText = string.Format(LanguageContext.GetScriptLanguageEntry(info), hero.name, captorName);
 
 		ComponentPanelBasicIconNotification basicNotification = playerGO.GetComponent<ComponentPanelBasicIconNotification>();
 
 		// The hero's icon value is cast to HeroAvatarType to pick the thumbnail sprite name.
 		Sprite thumbIcon = ResourceManager.GetHeroThumbnailSpriteResource(EnumUtils.GetHeroThumbnailAvatarSpriteName((HeroAvatarType)hero.icon));
 		Sprite actionIcon = ResourceManager.GetActionSpriteResource("icon_hero");
-		SetBasicIconNotificationData(basicNotification, LanguageContext.GetScriptLanguageEntry(title), text, actionIcon, thumbIcon);
+		SetBasicIconNotificationData(basicNotification, LanguageContext.GetScriptLanguageEntry(title), infoText, actionIcon, thumbIcon);
 
 		return playerGO;
 	}
@@ -244,10 +244,10 @@ public class HeroReturnedMarchNotification : CapturedHeroMarchNotification
 
 		// The captor name is passed as argument 1 even though the default text only uses argument
 		// 0.
-		string text = string.Format(LanguageContext.GetScriptLanguageEntry(info), hero.name, captorName);
+		string infoText = string.Format(LanguageContext.GetScriptLanguageEntry(info), hero.name, captorName);
 		Sprite thumbIcon = ResourceManager.GetHeroThumbnailSpriteResource(EnumUtils.GetHeroThumbnailAvatarSpriteName((HeroAvatarType)hero.icon));
 		Sprite actionIcon = ResourceManager.GetActionSpriteResource("icon_hero");
-		SetBasicIconNotificationData(basicNotification, LanguageContext.GetScriptLanguageEntry(title), text, actionIcon, thumbIcon);
+		SetBasicIconNotificationData(basicNotification, LanguageContext.GetScriptLanguageEntry(title), infoText, actionIcon, thumbIcon);
 
 		return playerGO;
 	}
