@@ -1145,7 +1145,7 @@ public class MarchNotificationProcessor : INotificationProcessor
               }
 
               //Update rewards
-              Structure structure = ( ( InstanceManager ) GameManager.Instance.InstanceManager ).StructureCache.GetCachedInstance( coreSubtype );
+              Structure structure = GameManager.Instance.InstanceManager.StructureCache.GetCachedInstance( coreSubtype );
               if ( structure == null ) {
                 LogUtils.LogError( "Structure is null!" );
               } else {
