@@ -58,7 +58,7 @@ namespace MeltaTro.Analytics
 
 		public void SendBuffActivated(string buffSubtype, long duration)
 		{
-			GameAnalytics.NewDesignEvent("buff_activated:" + buffSubtype, (float)duration);
+			GameAnalytics.NewDesignEvent("buff_activated:" + buffSubtype, duration);
 		}
 
 		public void SendCasinoSpin(bool isHighRoller, bool isFreeSpin, string rewardSubtype)
@@ -110,7 +110,7 @@ namespace MeltaTro.Analytics
 
 		public void SendDropshipUpgrade(long level, long premiumUsed)
 		{
-			GameAnalytics.NewDesignEvent("dropship_upgrade", (float)level);
+			GameAnalytics.NewDesignEvent("dropship_upgrade", level);
 		}
 
 		public void SendEventCollect(int pointSource, int highestTier)
@@ -125,7 +125,7 @@ namespace MeltaTro.Analytics
 
 		public void SendHeroLevelChange(long current, long delta)
 		{
-			GameAnalytics.NewDesignEvent("hero_level_change", (float)current);
+			GameAnalytics.NewDesignEvent("hero_level_change", current);
 		}
 
 		public void SendHeroSkill(string skillSubtype, int points)
@@ -135,7 +135,7 @@ namespace MeltaTro.Analytics
 
 		public void SendMarchDeployed(string intent, long power, long unitCount)
 		{
-			GameAnalytics.NewDesignEvent("march_deployed:" + intent, (float)power);
+			GameAnalytics.NewDesignEvent("march_deployed:" + intent, power);
 		}
 
 		public void SendMarchItem(string itemSubtype)
@@ -158,12 +158,12 @@ namespace MeltaTro.Analytics
 		public void SendResearch(string researchSubtype, long level, long premiumUsed)
 		{
 			// The level is placed in the event ID and also sent as the event value.
-			GameAnalytics.NewDesignEvent("research:" + researchSubtype + ":" + level, (float)level);
+			GameAnalytics.NewDesignEvent("research:" + researchSubtype + ":" + level, level);
 		}
 
 		public void SendShardCollect(long amount)
 		{
-			GameAnalytics.NewDesignEvent("shard_collect", (float)amount);
+			GameAnalytics.NewDesignEvent("shard_collect", amount);
 		}
 
 		public void SendStructureBuild(string structureSubtype, long premiumUsed)
@@ -173,7 +173,7 @@ namespace MeltaTro.Analytics
 
 		public void SendStructureUpgrade(string structureSubtype, long level, long premiumUsed)
 		{
-			GameAnalytics.NewDesignEvent("structure_upgrade:" + structureSubtype + ":" + level, (float)level);
+			GameAnalytics.NewDesignEvent("structure_upgrade:" + structureSubtype + ":" + level, level);
 		}
 
 		public void SendTutorial(params string[] subStages)
@@ -185,12 +185,12 @@ namespace MeltaTro.Analytics
 
 		public void SendUnitProduction(string unitSubtype, long quantity, long premiumUsed)
 		{
-			GameAnalytics.NewDesignEvent("unit_production:" + unitSubtype, (float)quantity);
+			GameAnalytics.NewDesignEvent("unit_production:" + unitSubtype, quantity);
 		}
 
 		public void SendUserPurchase(string itemSubtype, int premiumCost, int quantity)
 		{
-			GameAnalytics.NewDesignEvent("purchase:" + itemSubtype, (float)quantity);
+			GameAnalytics.NewDesignEvent("purchase:" + itemSubtype, quantity);
 		}
 
 		public void SendVipCompleteResearch(string researchSubtype)
