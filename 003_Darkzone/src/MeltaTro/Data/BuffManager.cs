@@ -54,11 +54,11 @@ namespace MeltaTro.Data
 		{
 			for (int i = 0; i < buffs.Count; i++)
 			{
-				Buff b = buffs[i];
-				if (stat.Subtype.Equals(b.Subtype))
+				Buff buff = buffs[i];
+				if (stat.Subtype.Equals(buff.Subtype))
 				{
-					stat.Value += b.Value;
-					stat.Modifier += b.Modifier;
+					stat.Value += buff.Value;
+					stat.Modifier += buff.Modifier;
 				}
 			}
 		}
@@ -67,11 +67,11 @@ namespace MeltaTro.Data
 		{
 			for (int i = 0; i < buffs.Count; i++)
 			{
-				Buff b = buffs[i];
+				Buff buff = buffs[i];
 				// Only an active buff with identical subtype, source, value and modifier is
 				// stacked; any difference makes a separate buff.
-				if (b.Subtype.Equals(match.Subtype) && b.Source == match.Source && b.Value == match.Value && b.Modifier == match.Modifier && b.IsActive()) {
-					return b;
+				if (buff.Subtype.Equals(match.Subtype) && buff.Source == match.Source && buff.Value == match.Value && buff.Modifier == match.Modifier && buff.IsActive()) {
+					return buff;
 				}
 			}
 			return null;
@@ -79,8 +79,8 @@ namespace MeltaTro.Data
 
 		public void AddBuff(Buff buff)
 		{
-			Buff b = GetMatchingBuff(buff);
-			if (b == null)
+			Buff matchingBuff = GetMatchingBuff(buff);
+			if (matchingBuff == null)
 			{
 				// A fresh buff is built so its expiry starts now and its own timer is scheduled.
 				Buff newBuff = Buff.CreateBuff(buff.Subtype, (BuffSourceType)buff.Source, buff.Value, buff.Modifier, buff.Duration);
@@ -92,9 +92,9 @@ namespace MeltaTro.Data
 			{
 				// Stacking adds the incoming duration to the existing expiry without starting a
 				// new timer.
-				b.ExpireTime += buff.Duration;
-				b.Duration += buff.Duration;
-				BuffEventArgs eventArgs = new BuffEventArgs(b, BuffEventType.AddDuration);
+				matchingBuff.ExpireTime += buff.Duration;
+				matchingBuff.Duration += buff.Duration;
+				BuffEventArgs eventArgs = new BuffEventArgs(matchingBuff, BuffEventType.AddDuration);
 				FireBuffEvent(eventArgs);
 			}
 		}
