@@ -80,7 +80,7 @@ namespace MeltaTro.Data
         public static explicit operator Cache(CacheMold mold)
         {
             // A null mold converts to a null cache instead of throwing.
-            return mold == null ? (Cache) null : new Cache(mold);
+            return mold == null ? null : new Cache(mold);
         }
 
         /// <summary>
