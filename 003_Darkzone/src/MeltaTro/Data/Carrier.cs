@@ -150,7 +150,7 @@ namespace MeltaTro.Data
         /// </summary>
         public Stat GetStat(string subtype) {
             ILevel level = GetCurrentLevel();
-            return level == null ? null : (Stat)level.GetStats().Get(subtype);
+            return level == null ? null : level.GetStats().Get(subtype);
         }
 
         public void GrantReward(IUpgradeLevel upgradeLevel) {}
@@ -216,7 +216,7 @@ namespace MeltaTro.Data
         /// An attribute absent at this level counts as 0.
         /// </summary>
         public int GetAttributeValue(string attributeSubtype) {
-            Attribute attribute = (Attribute) attributes.Get(attributeSubtype);
+            Attribute attribute = attributes.Get(attributeSubtype);
             return attribute == null ? 0 : attribute.Value;
         }
 
