@@ -209,7 +209,7 @@ namespace MeltaTro.Data {
                 // Takes the highest "structure" requirement level among them, because every such
                 // requirement must be met first.
                 foreach (RequirementMold requirement in requirements) {
-                    if (((JsonGameMold) requirement).subtype.Equals("structure")) {
+                    if (requirement.subtype.Equals("structure")) {
                         if (requirement.level > lowestLevel) {
                             lowestLevel = requirement.level;
                         }
