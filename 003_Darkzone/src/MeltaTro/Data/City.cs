@@ -462,23 +462,23 @@ public class City : GameData, IPowerContributor, IRealmLocation {
 	}
 
 	public List<Structure> GetStructureListByBuildingType(StructureType structureType) {
-		List<Structure> list = new List<Structure>(6);
+		List<Structure> structureList = new List<Structure>(6);
 		for (int i = 0; i < structures.Count; i++) {
 			Structure structure = structures[i];
 			if (structure.StructureType == structureType) {
-				list.Add(structure);
+				structureList.Add(structure);
 			}
 		}
-		return list;
+		return structureList;
 	}
 
 	public List<Structure> GetStructureList() {
-		List<Structure> list = new List<Structure>();
+		List<Structure> structureList = new List<Structure>();
 		for (int i = 0; i < structures.Count; i++) {
 			Structure structure = structures[i];
-			list.Add(structure);
+			structureList.Add(structure);
 		}
-		return list;
+		return structureList;
 	}
 
 	public Structure GetStructureBySlot(ISlotIdentifier slotIdentifier) {
@@ -871,13 +871,13 @@ public class City : GameData, IPowerContributor, IRealmLocation {
 	}
 
 	public List<Unit> GetDeployableUnits() {
-		List<Unit> list = new List<Unit>();
+		List<Unit> deployableUnits = new List<Unit>();
 		for (int i = 0; i < units.Count; i++) {
 			if (!units[i].IsDefenseUnit()) {
-				list.Add(units[i]);
+				deployableUnits.Add(units[i]);
 			}
 		}
-		return list;
+		return deployableUnits;
 	}
 
 	public long GetTotalUnitCount() {
@@ -1088,13 +1088,13 @@ public class City : GameData, IPowerContributor, IRealmLocation {
 
 	public void AddCapturedHero(Hero capturedHero) {
 		for (int i = 0; i < structures.Count; i++) {
-			Structure s = structures[i];
-			if (s.IsPrison()) {
-				PlayerEvents.FireHeroEvent(new HeroEventArgs(capturedHero, s, HeroEventArgs.HeroEventType.ImprisonedEnemyHero));
+			Structure structure = structures[i];
+			if (structure.IsPrison()) {
+				PlayerEvents.FireHeroEvent(new HeroEventArgs(capturedHero, structure, HeroEventArgs.HeroEventType.ImprisonedEnemyHero));
 				// The hero goes into the first prison found, and its return time is set from now
 				// plus the fixed capture time.
 				capturedHero.ReturnTime = TimerManager.GetServerTimeSeconds() + Hero.HeroCaptureTime;
-				s.AddHero(capturedHero);
+				structure.AddHero(capturedHero);
 				return;
 			}
 		}
@@ -1114,12 +1114,12 @@ public class City : GameData, IPowerContributor, IRealmLocation {
 	/// <param name="heroUid">Hero uid.</param>
 	public void RemoveCapturedHero(long heroUid) {
 		for (int i = 0; i < structures.Count; i++) {
-			Structure s = structures[i];
-			if (s.IsPrison()) {
-				if (s.HasHero()) {
-					for (int j = 0; j < s.Heroes.Count; j++) {
-						if (heroUid == s.Heroes[j].UniqueIdObject.GetUniqueId()) {
-							s.Heroes.RemoveAt(j);
+			Structure structure = structures[i];
+			if (structure.IsPrison()) {
+				if (structure.HasHero()) {
+					for (int j = 0; j < structure.Heroes.Count; j++) {
+						if (heroUid == structure.Heroes[j].UniqueIdObject.GetUniqueId()) {
+							structure.Heroes.RemoveAt(j);
 							return;
 						}
 					}
