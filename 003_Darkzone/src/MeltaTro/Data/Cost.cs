@@ -72,7 +72,7 @@ namespace MeltaTro.Data
 			if (player == null) return false;
 
 			// The multiplier scales the unit cost, e.g. quantity 50 times 3 requires 150.
-			long totalQuantity = this.Quantity * (long)multiplier;
+			long totalQuantity = this.Quantity * multiplier;
 			switch (subtype)
 			{
 				case "currency":
@@ -91,7 +91,7 @@ namespace MeltaTro.Data
 		/// </summary>
 		public void Take(Player player, long multiplier)
 		{
-			long totalQuantity = this.Quantity * (long)multiplier;
+			long totalQuantity = this.Quantity * multiplier;
 			switch (subtype)
 			{
 				case "currency":
