@@ -92,7 +92,7 @@ namespace MeltaTro.Data
 
             // Reward tables are shared per subtype from the location cache rather than copied from
             // the mold.
-            InstanceManager instances = GameManager.Instance.InstanceManager as InstanceManager;
+            InstanceManager instances = GameManager.Instance.InstanceManager;
             heroRewards = instances.LocationCache.GetHeroRewardList( mold.subtype );
             CopyArrayToList<CurrencyMold, Currency>( mold.currencies_per_hour, currenciesPerHour );
             randomRewards = instances.LocationCache.GetRandomRewardList( mold.subtype );
