@@ -779,7 +779,7 @@ namespace MeltaTro.Data
 			{
 				long timeElapsed = nowInMilliseconds - startInMilliseconds;
 				long totalDuration = completeInMilliseconds - startInMilliseconds;
-				progress = (float)timeElapsed / (float)totalDuration;
+				progress = (float)timeElapsed / totalDuration;
 			}
 
 			if (progress < 0)
