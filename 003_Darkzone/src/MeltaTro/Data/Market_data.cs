@@ -13,7 +13,7 @@ namespace MeltaTro.Data
 		/// the explicit cast below.
 		/// </summary>
 		public Order(BelsaNex.ClientUnity.Data.OrderMold mold) :
-			this(((BelsaNex.ClientUnity.Data.OrderMold)mold).type, ((BelsaNex.ClientUnity.Data.OrderMold)mold).subtype)
+			this(mold.type, mold.subtype)
 		{
 			TargetPurchase = mold.target_purchase;
 			Currency = mold.currency;
@@ -52,7 +52,7 @@ namespace MeltaTro.Data
 		{}
 
 		public Purchase(BelsaNex.ClientUnity.Data.PurchaseMold mold) :
-			this(((BelsaNex.ClientUnity.Data.PurchaseMold)mold).type, ((BelsaNex.ClientUnity.Data.PurchaseMold)mold).subtype)
+			this(mold.type, mold.subtype)
 		{
 			Name = mold.name;
 			// Reward goes through a cast on the mold's reward, so null handling depends on that
@@ -88,7 +88,7 @@ namespace MeltaTro.Data
 		{}
 
 		public PurchaseLevel(BelsaNex.ClientUnity.Data.PurchaseLevelMold mold) :
-			this(((BelsaNex.ClientUnity.Data.PurchaseLevelMold)mold).type, ((BelsaNex.ClientUnity.Data.PurchaseLevelMold)mold).subtype)
+			this(mold.type, mold.subtype)
 		{
 			Reward = (Reward)mold.reward;
 			// Copied unchecked; nothing here enforces that it is non-negative or grows with level.
