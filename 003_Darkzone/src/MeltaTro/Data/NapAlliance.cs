@@ -42,7 +42,7 @@ namespace MeltaTro.Data
         public static explicit operator NapAlliance(NapAllianceMold mold)
         {
             // A null mold converts to a null pact instead of throwing.
-            return mold == null ? (NapAlliance) null : new NapAlliance(mold);
+            return mold == null ? null : new NapAlliance(mold);
         }
     }
 }
