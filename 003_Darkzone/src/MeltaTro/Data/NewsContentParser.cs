@@ -4,7 +4,7 @@ using System.Text;
 
 namespace MeltaTro.Data{
   public class NewsContentParser{
-    string text;
+    string plainText;
     public List<NewsTag> tags;
     public NewsContentParser(string content)
     {
@@ -27,7 +27,7 @@ namespace MeltaTro.Data{
     }
     public string GetText()
     {
-      return text;
+      return plainText;
     }
     void Parse(string content)
     {
@@ -51,11 +51,11 @@ namespace MeltaTro.Data{
           pos = t.end + 1;
         }
         textBuilder.Append(content.Substring(pos));
-        this.text = textBuilder.ToString();
+        this.plainText = textBuilder.ToString();
       }
       else
       {
-        this.text = content;
+        this.plainText = content;
       }
     }
     NewsTag ReadNextTag(string content, int position)
