@@ -88,10 +88,10 @@ namespace MeltaTro.Data
                 CacheCategoryLists();
             }
 
-            List<NewPriorityObjective> list = null;
-            // TryGetValue leaves list null on a miss, and that null is what the caller gets back.
-            categoryMap.TryGetValue(objectiveSubtype, out list);
-            return list;
+            List<NewPriorityObjective> categoryList = null;
+            // TryGetValue leaves categoryList null on a miss, and that null is what the caller gets back.
+            categoryMap.TryGetValue(objectiveSubtype, out categoryList);
+            return categoryList;
         }
 
         /// <summary>
@@ -118,18 +118,18 @@ namespace MeltaTro.Data
                     continue;
                 }
 
-                List<NewPriorityObjective> list = null;
-                categoryMap.TryGetValue(objective.Category.Subtype, out list);
+                List<NewPriorityObjective> categoryList = null;
+                categoryMap.TryGetValue(objective.Category.Subtype, out categoryList);
                 // The first entry of a category creates its list. Later entries of the same
                 // category append to it.
-                if (list == null)
+                if (categoryList == null)
                 {
-                    list = new List<NewPriorityObjective>();
-                    categoryMap.Add(objective.Category.Subtype, list);
+                    categoryList = new List<NewPriorityObjective>();
+                    categoryMap.Add(objective.Category.Subtype, categoryList);
                 }
                 // The same objective subtype can appear several times at different levels, and
                 // each of those entries is added to the list.
-                list.Add(priorityObjective);
+                categoryList.Add(priorityObjective);
             }
         }
 
