@@ -262,7 +262,7 @@ namespace MeltaTro.Data
 
 			// The reward and VIP tables are shared data taken from the player data cache and are
 			// not owned by this player.
-			InstanceManager instanceManager = (InstanceManager)GameManager.Instance.InstanceManager;
+			InstanceManager instanceManager = GameManager.Instance.InstanceManager;
 			vipLevels = instanceManager.PlayerDataCache.GetVipLevels();
 			dailyRewards = instanceManager.PlayerDataCache.GetDailyRewards();
 			periodRewards = instanceManager.PlayerDataCache.GetPeriodRewards();
@@ -361,7 +361,7 @@ namespace MeltaTro.Data
 
 			if (player.notifications != null)
 			{
-				notifications.AddRange((IEnumerable<Notification>)player.notifications);
+				notifications.AddRange(player.notifications);
 			}
 
 			SetVipExpireTime(player.vip_expire_ts);
