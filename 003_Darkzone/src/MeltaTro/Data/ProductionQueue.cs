@@ -272,8 +272,8 @@ namespace MeltaTro.Data
 		/// </summary>
 		public float GetCompletedProductionScalar()
 		{
-			long s = FinishTime - duration;
-			long curStateTime = TimerManager.GetServerTimeSeconds() - s;
+			long effectiveStartTime = FinishTime - duration;
+			long curStateTime = TimerManager.GetServerTimeSeconds() - effectiveStartTime;
 			
 			if (curStateTime <= 0)
 			{
