@@ -72,7 +72,7 @@ namespace MeltaTro.Data {
 
             // Levels come from a shared cache keyed by subtype; index 0 is a level slot too, so
             // max level is Count - 1.
-            levels = ((InstanceManager)GameManager.Instance.InstanceManager).StructureCache.GetStructureLevels(structure.subtype);
+            levels = GameManager.Instance.InstanceManager.StructureCache.GetStructureLevels(structure.subtype);
 
             GameData.CopyArrayToList(structure.units, units);
             GameData.CopyArrayToList(structure.unit_groups, unitGroups);

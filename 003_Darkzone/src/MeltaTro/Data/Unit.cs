@@ -283,7 +283,7 @@ namespace MeltaTro.Data
 				// With no player or controller this returns null, not an empty list.
 				return null;
 			}
-			Unit unitData = ((InstanceManager)GameManager.Instance.InstanceManager).UnitCache.GetUnits().Get(unitSubtype);
+			Unit unitData = GameManager.Instance.InstanceManager.UnitCache.GetUnits().Get(unitSubtype);
 			List<Cost> productionCosts = new List<Cost>(unitData.costs.Count);
 				
             string statType = unitData.UnitType.Subtype + "_t" + unitData.Tier + "_cost_modifier";
