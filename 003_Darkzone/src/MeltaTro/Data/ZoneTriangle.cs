@@ -13,7 +13,7 @@ namespace MeltaTro.Data
 		/// when the input may be null.
 		/// </summary>
 		public ZoneTriangle (BelsaNex.ClientUnity.Data.ZoneTriangleMold mold) :
-			this(((BelsaNex.ClientUnity.Data.ZoneTriangleMold)mold).type, ((BelsaNex.ClientUnity.Data.ZoneTriangleMold)mold).subtype)
+			this(mold.type, mold.subtype)
 		{
 			// Corners are copied as given, with no winding or degeneracy check.
 			X1 = mold.x1;
