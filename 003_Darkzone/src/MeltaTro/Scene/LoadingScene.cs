@@ -236,7 +236,7 @@ namespace MeltaTro.Scene
         private void DelayedStart(object sender, System.EventArgs e)
         {
             GameManager.GetGameSessionHelper().LoadGame();
-            var worldMapCache = ((InstanceManager)GameManager.Instance.InstanceManager).WorldMapCache;
+            var worldMapCache = GameManager.Instance.InstanceManager.WorldMapCache;
             worldMapCache.LoadWorldMap();
             sceneLoadingOperation = SceneManager.LoadSceneAsync(levelName);
             // Holding activation lets the level load in the background while the splash plays;
