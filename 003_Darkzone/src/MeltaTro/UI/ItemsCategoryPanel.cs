@@ -89,7 +89,7 @@ namespace MeltaTro.UI
 
 			List<Item> items = new List<Item>();
 			bool containsChests = false;
-			Shop shop = ((InstanceManager)instance.InstanceManager).Shop;
+			Shop shop = instance.InstanceManager.Shop;
 
 			// Retrieve a relevant list of all items that we want to add to the contents
 			for (int i = 0; i < includedCategories.Length; i++)
