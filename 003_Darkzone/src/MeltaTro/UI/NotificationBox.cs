@@ -92,26 +92,26 @@ namespace MeltaTro.UI
         private void Resize()
         {
             RectTransform rectTransform = gameObject.transform as RectTransform;
-            RectTransform rectTransform2 = buttonPanel.transform as RectTransform;
-            RectTransform rectTransform3 = windowPanel.transform as RectTransform;
+            RectTransform buttonPanelRect = buttonPanel.transform as RectTransform;
+            RectTransform windowPanelRect = windowPanel.transform as RectTransform;
             // The button strip only adds height when buttons exist. SetButtons must run first,
             // because it sets hasButtons.
-            int num = (!hasButtons) ? 0 : buttonPanelHeight;
+            int buttonStripHeight = (!hasButtons) ? 0 : buttonPanelHeight;
             // Example: with text 200 px high and buttons, the height is 120 + 200 + 116 + 150 =
             // 586. With text 20 px high and no buttons, it is 256, and the minimum below raises it
             // to 270.
-            float num2 = textTop + messageText.preferredHeight + textBottom + num;
-            rectTransform.sizeDelta = new Vector2(rectTransform.rect.width, Math.Max(num2, 270f));
+            float boxHeight = textTop + messageText.preferredHeight + textBottom + buttonStripHeight;
+            rectTransform.sizeDelta = new Vector2(rectTransform.rect.width, Math.Max(boxHeight, 270f));
             if (hasButtons)
             {
                 // Lifts the window's bottom edge above the button strip so the two don't overlap.
-                rectTransform3.offsetMin = new Vector2(
-                    rectTransform3.offsetMin.x,
-                    (float)num
+                windowPanelRect.offsetMin = new Vector2(
+                    windowPanelRect.offsetMin.x,
+                    buttonStripHeight
                 );
-                rectTransform2.sizeDelta = new Vector2(
+                buttonPanelRect.sizeDelta = new Vector2(
                     0f,
-                    (float)num
+                    buttonStripHeight
                 );
             }
         }
@@ -120,10 +120,10 @@ namespace MeltaTro.UI
         {
             // The enum value indexes all three style arrays, so each array needs an entry for
             // every NotificationStyle.
-            int num = (int)style;
-            notificationBackground.sprite = resources.notificationBackgrounds[num];
-            icon.sprite = resources.notificationIcons[num];
-            headerText.color = resources.notificationColors[num];
+            int styleIndex = (int)style;
+            notificationBackground.sprite = resources.notificationBackgrounds[styleIndex];
+            icon.sprite = resources.notificationIcons[styleIndex];
+            headerText.color = resources.notificationColors[styleIndex];
         }
 
         public virtual void SetButtons(NotificationButtonStyle[] buttons, NotificationBoxResources resources)
@@ -139,16 +139,16 @@ namespace MeltaTro.UI
             for (int i = 0; i < buttons.Length; i++)
             {
                 NotificationButtonStyle notificationButtonStyle = buttons[i];
-                GameObject gameObject = UnityUtils.Instantiate2D(resources.buttonPrefab.gameObject, buttonPanel);
-                NotificationBoxButton component = gameObject.GetComponent<NotificationBoxButton>();
+                GameObject buttonObject = UnityUtils.Instantiate2D(resources.buttonPrefab.gameObject, buttonPanel);
+                NotificationBoxButton boxButton = buttonObject.GetComponent<NotificationBoxButton>();
                 // The colour enum value indexes buttonSprites, so that array needs an entry per
                 // colour.
-                component.buttonImage.sprite = resources.buttonSprites[(int)notificationButtonStyle.color];
-                component.buttonText.text = LanguageContext.GetScriptLanguageEntry(notificationButtonStyle.textTag, null);
-                Button component2 = gameObject.GetComponent<Button>();
+                boxButton.buttonImage.sprite = resources.buttonSprites[(int)notificationButtonStyle.color];
+                boxButton.buttonText.text = LanguageContext.GetScriptLanguageEntry(notificationButtonStyle.textTag, null);
+                Button button = buttonObject.GetComponent<Button>();
                 // Copied into a local so each listener keeps its own button's result.
                 NotificationBoxResult result = notificationButtonStyle.result;
-                component2.onClick.AddListener(delegate
+                button.onClick.AddListener(delegate
                 {
                     OnClick(result);
                 });
