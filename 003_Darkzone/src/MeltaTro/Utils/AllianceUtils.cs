@@ -197,13 +197,13 @@ namespace MeltaTro.Utils {
 
         public static int GetNumMotherShipContestingMarches (Location mothership, RealmGridData gridData, string tag)
         {
-            int num = 0;
+            int marchCount = 0;
             foreach(WorldMapMarch march in GetMotherShipContestingMarches(mothership, gridData))
             {
                 // A contesting player with no NetworkAlliance is not counted.
-                if (march.player.NetworkAlliance != null && march.player.NetworkAlliance.Tag.Equals(tag)) num++;
+                if (march.player.NetworkAlliance != null && march.player.NetworkAlliance.Tag.Equals(tag)) marchCount++;
             }
-            return num;
+            return marchCount;
         }
 
         /// <summary>
@@ -244,12 +244,12 @@ namespace MeltaTro.Utils {
 
         public static int GetNumMotherShipContestingMarches(Location mothership, string tag)
         {
-            int num = 0;
+            int marchCount = 0;
             foreach (WorldMapMarch march in GetMotherShipContestingMarches(mothership))
             {
-                if (march.player.NetworkAlliance != null && march.player.NetworkAlliance.Tag.Equals(tag)) num++;
+                if (march.player.NetworkAlliance != null && march.player.NetworkAlliance.Tag.Equals(tag)) marchCount++;
             }
-            return num;
+            return marchCount;
         }
 
         public static MothershipStatusType GetMothershipState(Location location)
