@@ -149,7 +149,7 @@ namespace MeltaTro.Utils
         /// </summary>
         public static float UpdateHeroXPSlider(long currentXPValue, long maximumXPValue)
         {
-            float sliderValue = (float)currentXPValue / (float)maximumXPValue;
+            float sliderValue = (float)currentXPValue / maximumXPValue;
 
             const float SliderMinimum = 0.01f;
             const float SliderMaximum = 0.99f;
