@@ -75,11 +75,11 @@ public class MeltaTroPanelPresenter : PanelPresenter
         
         if (animate && !IsTutorialInProgress())
         {
-            Transform transform = panel.transform;
+            Transform panelTransform = panel.transform;
             // Scale is reset to one so a close during an unfinished open shrinks from full size.
-            transform.localScale = Vector3.one;
+            panelTransform.localScale = Vector3.one;
 
-            transform.DOScale(0, PanelAnimationTime).SetEase(Ease.OutQuad).OnComplete( () =>
+            panelTransform.DOScale(0, PanelAnimationTime).SetEase(Ease.OutQuad).OnComplete( () =>
             {
                 OnHidden();
             });
