@@ -16,12 +16,12 @@ public class MeshUtils {
 		// Each tip is axis * (value / max) * scaler, e.g. attack 50 of 100 with scaler 80 gives
 		// (0, 40). The division is done in float, so a zero max gives an infinite or NaN fraction
 		// rather than throwing.
-		Vector3 attackTargetVector = CalculateTargetVector(attackVector, ((float)attack / (float)attackMax), scaler);
-		Vector3 defenceTargetVector = CalculateTargetVector(defenceVector, ((float)defense / (float)defenseMax), scaler);
-		Vector3 healthTargetVector = CalculateTargetVector(healthVector, ((float)health / (float)healthMax), scaler);
-		Vector3 speedTargetVector = CalculateTargetVector(speedVector, ((float)speed / (float)speedMax), scaler);
-		Vector3 powerTargetVector = CalculateTargetVector(powerVector, ((float)power / (float)powerMax), scaler);
-		Vector3 loadTargetVector = CalculateTargetVector(loadVector, ((float)load / (float)loadMax), scaler);
+		Vector3 attackTargetVector = CalculateTargetVector(attackVector, ((float)attack / attackMax), scaler);
+		Vector3 defenceTargetVector = CalculateTargetVector(defenceVector, ((float)defense / defenseMax), scaler);
+		Vector3 healthTargetVector = CalculateTargetVector(healthVector, ((float)health / healthMax), scaler);
+		Vector3 speedTargetVector = CalculateTargetVector(speedVector, ((float)speed / speedMax), scaler);
+		Vector3 powerTargetVector = CalculateTargetVector(powerVector, ((float)power / powerMax), scaler);
+		Vector3 loadTargetVector = CalculateTargetVector(loadVector, ((float)load / loadMax), scaler);
 
 		// Crossing an edge direction with Vector3.forward gives its perpendicular in the XY plane,
 		// (d.y, -d.x). With the spokes in clockwise order this points outward, so the band is
@@ -139,10 +139,10 @@ public class MeshUtils {
 		Vector3 healthVector = new Vector3(0, -1);
 		Vector3 powerVector = new Vector3(-1, 0);
 
-		Vector3 attackTargetVector = CalculateTargetVector(attackVector, ((float)attack / (float)attackMax), scaler);
-		Vector3 defenceTargetVector = CalculateTargetVector(defenceVector, ((float)defense / (float)defenseMax), scaler);
-		Vector3 healthTargetVector = CalculateTargetVector(healthVector, ((float)health / (float)healthMax), scaler);
-		Vector3 powerTargetVector = CalculateTargetVector(powerVector, ((float)power / (float)powerMax), scaler);
+		Vector3 attackTargetVector = CalculateTargetVector(attackVector, ((float)attack / attackMax), scaler);
+		Vector3 defenceTargetVector = CalculateTargetVector(defenceVector, ((float)defense / defenseMax), scaler);
+		Vector3 healthTargetVector = CalculateTargetVector(healthVector, ((float)health / healthMax), scaler);
+		Vector3 powerTargetVector = CalculateTargetVector(powerVector, ((float)power / powerMax), scaler);
 
 		Vector3 offsetNormal1 = Vector3.Cross(Vector3.Normalize(attackTargetVector - defenceTargetVector), Vector3.forward);
 		Vector3 offsetNormal2 = Vector3.Cross(Vector3.Normalize(defenceTargetVector - healthTargetVector), Vector3.forward);
@@ -241,12 +241,12 @@ public class MeshUtils {
 		List<int> tris = new List<int> ();
 		List<Vector2> uvs = new List<Vector2> ();
 
-		Vector3 attackTargetVector = CalculateTargetVector(attackVector, ((float)attack / (float)attackMax), scaler);
-		Vector3 defenceTargetVector = CalculateTargetVector(defenceVector, ((float)defense / (float)defenseMax), scaler);
-		Vector3 healthTargetVector = CalculateTargetVector(healthVector, ((float)health / (float)healthMax), scaler);
-		Vector3 speedTargetVector = CalculateTargetVector(speedVector, ((float)speed / (float)speedMax), scaler);
-		Vector3 powerTargetVector = CalculateTargetVector(powerVector, ((float)power / (float)powerMax), scaler);
-		Vector3 loadTargetVector = CalculateTargetVector(loadVector, ((float)load / (float)loadMax), scaler);
+		Vector3 attackTargetVector = CalculateTargetVector(attackVector, ((float)attack / attackMax), scaler);
+		Vector3 defenceTargetVector = CalculateTargetVector(defenceVector, ((float)defense / defenseMax), scaler);
+		Vector3 healthTargetVector = CalculateTargetVector(healthVector, ((float)health / healthMax), scaler);
+		Vector3 speedTargetVector = CalculateTargetVector(speedVector, ((float)speed / speedMax), scaler);
+		Vector3 powerTargetVector = CalculateTargetVector(powerVector, ((float)power / powerMax), scaler);
+		Vector3 loadTargetVector = CalculateTargetVector(loadVector, ((float)load / loadMax), scaler);
 
 		Vector3 offsetNormal1 = Vector3.Cross(Vector3.Normalize(attackTargetVector - defenceTargetVector), Vector3.forward);
 		Vector3 offsetNormal2 = Vector3.Cross(Vector3.Normalize(defenceTargetVector - healthTargetVector), Vector3.forward);
