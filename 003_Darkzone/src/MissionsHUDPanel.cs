@@ -294,7 +294,7 @@ public class MissionsHUDPanel : MonoBehaviour {
     {
         if (missionRewardCollectedToast == null)
         {
-            missionRewardCollectedToast = GameObject.Instantiate(missionRewardCollectedToastPrefab) as GameObject;
+            missionRewardCollectedToast = GameObject.Instantiate(missionRewardCollectedToastPrefab);
         }
         MissionRewardCollectedToastPanel toast = missionRewardCollectedToast.GetComponent<MissionRewardCollectedToastPanel>();
         toast.Init(mission);
@@ -337,7 +337,7 @@ public class MissionsHUDPanel : MonoBehaviour {
                     if (objectiveRewardCollectedToast == null)
                     {
                         objectiveRewardCollectedToast =
-                            GameObject.Instantiate(objectiveRewardCollectedToastPrefab) as GameObject;
+                            GameObject.Instantiate(objectiveRewardCollectedToastPrefab);
                     }
                     ObjectiveRewardCollectedToastPanel toast =
                         objectiveRewardCollectedToast.GetComponent<ObjectiveRewardCollectedToastPanel>();
