@@ -72,7 +72,7 @@ public class ProductionStructureWorldPanel : MonoBehaviour
     {
         // Icon and background share one per-panel material copy, so changes to it affect only this
         // panel and not every panel using the source material.
-        Material iconMat = Instantiate(icon.material) as Material;
+        Material iconMat = Instantiate(icon.material);
         icon.material = iconMat;
         bgIcon.material = iconMat;
     }

@@ -48,7 +48,7 @@ public class RallyWorldPanel : MonoBehaviour
     }
     public void Awake()
     {
-        Material iconMat = Instantiate(icon.material) as Material;
+        Material iconMat = Instantiate(icon.material);
         icon.material = iconMat;
         bgIcon.material = iconMat;
     }
