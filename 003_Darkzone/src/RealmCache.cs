@@ -366,7 +366,7 @@ public class RealmCache {
 	}
 
 	private void LockSurroundingTilesOnly(int x, int y) {
-		InstanceManager im = (InstanceManager) GameManager.Instance.InstanceManager;
+		InstanceManager im = GameManager.Instance.InstanceManager;
 		BelsaNex.ClientUnity.Data.WorldMap.WorldMap wm = im.WorldMapCache.WorldMap;
 		for (int i = 0; i < RealmCache.SurroundingVectors.Length; i++) {
 			int tileX = RealmCache.SurroundingVectors[i].x + x;
@@ -435,7 +435,7 @@ public class RealmCache {
 		int endX = startX + width;
 		int endY = startY + height;
 		
-		InstanceManager im = (InstanceManager) GameManager.Instance.InstanceManager;
+		InstanceManager im = GameManager.Instance.InstanceManager;
 		BelsaNex.ClientUnity.Data.WorldMap.WorldMap wm = im.WorldMapCache.WorldMap;
 		// A blocked tile is reported as unlocked before any city is checked.
 		if (wm.IsBlocked(tileX, tileY)) {

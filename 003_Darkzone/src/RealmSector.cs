@@ -49,7 +49,7 @@ public class RealmSector
 	public RealmSector(int size, RealmVectorStruct vector)
 	{
 		// Needs the world map cache to be loaded.
-		WorldMap worldMap = ((InstanceManager)GameManager.Instance.InstanceManager).WorldMapCache.WorldMap;
+		WorldMap worldMap = GameManager.Instance.InstanceManager.WorldMapCache.WorldMap;
 		this.realmWidth = worldMap.width;
 		this.realmHeight = worldMap.height;
 		this.size = size;

@@ -139,7 +139,7 @@ public class ShopPanel : WindowPanel
         }
 
         Player player = Player.GetCurrentPlayer();
-        Shop shop = ((InstanceManager)GameManager.Instance.InstanceManager).Shop;
+        Shop shop = GameManager.Instance.InstanceManager.Shop;
         long currentServerTimestampSeconds = TimerManager.GetServerTimeSeconds();
 
         List<SaleSortContainer> sortedSales = new List<SaleSortContainer>();

@@ -202,7 +202,7 @@ public static class StructureUtils
 
 	public static Structure GetCachedStructure( string structureSubtype )
 	{
-		return ((InstanceManager) GameManager.Instance.InstanceManager).StructureCache.GetCachedInstance(structureSubtype);
+		return GameManager.Instance.InstanceManager.StructureCache.GetCachedInstance(structureSubtype);
 	}
 
 	public static bool ValidateCosts( string structureSubtype, bool playSounds )

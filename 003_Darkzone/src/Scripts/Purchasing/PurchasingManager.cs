@@ -99,7 +99,7 @@ namespace Scripts.Purchasing {
 
 		public string[] GetProductSKUs()
 		{
-			var shop = ((InstanceManager)GameManager.Instance.InstanceManager).Shop;
+			var shop = GameManager.Instance.InstanceManager.Shop;
 			return shop.ProductSKUs;
 		}
 
@@ -174,7 +174,7 @@ namespace Scripts.Purchasing {
 		}
 
 		public void GetPrice(string purchaseSubtype, PriceCallback priceFoundCallback, UnityAction priceNotFoundCallback) {
-			var shop = ((InstanceManager)GameManager.Instance.InstanceManager).Shop;
+			var shop = GameManager.Instance.InstanceManager.Shop;
 			var purchase = shop.GetPurchase(purchaseSubtype);
 
 			if (purchase != null) {
