@@ -12,7 +12,7 @@ public static class NotificationExtensions
     /// </summary>
     public static NotificationCategory GetCategory(this BelsaNex.ClientUnity.Data.Notification notification)
     {
-        switch (((GameData)notification).Subtype)
+        switch (notification.Subtype)
         {
             case "alliance":
                 return NotificationCategory.Alliance;
