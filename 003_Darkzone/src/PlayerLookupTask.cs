@@ -64,7 +64,7 @@ public class PlayerLookupTask : BaseTask
             return;
         }
 
-        var receivedPlayer = (Player)((PlayerMold)json.ParseBaseObject<PlayerMold>(MoldManager.Get()));
+        var receivedPlayer = (Player)json.ParseBaseObject<PlayerMold>(MoldManager.Get());
         if (IsAllianceMemberRequest(me, receivedPlayer))
         {
             UpdateStoredAllianceMember(me, receivedPlayer);
