@@ -523,7 +523,7 @@ public class OutpostEngineeringPanel : WindowPanel
       }
 
       // Stored amount as a fraction of capacity. Example: 500 of 2000 shows as 25%.
-      float storedAmount = (float)storedValuePromo / (float)storageCapacity;
+      float storedAmount = (float)storedValuePromo / storageCapacity;
       storedValue.text = CostUtils.DisplayDoublePercentageFloor1DP(storedAmount);
     }
     else

@@ -316,7 +316,7 @@ public class RankingHeaderComponent : MonoBehaviour
     /// </summary>
     private void SetWinLossRatio(long combatVictories, long combatLosses)
     {
-        powerValue.text = ((float)combatVictories / (float)Math.Max(1L, combatLosses)).ToString("0.00");
+        powerValue.text = ((float)combatVictories / Math.Max(1L, combatLosses)).ToString("0.00");
         powerIcon.gameObject.SetActive(false);
     }
 

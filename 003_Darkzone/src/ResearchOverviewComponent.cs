@@ -267,7 +267,7 @@ public class ResearchOverviewComponent : MonoBehaviour {
             progressLabel.text = currentPoints + "/" + maxSkillPoints;
             // With no research in the category maxSkillPoints is 0, but AllResearchCompleted is
             // true for an empty category, so this branch is not reached.
-            progressCircleFill.fillAmount = ((float)currentPoints) / ((float)maxSkillPoints);
+            progressCircleFill.fillAmount = ((float)currentPoints) / maxSkillPoints;
         }
     }
 

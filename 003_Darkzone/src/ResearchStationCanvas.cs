@@ -95,7 +95,7 @@ public class ResearchStationCanvas : LocationBaseCanvas
         {
             // Float division is truncated by the cast. Alive health above the maximum gives more
             // than 100.
-            long currentHealth = (long)(((float)healthAliveValue / (float)maxHealth) * 100);
+            long currentHealth = (long)(((float)healthAliveValue / maxHealth) * 100);
             // 5 of 1200 truncates to 0 but reports 1, so a site that still has a maximum never
             // reads as 0.
             if (currentHealth == 0)

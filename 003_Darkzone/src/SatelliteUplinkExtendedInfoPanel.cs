@@ -80,7 +80,7 @@ public class SatelliteUplinkExtendedInfoPanel : WindowPanel {
 			// Bands 0 and 1 pin the list to the top; otherwise y is band over 8, so band 4 gives
 			// 0.5 and a normalized y of 0.5.
 			if (band > 1) {
-				float y = (float)band / (float)numberOfRadarLevels;
+				float y = (float)band / numberOfRadarLevels;
 				var pos = new Vector2();
 				pos.y = 1f - y;
 				scrollRect.normalizedPosition = pos;

@@ -70,7 +70,7 @@ public class ScoutingReportCityTilePanel : MonoBehaviour
         {
             // Integer percent, truncated: 750 out of 1000 health gives 75. This reads
             // cityHealth.Value and assumes it holds a value whenever city is set.
-            int healthPercentage = (int)((float)(notification.cityHealth.Value) / (float)notification.city.MaxHealth * 100f);
+            int healthPercentage = (int)((float)(notification.cityHealth.Value) / notification.city.MaxHealth * 100f);
             health.text = string.Format(LanguageContext.GetScriptLanguageEntry(cityTileHealth), healthPercentage);
 
             if(notification.targetPower.HasValue)

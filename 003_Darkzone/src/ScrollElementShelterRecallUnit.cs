@@ -95,7 +95,7 @@ public class ScrollElementShelterRecallUnit : MonoBehaviour
 		}
 		else
 		{
-			float sliderValue = Mathf.Clamp((float) amount/(float) maxValue, 0.0f, 1.0f);
+			float sliderValue = Mathf.Clamp((float) amount/maxValue, 0.0f, 1.0f);
 
 			// Snaps near-edge ratios so a tiny remainder cannot leave the slider just short of an
 			// end.
