@@ -37,7 +37,7 @@ public class ResearchExtendedInfoPanel : ExtendedInfoPanel, BelsaNex.ClientUnity
             // levels[0] is not a real level. Example: 11 entries give numLevels 10; at level 4,
             // scrollValue = 3/9 ≈ 0.33, so y ≈ 0.67 from the bottom.
             float numLevels = mold.levels.Length - 1;
-            float scrollValue = ((float)(currentLevel - 1)) / (numLevels - 1);
+            float scrollValue = (currentLevel - 1) / (numLevels - 1);
             scrollRect.normalizedPosition = new Vector2() {
                 y = (1f - scrollValue)
             };
@@ -141,7 +141,7 @@ public class ResearchExtendedInfoPanel : ExtendedInfoPanel, BelsaNex.ClientUnity
             SetBackgroundColor(newScrollElementObject, alternatingSegment);
             alternatingSegment = !alternatingSegment;
             if (stats != null) {
-                PopulateScrollElement((int)(i), newScrollElement, stats);
+                PopulateScrollElement(i, newScrollElement, stats);
             } else {
                 newScrollElement.levelField.text = i.ToString();
                 Text dataField = newScrollElement.dataFields[0];

@@ -80,7 +80,7 @@ public class ScoutingExtendedInfoPanel : WindowPanel
 		{
 			if(level > 1)
 			{
-				float perc = (float)level / 10f;
+				float perc = level / 10f;
 				Vector2 normalized = new Vector2();
 				normalized.y = 1-perc;
 				scrollRect.normalizedPosition = normalized;
