@@ -113,7 +113,7 @@ public class ResearchConfirmController : MonoBehaviour, IConfirmPanelController
 		// Power gain is the difference from the previous level, floored at zero; e.g. 1200 against
 		// 900 gives 300. With no previous level, such as a first level, the full power of the
 		// target level counts.
-		this.powerGain = ((levelAt == null) ? this.levelMold.power : System.Math.Max(this.levelMold.power - levelAt.power, (long)0));
+		this.powerGain = ((levelAt == null) ? this.levelMold.power : System.Math.Max(this.levelMold.power - levelAt.power, 0));
 		string researchNameFromMold = LanguageContextHelper.GetResearchNameFromMold(subtype);
         MeltaTro.Data.Research research = BelsaNex.ClientUnity.Data.CommonCollectionExtensions.Get<MeltaTro.Data.Research>(currentPlayer.GetResearch(), subtype);
 		// Research the player does not own yet gets the plain title. Owned research shows its
@@ -413,7 +413,7 @@ public class ResearchConfirmController : MonoBehaviour, IConfirmPanelController
 			{
 				GameObject rew = this.confirmPanel.CreateRewardPanel();
 				RewardItemPanel component = rew.GetComponent<RewardItemPanel>();
-				component.Init((BelsaNex.ClientUnity.Data.GameData)item);
+				component.Init(item);
 				num++;
 			}
 		}
