@@ -147,7 +147,7 @@ public class ResourceManager : MonoBehaviour
             return null;
         }
 
-		SimpleResourceMap levelNumbers = (SimpleResourceMap) resourceManager.Get<SimpleResourceMap> (ResourceManager.StructureLevelNumbersPrefabsKey);
+		SimpleResourceMap levelNumbers = resourceManager.Get<SimpleResourceMap> (ResourceManager.StructureLevelNumbersPrefabsKey);
 
         if(levelNumbers == null)
         {
@@ -216,7 +216,7 @@ public class ResourceManager : MonoBehaviour
             return null;
         }
 
-		DropshipSprites dropshipMarchSprites = resourceManager.Get<DropshipSprites>("dropships_march_sprites") as DropshipSprites;
+		DropshipSprites dropshipMarchSprites = resourceManager.Get<DropshipSprites>("dropships_march_sprites");
 
 		if(dropshipMarchSprites == null)
 		{
