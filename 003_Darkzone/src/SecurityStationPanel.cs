@@ -134,7 +134,7 @@ public class SecurityStationPanel : WindowPanel
             // Every key came from this list, so Find always returns a unit here and the avatar
             // comes from that owner's first unit.
             Unit findOwner = list.Find(delegate (Unit u) { return u.Owner == ownerUid; });
-            int playerAvatar = (int)findOwner.NetworkOwnerIcon;
+            int playerAvatar = findOwner.NetworkOwnerIcon;
             GameObject unitObj = SpawnUnitHeaderStationUIPrefab(spawnArea, ownerUid, playerAvatar, item.Value);
             spawnPrefabs.Add(unitObj);
             ComponentPanelRecievedTroopHeader headerPanel = unitObj.GetComponent<ComponentPanelRecievedTroopHeader>();
