@@ -377,7 +377,7 @@ public class ShelterProtectPanel : MonoBehaviour
 			
             // A fresh copy of the unit template carries the picked quantity and owner; the listed
             // unit itself is not changed.
-            UnitMold unitMold = (UnitMold)MoldManager.Get().CloneMold<UnitMold>(scrollElement.GetUnitSubtype());
+            UnitMold unitMold = MoldManager.Get().CloneMold<UnitMold>(scrollElement.GetUnitSubtype());
             unitMold.quantity = modifiedAmount;
             unitMold.owner = playerId;
             allActiveUnits.Add((Unit)unitMold);
@@ -552,7 +552,7 @@ public class ShelterRecallPanel : MonoBehaviour
 			if (scrollElement.GetUnit().Quantity * scrollElement.troopValueSlider.value <= 0)
 				continue;
 
-            UnitMold unitMold = (UnitMold)MoldManager.Get().CloneMold<UnitMold>(scrollUnit.Subtype);
+            UnitMold unitMold = MoldManager.Get().CloneMold<UnitMold>(scrollUnit.Subtype);
             // The fraction is truncated to whole units. Example: 7 troops at 0.5 recalls 3.
             unitMold.quantity = (long)(scrollUnit.Quantity * scrollElement.troopValueSlider.value);
             unitMold.owner = scrollUnit.Owner;
