@@ -478,7 +478,7 @@ public class TerritoryMeshManager : MonoBehaviour {
 		}
 
 		// Create new chunk
-		GameObject chunk = (GameObject)Instantiate(territoryChunkPrefab, transform.position + position, Quaternion.identity, transform);
+		GameObject chunk = Instantiate(territoryChunkPrefab, transform.position + position, Quaternion.identity, transform);
 		worldTerritoryObjects.Add(new TerritoryMeshObject(chunk, chunkX, chunkZ));
 	}
 
