@@ -79,9 +79,9 @@ public class NuclearLaunchControlPanel : WindowPanel
 	private void AddElement(WorldMapSilo silo)
 	{
 		GameObject instance = UnityUtils.InstantiateFromPrefab (missilePrefab, scrollView);
-		NuclearLaunchControlComponent component = instance.GetComponent<NuclearLaunchControlComponent> ();
+		NuclearLaunchControlComponent launchControl = instance.GetComponent<NuclearLaunchControlComponent> ();
 
-		component.Init (silo);
+		launchControl.Init (silo);
 		scrollElements.Add (instance);
 	}
 
