@@ -100,14 +100,14 @@ public class OutpostTroopPanel : WindowPanel
             int ownerAvatarId = ownerUid == player.UniqueId && currentHero != null ? currentHero.Icon : totalUnits.Find(u => u.Owner == ownerUid).NetworkOwnerIcon;
             GameObject headerGo = SpawnUnitHeaderUIPrefab(scrollViewSpawnArea, ownerUid, ownerAvatarId, name.Value);
             spawnPrefabs.Add(headerGo);
-            var component = headerGo.GetComponent<ComponentPanelOutpostDonatedTroops>();
+            var headerPanel = headerGo.GetComponent<ComponentPanelOutpostDonatedTroops>();
             long troopTotal = 0;
             for (int i = 0; i < totalUnits.Count; i++)
             {
                 Unit unit = totalUnits[i];
                 if (unit.Owner == ownerUid)
                 {
-                    GameObject troopsGo = SpawnUnitUIPrefab(component.unitsPanel.transform, unit, ownerUid);
+                    GameObject troopsGo = SpawnUnitUIPrefab(headerPanel.unitsPanel.transform, unit, ownerUid);
                     troopTotal += unit.Quantity;
                     // Shading follows the unit's index in totalUnits, not its position within this
                     // owner's group.
@@ -121,14 +121,14 @@ public class OutpostTroopPanel : WindowPanel
                     }
                 }
             }
-            component.SetTroopTotal(troopTotal);
+            headerPanel.SetTroopTotal(troopTotal);
         }
     }
 
     GameObject SpawnUnitHeaderUIPrefab(Transform transform, long playerId, int playerAvatarId, string playerName)
     {
         GameObject go = UnityUtils.InstantiateFromPrefab(troopHeaderPrefab, transform);
-        ComponentPanelOutpostDonatedTroops component = go.GetComponent<ComponentPanelOutpostDonatedTroops>();
+        ComponentPanelOutpostDonatedTroops headerPanel = go.GetComponent<ComponentPanelOutpostDonatedTroops>();
         var player = Player.GetCurrentPlayer();
 
         String pName = playerName;
@@ -138,22 +138,22 @@ public class OutpostTroopPanel : WindowPanel
         if (player.UniqueId == playerId)
         {
             pName = player.GetName();
-            component.dismissButton.gameObject.SetActive(false);
+            headerPanel.dismissButton.gameObject.SetActive(false);
         }
         else
         {
-            component.dismissButton.gameObject.SetActive(true);
+            headerPanel.dismissButton.gameObject.SetActive(true);
         }
 
-        component.ShowUnitHeader(outpost, playerId, playerAvatarId, pName);
+        headerPanel.ShowUnitHeader(outpost, playerId, playerAvatarId, pName);
         return go;
     }
 
     GameObject SpawnUnitUIPrefab(Transform transform, Unit unit, long playerId)
     {
         GameObject go = UnityUtils.InstantiateFromPrefab(troopPrefab, transform);
-        ComponentPanelOutpostUnits component = go.GetComponent<ComponentPanelOutpostUnits>();
-        component.SetUnitData(unit.Name, unit.Quantity);
+        ComponentPanelOutpostUnits unitRow = go.GetComponent<ComponentPanelOutpostUnits>();
+        unitRow.SetUnitData(unit.Name, unit.Quantity);
         return go;
     }
 
