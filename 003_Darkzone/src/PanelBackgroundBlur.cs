@@ -130,15 +130,15 @@ public class PanelBackgroundBlur : MonoBehaviour
             mainHudBGOverlapObjectsParentData = new HudElementParentData[mainHudBGOverlapObjects.Length];
             for (int i = 0; i < mainHudBGOverlapObjects.Length; i++)
             {
-                GameObject obj = mainHudBGOverlapObjects[i];
+                GameObject hudElement = mainHudBGOverlapObjects[i];
 
-                mainHudBGOverlapObjectsParentData[i] = new HudElementParentData(obj);
+                mainHudBGOverlapObjectsParentData[i] = new HudElementParentData(hudElement);
 
                 // Each element moves next to this object under the same parent, one index above
                 // it, so it draws over the dim layer. Later elements take that slot and push
                 // earlier ones up.
-                obj.transform.SetParent(this.gameObject.transform.parent);
-                obj.transform.SetSiblingIndex(this.gameObject.transform.GetSiblingIndex() + 1);
+                hudElement.transform.SetParent(this.gameObject.transform.parent);
+                hudElement.transform.SetSiblingIndex(this.gameObject.transform.GetSiblingIndex() + 1);
             }
         }
     }
