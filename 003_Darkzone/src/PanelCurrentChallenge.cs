@@ -32,15 +32,15 @@ public class PanelCurrentChallenge : AbstractChallengePanel {
 
     ComponentPanelCurrentChallenge GetChallengePanel(long challengeUid) {
         for (int i = 0; i < spawnedChallengeObjects.Count; i++) {
-            GameObject obj = spawnedChallengeObjects[i];
+            GameObject spawnedObject = spawnedChallengeObjects[i];
 
             // A destroyed entry ends the search with null, so the callers treat the challenge as
             // unknown and add it again.
-            if (obj == null) {
+            if (spawnedObject == null) {
                 return null;
             }
 
-            ComponentPanelCurrentChallenge comp = obj.GetComponent<ComponentPanelCurrentChallenge>();
+            ComponentPanelCurrentChallenge comp = spawnedObject.GetComponent<ComponentPanelCurrentChallenge>();
 
             if (comp.Challenge != null && comp.Challenge.UniqueId == challengeUid) {
                 return comp;
@@ -172,12 +172,12 @@ public class PanelCurrentChallenge : AbstractChallengePanel {
 		GameObject challengeObj = UnityUtils.Instantiate(challengePrefab, challengesScrollView);
 		spawnedChallengeObjects.Add(challengeObj);
 
-		ComponentPanelCurrentChallenge component = challengeObj.GetComponent<ComponentPanelCurrentChallenge>();
-		component.SetChallenge(challenge);
-        component.ChallengeComponentOpened += HideOtherChallenges;
-        component.ChallengeComponentClosed += ShowAllChallenges;
+		ComponentPanelCurrentChallenge challengePanel = challengeObj.GetComponent<ComponentPanelCurrentChallenge>();
+		challengePanel.SetChallenge(challenge);
+        challengePanel.ChallengeComponentOpened += HideOtherChallenges;
+        challengePanel.ChallengeComponentClosed += ShowAllChallenges;
 
-		return component;
+		return challengePanel;
 	}
 
     /// <summary>
@@ -187,9 +187,9 @@ public class PanelCurrentChallenge : AbstractChallengePanel {
     public void HideOtherChallenges() {
         for (int i = 0; i < spawnedChallengeObjects.Count; i++) {
             GameObject spawnedObject = spawnedChallengeObjects[i];
-            ComponentPanelCurrentChallenge component = spawnedObject.GetComponent<ComponentPanelCurrentChallenge>();
+            ComponentPanelCurrentChallenge challengePanel = spawnedObject.GetComponent<ComponentPanelCurrentChallenge>();
             
-            if (component != null && component.isSelected == false) {
+            if (challengePanel != null && challengePanel.isSelected == false) {
                 spawnedObject.SetActive(false);
             }
         }

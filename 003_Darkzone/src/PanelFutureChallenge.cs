@@ -32,8 +32,8 @@ public class PanelFutureChallenge : AbstractChallengePanel
     {
         for (int i = 0; i < spawnedChallengeObjects.Count; i++)
         {
-            GameObject obj = spawnedChallengeObjects[i];
-            ComponentPanelFutureChallenge comp = obj.GetComponent<ComponentPanelFutureChallenge>();
+            GameObject spawnedObject = spawnedChallengeObjects[i];
+            ComponentPanelFutureChallenge comp = spawnedObject.GetComponent<ComponentPanelFutureChallenge>();
 
             if (comp.Challenge != null && comp.Challenge.UniqueId == challengeUid)
             {
@@ -61,11 +61,11 @@ public class PanelFutureChallenge : AbstractChallengePanel
         if (!challenge.IsActive() && !challenge.IsFinished())
         {
             // Don't add a challenge if we already know about it.
-            ComponentPanelFutureChallenge component = GetChallengePanel(challengeUid);
-            if (component == null)
+            ComponentPanelFutureChallenge challengePanel = GetChallengePanel(challengeUid);
+            if (challengePanel == null)
             {
-                component = AddChallenge(challenge);
-                component.transform.SetAsFirstSibling();
+                challengePanel = AddChallenge(challenge);
+                challengePanel.transform.SetAsFirstSibling();
             }
         }
     }
@@ -171,19 +171,19 @@ public class PanelFutureChallenge : AbstractChallengePanel
         GameObject challengeObj = UnityUtils.Instantiate(challengePrefab, challengesScrollView);
         spawnedChallengeObjects.Add(challengeObj);
 
-        ComponentPanelFutureChallenge component = challengeObj.GetComponent<ComponentPanelFutureChallenge>();
-        component.SetEvent(challenge);
-        component.ChallengeComponentOpened += HideOtherChallenges;
-        component.ChallengeComponentClosed += ShowAllChallenges;
+        ComponentPanelFutureChallenge challengePanel = challengeObj.GetComponent<ComponentPanelFutureChallenge>();
+        challengePanel.SetEvent(challenge);
+        challengePanel.ChallengeComponentOpened += HideOtherChallenges;
+        challengePanel.ChallengeComponentClosed += ShowAllChallenges;
         
-        return component;
+        return challengePanel;
     }
 
     public void HideOtherChallenges() {
         for (int i = 0; i < spawnedChallengeObjects.Count; i++) {
-            ComponentPanelFutureChallenge component = spawnedChallengeObjects[i].GetComponent<ComponentPanelFutureChallenge>();
+            ComponentPanelFutureChallenge challengePanel = spawnedChallengeObjects[i].GetComponent<ComponentPanelFutureChallenge>();
             
-            if (component != null && component.isSelected == false) {
+            if (challengePanel != null && challengePanel.isSelected == false) {
                 spawnedChallengeObjects[i].SetActive(false);
             }
         }

@@ -76,11 +76,11 @@ public class PanelPastChallenge : AbstractChallengePanel {
             GameObject challengeObj = UnityUtils.Instantiate(challengePrefab, challengesScrollView);
             spawnedChallengeObjects.Add(challengeObj);
 
-            ComponentPanelPastChallenge component = challengeObj.GetComponent<ComponentPanelPastChallenge>();
-            component.Init(pastChallenges[i]);
-            component.ChallengeComponentOpened += HideOtherChallenges;
-            component.ChallengeComponentClosed += ShowAllChallenges;
-            component.OnRewardClaimed += PopulatePreviousChallengeText;
+            ComponentPanelPastChallenge challengePanel = challengeObj.GetComponent<ComponentPanelPastChallenge>();
+            challengePanel.Init(pastChallenges[i]);
+            challengePanel.ChallengeComponentOpened += HideOtherChallenges;
+            challengePanel.ChallengeComponentClosed += ShowAllChallenges;
+            challengePanel.OnRewardClaimed += PopulatePreviousChallengeText;
         }
 
         PopulatePreviousChallengeText();
@@ -88,9 +88,9 @@ public class PanelPastChallenge : AbstractChallengePanel {
 
     public void HideOtherChallenges() {
         for (int i = 0; i < spawnedChallengeObjects.Count; i++) {
-            ComponentPanelPastChallenge component = spawnedChallengeObjects[i].GetComponent<ComponentPanelPastChallenge>();
+            ComponentPanelPastChallenge challengePanel = spawnedChallengeObjects[i].GetComponent<ComponentPanelPastChallenge>();
 
-            if (component != null && component.isSelected == false) {
+            if (challengePanel != null && challengePanel.isSelected == false) {
                 spawnedChallengeObjects[i].SetActive(false);
             }
         }
