@@ -23,7 +23,7 @@ public class ProductionCompleteProgressNotificationComponent : NotificationCompo
     public override GameObject GetNotificationUI(ProductionCompleteProgressNotification notificationData, Transform transform){
     
         var notificationUI = UnityUtils.InstantiateFromPrefab(UIController.GetUIController().mainHudPanel.notificationsPanel.basicIconNotificationPrefab, transform );
-        var component = notificationUI.GetComponent<ComponentPanelBasicIconNotification>();
+        var basicIconNotification = notificationUI.GetComponent<ComponentPanelBasicIconNotification>();
 
         // The unit sprite is loaded for every queue type, including healing, where it is the only
         // unit-specific part.
@@ -41,26 +41,26 @@ public class ProductionCompleteProgressNotificationComponent : NotificationCompo
 	        var productionCompleteText = MeltaTro.Localization.LanguageContextHelper.GetNameFromMold("unit", notificationData.lastUnitSubtype);
 	        string info = string.Format(LanguageContext.GetScriptLanguageEntry(productionCompleteInfo), productionCompleteText);
             
-            SetBasicIconNotificationData(notificationData, component, LanguageContext.GetScriptLanguageEntry(productionCompleteTitle), info, actionSprite, unitSprite );
+            SetBasicIconNotificationData(notificationData, basicIconNotification, LanguageContext.GetScriptLanguageEntry(productionCompleteTitle), info, actionSprite, unitSprite );
         }
         else if( productionQueueType == ProductionQueueType.Defense ){
             var actionSprite = ResourceManager.GetActionSpriteResource("icon_defenses");
 	        var constructionCompleteText = MeltaTro.Localization.LanguageContextHelper.GetNameFromMold("unit", notificationData.lastUnitSubtype);
 	        string info = string.Format(LanguageContext.GetScriptLanguageEntry(constructionCompleteInfo), constructionCompleteText);
-            SetBasicIconNotificationData(notificationData, component, LanguageContext.GetScriptLanguageEntry(constructionCompleteTitle), info, actionSprite, unitSprite);
+            SetBasicIconNotificationData(notificationData, basicIconNotification, LanguageContext.GetScriptLanguageEntry(constructionCompleteTitle), info, actionSprite, unitSprite);
         }
         else if( productionQueueType == ProductionQueueType.Infantry ){
             var actionSprite = ResourceManager.GetActionSpriteResource("icon_training");
             
             var trainingCompleteText = MeltaTro.Localization.LanguageContextHelper.GetNameFromMold("unit", notificationData.lastUnitSubtype);
 	        string info = string.Format(LanguageContext.GetScriptLanguageEntry(trainingCompleteInfo), trainingCompleteText);
-            SetBasicIconNotificationData(notificationData, component, LanguageContext.GetScriptLanguageEntry(trainingCompleteTitle), info, actionSprite, unitSprite);
+            SetBasicIconNotificationData(notificationData, basicIconNotification, LanguageContext.GetScriptLanguageEntry(trainingCompleteTitle), info, actionSprite, unitSprite);
         }
         else if( productionQueueType == ProductionQueueType.Hospital ){
             var actionSprite = ResourceManager.GetActionSpriteResource("icon_healing");
             // Healing text takes no arguments, so no unit name is formatted in.
             string info = LanguageContext.GetScriptLanguageEntry(healingCompleteInfo);
-            SetBasicIconNotificationData(notificationData, component, LanguageContext.GetScriptLanguageEntry(healingCompleteTitle), info, actionSprite, unitSprite);
+            SetBasicIconNotificationData(notificationData, basicIconNotification, LanguageContext.GetScriptLanguageEntry(healingCompleteTitle), info, actionSprite, unitSprite);
         }
 
         // The instance is returned even when no branch matched.

@@ -17,7 +17,7 @@ public class ResearchLevelupProgressNotificationComponent : NotificationComponen
     public override GameObject GetNotificationUI(ResearchLevelupProgressNotification notificationData, Transform transform){
     
         var notificationUI = UnityUtils.InstantiateFromPrefab(UIController.GetUIController().mainHudPanel.notificationsPanel.basicIconNotificationPrefab,transform);
-        var component = notificationUI.GetComponent<ComponentPanelBasicIconNotification>();
+        var basicIconNotification = notificationUI.GetComponent<ComponentPanelBasicIconNotification>();
 
         string info = string.Format(LanguageContext.GetScriptLanguageEntry(researchLevelupInfo), MeltaTro.Localization.LanguageContextHelper.GetResearchNameFromMold(notificationData.researchSubtype), notificationData.level);
         // The research type, not the subtype, selects the icon sprite.
@@ -26,7 +26,7 @@ public class ResearchLevelupProgressNotificationComponent : NotificationComponen
 
         Sprite actionSprite = ResourceManager.GetActionSpriteResource("icon_research");
 
-        SetBasicIconNotificationData(notificationData, component, LanguageContext.GetScriptLanguageEntry(researchLevelupTitle), info, actionSprite, researchSprite);
+        SetBasicIconNotificationData(notificationData, basicIconNotification, LanguageContext.GetScriptLanguageEntry(researchLevelupTitle), info, actionSprite, researchSprite);
         return notificationUI;
 
     }

@@ -18,14 +18,14 @@ public class StructureLevelupProgressNotificationComponent : NotificationCompone
     {
     
         var notificationUI = UnityUtils.InstantiateFromPrefab(UIController.GetUIController().mainHudPanel.notificationsPanel.basicIconNotificationPrefab, transform );
-        var component = notificationUI.GetComponent<ComponentPanelBasicIconNotification>();
+        var basicIconNotification = notificationUI.GetComponent<ComponentPanelBasicIconNotification>();
 
         var structureIconSprite    = ResourceManager.GetStructureIconSpriteResource( EnumUtils.GetStructureType(notificationData.structureSubtype ) );
         var actionIconSprite       = ResourceManager.GetActionSpriteResource("icon_upgrade");
 
         // Placeholders are structure name then level, in that order.
         string info = string.Format(LanguageContext.GetScriptLanguageEntry(structureLevelupInfo), MeltaTro.Localization.LanguageContextHelper.GetStructureNameFromMold( notificationData.structureSubtype ), notificationData.level );        
-        SetBasicIconNotificationData(notificationData, component, LanguageContext.GetScriptLanguageEntry(structureLevelupTitle), info, actionIconSprite, structureIconSprite);
+        SetBasicIconNotificationData(notificationData, basicIconNotification, LanguageContext.GetScriptLanguageEntry(structureLevelupTitle), info, actionIconSprite, structureIconSprite);
 
         return notificationUI;
     }
