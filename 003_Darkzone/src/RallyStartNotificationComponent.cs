@@ -19,8 +19,8 @@ public class RallyStartNotificationComponent : MarchNotificationComponent<MarchN
     public override GameObject GetNotificationUI(MarchNotification notificationData, Transform transform)
 	{
 		var mainHudPanel = UIController.GetUIController().mainHudPanel;
-		GameObject obj = UnityUtils.InstantiateFromPrefab(mainHudPanel.notificationsPanel.marchNotificationPrefab, transform);
-		ComponentPanelMarchNotification marchNotification = obj.GetComponent<ComponentPanelMarchNotification>();
+		GameObject notificationUI = UnityUtils.InstantiateFromPrefab(mainHudPanel.notificationsPanel.marchNotificationPrefab, transform);
+		ComponentPanelMarchNotification marchNotification = notificationUI.GetComponent<ComponentPanelMarchNotification>();
 
 		// True here means the coordinates are shown reversed, with the destination in the start
 		// slot.
@@ -33,6 +33,6 @@ public class RallyStartNotificationComponent : MarchNotificationComponent<MarchN
 		marchNotification.marchUnitsSection.SetActive(total > 0);
 		marchNotification.marchRewardsSection.SetActive(false);
 
-		return obj;
+		return notificationUI;
 	}
 }

@@ -19,8 +19,8 @@ public class RecallMarchNotificationComponent : MarchNotificationComponent<Recal
 	public override GameObject GetNotificationUI(RecallMarchNotification notificationData, Transform transform)
 	{
 		var mainHudPanel = UIController.GetUIController().mainHudPanel;
-		GameObject obj = UnityUtils.InstantiateFromPrefab(mainHudPanel.notificationsPanel.marchNotificationPrefab, transform);
-		ComponentPanelMarchNotification marchNotification = obj.GetComponent<ComponentPanelMarchNotification>();
+		GameObject notificationUI = UnityUtils.InstantiateFromPrefab(mainHudPanel.notificationsPanel.marchNotificationPrefab, transform);
+		ComponentPanelMarchNotification marchNotification = notificationUI.GetComponent<ComponentPanelMarchNotification>();
 
 		// The recalled march's target owner name fills {0} in the title. Coordinates are shown in
 		// normal order.
@@ -37,6 +37,6 @@ public class RecallMarchNotificationComponent : MarchNotificationComponent<Recal
 		// This card is built collapsed.
 		marchNotification.SetExpanded(false);
 
-		return obj;
+		return notificationUI;
 	}
 }

@@ -19,8 +19,8 @@ public class ReceivedAssistMarchNotificationComponent : MarchNotificationCompone
 	public override GameObject GetNotificationUI(MarchNotification notificationData, Transform transform)
 	{
 		var mainHudPanel = UIController.GetUIController().mainHudPanel;
-		GameObject obj = UnityUtils.InstantiateFromPrefab(mainHudPanel.notificationsPanel.marchNotificationPrefab, transform);
-		ComponentPanelMarchNotification marchNotification = obj.GetComponent<ComponentPanelMarchNotification>();
+		GameObject notificationUI = UnityUtils.InstantiateFromPrefab(mainHudPanel.notificationsPanel.marchNotificationPrefab, transform);
+		ComponentPanelMarchNotification marchNotification = notificationUI.GetComponent<ComponentPanelMarchNotification>();
 
 		// The sender's owner name fills {0}. string.Format throws if the template holds a
 		// placeholder beyond {0}.
@@ -39,6 +39,6 @@ public class ReceivedAssistMarchNotificationComponent : MarchNotificationCompone
 		marchNotification.marchUnitsSection.SetActive(total > 0);
 		marchNotification.marchRewardsSection.SetActive(false);
 
-		return obj;
+		return notificationUI;
 	}
 }

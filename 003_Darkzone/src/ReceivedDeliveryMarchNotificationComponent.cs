@@ -21,8 +21,8 @@ public class ReceivedDeliveryMarchNotificationComponent : MarchNotificationCompo
 		var mainHudPanel = UIController.GetUIController().mainHudPanel;
 		// Deliveries use their own prefab, not the march card, so the shared march setup is not
 		// used here.
-		GameObject obj = UnityUtils.InstantiateFromPrefab(mainHudPanel.notificationsPanel.deliveryReceivedNotificationPrefab, transform);
-		ComponentPanelDeliveryReceivedNotification deliveryReceived = obj.GetComponent<ComponentPanelDeliveryReceivedNotification>();
+		GameObject notificationUI = UnityUtils.InstantiateFromPrefab(mainHudPanel.notificationsPanel.deliveryReceivedNotificationPrefab, transform);
+		ComponentPanelDeliveryReceivedNotification deliveryReceived = notificationUI.GetComponent<ComponentPanelDeliveryReceivedNotification>();
 
 		// The unread styling is done here by hand because SetMarchNotificationData is not called.
 		if (!notificationData.notification.Read)
@@ -53,7 +53,7 @@ public class ReceivedDeliveryMarchNotificationComponent : MarchNotificationCompo
 			componentPanelCurrency.SetReward(currency);
 		}
 
-		return obj;
+		return notificationUI;
 	}
 
 }

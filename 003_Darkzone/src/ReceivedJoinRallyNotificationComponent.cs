@@ -20,8 +20,8 @@ public class ReceivedJoinRallyNotificationComponent : MarchNotificationComponent
 	public override GameObject GetNotificationUI(ReceivedJoinRallyNotification notificationData, Transform transform)
 	{
 		var mainHudPanel = UIController.GetUIController().mainHudPanel;
-		GameObject obj = UnityUtils.InstantiateFromPrefab(mainHudPanel.notificationsPanel.marchNotificationPrefab, transform);
-		ComponentPanelMarchNotification marchNotification = obj.GetComponent<ComponentPanelMarchNotification>();
+		GameObject notificationUI = UnityUtils.InstantiateFromPrefab(mainHudPanel.notificationsPanel.marchNotificationPrefab, transform);
+		ComponentPanelMarchNotification marchNotification = notificationUI.GetComponent<ComponentPanelMarchNotification>();
 
 		// SafeFormat is used here for the owner name, while the sibling cards use string.Format.
 		SetMarchNotificationData(notificationData, marchNotification, StringUtils.SafeFormat(
@@ -38,6 +38,6 @@ public class ReceivedJoinRallyNotificationComponent : MarchNotificationComponent
 		marchNotification.marchUnitsSection.SetActive(total > 0);
 		marchNotification.marchRewardsSection.SetActive(false);
 
-		return obj;
+		return notificationUI;
 	}
 }

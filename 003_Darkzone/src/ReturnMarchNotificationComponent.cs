@@ -23,8 +23,8 @@ public class ReturnMarchNotificationComponent : MarchNotificationComponent<March
 	public override GameObject GetNotificationUI(MarchNotification notificationData, Transform transform)
 	{
 		var mainHudPanel = UIController.GetUIController().mainHudPanel;
-		GameObject obj = UnityUtils.InstantiateFromPrefab(mainHudPanel.notificationsPanel.marchNotificationPrefab, transform);
-		ComponentPanelMarchNotification marchNotification = obj.GetComponent<ComponentPanelMarchNotification>();
+		GameObject notificationUI = UnityUtils.InstantiateFromPrefab(mainHudPanel.notificationsPanel.marchNotificationPrefab, transform);
+		ComponentPanelMarchNotification marchNotification = notificationUI.GetComponent<ComponentPanelMarchNotification>();
 
 		// Set title based on intent
 		string title = GetTitle(notificationData);
@@ -53,7 +53,7 @@ public class ReturnMarchNotificationComponent : MarchNotificationComponent<March
 		}
 
 		marchNotification.SetExpanded(false);
-		return obj;
+		return notificationUI;
 	}
 
 	/// <summary>

@@ -23,8 +23,8 @@ public class ScoutedNotificationComponent : MarchNotificationComponent<ScoutedNo
 	public override GameObject GetNotificationUI(ScoutedNotification notificationData, Transform transform)
 	{
 		var mainHudPanel = UIController.GetUIController().mainHudPanel;
-		GameObject obj = UnityUtils.InstantiateFromPrefab(mainHudPanel.notificationsPanel.basicNotificationPrefab, transform);
-		ComponentPanelBasicNotification basicNotification = obj.GetComponent<ComponentPanelBasicNotification>();
+		GameObject notificationUI = UnityUtils.InstantiateFromPrefab(mainHudPanel.notificationsPanel.basicNotificationPrefab, transform);
+		ComponentPanelBasicNotification basicNotification = notificationUI.GetComponent<ComponentPanelBasicNotification>();
 
 		// Find name of entity being scouted
 		string targetName = string.Empty;
@@ -67,6 +67,6 @@ public class ScoutedNotificationComponent : MarchNotificationComponent<ScoutedNo
 		// player's.
 		basicNotification.title.color = TextUtils.enemyColor;
         
-		return obj;
+		return notificationUI;
 	}
 }

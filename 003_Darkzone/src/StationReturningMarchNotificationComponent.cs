@@ -19,8 +19,8 @@ public class StationReturningMarchNotificationComponent : MarchNotificationCompo
 	public override GameObject GetNotificationUI(StationReturningMarchNotification notificationData, Transform transform)
 	{
 		var mainHudPanel = UIController.GetUIController().mainHudPanel;
-		GameObject obj = UnityUtils.InstantiateFromPrefab(mainHudPanel.notificationsPanel.marchNotificationPrefab, transform);
-		ComponentPanelMarchNotification marchNotification = obj.GetComponent<ComponentPanelMarchNotification>();
+		GameObject notificationUI = UnityUtils.InstantiateFromPrefab(mainHudPanel.notificationsPanel.marchNotificationPrefab, transform);
+		ComponentPanelMarchNotification marchNotification = notificationUI.GetComponent<ComponentPanelMarchNotification>();
 
 		// The owner the units were stationed with fills {0}. Coordinates are reversed.
 		SetMarchNotificationData(notificationData, marchNotification, string.Format(
@@ -33,6 +33,6 @@ public class StationReturningMarchNotificationComponent : MarchNotificationCompo
 		marchNotification.marchUnitsSection.SetActive(total > 0);
 		marchNotification.marchRewardsSection.SetActive(false);
 
-		return obj;
+		return notificationUI;
 	}
 }
