@@ -138,19 +138,19 @@ public class RalliesOverviewPanel : WindowPanel
 
 		for (int i = 0; i < scrollElements.Count; i++)
 		{
-			GameObject gameObject = scrollElements[i];
-			if (gameObject == null)
+			GameObject scrollElement = scrollElements[i];
+			if (scrollElement == null)
 			{
 				continue;
 			}
 
-			AbstractComponentPanelRally component = gameObject.GetComponent<AbstractComponentPanelRally>();
-			if (component != null)
+			AbstractComponentPanelRally rallyComponent = scrollElement.GetComponent<AbstractComponentPanelRally>();
+			if (rallyComponent != null)
 			{
-				Rally rally = component.GetRally();
+				Rally rally = rallyComponent.GetRally();
 				if (rally != null && (rally.GetOwnerUid() == playerUid))
 				{
-					return component;
+					return rallyComponent;
 				}
 			}
 		}
@@ -187,11 +187,11 @@ public class RalliesOverviewPanel : WindowPanel
 				{
 					if (rally != null)
 					{
-						AbstractComponentPanelRally component = GetComponentPanelRally(rally.GetOwnerUid());
-						if (component != null)
+						AbstractComponentPanelRally rallyComponent = GetComponentPanelRally(rally.GetOwnerUid());
+						if (rallyComponent != null)
 						{
-							scrollElements.Remove(component.gameObject);
-							Destroy(component.gameObject);
+							scrollElements.Remove(rallyComponent.gameObject);
+							Destroy(rallyComponent.gameObject);
 						}
 					}
 				}
@@ -216,10 +216,10 @@ public class RalliesOverviewPanel : WindowPanel
 				{
 					if (rally != null)
 					{
-						AbstractComponentPanelRally component = GetComponentPanelRally(rally.GetOwnerUid());
-						if (component != null)
+						AbstractComponentPanelRally rallyComponent = GetComponentPanelRally(rally.GetOwnerUid());
+						if (rallyComponent != null)
 						{
-							component.Init(rally, this);
+							rallyComponent.Init(rally, this);
 						}
 					}
 				}
@@ -229,11 +229,11 @@ public class RalliesOverviewPanel : WindowPanel
 				{
 					// Unlike the other cases, this one does not check rally for null before
 					// reading its owner.
-					AbstractComponentPanelRally component = GetComponentPanelRally(rally.GetOwnerUid());
-					if (component != null)
+					AbstractComponentPanelRally rallyComponent = GetComponentPanelRally(rally.GetOwnerUid());
+					if (rallyComponent != null)
 					{
-						scrollElements.Remove(component.gameObject);
-						Destroy(component.gameObject);
+						scrollElements.Remove(rallyComponent.gameObject);
+						Destroy(rallyComponent.gameObject);
 					}
 					UpdateActiveRallies();
 				}
@@ -411,17 +411,17 @@ public class RalliesOverviewPanel : WindowPanel
 
 	private void AddDeployedRally(Rally rally)
 	{
-		GameObject gameObject = UnityUtils.InstantiateFromPrefab(deployedRallyComponent, scrollView);
-		ComponentPanelDeployedRally rallyComponent = gameObject.GetComponent<ComponentPanelDeployedRally>();
-		scrollElements.Add(gameObject);
+		GameObject rallyObject = UnityUtils.InstantiateFromPrefab(deployedRallyComponent, scrollView);
+		ComponentPanelDeployedRally rallyComponent = rallyObject.GetComponent<ComponentPanelDeployedRally>();
+		scrollElements.Add(rallyObject);
 		rallyComponent.Init(rally, this);
 	}
 
 	private void AddOpenRally(Rally rally)
 	{
-		GameObject gameObject = UnityUtils.InstantiateFromPrefab(openRallyComponent, scrollView);
-		ComponentPanelOpenRally rallyComponent = gameObject.GetComponent<ComponentPanelOpenRally>();
-		scrollElements.Add(gameObject);
+		GameObject rallyObject = UnityUtils.InstantiateFromPrefab(openRallyComponent, scrollView);
+		ComponentPanelOpenRally rallyComponent = rallyObject.GetComponent<ComponentPanelOpenRally>();
+		scrollElements.Add(rallyObject);
 		rallyComponent.Init(rally, this);
 	}
 
