@@ -33,7 +33,7 @@ public class RealmSector
 	private readonly int realmHeight;
 
 	private readonly int size;
-	private readonly RealmVectorStruct vector;
+	private readonly RealmVectorStruct center;
 	private readonly List<RealmVectorStruct> grids;
 
 	/// <summary>
@@ -41,7 +41,7 @@ public class RealmSector
 	/// </summary>
 	public RealmSector(RealmVectorStruct vector)
 	{
-		this.vector = vector;
+		this.center = vector;
 		grids = new List<RealmVectorStruct>(1);
 		grids.Add(vector);
 	}
@@ -53,7 +53,7 @@ public class RealmSector
 		this.realmWidth = worldMap.width;
 		this.realmHeight = worldMap.height;
 		this.size = size;
-		this.vector = vector;
+		this.center = vector;
 		this.grids = new List<RealmVectorStruct>();
 		CreateGrid();
 	}
@@ -63,7 +63,7 @@ public class RealmSector
 		this.realmWidth = realmWidth;
 		this.realmHeight = realmHeight;
 		this.size = size;
-		this.vector = vector;
+		this.center = vector;
 		this.grids = new List<RealmVectorStruct>();
 		CreateGrid();
 	}
@@ -75,9 +75,9 @@ public class RealmSector
 
 	private void CreateGrid()
 	{
-		AddQueuedVector(vector.x, vector.y);
-		int cx = vector.x;
-		int cy = vector.y;
+		AddQueuedVector(center.x, center.y);
+		int cx = center.x;
+		int cy = center.y;
 
 		for (int i = 1; i <= size; ++i)
 		{
@@ -163,13 +163,13 @@ public class RealmSector
 		{
 			return false;
 		}
-		var vector = new RealmVectorStruct(x, y);
-		if (grids.Contains(vector))
+		var grid = new RealmVectorStruct(x, y);
+		if (grids.Contains(grid))
 		{
 			LogUtils.LogWarning("Error in realm sector algorithm");
 			return false;
 		}
-		grids.Add(vector);
+		grids.Add(grid);
 		return true;
 	}
 }
