@@ -312,8 +312,8 @@ public class RealmCache {
 		// Look at surrounding grids. If there are any discrepancies,
 		// calculate their locked grids here.
 		for (int i = 0; i < RealmCache.SurroundingVectors.Length; i++) {
-			RealmVectorStruct vector = RealmCache.SurroundingVectors[i];
-			RealmGridData surrounding = GetGridData(vector.x + data.x, vector.y + data.y);
+			RealmVectorStruct offset = RealmCache.SurroundingVectors[i];
+			RealmGridData surrounding = GetGridData(offset.x + data.x, offset.y + data.y);
 			if (surrounding == null) {
 				continue;
 			}
@@ -399,8 +399,8 @@ public class RealmCache {
 		}
 
 		for (int i = 0; i < RealmCache.CrossVectors.Length; i++) {
-			RealmVectorStruct vector = RealmCache.CrossVectors[i];
-			TerritoryTile tile = GetTerritoryFromTile(vector.x + tileX, vector.y + tileY);
+			RealmVectorStruct offset = RealmCache.CrossVectors[i];
+			TerritoryTile tile = GetTerritoryFromTile(offset.x + tileX, offset.y + tileY);
 			if (tile == null) {
 				continue;
 			}

@@ -90,8 +90,8 @@ public class RealmController {
 			return this.requestQueue.GetRequest();
 		}
 
-		RealmVectorStruct vector = GetGrid(tileX, tileY);
-		RealmVectorStruct[] vectors = new [] { vector };
+		RealmVectorStruct gridVector = GetGrid(tileX, tileY);
+		RealmVectorStruct[] vectors = new [] { gridVector };
 		RealmSectorRequest task = new RealmSectorRequest(this, realmUid, vectors);
 		this.requestQueue.SetRequest(task);
 		return task;

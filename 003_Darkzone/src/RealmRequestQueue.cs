@@ -30,8 +30,8 @@ public class RealmRequestQueue
 		}
 		for (int i = 0; i < grids.Count; i++)
 		{
-			var vector = grids[i];
-			if (!request.ContainsGrid(vector.x, vector.y))
+			var grid = grids[i];
+			if (!request.ContainsGrid(grid.x, grid.y))
 			{
 				return false;
 			}

@@ -55,8 +55,8 @@ public class RealmSectorRequest : IDisposable
 		}
 		for (int i = 0; i < grids.Count; ++i)
 		{
-			var vector = grids[i];
-			if (vector.x == x && vector.y == y)
+			var grid = grids[i];
+			if (grid.x == x && grid.y == y)
 			{
 				return true;
 			}
@@ -71,10 +71,10 @@ public class RealmSectorRequest : IDisposable
 		int maxGridIndex = RealmController.RealmMaxGridSize;
 		for (int i = 0; i < grids.Count; ++i)
 		{
-			var vector = grids[i];
-			if (vector.x >= 0 && vector.y >= 0 && vector.x < maxGridIndex && vector.y < maxGridIndex)
+			var grid = grids[i];
+			if (grid.x >= 0 && grid.y >= 0 && grid.x < maxGridIndex && grid.y < maxGridIndex)
 			{
-				var gridData = realmCache.GetGridData(vector.x, vector.y);
+				var gridData = realmCache.GetGridData(grid.x, grid.y);
 				if (gridData == null || gridData.IsExpired())
 				{
 					return true;
@@ -113,14 +113,14 @@ public class RealmSectorRequest : IDisposable
 		}
 		else
 		{
-			var vector = grids[currentGrid];
+			var grid = grids[currentGrid];
 			// The index is advanced before sending, so the following step moves on even when this
 			// section is skipped.
 			currentGrid++;
-			var gridData = realmCache.GetGridData(vector.x, vector.y);
+			var gridData = realmCache.GetGridData(grid.x, grid.y);
 			if (gridData == null || gridData.IsExpired())
 			{
-				RealmRetrieveGridTask getRealmGridTask = new RealmRetrieveGridTask(realmUid, vector.x, vector.y);
+				RealmRetrieveGridTask getRealmGridTask = new RealmRetrieveGridTask(realmUid, grid.x, grid.y);
 				// Skipped and failed sections recurse directly, one stack frame each.
 				getRealmGridTask.GridResponseEvent += OnResponse;
 				if (!getRealmGridTask.Execute())
