@@ -83,16 +83,16 @@ public class RemoveTitlePopup : MonoBehaviour
         // matches.
         foreach (Transform child in scrollview)
         {
-            GameObject gameObject = child.gameObject;
-            ScrollElementTitledWonderPlayer component = gameObject.GetComponent<ScrollElementTitledWonderPlayer>();
-            if (component == null)
+            GameObject childObject = child.gameObject;
+            ScrollElementTitledWonderPlayer titleRow = childObject.GetComponent<ScrollElementTitledWonderPlayer>();
+            if (titleRow == null)
             {
                 continue;
             }
 
-            if (!string.IsNullOrEmpty(component.GetTitleSubtype()) && component.GetTitleSubtype().Equals(targetTitleSubtype))
+            if (!string.IsNullOrEmpty(titleRow.GetTitleSubtype()) && titleRow.GetTitleSubtype().Equals(targetTitleSubtype))
             {
-                Destroy(gameObject);
+                Destroy(childObject);
                 break;
             }
         }
