@@ -220,8 +220,8 @@ public class ResearchConfirmController : MonoBehaviour, IConfirmPanelController
 		{
 			return;
 		}
-		Text text = instant ? this.confirmPanel.confirmInstantText : this.confirmPanel.confirmText;
-		if (text == null)
+		Text buttonText = instant ? this.confirmPanel.confirmInstantText : this.confirmPanel.confirmText;
+		if (buttonText == null)
 		{
 			LogUtils.LogError("ResearchConfirmController - buttonText is null");
 			return;
@@ -237,23 +237,23 @@ public class ResearchConfirmController : MonoBehaviour, IConfirmPanelController
 		// disabled state.
 		if (researchValidationResult == ResearchValidationResult.RequirementsNotMet || researchValidationResult == ResearchValidationResult.UnableToResearch || researchValidationResult == ResearchValidationResult.UpgradeLevelReached)
 		{
-			this.RefreshButtonsPrerequisitesNotAcquired(button, text, instant);
+			this.RefreshButtonsPrerequisitesNotAcquired(button, buttonText, instant);
 		}
 		else if (researchValidationResult == ResearchValidationResult.NotEnoughCurrency)
 		{
-			this.RefreshButtonsNotEnoughCurrency(button, text, instant);
+			this.RefreshButtonsNotEnoughCurrency(button, buttonText, instant);
 		}
 		else if (researchValidationResult == ResearchValidationResult.AlreadyUpgrading)
 		{
-			this.RefreshButtonsAlreadyUpgrading(button, text, instant);
+			this.RefreshButtonsAlreadyUpgrading(button, buttonText, instant);
 		}
 		else if (researchValidationResult == ResearchValidationResult.ResearchInProgress)
 		{
-			this.RefreshButtonsResearchInProgress(button, text, instant);
+			this.RefreshButtonsResearchInProgress(button, buttonText, instant);
 		}
 		else
 		{
-			this.RefreshButtonsCanResearch(button, text, instant);
+			this.RefreshButtonsCanResearch(button, buttonText, instant);
 		}
     }
 
@@ -406,18 +406,18 @@ public class ResearchConfirmController : MonoBehaviour, IConfirmPanelController
 
 	public int PopulateLevelRewards()
 	{
-		int num = 0;
+		int rewardCount = 0;
 		if (this.levelMold.stats != null)
 		{
 			foreach (MeltaTro.Data.Stat item in this.levelMold.stats)
 			{
 				GameObject rew = this.confirmPanel.CreateRewardPanel();
-				RewardItemPanel component = rew.GetComponent<RewardItemPanel>();
-				component.Init(item);
-				num++;
+				RewardItemPanel rewardItemPanel = rew.GetComponent<RewardItemPanel>();
+				rewardItemPanel.Init(item);
+				rewardCount++;
 			}
 		}
-		return num;
+		return rewardCount;
 	}
 
 	public void OnConfirmClick()
