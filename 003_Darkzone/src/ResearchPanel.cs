@@ -267,9 +267,9 @@ public class ResearchPanel : WindowPanel
 		{
 			if (research != null)
 			{
-				string text = research.GetLevel().ToString();
-				string text2 = research.GetMaxLevel().ToString();
-				button.level.text = text + "/" + text2;
+				string currentLevel = research.GetLevel().ToString();
+				string maxLevel = research.GetMaxLevel().ToString();
+				button.level.text = currentLevel + "/" + maxLevel;
 				return;
 			}
 			string researchSubtype = EnumUtils.GetResearchSubtype(researchType);
@@ -303,8 +303,8 @@ public class ResearchPanel : WindowPanel
 		// instead of making another.
 		if (radialProgress == null)
 		{
-			GameObject gameObject = UnityUtils.Instantiate2D(radialResearchComponent.gameObject, value.gameObject, scale);
-			radialProgress = gameObject.GetComponent<ResearchRadialTimer>();
+			GameObject radialObject = UnityUtils.Instantiate2D(radialResearchComponent.gameObject, value.gameObject, scale);
+			radialProgress = radialObject.GetComponent<ResearchRadialTimer>();
 		}
 		else
 		{
@@ -440,13 +440,13 @@ public class ResearchPanel : WindowPanel
 		}
 		else if (playerDisplayerStatsType == PlayerDisplayStatsType.stat_defense || playerDisplayerStatsType == PlayerDisplayStatsType.no_display_stat)
 		{
-			GameObject gameObject = uIController.extendedInfoContainer.GetResearchPanelNoStats();
+			GameObject panelObject = uIController.extendedInfoContainer.GetResearchPanelNoStats();
 			if (playerDisplayerStatsType == PlayerDisplayStatsType.stat_defense)
 			{
-				gameObject = uIController.extendedInfoContainer.GetResearchPanel();
+				panelObject = uIController.extendedInfoContainer.GetResearchPanel();
 			}
-			ResearchExtendedInfoPanel component = gameObject.GetComponent<ResearchExtendedInfoPanel>();
-			if (component == null)
+			ResearchExtendedInfoPanel researchInfoPanel = panelObject.GetComponent<ResearchExtendedInfoPanel>();
+			if (researchInfoPanel == null)
 			{
 				LogUtils.Log("Error - Script for Extended Window is Null");
 			}
@@ -455,34 +455,34 @@ public class ResearchPanel : WindowPanel
 			if (bottomPanelProgress.gameObject.activeSelf)
 			{
 				Research currentResearch = ResearchUtils.GetCurrentResearch();
-				component.PopulateInfoPanel(currentResearch, EnumUtils.GetResearchType(currentResearch.Subtype));
+				researchInfoPanel.PopulateInfoPanel(currentResearch, EnumUtils.GetResearchType(currentResearch.Subtype));
 			}
 			else
 			{
 				Research research4 = Player.GetCurrentPlayer().GetResearch().Get(EnumUtils.GetResearchSubtype(selectedResearchType));
-				component.PopulateInfoPanel(research4, selectedResearchType);
+				researchInfoPanel.PopulateInfoPanel(research4, selectedResearchType);
 			}
-			ActivityManager.Show(component);
+			ActivityManager.Show(researchInfoPanel);
 		}
 		else
 		{
-			GameObject gameObject2 = uIController.extendedInfoContainer.GetResearchPanelSingle();
-			ResearchExtendedInfoPanelSingle component2 = gameObject2.GetComponent<ResearchExtendedInfoPanelSingle>();
-			if (component2 == null)
+			GameObject singlePanelObject = uIController.extendedInfoContainer.GetResearchPanelSingle();
+			ResearchExtendedInfoPanelSingle singleInfoPanel = singlePanelObject.GetComponent<ResearchExtendedInfoPanelSingle>();
+			if (singleInfoPanel == null)
 			{
 				LogUtils.Log("Error - Script for Extended Window is Null");
 			}
 			if (bottomPanelProgress.gameObject.activeSelf)
 			{
 				Research currentResearch2 = ResearchUtils.GetCurrentResearch();
-				component2.PopulateInfoPanel(currentResearch2, EnumUtils.GetResearchType(currentResearch2.Subtype), playerDisplayerStatsType);
+				singleInfoPanel.PopulateInfoPanel(currentResearch2, EnumUtils.GetResearchType(currentResearch2.Subtype), playerDisplayerStatsType);
 			}
 			else
 			{
 				Research research5 = Player.GetCurrentPlayer().GetResearch().Get(EnumUtils.GetResearchSubtype(selectedResearchType));
-				component2.PopulateInfoPanel(research5, selectedResearchType, playerDisplayerStatsType);
+				singleInfoPanel.PopulateInfoPanel(research5, selectedResearchType, playerDisplayerStatsType);
 			}
-			ActivityManager.Show(component2);
+			ActivityManager.Show(singleInfoPanel);
 		}
 	}
 
@@ -508,8 +508,8 @@ public class ResearchPanel : WindowPanel
 	/// </summary>
 	private void ShowPopup()
 	{
-		bool flag = PlayerPrefs.GetInt(specializedResearchPopupPrefKey, 0) != 0;
-		if (popupPanel != null && !flag)
+		bool popupShown = PlayerPrefs.GetInt(specializedResearchPopupPrefKey, 0) != 0;
+		if (popupPanel != null && !popupShown)
 		{
 			ActivityManager.Show(popupPanel);
 			PlayerPrefs.SetInt(specializedResearchPopupPrefKey, 1);
