@@ -61,8 +61,8 @@ public class ResearchProgressPanel : MonoBehaviour
 			inProgressTimeRemainingText.text = TimeUtils.GetTimeDurationText(upgradeTimeRemaining) + " " + LanguageContext.GetScriptLanguageEntry("research_overview_remaining");
 			// Shows the level being researched, one above the current level; for example level 2
 			// of 5 reads "3/5".
-			int num = currentResearch.GetLevel() + 1;
-			researchingLevelText.text = LanguageContext.GetScriptLanguageEntry("researching_text") + " <b>" + LanguageContext.GetScriptLanguageEntry("level_generic_text") + " " + num + "/" + currentResearch.GetMaxLevel() + "</b>";
+			int researchingLevel = currentResearch.GetLevel() + 1;
+			researchingLevelText.text = LanguageContext.GetScriptLanguageEntry("researching_text") + " <b>" + LanguageContext.GetScriptLanguageEntry("level_generic_text") + " " + researchingLevel + "/" + currentResearch.GetMaxLevel() + "</b>";
 		}
 	}
 }
