@@ -810,9 +810,9 @@ public class SoundManager : MonoBehaviour
       for (int j = 0; j < playersBuffs.Count; j++)
       {
         Buff buff = playersBuffs[j];
-        for (int b = 0; b < buffMolds.Length; b++)
+        for (int k = 0; k < buffMolds.Length; k++)
         {
-          if (buff.Subtype == buffMolds[b].subtype &&
+          if (buff.Subtype == buffMolds[k].subtype &&
               buff.Source == 2 &&
               buff.ExpireTime < currentTimeSeconds &&
               research.CooldownTime < currentTimeSeconds)
