@@ -17,8 +17,8 @@ public class ScrollElementBundlesShop : ScrollElementShop
 
     private void HandleContents(Item item)
     {
-        var list = item.contains;
-        for (int i = 0; i < list.Count; i++)
+        var contents = item.contains;
+        for (int i = 0; i < contents.Count; i++)
         {
             GameObject listToAddTo = null;
             // Index 0 counts as even, so the first, third and fifth items go to contentsListB, and
@@ -32,7 +32,7 @@ public class ScrollElementBundlesShop : ScrollElementShop
                 listToAddTo = contentsListB;
             }
             var g = UnityUtils.Instantiate2D(chestContentsComponent, listToAddTo, Vector3.one);
-            g.GetComponent<ListElementChestContents>().Init(list[i]);
+            g.GetComponent<ListElementChestContents>().Init(contents[i]);
         }
     }
     
