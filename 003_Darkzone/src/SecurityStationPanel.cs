@@ -112,15 +112,15 @@ public class SecurityStationPanel : WindowPanel
 
     private void PopulateStationedUnits()
     {
-        List<Unit> list = structure.GetFullUnitList();
+        List<Unit> unitList = structure.GetFullUnitList();
         // Maps owner id to display name; the first unit seen for an owner sets the name, falling
         // back to a lookup when the network name is null.
         Dictionary<long, string> uniqueIdentifiers = new Dictionary<long, string>();
 
         //collect unique values to combine sometime
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < unitList.Count; i++)
         {
-            Unit u = list[i];
+            Unit u = unitList[i];
             long ownerUid = u.Owner;
             if (!uniqueIdentifiers.ContainsKey(ownerUid))
             {
@@ -133,15 +133,15 @@ public class SecurityStationPanel : WindowPanel
             long ownerUid = item.Key;
             // Every key came from this list, so Find always returns a unit here and the avatar
             // comes from that owner's first unit.
-            Unit findOwner = list.Find(delegate (Unit u) { return u.Owner == ownerUid; });
+            Unit findOwner = unitList.Find(delegate (Unit u) { return u.Owner == ownerUid; });
             int playerAvatar = findOwner.NetworkOwnerIcon;
             GameObject unitObj = SpawnUnitHeaderStationUIPrefab(spawnArea, ownerUid, playerAvatar, item.Value);
             spawnPrefabs.Add(unitObj);
             ComponentPanelRecievedTroopHeader headerPanel = unitObj.GetComponent<ComponentPanelRecievedTroopHeader>();
             long totalCount = 0;
-            for (int j = 0; j < list.Count; j++)
+            for (int j = 0; j < unitList.Count; j++)
             {
-                Unit unit = list[j];
+                Unit unit = unitList[j];
                 if (unit.Owner == ownerUid)
                 {
                     totalCount += unit.Quantity;
@@ -223,20 +223,20 @@ public class SecurityStationPanel : WindowPanel
     private ComponentPanelDonatedTroopHeader SpawnUnitHeaderDonationUIPrefab(Transform transform, StationedUnits stationedUnits)
     {
         GameObject unitPrefab = UnityUtils.InstantiateFromPrefab(spawnHeaderDonatePrefab, transform);
-        ComponentPanelDonatedTroopHeader component = unitPrefab.GetComponent<ComponentPanelDonatedTroopHeader>();
+        ComponentPanelDonatedTroopHeader donatedHeader = unitPrefab.GetComponent<ComponentPanelDonatedTroopHeader>();
         string displayName = stationedUnits.GetDisplayName();
         City city = Player.GetCurrentHome();
-        component.SetHeader(stationedUnits.PlayerUid, stationedUnits.NetworkPlayerIcon, displayName, city, stationedUnits.X,
+        donatedHeader.SetHeader(stationedUnits.PlayerUid, stationedUnits.NetworkPlayerIcon, displayName, city, stationedUnits.X,
             stationedUnits.Y, stationedUnits.units);
-        return component;
+        return donatedHeader;
     }
 
     private GameObject SpawnUnitHeaderStationUIPrefab(Transform transform, long playerId, int playerAvatarId, string playerName)
     {
         GameObject unitPrefab = UnityUtils.InstantiateFromPrefab(spawnHeaderPrefab, transform);
-        ComponentPanelRecievedTroopHeader component = unitPrefab.GetComponent<ComponentPanelRecievedTroopHeader>();
-        component.dismissButton.gameObject.SetActive(true);
-        component.SetHeader(playerId, playerAvatarId, playerName);
+        ComponentPanelRecievedTroopHeader receivedHeader = unitPrefab.GetComponent<ComponentPanelRecievedTroopHeader>();
+        receivedHeader.dismissButton.gameObject.SetActive(true);
+        receivedHeader.SetHeader(playerId, playerAvatarId, playerName);
         return unitPrefab;
     }
 
@@ -244,10 +244,10 @@ public class SecurityStationPanel : WindowPanel
     {
         GameObject prefab = UnityUtils.InstantiateFromPrefab(spawnedUnitPrefab, transform);
 
-        ComponentPanelOutpostTroops component = prefab.GetComponent<ComponentPanelOutpostTroops>();
+        ComponentPanelOutpostTroops troopRow = prefab.GetComponent<ComponentPanelOutpostTroops>();
         // -1,-1 marks rows with no map location; the removal methods match stationed rows by owner
         // only.
-        component.SetUnitData(unit.Name, unit.Quantity, playerId, -1, -1);
+        troopRow.SetUnitData(unit.Name, unit.Quantity, playerId, -1, -1);
         donatedTroops += unit.Quantity;
         return prefab;
     }
@@ -256,8 +256,8 @@ public class SecurityStationPanel : WindowPanel
     {
         GameObject prefab = UnityUtils.InstantiateFromPrefab(spawnedUnitPrefab, transform);
 
-        ComponentPanelOutpostTroops component = prefab.GetComponent<ComponentPanelOutpostTroops>();
-        component.SetUnitData(unit.Name, unit.Quantity, stationedUnits.PlayerUid, stationedUnits.X, stationedUnits.Y);
+        ComponentPanelOutpostTroops troopRow = prefab.GetComponent<ComponentPanelOutpostTroops>();
+        troopRow.SetUnitData(unit.Name, unit.Quantity, stationedUnits.PlayerUid, stationedUnits.X, stationedUnits.Y);
         donatedTroops += unit.Quantity;
         return prefab;
     }
@@ -273,21 +273,21 @@ public class SecurityStationPanel : WindowPanel
         {
             if(spawnPrefabs[i].GetComponent<ComponentPanelDonatedTroopHeader>() != null)
             {
-                ComponentPanelDonatedTroopHeader component = spawnPrefabs[i].GetComponent<ComponentPanelDonatedTroopHeader>();
-                if (component.GetPlayerUid() == playerId && component.GetX() == X && component.GetY() == Y)
+                ComponentPanelDonatedTroopHeader donatedHeader = spawnPrefabs[i].GetComponent<ComponentPanelDonatedTroopHeader>();
+                if (donatedHeader.GetPlayerUid() == playerId && donatedHeader.GetX() == X && donatedHeader.GetY() == Y)
                 {
-                    copyList = component.GetUnits();
-                    spawnPrefabs.Remove(component.gameObject);
-                    GameObject.Destroy(component.gameObject);
+                    copyList = donatedHeader.GetUnits();
+                    spawnPrefabs.Remove(donatedHeader.gameObject);
+                    GameObject.Destroy(donatedHeader.gameObject);
                 }
             }
             else if(spawnPrefabs[i].GetComponent<ComponentPanelOutpostTroops>() != null)
             {
-                ComponentPanelOutpostTroops component = spawnPrefabs[i].GetComponent<ComponentPanelOutpostTroops>();
-                if (component.GetPlayerUid() == playerId && component.GetX() == X && component.GetY() == Y)
+                ComponentPanelOutpostTroops troopRow = spawnPrefabs[i].GetComponent<ComponentPanelOutpostTroops>();
+                if (troopRow.GetPlayerUid() == playerId && troopRow.GetX() == X && troopRow.GetY() == Y)
                 {
-                    spawnPrefabs.Remove(component.gameObject);
-                    GameObject.Destroy(component.gameObject);
+                    spawnPrefabs.Remove(troopRow.gameObject);
+                    GameObject.Destroy(troopRow.gameObject);
                 }
             }
         }
@@ -303,20 +303,20 @@ public class SecurityStationPanel : WindowPanel
         {
             if (spawnPrefabs[i].GetComponent<ComponentPanelRecievedTroopHeader>() != null)
             {
-                ComponentPanelRecievedTroopHeader component = spawnPrefabs[i].GetComponent<ComponentPanelRecievedTroopHeader>();
-                if (component.GetPlayerUid() == targetPlayerId)
+                ComponentPanelRecievedTroopHeader receivedHeader = spawnPrefabs[i].GetComponent<ComponentPanelRecievedTroopHeader>();
+                if (receivedHeader.GetPlayerUid() == targetPlayerId)
                 {
-                    spawnPrefabs.Remove(component.gameObject);
-                    GameObject.Destroy(component.gameObject);
+                    spawnPrefabs.Remove(receivedHeader.gameObject);
+                    GameObject.Destroy(receivedHeader.gameObject);
                 }
             }
             else if (spawnPrefabs[i].GetComponent<ComponentPanelOutpostTroops>() != null)
             {
-                ComponentPanelOutpostTroops component = spawnPrefabs[i].GetComponent<ComponentPanelOutpostTroops>();
-                if (component.GetPlayerUid() == targetPlayerId)
+                ComponentPanelOutpostTroops troopRow = spawnPrefabs[i].GetComponent<ComponentPanelOutpostTroops>();
+                if (troopRow.GetPlayerUid() == targetPlayerId)
                 {
-                    spawnPrefabs.Remove(component.gameObject);
-                    GameObject.Destroy(component.gameObject);
+                    spawnPrefabs.Remove(troopRow.gameObject);
+                    GameObject.Destroy(troopRow.gameObject);
                 }
             }
         }
