@@ -234,7 +234,7 @@ public class ScrollElementShopExpanded : MonoBehaviour, IUseItemContainer
 	/// </summary>
 	protected void ToggleButtonSpinner(Button button, bool isSpinning)
 	{
-		Text text = button.gameObject.GetComponentInChildren<Text> (true);
+		Text buttonLabel = button.gameObject.GetComponentInChildren<Text> (true);
 		Image image = null;
 
 		Image[] contents = button.gameObject.GetComponentsInChildren<Image> (true);
@@ -248,8 +248,8 @@ public class ScrollElementShopExpanded : MonoBehaviour, IUseItemContainer
 			}
 		}
 
-		if (text != null && image != null) {
-			text.gameObject.SetActive (!isSpinning);
+		if (buttonLabel != null && image != null) {
+			buttonLabel.gameObject.SetActive (!isSpinning);
 			image.gameObject.SetActive (isSpinning);
 			button.interactable = !isSpinning;
 		}
