@@ -326,8 +326,8 @@ public class ShelterProtectPanel : MonoBehaviour
 		//fill up the troops
 		for (int i = 0; i < scrollElements.Count; i++)
 		{
-			var obj = scrollElements[i];
-			var scrollElement = obj.GetComponent<ScrollElementShelterUnit>();
+			var elementObject = scrollElements[i];
+			var scrollElement = elementObject.GetComponent<ScrollElementShelterUnit>();
 			
 			var maxAmount = scrollElement.GetCurrentCapacity();
 			long currentAmount = scrollElement.GetAmount();
@@ -367,8 +367,8 @@ public class ShelterProtectPanel : MonoBehaviour
 		List<Unit> allActiveUnits = new List<Unit>();
 		for (int i = 0; i < scrollElements.Count; i++)
 		{
-			var obj = scrollElements[i];
-			var scrollElement = obj.GetComponent<ScrollElementShelterUnit>();
+			var elementObject = scrollElements[i];
+			var scrollElement = elementObject.GetComponent<ScrollElementShelterUnit>();
 			long modifiedAmount = scrollElement.GetAmount();
 			// Rows with no pick are left out, so the task only gets unit types with a positive
 			// quantity.
@@ -523,18 +523,18 @@ public class ShelterRecallPanel : MonoBehaviour
 
 	private void OnClearClick()
 	{
-		foreach (var obj in scrollElements)
+		foreach (var elementObject in scrollElements)
 		{
-			var scrollElement = obj.GetComponent<ScrollElementShelterRecallUnit>();
+			var scrollElement = elementObject.GetComponent<ScrollElementShelterRecallUnit>();
 			scrollElement.troopValueSlider.value = 0f;
 		}
 	}
 
 	private void OnFillClick()
 	{
-		foreach (var obj in scrollElements)
+		foreach (var elementObject in scrollElements)
 		{
-			var scrollElement = obj.GetComponent<ScrollElementShelterRecallUnit>();
+			var scrollElement = elementObject.GetComponent<ScrollElementShelterRecallUnit>();
 			// Recall sliders are fractions of each stack from 0 to 1, so 1 selects every unit of
 			// that type.
 			scrollElement.troopValueSlider.value = 1f;
@@ -545,9 +545,9 @@ public class ShelterRecallPanel : MonoBehaviour
 	private List<Unit> GetSliderUnits()
 	{
 		List<Unit> allActiveUnits = new List<Unit>();
-		foreach (var obj in scrollElements)
+		foreach (var elementObject in scrollElements)
 		{
-			var scrollElement = obj.GetComponent<ScrollElementShelterRecallUnit>();
+			var scrollElement = elementObject.GetComponent<ScrollElementShelterRecallUnit>();
 			var scrollUnit = scrollElement.GetUnit();
 			if (scrollElement.GetUnit().Quantity * scrollElement.troopValueSlider.value <= 0)
 				continue;
@@ -583,9 +583,9 @@ public class ShelterRecallPanel : MonoBehaviour
 	private long GetTotalSliderUnitCount()
 	{
 		long amount = 0;
-		foreach (var obj in scrollElements)
+		foreach (var elementObject in scrollElements)
 		{
-			var scrollElement = obj.GetComponent<ScrollElementShelterRecallUnit>();
+			var scrollElement = elementObject.GetComponent<ScrollElementShelterRecallUnit>();
 			amount += (long)(scrollElement.GetUnit().Quantity * scrollElement.troopValueSlider.value);
 		}
 
