@@ -343,19 +343,19 @@ public class ShopPanel : WindowPanel
         foreach (KeyValuePair<string, ShopPurchaseBaseComponent> kvp in purchaseLookup)
         {
             string subtype = kvp.Key;
-            ShopPurchaseBaseComponent component = kvp.Value;
+            ShopPurchaseBaseComponent purchaseComponent = kvp.Value;
 
             // The callback may run after the list was rebuilt, so the success path checks that the
             // destroyed row still exists before setting the price.
             PurchasingManager.instance.GetPrice(subtype, delegate (string localisedPrice, float price, string isoCurrencyCode)
             {
-                if (component && component.gameObject)
-                    component.SetPrice(localisedPrice);
+                if (purchaseComponent && purchaseComponent.gameObject)
+                    purchaseComponent.SetPrice(localisedPrice);
             }, delegate
             {
                 // When the store has no product for this subtype, a localised "not found" text is
                 // shown in place of the price.
-                component.SetPrice(BelsaNex.ClientUnity.Localization.LanguageContext.GetScriptLanguageEntry(productNotFound));
+                purchaseComponent.SetPrice(BelsaNex.ClientUnity.Localization.LanguageContext.GetScriptLanguageEntry(productNotFound));
             });
         }
     }
