@@ -137,9 +137,9 @@ public class SiloLeaderboardPanel : WindowPanel {
     private void AddElement(bool withBackground, int rank, string allianceTag, string allianceName, int score, long allianceUID)
     {
         GameObject instance = UnityUtils.InstantiateFromPrefab(leaderboardPrefab, leaderboardScrollView);
-        SiloLeaderboardComponent component = instance.GetComponent<SiloLeaderboardComponent>();
+        SiloLeaderboardComponent leaderboardEntry = instance.GetComponent<SiloLeaderboardComponent>();
 
-        component.Init(withBackground, rank, allianceTag, allianceName, score, allianceUID );
+        leaderboardEntry.Init(withBackground, rank, allianceTag, allianceName, score, allianceUID );
         scrollElements.Add(instance);
     }
 
