@@ -347,11 +347,11 @@ public class SpeedUpPanel : WindowPanel
             Item item = items[i];
 
             GameObject go = UnityUtils.InstantiateFromPrefab(panelPrefab, ScrollView);
-            ScrollElementShopBoost component = go.GetComponent<ScrollElementShopBoost>();
+            ScrollElementShopBoost boostElement = go.GetComponent<ScrollElementShopBoost>();
 
-            component.Init(item, this, upgradeable);
+            boostElement.Init(item, this, upgradeable);
 
-            speedUpItems.Add(component);
+            speedUpItems.Add(boostElement);
         }
     }
 
