@@ -62,8 +62,8 @@ public class SpeedUpItem : MonoBehaviour
     {
         SetBuyMode(false);
 
-        string text = LanguageContext.GetScriptLanguageEntry(LanguageDefines.ItemHaveTag);
-        haveItemText.text = text + " " + count;
+        string havePrefix = LanguageContext.GetScriptLanguageEntry(LanguageDefines.ItemHaveTag);
+        haveItemText.text = havePrefix + " " + count;
     }
 
     public void SetSpeedUpCost(List<Cost> costs)
