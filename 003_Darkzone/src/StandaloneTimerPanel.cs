@@ -158,8 +158,8 @@ public class StandaloneTimerPanel : MonoBehaviour
 
     private void AddTimerPanel(ITimer timer)
     {
-        GameObject obj = UnityUtils.Instantiate2D(timerPanelPrefab, parent.gameObject);
-		ExpandedTimerComponentPanel panel = obj.GetComponent<ExpandedTimerComponentPanel>();
+        GameObject panelObject = UnityUtils.Instantiate2D(timerPanelPrefab, parent.gameObject);
+		ExpandedTimerComponentPanel panel = panelObject.GetComponent<ExpandedTimerComponentPanel>();
         panel.Init(timer);
 
         timerPanels.Add(panel);
