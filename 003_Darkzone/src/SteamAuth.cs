@@ -119,10 +119,10 @@ public class SteamAuth : MonoBehaviour
 
     private void DefaultNotLoggedOn()
     {
-        string str = LanguageContext.GetScriptLanguageEntry(SteamNotLoggedOn);
+        string notLoggedOnMessage = LanguageContext.GetScriptLanguageEntry(SteamNotLoggedOn);
         
-        if (!String.IsNullOrEmpty(str))
-            NotificationBox.Show(LanguageContext.GetScriptLanguageEntry("error_text"), str, NotificationStyle.Error);
+        if (!String.IsNullOrEmpty(notLoggedOnMessage))
+            NotificationBox.Show(LanguageContext.GetScriptLanguageEntry("error_text"), notLoggedOnMessage, NotificationStyle.Error);
         else
             NotificationBox.Show(LanguageContext.GetScriptLanguageEntry("error_text"), LanguageContext.GetScriptLanguageEntry(SteamFailed), NotificationStyle.Error);
     }
@@ -340,7 +340,7 @@ public class SteamAuth : MonoBehaviour
             return;
         }
 
-        Dictionary<int, SteamDLCData> dictionary = dlcArgs.dlcData;
+        Dictionary<int, SteamDLCData> dlcData = dlcArgs.dlcData;
 		// The ids are checked in list order. The first one in the Bought state triggers a single
 		// popup, and the loop then stops. Ids missing from the response count as CanBuy.
 		for (int i = 0; i < SteamDlcPanel.steamDLCIdList.Length; i++)
@@ -348,9 +348,9 @@ public class SteamAuth : MonoBehaviour
             int id = SteamDlcPanel.steamDLCIdList[i];
             SteamDlcPanel.dlcPurchaseState purchaseState = SteamDlcPanel.dlcPurchaseState.CanBuy;
             SteamDLCData dLCSimple = null;
-            if (dictionary.ContainsKey(id))
+            if (dlcData.ContainsKey(id))
             {
-                dLCSimple = dictionary[id];
+                dLCSimple = dlcData[id];
                 purchaseState = (dLCSimple.IsClaimed() ?  SteamDlcPanel.dlcPurchaseState.Bought :  SteamDlcPanel.dlcPurchaseState.Waiting);
             }
             
