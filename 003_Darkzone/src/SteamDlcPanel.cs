@@ -133,7 +133,7 @@ public class SteamDlcPanel : WindowPanel
         GameObject go = UnityUtils.InstantiateFromPrefab(dlcPrefab, spawnArea);
 
         // Handle the element populating
-        ShopPurchaseSteamDlcComponent component = go.GetComponent<ShopPurchaseSteamDlcComponent>();
+        ShopPurchaseSteamDlcComponent dlcRow = go.GetComponent<ShopPurchaseSteamDlcComponent>();
 
         // Server subtype used to fetch the purchase object
         string purchaseSubtype = steamDLCPurchaseSubtypeList[steamPackIndex];
@@ -142,7 +142,7 @@ public class SteamDlcPanel : WindowPanel
         // DLC_ID used to query steam life for price.
         int dlcId = steamDLCIdList[steamPackIndex];
         
-        component.Init(purchase, dlcId, state);
+        dlcRow.Init(purchase, dlcId, state);
 
         return go;
     }
@@ -156,12 +156,12 @@ public class SteamDlcPanel : WindowPanel
         GameObject go = UnityUtils.InstantiateFromPrefab(claimedDlcPrefab, spawnArea);
 
         // Handle the element populating
-        ComponentPanelDLCClaimed component = go.GetComponent<ComponentPanelDLCClaimed>();
+        ComponentPanelDLCClaimed claimedRow = go.GetComponent<ComponentPanelDLCClaimed>();
 
         // Server subtype used to fetch the purchase object
         string purchaseSubtype = steamDLCPurchaseSubtypeList[steamPackIndex];
         MeltaTro.Data.Purchase purchase = GameManager.Instance.InstanceManager.Shop.GetPurchase(purchaseSubtype);
-        component.InitClaimedPanel(purchaseSubtype, purchase, currentPlayerString);
+        claimedRow.InitClaimedPanel(purchaseSubtype, purchase, currentPlayerString);
 
         return go;
     }
