@@ -429,12 +429,12 @@ public static class StructureUtils
 
 		for( int i = 0; i < cityStructures.Count; i++ )
 		{
-			Structure s = cityStructures[ i ];
+			Structure cityStructure = cityStructures[ i ];
 
 			// Matches on slot subtype and position, not on object identity.
-			if( s.Slot.Subtype == structure.Slot.Subtype && s.Position == structure.Position )
+			if( cityStructure.Slot.Subtype == structure.Slot.Subtype && cityStructure.Position == structure.Position )
 			{
-				return s;
+				return cityStructure;
 			}
 		}
 
