@@ -80,11 +80,11 @@ public class SupportPanel : WindowPanel
 
 	public void Send()
 	{
-		string text = this.emailInput.text;
+		string email = this.emailInput.text;
 
 		// Empty email is rejected before the regex; the match is case-insensitive and anchored at
 		// both ends, so surrounding text fails.
-		if (text.Length == 0 || !Regex.IsMatch(text, @"\A(?:[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?)\Z", RegexOptions.IgnoreCase))
+		if (email.Length == 0 || !Regex.IsMatch(email, @"\A(?:[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?)\Z", RegexOptions.IgnoreCase))
 		{
 			NotificationBox.Show(LanguageContext.GetScriptLanguageEntry("error_text"),
 				LanguageContext.GetScriptLanguageEntry(emailInvalid),
