@@ -26,7 +26,7 @@ public static class TaskExtensions
 			return null;
         }
 
-		List<T> list = new List<T>(result.Count);
+		List<T> gameDataList = new List<T>(result.Count);
 
 		MoldManager moldManager = MoldManager.Get();
 		string moldType = moldManager.GetType(typeof(E));
@@ -50,9 +50,9 @@ public static class TaskExtensions
 			}
 
 			T gameData = (T)moldCreator.Convert(mold);
-			list.Add(gameData);
+			gameDataList.Add(gameData);
 		}
 
-		return list;
+		return gameDataList;
     }
 }
