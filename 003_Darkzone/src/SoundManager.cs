@@ -813,7 +813,7 @@ public class SoundManager : MonoBehaviour
         for (int k = 0; k < buffMolds.Length; k++)
         {
           if (buff.Subtype == buffMolds[k].subtype &&
-              buff.Source == 2 &&
+              buff.Source == (int)BuffSourceType.Research &&
               buff.ExpireTime < currentTimeSeconds &&
               research.CooldownTime < currentTimeSeconds)
           {
