@@ -158,7 +158,6 @@ public class ScoutingReportTroopsPanel : MonoBehaviour
 
         if( notification.targetUnits != null && notification.targetUnits.Count > 0 ){
             unitBreakdownPanel.SetActive( true );
-            // The nullable owner uid is cast to long, so a null uid will throw here.
             ListUnits( unitListTransform, notification.targetUnits, notification.targetOwnerUid );
         }
         else if( notification.targetUnitTypes != null && notification.targetUnitTypes.Count > 0 ){
