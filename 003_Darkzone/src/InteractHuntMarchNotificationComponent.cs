@@ -49,9 +49,9 @@ public class InteractHuntMarchNotificationComponent : MarchNotificationComponent
       LocationMold mold = MoldManager.Get().GetMold<LocationMold>(notificationData.locationSubtype);
 
       // A monster with more than 0 health left counts as attacked; 0 or less counts as defeated.
-      string companyDestroyedText = notificationData.healthRemaining > 0 ? heroAttackedText.GetScriptLanguageEntry() : heroDefeatedText.GetScriptLanguageEntry();
+      string outcomeText = notificationData.healthRemaining > 0 ? heroAttackedText.GetScriptLanguageEntry() : heroDefeatedText.GetScriptLanguageEntry();
 
-      cpbsr.title.text = companyDestroyedText + " " + mold.name.GetServerLanguageEntry();
+      cpbsr.title.text = outcomeText + " " + mold.name.GetServerLanguageEntry();
       // The time label is bold and highlighted below only while the notification is unread.
       cpbsr.timeLabel.text = string.Format(LanguageContext.GetScriptLanguageEntry("time_ago"), TimeUtils.GetTimeSince(notificationData.notification.SentTime));
 

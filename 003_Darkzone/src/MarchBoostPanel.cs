@@ -131,9 +131,9 @@ public class MarchBoostPanel : WindowPanel
 	private float MarchProgress()
 	{
 		long stageDuration = this.march.StageCompleteTime - this.march.StageStartTime;
-		long timeRemaining = TimerManager.GetServerTimeSeconds() - this.march.StageStartTime;
+		long elapsedTime = TimerManager.GetServerTimeSeconds() - this.march.StageStartTime;
 
-		float percentComplete = (float)timeRemaining / stageDuration;
+		float percentComplete = (float)elapsedTime / stageDuration;
 
 		return percentComplete;
 	}

@@ -172,8 +172,8 @@ public class ShopPanel : WindowPanel
 
         // Plain purchases are added after the sales. A purchase that already appeared as a sale is
         // only logged as a duplicate and keeps its first row in the lookup.
-        Dictionary<string, Purchase> locked = shop.GetPurchases();
-        foreach (KeyValuePair<string, Purchase> kvp in locked)
+        Dictionary<string, Purchase> purchases = shop.GetPurchases();
+        foreach (KeyValuePair<string, Purchase> kvp in purchases)
         {
             Purchase purchase = kvp.Value;
             if (!purchase.RequireUnlock)

@@ -507,15 +507,15 @@ public class TroopBuildingPanel : WindowPanel
                 productionCapacity = AdjustCapacityForStaticCapacity(productionCapacity);
                 // The instant label uses the quantity currently chosen on the slider, so the
                 // slider value must be set before this call.
-                long instantUpgradeCost = GetProductionFromSlider(trainingSlider.value, productionCapacity);
+                long productionFromSlider = GetProductionFromSlider(trainingSlider.value, productionCapacity);
                 StructureType structureType = EnumUtils.GetStructureType(structure.Subtype);
                 if (structureType == StructureType.Wall || structureType == StructureType.Factory)
                 {
-                    instantTrainButtonLabel.text = string.Format(LanguageContext.GetScriptLanguageEntry(instantBuildWithCost), GetInstantUpgradeCost(instantUpgradeCost));
+                    instantTrainButtonLabel.text = string.Format(LanguageContext.GetScriptLanguageEntry(instantBuildWithCost), GetInstantUpgradeCost(productionFromSlider));
                 }
                 else
                 {
-                    instantTrainButtonLabel.text = string.Format(LanguageContext.GetScriptLanguageEntry(instantTrainWithCost), GetInstantUpgradeCost(instantUpgradeCost));
+                    instantTrainButtonLabel.text = string.Format(LanguageContext.GetScriptLanguageEntry(instantTrainWithCost), GetInstantUpgradeCost(productionFromSlider));
                 }
                 instantTrainButtonCurrencyIcon.SetActive(value: true);
             }
@@ -949,14 +949,14 @@ public class TroopBuildingPanel : WindowPanel
             // Spacing is read from the panel's current parent layout, so it must run after any
             // reparenting above.
             float spacing = costPanel.transform.parent.GetComponent<HorizontalLayoutGroup>().spacing;
-            float height = spacing + costPanel.GetComponent<RectTransform>().rect.width;
-            rowWidth += height;
+            float panelWidth = spacing + costPanel.GetComponent<RectTransform>().rect.width;
+            rowWidth += panelWidth;
             // The panel that overflows starts a new row, and the running width restarts with that
             // panel alone.
             if (rowWidth > currencyRequirementPanelWidth)
             {
                 panel = AddNewCostLine(costPanel);
-                rowWidth = height;
+                rowWidth = panelWidth;
             }
         }
     }
