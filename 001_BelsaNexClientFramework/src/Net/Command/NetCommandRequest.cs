@@ -80,10 +80,10 @@ namespace BelsaNex.ClientFramework.Net.Command {
                 sb.Append(" ");
                 sb.Append(command.Command);
 
-                string str = command.Params;
-                if (!string.IsNullOrEmpty(str)) {
+                string commandParams = command.Params;
+                if (!string.IsNullOrEmpty(commandParams)) {
                     sb.Append("?");
-                    sb.Append(str);
+                    sb.Append(commandParams);
                 }
 
                 cachedCommandTcp = sb.ToString();

@@ -124,16 +124,16 @@ public class HttpCommandProtocolHandler : BaseCommandProtocolHandler {
 
         if (IsDestroyed) return;
 
-        string text = HttpEventArgs.GetText(e);
-        FrameworkLogger.Debug("Http Response Received: " + text);
+        string responseText = HttpEventArgs.GetText(e);
+        FrameworkLogger.Debug("Http Response Received: " + responseText);
 
         // A missing or unparsable reply is treated as a desync, not an ordinary failure.
-        if (text == null) {
+        if (responseText == null) {
             commandRequest.IsDesynced = true;
             commandRequest.RequestFailed();
         } else {
 
-            JsonData json = JsonUtils.ConvertToJsonData(text);
+            JsonData json = JsonUtils.ConvertToJsonData(responseText);
             if (json == null) {
                 commandRequest.IsDesynced = true;
                 commandRequest.RequestFailed();
