@@ -17,9 +17,9 @@ namespace BelsaNex.ClientUnity.Common
 
 			byte[] hash = MD5.HashData(data);
 			var builder = new StringBuilder(hash.Length * 2);
-			foreach (byte b in hash)
+			foreach (byte hashByte in hash)
 			{
-				builder.Append(b.ToString("x2"));
+				builder.Append(hashByte.ToString("x2"));
 			}
 
 			return builder.ToString();
