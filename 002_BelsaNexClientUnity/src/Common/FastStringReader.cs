@@ -54,11 +54,11 @@ namespace BelsaNex.ClientUnity.Common
 				return null;
 			}
 
-			string s = text.Substring(position, endPosition - position);
+			string line = text.Substring(position, endPosition - position);
 
 			position = endPosition + increment;
 
-			return s;
+			return line;
 		}
 
 		public int GetPosition()

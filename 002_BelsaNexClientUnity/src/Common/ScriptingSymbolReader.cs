@@ -43,11 +43,11 @@ namespace BelsaNex.ClientUnity.Common
 				return null;
 			}
 
-			string s = text.Substring(position, position_separator - position);
+			string symbol = text.Substring(position, position_separator - position);
 
 			position = position_separator + 1;
 
-			return s;
+			return symbol;
 		}
 
 		public int GetPosition()

@@ -176,16 +176,16 @@ namespace BelsaNex.ClientUnity.Common
 
 			// A trailing '.' ends the reading with no empty final section, since the next call
 			// sees the end of the string.
-			string s = version.Substring(position, position_separator - position);
+			string section = version.Substring(position, position_separator - position);
 			// Cater for case where version string starts with '.', i.e ".2.0.0"
-			if (s.Length == 0)
+			if (section.Length == 0)
 			{
 				position = position_separator + 1;
 				return "";
 			}
 			position = position_separator + 1;
 
-			return s;
+			return section;
 		}
 
 		public long ReadNextVersion()
@@ -212,16 +212,16 @@ namespace BelsaNex.ClientUnity.Common
 				return remainderValue;
 			}
 
-			string s = version.Substring(position, position_separator - position);
+			string section = version.Substring(position, position_separator - position);
 			// Cater for case where version string starts with '.', i.e ".2.0.0"
-			if (s.Length == 0)
+			if (section.Length == 0)
 			{
 				position = position_separator + 1;
 				return 0;
 			}
 			position = position_separator + 1;
 			long value = -1;
-			Int64.TryParse(s, out value);
+			Int64.TryParse(section, out value);
 			return value;
 		}
 
