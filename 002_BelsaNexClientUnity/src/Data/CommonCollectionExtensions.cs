@@ -187,7 +187,7 @@ namespace BelsaNex.ClientUnity.Data
       //Go Down To Up, if something is worth replacing it's the older one.
       for (int i = list.Count - 1; i > 0; i--)
       {
-        T obj = list[i];
+        T element = list[i];
 
         for (int j = 0; j < list.Count; j++)
         {
@@ -197,7 +197,7 @@ namespace BelsaNex.ClientUnity.Data
           }
 
           T comparison = list[j];
-          if (obj.Equals(comparison))
+          if (element.Equals(comparison))
           {
             //Remove The Oldest
             list.RemoveAt(i);
