@@ -74,7 +74,7 @@ namespace BelsaNex.ClientUnity.Data
       var moldManager = MoldManager.Get();
       // The type string comes from the class-to-type map, so T must have a registered creator or
       // nothing is copied.
-      string type = (string)moldManager.GetType(typeof(T));
+      string type = moldManager.GetType(typeof(T));
       var moldCreator = moldManager.GetMoldCreator(type);
       if (moldCreator == null)
       {
@@ -147,7 +147,7 @@ namespace BelsaNex.ClientUnity.Data
       }
 
       var moldManager = MoldManager.Get();
-      string type = (string)moldManager.GetType(typeof(T));
+      string type = moldManager.GetType(typeof(T));
       var moldCreator = moldManager.GetMoldCreator(type);
       if (moldCreator == null)
       {
@@ -178,7 +178,7 @@ namespace BelsaNex.ClientUnity.Data
     public static void CopyArrayToList<T, E>(T[] array, List<E> list, int start, int end) where T : JsonGameMold where E : GameData
     {
       var moldManager = MoldManager.Get();
-      string type = (string)moldManager.GetType(typeof(T));
+      string type = moldManager.GetType(typeof(T));
       var moldCreator = moldManager.GetMoldCreator(type);
       if (moldCreator == null)
       {

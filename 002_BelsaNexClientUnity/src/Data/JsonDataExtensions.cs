@@ -56,7 +56,7 @@ namespace BelsaNex.ClientUnity.Data
         }
         else
         {
-          result = (T)Activator.CreateInstance<T>();
+          result = Activator.CreateInstance<T>();
           result.SetMold();
         }
       }
@@ -75,7 +75,7 @@ namespace BelsaNex.ClientUnity.Data
         {
           JsonData baseMold = ((MoldReaderJson)reader).GetMold(baseType, subtype);
 
-          result = (T)Activator.CreateInstance<T>();
+          result = Activator.CreateInstance<T>();
           JsonParserUtils.ParseObject(moldManager, result, baseMold);
         }
         else
@@ -161,7 +161,7 @@ namespace BelsaNex.ClientUnity.Data
           if (data == null)
           {
             FrameworkLogger.Error("All molds should be in createMold(): " + typeof(T));
-            data = (T)Activator.CreateInstance<T>();
+            data = Activator.CreateInstance<T>();
           }
 
           // Mark as being a mold

@@ -178,7 +178,7 @@ namespace BelsaNex.ClientUnity.Data
       string subtype = jsonData.GetPropertyString("subtype");
 
       // The type comes from T, and any type key in the JSON is ignored.
-      JsonGameMold instance = (JsonGameMold)CloneMold<T>(subtype);
+      JsonGameMold instance = CloneMold<T>(subtype);
       if (instance == null)
       {
         return null;
