@@ -27,7 +27,7 @@ namespace BelsaNex.ClientUnity.Data.Resource
 			{
 				// Offset is in seconds and delays the first tick; after that, ticks come every
 				// minute. An offset of 15 puts the first tick at 15000 ms.
-				timer = new Timer(GenerateResources, null, TimeUtils.GetResourceTickOffset() * 1000L, (long)resourceTickMs);
+				timer = new Timer(GenerateResources, null, TimeUtils.GetResourceTickOffset() * 1000L, resourceTickMs);
 			}
 		}
 		
