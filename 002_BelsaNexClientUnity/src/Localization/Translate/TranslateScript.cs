@@ -35,9 +35,9 @@ namespace BelsaNex.ClientUnity.Localization.Translate
                 return;
             }
 
-            var str = LanguageContext.GetGuiLanguageEntry(translateName.name);
+            var translatedText = LanguageContext.GetGuiLanguageEntry(translateName.name);
 
-            if (str == null)
+            if (translatedText == null)
             {
                 if (!LanguageContext.Instance.HasClientLanguageLoaded())
                 {
@@ -48,12 +48,12 @@ namespace BelsaNex.ClientUnity.Localization.Translate
                     awaitLanguageReload = true;
                 }
                 else
-                    FrameworkLogger.Warning("Unable to find script language entry for [" + translateName.name + "]: " + str);
+                    FrameworkLogger.Warning("Unable to find script language entry for [" + translateName.name + "]: " + translatedText);
 
                 return;
             }
 
-            textComponent.text = str;
+            textComponent.text = translatedText;
         }
 
         public override void Init()
@@ -96,11 +96,11 @@ namespace BelsaNex.ClientUnity.Localization.Translate
 
         protected override void OnReloadLanguage(object sender, EventArgs e)
         {
-            var str = LanguageContext.GetGuiLanguageEntry(translateName.name);
+            var translatedText = LanguageContext.GetGuiLanguageEntry(translateName.name);
 
-            if (str != null)
+            if (translatedText != null)
             {
-                textComponent.text = str;
+                textComponent.text = translatedText;
             }
         }
     }

@@ -55,9 +55,9 @@ namespace BelsaNex.ClientUnity.Localization.Translate
                 return;
             }
 
-            var str = LanguageContext.GetGuiLanguageEntry(entry.name);
+            var translatedText = LanguageContext.GetGuiLanguageEntry(entry.name);
 
-            if (str == null)
+            if (translatedText == null)
             {
                 // awaitLanguageReload makes the options and the caption share a single
                 // ReloadLanguage subscription, so one reload runs OnReloadLanguage once.
@@ -67,12 +67,12 @@ namespace BelsaNex.ClientUnity.Localization.Translate
                     awaitLanguageReload = true;
                 }
                 else
-                    FrameworkLogger.Warning("Unable to find script language entry for [" + entry.name + "]: " + str);
+                    FrameworkLogger.Warning("Unable to find script language entry for [" + entry.name + "]: " + translatedText);
 
                 return;
             }
 
-            option.text = str;
+            option.text = translatedText;
         }
 
         private void SelectedOnAwake()
@@ -81,9 +81,9 @@ namespace BelsaNex.ClientUnity.Localization.Translate
             // Unlike the options, this entry is not checked for null or an empty name before
             // lookup.
             var translationEntry = translateNames[selectedValue];
-            var str = LanguageContext.GetGuiLanguageEntry(translationEntry.name);
+            var translatedText = LanguageContext.GetGuiLanguageEntry(translationEntry.name);
 
-            if (str == null)
+            if (translatedText == null)
             {
                 if (!LanguageContext.Instance.HasClientLanguageLoaded() && !awaitLanguageReload)
                 {
@@ -91,12 +91,12 @@ namespace BelsaNex.ClientUnity.Localization.Translate
                     awaitLanguageReload = true;
                 }
                 else
-                    FrameworkLogger.Warning("Unable to find script language entry for [" + translationEntry.name + "]: " + str);
+                    FrameworkLogger.Warning("Unable to find script language entry for [" + translationEntry.name + "]: " + translatedText);
 
                 return;
             }
 
-            dropdown.captionText.text = str;
+            dropdown.captionText.text = translatedText;
         }
 
         private void OnReloadLanguage(object sender, EventArgs e)
@@ -112,22 +112,22 @@ namespace BelsaNex.ClientUnity.Localization.Translate
 
         private void OptionOnReloadLanguage(Dropdown.OptionData option, int index)
         {
-            var str = LanguageContext.GetGuiLanguageEntry(translateNames[index].name);
+            var translatedText = LanguageContext.GetGuiLanguageEntry(translateNames[index].name);
 
-            if (str != null)
+            if (translatedText != null)
             {
-                option.text = str;
+                option.text = translatedText;
             }
         }
 
         private void SelectedOnReload()
         {
             var selectedValue = dropdown.value;
-            var str = LanguageContext.GetGuiLanguageEntry(translateNames[selectedValue].name);
+            var translatedText = LanguageContext.GetGuiLanguageEntry(translateNames[selectedValue].name);
 
-            if (str != null)
+            if (translatedText != null)
             {
-                dropdown.captionText.text = str;
+                dropdown.captionText.text = translatedText;
             }
         }
 
