@@ -196,7 +196,7 @@ namespace BelsaNex.ClientUnity.Net
             else
             {
                 writer.WritePropertyName("loading_state");
-                writer.Write((string)null);
+                writer.Write(null);
             }
 
             writer.WriteObjectEnd();
@@ -214,11 +214,11 @@ namespace BelsaNex.ClientUnity.Net
 
         private List<MessageHistoryEntry> MergePacketList(List<MessageHistoryEntry> packetsReceived, List<MessageHistoryEntry> packetsSent)
         {
-            var list = new List<MessageHistoryEntry>(packetsReceived.Count + packetsSent.Count);
-            list.AddRange(packetsReceived);
-            list.AddRange(packetsSent);
-            list.Sort(SortByTime);
-            return list;
+            var mergedEntries = new List<MessageHistoryEntry>(packetsReceived.Count + packetsSent.Count);
+            mergedEntries.AddRange(packetsReceived);
+            mergedEntries.AddRange(packetsSent);
+            mergedEntries.Sort(SortByTime);
+            return mergedEntries;
         }
 
         private int SortByTime(MessageHistoryEntry a, MessageHistoryEntry b)
