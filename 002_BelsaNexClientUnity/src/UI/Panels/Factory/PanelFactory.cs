@@ -90,11 +90,11 @@ namespace BelsaNex.ClientUnity.UI.Panels.Factory
 			}
 
 			int id = prefab.GetInstanceID();
-			GameObject obj = null;
-			instances.TryGetValue(id, out obj);
-			if (obj != null)
+			GameObject cachedClone = null;
+			instances.TryGetValue(id, out cachedClone);
+			if (cachedClone != null)
 			{
-				GameObject.Destroy(obj);
+				GameObject.Destroy(cachedClone);
 			}
 		}
     }
