@@ -25,25 +25,25 @@ public class ActivateLocationAllianceNotificationComponent : NotificationCompone
 	{
 		if (notificationData.titleSubtype == null)
 		{
-			GameObject gameObject = UnityUtils.InstantiateFromPrefab(UIController.GetUIController().mainHudPanel.notificationsPanel.basicNotificationPrefab, transform);
-			ComponentPanelBasicNotification component = gameObject.GetComponent<ComponentPanelBasicNotification>();
+			GameObject notificationObject = UnityUtils.InstantiateFromPrefab(UIController.GetUIController().mainHudPanel.notificationsPanel.basicNotificationPrefab, transform);
+			ComponentPanelBasicNotification basicNotification = notificationObject.GetComponent<ComponentPanelBasicNotification>();
 			// The key doubles as the fallback text, so a missing translation shows the key rather
 			// than nothing.
 			string bodyText = string.Format(LanguageContext.GetScriptLanguageEntry(nuke_info, nuke_info), notificationData.playerName, notificationData.targetX, notificationData.targetY);
 			Sprite icon = ResourceManager.GetMarchResources().iconNuke;
-			SetBasicNotificationData(notificationData, component, LanguageContext.GetScriptLanguageEntry(nuke_title, nuke_title), bodyText, icon);
-			return gameObject;
+			SetBasicNotificationData(notificationData, basicNotification, LanguageContext.GetScriptLanguageEntry(nuke_title, nuke_title), bodyText, icon);
+			return notificationObject;
 		}
 		// This is always true after the first branch, so the log and base fallback below are never
 		// reached.
 		if (notificationData.titleSubtype != null)
 		{
 			// Any action other than "grant", including null, is shown as a revocation.
-			bool flag = notificationData.action != null && notificationData.action.Equals("grant");
-			string entry = flag ? TitleGrantedMiscNotificationComponent.titleGrantedTitle : TitleRevokedMiscNotificationComponent.titleRevokedTitle;
-			string key = flag ? title_granted_info : title_revoked_info;
-			GameObject gameObject2 = UnityUtils.InstantiateFromPrefab(UIController.GetUIController().mainHudPanel.notificationsPanel.basicNotificationPrefab, transform);
-			ComponentPanelBasicNotification component2 = gameObject2.GetComponent<ComponentPanelBasicNotification>();
+			bool isGranted = notificationData.action != null && notificationData.action.Equals("grant");
+			string entry = isGranted ? TitleGrantedMiscNotificationComponent.titleGrantedTitle : TitleRevokedMiscNotificationComponent.titleRevokedTitle;
+			string key = isGranted ? title_granted_info : title_revoked_info;
+			GameObject notificationObject = UnityUtils.InstantiateFromPrefab(UIController.GetUIController().mainHudPanel.notificationsPanel.basicNotificationPrefab, transform);
+			ComponentPanelBasicNotification basicNotification = notificationObject.GetComponent<ComponentPanelBasicNotification>();
 			// The title's display name comes from the server-side language entry on the mold.
 			TitleMold mold = MoldManager.Get().GetMold<TitleMold>(notificationData.titleSubtype);
 			string serverLanguageEntry = LanguageContext.GetServerLanguageEntry(mold.name);
@@ -55,8 +55,8 @@ public class ActivateLocationAllianceNotificationComponent : NotificationCompone
 			}
 			string bodyText2 = string.Format(LanguageContext.GetScriptLanguageEntry(key, null), notificationData.playerName, serverLanguageEntry, notificationData.targetName);
 			Sprite icon2 = ResourceManager.GetMarchResources().iconMothership;
-			SetBasicNotificationData(notificationData, component2, LanguageContext.GetScriptLanguageEntry(entry, null), bodyText2, icon2);
-			return gameObject2;
+			SetBasicNotificationData(notificationData, basicNotification, LanguageContext.GetScriptLanguageEntry(entry, null), bodyText2, icon2);
+			return notificationObject;
 		}
 		LogUtils.LogError("Missing notification UI for activate location: " + notificationData.locationSubtype);
 		return base.GetNotificationUI(notificationData, transform);
