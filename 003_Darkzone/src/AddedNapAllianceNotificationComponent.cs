@@ -20,13 +20,13 @@ public class AddedNapAllianceNotificationComponent : NotificationComponent<Added
 
 	public override GameObject GetNotificationUI(AddedNapAllianceNotification notificationData, Transform transform)
 	{
-		GameObject gameObject = UnityUtils.InstantiateFromPrefab(UIController.GetUIController().mainHudPanel.notificationsPanel.basicNotificationPrefab, transform);
-		ComponentPanelBasicNotification component = gameObject.GetComponent<ComponentPanelBasicNotification>();
+		GameObject notificationObject = UnityUtils.InstantiateFromPrefab(UIController.GetUIController().mainHudPanel.notificationsPanel.basicNotificationPrefab, transform);
+		ComponentPanelBasicNotification basicNotification = notificationObject.GetComponent<ComponentPanelBasicNotification>();
 		// SafeFormat is used on the translated template instead of string.Format. The arguments
 		// fill, in order, the player, the alliance name and the tag in brackets.
 		string bodyText = SafeFormat(LanguageContext.GetScriptLanguageEntry(message, null), notificationData.playerName, notificationData.napAllianceName, notificationData.napAllianceTag);
 		Sprite icon = ResourceManager.GetMarchResources().iconNap;
-		SetBasicNotificationData(notificationData, component, LanguageContext.GetScriptLanguageEntry(title, null), bodyText, icon);
-		return gameObject;
+		SetBasicNotificationData(notificationData, basicNotification, LanguageContext.GetScriptLanguageEntry(title, null), bodyText, icon);
+		return notificationObject;
 	}
 }
