@@ -98,9 +98,9 @@ public class ActiveMissileSilosPanel : WindowPanel
     private void AddElement(WorldMapSilo silo)
     {
         GameObject instance = UnityUtils.InstantiateFromPrefab(siloPrefab, scrollView);
-        ActiveMissileSiloComponent component = instance.GetComponent<ActiveMissileSiloComponent>();
+        ActiveMissileSiloComponent siloComponent = instance.GetComponent<ActiveMissileSiloComponent>();
 
-        component.Init(silo);
+        siloComponent.Init(silo);
         scrollElements.Add(instance);
     }
 
