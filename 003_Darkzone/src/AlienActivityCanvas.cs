@@ -20,7 +20,7 @@ public class AlienActivityCanvas : LocationBaseCanvas {
 
 		long temp = GetHealthValueFromLocation(location);
 		temp = ConvertHealth(temp);
-		healthBar.value = (float)temp;
+		healthBar.value = temp;
 	}
 
 	protected override void Hide()
@@ -79,7 +79,7 @@ public class AlienActivityCanvas : LocationBaseCanvas {
 		}
 
 		if(moldTotal > 0) {
-			long temp = (long)((float)total / (float)moldTotal * 100);
+			long temp = (long)((float)total / moldTotal * 100);
 			//Never send null
 			if(temp == 0)
 			{
