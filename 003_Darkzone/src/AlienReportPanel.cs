@@ -163,8 +163,8 @@ public class AlienReportPanel : WindowPanel
             item.transform.localScale = Vector3.one;
             // Tracked here so that OnDisable and the next OnEnable can destroy the row.
             spawnedObjects.Add(item);
-            AlienReportUnitComponent component = item.GetComponent<AlienReportUnitComponent>();
-            component.Init(locationData.units[i]);
+            AlienReportUnitComponent unitComponent = item.GetComponent<AlienReportUnitComponent>();
+            unitComponent.Init(locationData.units[i]);
 
         }
 
@@ -329,7 +329,7 @@ public class AlienReportPanel : WindowPanel
         {
             // Computed in float, so very large totals lose precision. The result exceeds 100 if
             // the current health is above the mold total.
-            long healthValue = (long)(((float)totalHealth / (float)maxHealth) * 100f);
+            long healthValue = (long)(((float)totalHealth / maxHealth) * 100f);
             if (healthValue == 0)
             {
                 // This also applies when totalHealth is 0, so a location with a mold always shows
