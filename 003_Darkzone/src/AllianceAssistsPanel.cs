@@ -367,7 +367,7 @@ public class AllianceAssistsPanel : WindowPanel
         // One toast is created and then reused for every later single-help event.
         if (helpedToast == null)
         {
-            helpedToast = Instantiate (helpedToastPrefab) as GameObject;
+            helpedToast = Instantiate (helpedToastPrefab);
         }
 
         HelpSentToastPanel helpToastComponent = helpedToast.GetComponent <HelpSentToastPanel> ();
