@@ -18,8 +18,8 @@ public class AllyUpgradeSocialNotification : SocialNotification {
 		this.structureUid = this.ParseLong("structure_uid");
 
 		// city_x and city_y hold the outpost coordinates.
-		this.outpostX = (int)this.ParseInt("city_x");
-		this.outpostY = (int)this.ParseInt("city_y");
+		this.outpostX = this.ParseInt("city_x");
+		this.outpostY = this.ParseInt("city_y");
 
 		var determined = false;
 		var cities = Player.GetCurrentPlayer().GetCities();
