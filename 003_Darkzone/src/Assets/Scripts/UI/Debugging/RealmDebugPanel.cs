@@ -117,7 +117,7 @@ namespace Assets.Scripts.UI.Debugging
             RealmVectorStruct botRight = controller.selectionController.GetTile(cameraRect.width - mapOffset.x, cameraRect.height - mapOffset.z);
 
             // Calculate the radius.
-            int radius = (int)System.Math.Ceiling(System.Math.Sqrt((float)(topLeft.x - botRight.x) * (float)(topLeft.x - botRight.x) + (float)(topLeft.y - botRight.y) * (float)(topLeft.y - botRight.y)));
+            int radius = (int)System.Math.Ceiling(System.Math.Sqrt((float)(topLeft.x - botRight.x) * (topLeft.x - botRight.x) + (float)(topLeft.y - botRight.y) * (topLeft.y - botRight.y)));
 
             // Grab the center of the screen.
             CameraController cameraController = (CameraController)WorldSelectionController.GetSelectionController().GetCameraController();
@@ -168,7 +168,7 @@ namespace Assets.Scripts.UI.Debugging
             RealmVectorStruct botRight = controller.selectionController.GetTile(cameraRect.width - mapOffset.x, cameraRect.height - mapOffset.z);
 
             // Calculate the radius.
-            int radius = (int)Math.Ceiling(Math.Sqrt((float)(topLeft.x - botRight.x) * (float)(topLeft.x - botRight.x) + (float)(topLeft.y - botRight.y) * (float)(topLeft.y - botRight.y)));
+            int radius = (int)Math.Ceiling(Math.Sqrt((float)(topLeft.x - botRight.x) * (topLeft.x - botRight.x) + (float)(topLeft.y - botRight.y) * (topLeft.y - botRight.y)));
 
             // Only the y extent is widened. With the same corners and a radius of 10, the query
             // runs from (2,-6) to (10,20).
