@@ -54,7 +54,7 @@ namespace Assets.Scripts.UI.PanelFactory
                 return default(T);
             }
 
-            var result = (T)GetObject(prefab).GetComponent<T>();
+            var result = GetObject(prefab).GetComponent<T>();
             return result;
         }
 
