@@ -52,7 +52,7 @@ public abstract class BalancedSlider : MonoBehaviour
         }else
         {
             // For example amount 30 under a new maximum of 120 puts the slider at 0.25.
-            float value = (float)amount / (float)virtualMaxValue;
+            float value = (float)amount / virtualMaxValue;
             slider.value = value;
         }
 
@@ -119,7 +119,7 @@ public abstract class BalancedSlider : MonoBehaviour
         }
         else
         {
-            float value = Mathf.Clamp((float)amount / (float)virtualMaxValue, 0.0f, 1.0f);
+            float value = Mathf.Clamp((float)amount / virtualMaxValue, 0.0f, 1.0f);
             if (Mathf.Approximately(value, 0.0f))
             {
                 value = 0.0f;

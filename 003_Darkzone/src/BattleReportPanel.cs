@@ -759,7 +759,7 @@ public class BattleReportPanel : StandardPanel
 	{
 		if(heroMaxHealth > 0)
 		{
-			float percentage = (float) heroHealth / (float) heroMaxHealth;
+			float percentage = (float) heroHealth / heroMaxHealth;
 			int percentInt = (int) Mathf.Ceil(percentage * 100f);
 			if(percentInt < HealthyHeroPercentThreshold)
 			{
