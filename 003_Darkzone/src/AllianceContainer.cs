@@ -228,21 +228,21 @@ public class AllianceContainer
     /// </summary>
     private void OnAllianceMembersRecieved(object sender, EventArgs e)
     {
-        List<Player> list = sender as List<Player>;
+        List<Player> receivedMembers = sender as List<Player>;
         Player currentPlayer = Player.GetCurrentPlayer();
         if (null == currentPlayer)
         {
             return;
         }
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < receivedMembers.Count; i++)
         {
-            Player player = list[i];
+            Player player = receivedMembers[i];
             if (player.UniqueId == currentPlayer.UniqueId)
             {
-                list[i] = currentPlayer;
+                receivedMembers[i] = currentPlayer;
             }
         }
-        this.SetMembers(list);
+        this.SetMembers(receivedMembers);
     }
 
 }

@@ -62,8 +62,8 @@ public class AllianceLookupMembersTask : BaseTask
 		// Members are read from data.results; the list goes to AllianceMembersReceived as the
 		// event payload.
 		JsonData data = new JsonPath("data", "results").Get(root);
-		var list = this.GetList<Player, PlayerMold>(data);
-		MessageQueue.Invoke(this.AllianceMembersReceived, list);
+		var members = this.GetList<Player, PlayerMold>(data);
+		MessageQueue.Invoke(this.AllianceMembersReceived, members);
 	}
 	
 }
