@@ -110,10 +110,10 @@ public class AllianceMyAssistsRequestPanel : WindowPanel
 
     void AddAssist(AllianceHelpRequest assist)
     {
-        GameObject obj = UnityUtils.Instantiate(assistPrefab, assistAllianceScrollView);
-        spawnedAssistObjects.Add(obj);
+        GameObject assistObject = UnityUtils.Instantiate(assistPrefab, assistAllianceScrollView);
+        spawnedAssistObjects.Add(assistObject);
 
-        ComponentMyAssistsRequestPanel info = obj.GetComponent<ComponentMyAssistsRequestPanel>();
+        ComponentMyAssistsRequestPanel info = assistObject.GetComponent<ComponentMyAssistsRequestPanel>();
         info.SetAssist(assist);
     }
 
@@ -129,11 +129,11 @@ public class AllianceMyAssistsRequestPanel : WindowPanel
             case AllianceEventType.HelpResponseReceived:
                 // One help response refreshes every row, since the event does not say which
                 // request it belongs to.
-                foreach (GameObject obj in spawnedAssistObjects)
+                foreach (GameObject assistObject in spawnedAssistObjects)
                 {
-                    if (obj != null)
+                    if (assistObject != null)
                     {
-                        ComponentMyAssistsRequestPanel comp = obj.GetComponent<ComponentMyAssistsRequestPanel>();
+                        ComponentMyAssistsRequestPanel comp = assistObject.GetComponent<ComponentMyAssistsRequestPanel>();
                         comp.UpdateAssistProgress();
                         comp.PopulateHelpersList();
                     }
@@ -160,11 +160,11 @@ public class AllianceMyAssistsRequestPanel : WindowPanel
             // When a member is kicked the helper counts can change, so each row's progress is
             // redrawn.
             case AllianceEventType.MemberKicked:
-                foreach (GameObject obj in spawnedAssistObjects)
+                foreach (GameObject assistObject in spawnedAssistObjects)
                 {
-                    if (obj != null)
+                    if (assistObject != null)
                     {
-                        ComponentMyAssistsRequestPanel comp = obj.GetComponent<ComponentMyAssistsRequestPanel>();
+                        ComponentMyAssistsRequestPanel comp = assistObject.GetComponent<ComponentMyAssistsRequestPanel>();
                         comp.UpdateAssistProgress();
                     }
                 }
