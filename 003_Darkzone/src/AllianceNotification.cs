@@ -43,10 +43,10 @@ public class CreateAllianceNotification : AllianceNotification
 		ComponentPanelBasicNotification basicNotification = playerGO.GetComponent<ComponentPanelBasicNotification>();
 
 		// This info string has no color tags, so the name is wrapped here to show it in white.
-		string text = string.Format(LanguageContext.GetScriptLanguageEntry(info), "<color=white>" + playerName + "</color>");
+		string bodyText = string.Format(LanguageContext.GetScriptLanguageEntry(info), "<color=white>" + playerName + "</color>");
 		Sprite icon = ResourceManager.GetActionSpriteResource("icon_alliance");
 
-		SetBasicNotificationData(basicNotification, LanguageContext.GetScriptLanguageEntry(title), text, icon);
+		SetBasicNotificationData(basicNotification, LanguageContext.GetScriptLanguageEntry(title), bodyText, icon);
 
 		return playerGO;
 	}
@@ -68,10 +68,10 @@ public class DeclineInviteAllianceNotification : AllianceNotification
 
 		// The info string already wraps argument 0 in white color tags, so the name is passed in
 		// bare.
-		string text = string.Format(LanguageContext.GetScriptLanguageEntry(info), playerName);
+		string bodyText = string.Format(LanguageContext.GetScriptLanguageEntry(info), playerName);
 		Sprite icon = ResourceManager.GetActionSpriteResource("icon_alliance");
 
-		SetBasicNotificationData(basicNotification, LanguageContext.GetScriptLanguageEntry(title), text, icon);
+		SetBasicNotificationData(basicNotification, LanguageContext.GetScriptLanguageEntry(title), bodyText, icon);
 
 		return playerGO;
 	}
@@ -94,10 +94,10 @@ public class DemoteAllianceNotification : AllianceRankNotification
 
 		// The argument order must match the info string: target name, rank name, then the acting
 		// player.
-		string text = string.Format(LanguageContext.GetScriptLanguageEntry(info), targetName, LanguageContextHelper.GetAllianceRankNameFromMold(newRank), playerName);
+		string bodyText = string.Format(LanguageContext.GetScriptLanguageEntry(info), targetName, LanguageContextHelper.GetAllianceRankNameFromMold(newRank), playerName);
 		Sprite icon = ResourceManager.GetAllianceIconSpriteResource("icon_alliance_demote");
 
-		SetBasicNotificationData(basicNotification, LanguageContext.GetScriptLanguageEntry(title), text, icon);
+		SetBasicNotificationData(basicNotification, LanguageContext.GetScriptLanguageEntry(title), bodyText, icon);
 
 		return playerGO;
 	}
@@ -119,10 +119,10 @@ public class InviteAllianceNotification : AllianceTargetNotification
 		ComponentPanelBasicNotification basicNotification = playerGO.GetComponent<ComponentPanelBasicNotification>();
 
 		// Both names are wrapped here because this info string has no color tags of its own.
-		string text = string.Format(LanguageContext.GetScriptLanguageEntry(info), "<color=white>" + playerName + "</color>", "<color=white>" + targetName + "</color>");
+		string bodyText = string.Format(LanguageContext.GetScriptLanguageEntry(info), "<color=white>" + playerName + "</color>", "<color=white>" + targetName + "</color>");
 		Sprite icon = ResourceManager.GetActionSpriteResource("icon_alliance");
 
-		SetBasicNotificationData(basicNotification, LanguageContext.GetScriptLanguageEntry(title), text, icon);
+		SetBasicNotificationData(basicNotification, LanguageContext.GetScriptLanguageEntry(title), bodyText, icon);
 
 		return playerGO;
 	}
@@ -143,10 +143,10 @@ public class JoinAllianceNotification : AllianceNotification
 		GameObject playerGO = UnityUtils.InstantiateFromPrefab(UIController.GetUIController().mainHudPanel.notificationsPanel.basicNotificationPrefab, transform);
 		ComponentPanelBasicNotification basicNotification = playerGO.GetComponent<ComponentPanelBasicNotification>();
 
-		string text = string.Format(LanguageContext.GetScriptLanguageEntry(info), "<color=white>" + playerName + "</color>");
+		string bodyText = string.Format(LanguageContext.GetScriptLanguageEntry(info), "<color=white>" + playerName + "</color>");
 		Sprite icon = ResourceManager.GetActionSpriteResource("icon_alliance");
 
-		SetBasicNotificationData(basicNotification, LanguageContext.GetScriptLanguageEntry(title), text, icon);
+		SetBasicNotificationData(basicNotification, LanguageContext.GetScriptLanguageEntry(title), bodyText, icon);
 
 		return playerGO;
 	}
@@ -168,10 +168,10 @@ public class KickAllianceNotification : AllianceTargetNotification
 		ComponentPanelBasicNotification basicNotification = playerGO.GetComponent<ComponentPanelBasicNotification>();
 
 		// The info string already colors both names, so they are passed without tags.
-		string text = string.Format(LanguageContext.GetScriptLanguageEntry(info), playerName, targetName);
+		string bodyText = string.Format(LanguageContext.GetScriptLanguageEntry(info), playerName, targetName);
 		Sprite icon = ResourceManager.GetActionSpriteResource("icon_alliance");
 
-		SetBasicNotificationData(basicNotification, LanguageContext.GetScriptLanguageEntry(title), text, icon);
+		SetBasicNotificationData(basicNotification, LanguageContext.GetScriptLanguageEntry(title), bodyText, icon);
 
 		return playerGO;
 	}
@@ -196,10 +196,10 @@ public class LeaderAllianceNotification : AllianceTargetNotification
 		string pName = string.IsNullOrEmpty(playerName) ? LanguageContext.GetScriptLanguageEntry("support_text") : playerName;
 		// Here the new leader is argument 0 and the promoter is argument 1, which is the reverse
 		// of the kick notification.
-		string text = string.Format(LanguageContext.GetScriptLanguageEntry(info), "<color=white>" + targetName + "</color>", "<color=white>" + pName + "</color>");
+		string bodyText = string.Format(LanguageContext.GetScriptLanguageEntry(info), "<color=white>" + targetName + "</color>", "<color=white>" + pName + "</color>");
 		Sprite icon = ResourceManager.GetActionSpriteResource("icon_alliance");
 
-		SetBasicNotificationData(basicNotification, LanguageContext.GetScriptLanguageEntry(title), text, icon);
+		SetBasicNotificationData(basicNotification, LanguageContext.GetScriptLanguageEntry(title), bodyText, icon);
 
 		return playerGO;
 	}
@@ -221,10 +221,10 @@ public class LeaveAllianceNotification : AllianceNotification
 		ComponentPanelBasicNotification basicNotification = playerGO.GetComponent<ComponentPanelBasicNotification>();
 
 		// The info string colors the name itself.
-		string text = string.Format(LanguageContext.GetScriptLanguageEntry(info), playerName);
+		string bodyText = string.Format(LanguageContext.GetScriptLanguageEntry(info), playerName);
 		Sprite icon = ResourceManager.GetActionSpriteResource("icon_alliance");
 
-		SetBasicNotificationData(basicNotification, LanguageContext.GetScriptLanguageEntry(title), text, icon);
+		SetBasicNotificationData(basicNotification, LanguageContext.GetScriptLanguageEntry(title), bodyText, icon);
 
 		return playerGO;
 	}
@@ -250,10 +250,10 @@ public class PromoteAllianceNotification : AllianceRankNotification
 		ComponentPanelBasicNotification basicNotification = playerGO.GetComponent<ComponentPanelBasicNotification>();
 
 		// The argument order must match the info string: target, rank, then the promoter.
-		string text = string.Format(LanguageContext.GetScriptLanguageEntry(info), targetName, LanguageContextHelper.GetAllianceRankNameFromMold(newRank), pName);
+		string bodyText = string.Format(LanguageContext.GetScriptLanguageEntry(info), targetName, LanguageContextHelper.GetAllianceRankNameFromMold(newRank), pName);
 		Sprite icon = ResourceManager.GetAllianceIconSpriteResource("icon_alliance_promote");
 
-		SetBasicNotificationData(basicNotification, LanguageContext.GetScriptLanguageEntry(title), text, icon);
+		SetBasicNotificationData(basicNotification, LanguageContext.GetScriptLanguageEntry(title), bodyText, icon);
 
 		return playerGO;
 	}
