@@ -19,7 +19,7 @@ public class AllyRescueSocialNotificationComponent : NotificationComponent<AllyR
     {
     
         var notificationUI = UnityUtils.InstantiateFromPrefab(UIController.GetUIController().mainHudPanel.notificationsPanel.basicIconNotificationPrefab, transform );    
-        var component = notificationUI.GetComponent<ComponentPanelBasicIconNotification>();
+        var basicIconNotification = notificationUI.GetComponent<ComponentPanelBasicIconNotification>();
  
         
         string infoText = string.Format(LanguageContext.GetScriptLanguageEntry(info), notificationData.playerName, notificationData.hero.name);
@@ -27,7 +27,7 @@ public class AllyRescueSocialNotificationComponent : NotificationComponent<AllyR
         var thumbnailIcon = ResourceManager.GetHeroThumbnailSpriteResource(EnumUtils.GetHeroThumbnailAvatarSpriteName((HeroAvatarType)notificationData.hero.icon));
         var actionIcon = ResourceManager.GetActionSpriteResource("icon_hero");
         
-        SetBasicIconNotificationData(notificationData, component, LanguageContext.GetScriptLanguageEntry(title), infoText, actionIcon, thumbnailIcon);
+        SetBasicIconNotificationData(notificationData, basicIconNotification, LanguageContext.GetScriptLanguageEntry(title), infoText, actionIcon, thumbnailIcon);
 
         return notificationUI;
     }

@@ -20,7 +20,7 @@ public class AllyUpgradeSocialNotificationComponent : NotificationComponent<Ally
     {
     
         var notificationUI = UnityUtils.InstantiateFromPrefab(UIController.GetUIController().mainHudPanel.notificationsPanel.basicNotificationPrefab,transform);
-        var component = notificationUI.GetComponent<ComponentPanelBasicNotification>();
+        var basicNotification = notificationUI.GetComponent<ComponentPanelBasicNotification>();
        
         string formattedString = string.Empty;
         
@@ -33,7 +33,7 @@ public class AllyUpgradeSocialNotificationComponent : NotificationComponent<Ally
         }
         
         var actionIcon = ResourceManager.GetActionSpriteResource("icon_alliance");
-        SetBasicNotificationData(notificationData, component, LanguageContext.GetScriptLanguageEntry(title), formattedString, actionIcon);
+        SetBasicNotificationData(notificationData, basicNotification, LanguageContext.GetScriptLanguageEntry(title), formattedString, actionIcon);
         return notificationUI;
 
     }
