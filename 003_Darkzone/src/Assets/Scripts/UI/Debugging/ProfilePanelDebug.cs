@@ -120,10 +120,10 @@ namespace Assets.Scripts.UI.Debugging
 
         private PlayerServerProfileElement SpawnElement(PlayerServerProfile profile)
         {
-            PlayerServerProfileElement obj = UnityUtils.InstantiateFromPrefab(profilePrefab, contentTransform);
-            obj.SetPlayerProfile(profile, this);
-            elements.Add(obj);
-            return obj;
+            PlayerServerProfileElement element = UnityUtils.InstantiateFromPrefab(profilePrefab, contentTransform);
+            element.SetPlayerProfile(profile, this);
+            elements.Add(element);
+            return element;
         }
 
         public void AddProfileClick()
