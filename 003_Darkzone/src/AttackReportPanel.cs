@@ -95,11 +95,11 @@ public class AttackReportPanel : WindowPanel
             // Currency rows are created on each call and earlier ones are not removed here.
             foreach (Currency currency in resourcesLost)
             {
-                GameObject gameObject = Instantiate(currencyPrefab);
+                GameObject currencyObject = Instantiate(currencyPrefab);
 
-                CurrencyRewardPanel rewardPanel = gameObject.GetComponent<CurrencyRewardPanel>();
+                CurrencyRewardPanel rewardPanel = currencyObject.GetComponent<CurrencyRewardPanel>();
                 rewardPanel.SetReward(currency);
-                gameObject.transform.SetParent(currencyContainer);
+                currencyObject.transform.SetParent(currencyContainer);
             }
         }
     }
