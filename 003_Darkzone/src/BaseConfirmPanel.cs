@@ -65,7 +65,7 @@ public class BaseConfirmPanel : StandardPanel
 			this.hidden = false;
 			if (this.controller != null)
 			{
-				(this.controller as IController<BaseConfirmPanel>).Attach(this);
+				this.controller.Attach(this);
 			}
 		}
 	}
@@ -119,9 +119,9 @@ public class BaseConfirmPanel : StandardPanel
 	public void SetBackgroundImage(Sprite sprite, float inset)
 	{
 		this.selectedBackgroundImage.sprite = sprite;
-		RectTransform component = this.selectedItemImage.GetComponent<RectTransform>();
-		component.offsetMin = new Vector2(inset, inset);
-		component.offsetMax = new Vector2(-inset, -inset);
+		RectTransform itemImageRect = this.selectedItemImage.GetComponent<RectTransform>();
+		itemImageRect.offsetMin = new Vector2(inset, inset);
+		itemImageRect.offsetMax = new Vector2(-inset, -inset);
 	}
 
 	/// <summary>
@@ -130,43 +130,41 @@ public class BaseConfirmPanel : StandardPanel
 	/// </summary>
 	public void PopulateRequirements(Player player, City city, RequirementMold[] requirements, CostMold[] costs)
 	{
-		bool flag = true;
-		int num = 0;
+		bool requirementsMet = true;
+		int requirementCount = 0;
 		// With a null player or null requirements nothing is built, the count stays 0 and the
 		// not-met marker is hidden.
 		if (player != null && requirements != null)
 		{
 			if (costs != null)
 			{
-				CostMold[] array = costs;
-				foreach (Cost cost in array)
+				foreach (Cost cost in costs)
 				{
 					if (cost.Subtype.Equals("item") && cost.Quantity > 0L)
 					{
-						GameObject gameObject = this.CreateItemCostRequirementBox();
-						ComplexItemRequirementPanel component = gameObject.GetComponent<ComplexItemRequirementPanel>();
-						component.SetCost(cost);
-						num++;
+						GameObject costBox = this.CreateItemCostRequirementBox();
+						ComplexItemRequirementPanel itemCostPanel = costBox.GetComponent<ComplexItemRequirementPanel>();
+						itemCostPanel.SetCost(cost);
+						requirementCount++;
 						// Quantity is cast to int for the inventory check, so values above int
 						// range do not compare as their full long value.
 						if (!player.Inventory.HasItem(cost.TargetSubtype, (int)cost.Quantity))
 						{
-							flag = false;
+							requirementsMet = false;
 						}
 					}
 				}
 			}
-			RequirementMold[] array2 = requirements;
-			foreach (Requirement requirement in array2)
+			foreach (Requirement requirement in requirements)
 			{
-				bool flag2 = requirement.Subtype.Equals("structure");
-				GameObject gameObject2 = (!flag2) ? this.CreateResearchRequirementBox() : this.CreateStructureRequirementBox();
-				IRequirementPanel component2 = gameObject2.GetComponent<IRequirementPanel>();
-				component2.SetRequirement(requirement, city);
-				num++;
+				bool isStructure = requirement.Subtype.Equals("structure");
+				GameObject requirementBox = (!isStructure) ? this.CreateResearchRequirementBox() : this.CreateStructureRequirementBox();
+				IRequirementPanel requirementPanel = requirementBox.GetComponent<IRequirementPanel>();
+				requirementPanel.SetRequirement(requirement, city);
+				requirementCount++;
 				if (!requirement.CheckRequirementMet(player, city))
 				{
-					flag = false;
+					requirementsMet = false;
 				}
 			}
 			this.requirementsScrollRect.gameObject.GetComponent<ScrollRect>().normalizedPosition = Vector2.zero;
@@ -174,21 +172,20 @@ public class BaseConfirmPanel : StandardPanel
 			// covers every item cost and requirement.
 			if (costs != null)
 			{
-				CostMold[] array3 = costs;
-				foreach (Cost cost2 in array3)
+				foreach (Cost cost2 in costs)
 				{
 					if (cost2.Subtype.Equals("currency") && cost2.Quantity > 0L)
 					{
-						GameObject gameObject3 = this.CreateCurrencyRequirementBox();
-						CurrencyRequirementPanel component3 = gameObject3.GetComponent<CurrencyRequirementPanel>();
-						component3.SetCost(cost2, flag);
+						GameObject currencyBox = this.CreateCurrencyRequirementBox();
+						CurrencyRequirementPanel currencyPanel = currencyBox.GetComponent<CurrencyRequirementPanel>();
+						currencyPanel.SetCost(cost2, requirementsMet);
 					}
 				}
 			}
 		}
 		// The scroll hint shows from 3 entries: for example 1 item cost plus 2 requirements is 3
 		// and turns it on. Currency boxes are not counted.
-		if (num >= 3)
+		if (requirementCount >= 3)
 		{
 			this.requirementScrollImage.gameObject.SetActive(true);
 		}
@@ -196,7 +193,7 @@ public class BaseConfirmPanel : StandardPanel
 		{
 			this.requirementScrollImage.gameObject.SetActive(false);
 		}
-		this.requirementsNotMetImage.enabled = !flag;
+		this.requirementsNotMetImage.enabled = !requirementsMet;
 	}
 
 	protected long GetPowerGainReward()
@@ -214,50 +211,50 @@ public class BaseConfirmPanel : StandardPanel
 		{
 			return;
 		}
-		int num = 0;
+		int rewardCount = 0;
 		if (reward.currencies != null)
 		{
 			for (int i = 0; i < reward.currencies.Length; i++)
 			{
 				CurrencyMold mold = reward.currencies[i];
-				GameObject gameObject = this.CreateRewardPanel();
-				RewardItemPanel component = gameObject.GetComponent<RewardItemPanel>();
-				component.Init((Currency)mold);
-				num++;
+				GameObject currencyRewardBox = this.CreateRewardPanel();
+				RewardItemPanel currencyReward = currencyRewardBox.GetComponent<RewardItemPanel>();
+				currencyReward.Init((Currency)mold);
+				rewardCount++;
 			}
 		}
 		if (reward.hero_xp > 0L)
 		{
-			GameObject gameObject2 = this.CreateRewardPanel();
-			RewardItemPanel component2 = gameObject2.GetComponent<RewardItemPanel>();
-			component2.InitHeroXp(reward.hero_xp);
-			num++;
+			GameObject heroXpBox = this.CreateRewardPanel();
+			RewardItemPanel heroXpReward = heroXpBox.GetComponent<RewardItemPanel>();
+			heroXpReward.InitHeroXp(reward.hero_xp);
+			rewardCount++;
 		}
 		// Power gain comes from the controller, so a controller must be attached before this runs.
 		long powerGainReward = this.GetPowerGainReward();
 		if (powerGainReward > 0L)
 		{
-			GameObject gameObject3 = this.CreateRewardPanel();
-			RewardItemPanel component3 = gameObject3.GetComponent<RewardItemPanel>();
-			component3.InitPower(powerGainReward);
-			num++;
+			GameObject powerBox = this.CreateRewardPanel();
+			RewardItemPanel powerReward = powerBox.GetComponent<RewardItemPanel>();
+			powerReward.InitPower(powerGainReward);
+			rewardCount++;
 		}
 		if (reward.items != null)
 		{
 			for (int j = 0; j < reward.items.Length; j++)
 			{
 				ItemMold itemMold = reward.items[j];
-				GameObject gameObject4 = this.CreateRewardPanel();
-				RewardItemPanel component4 = gameObject4.GetComponent<RewardItemPanel>();
-				component4.Init((Item)itemMold);
-				num++;
+				GameObject itemRewardBox = this.CreateRewardPanel();
+				RewardItemPanel itemReward = itemRewardBox.GetComponent<RewardItemPanel>();
+				itemReward.Init((Item)itemMold);
+				rewardCount++;
 			}
 		}
 		// Level rewards are added by the controller, and the count it returns is included in the
 		// total for the scroll hint.
-		num += this.PopulateLevelRewards();
+		rewardCount += this.PopulateLevelRewards();
 		// The scroll hint shows from 7 entries, for example 3 currencies, hero xp and 3 items.
-		if (num >= 7)
+		if (rewardCount >= 7)
 		{
 			this.rewardsScrollImage.gameObject.SetActive(true);
 		}
@@ -310,12 +307,12 @@ public class BaseConfirmPanel : StandardPanel
 	/// </summary>
 	protected GameObject CreatePanel(GameObject prefab, Transform offset)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(prefab);
-		gameObject.transform.SetParent(offset);
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.transform.localPosition = Vector3.zero;
-		this.listObjects.Add(gameObject);
-		return gameObject;
+		GameObject createdPanel = UnityEngine.Object.Instantiate(prefab);
+		createdPanel.transform.SetParent(offset);
+		createdPanel.transform.localScale = Vector3.one;
+		createdPanel.transform.localPosition = Vector3.zero;
+		this.listObjects.Add(createdPanel);
+		return createdPanel;
 	}
 
 	public GameObject CreateCurrencyRequirementBox()
