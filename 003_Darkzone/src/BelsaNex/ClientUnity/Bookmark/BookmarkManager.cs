@@ -77,15 +77,15 @@ namespace BelsaNex.ClientUnity.Bookmark
 		{
 			lock (stateLock)
 			{
-				List<Bookmark> list;
-				return player != null && bookmarks.TryGetValue(player.GetUniqueId(), out list) ? list : null;
+				List<Bookmark> playerBookmarks;
+				return player != null && bookmarks.TryGetValue(player.GetUniqueId(), out playerBookmarks) ? playerBookmarks : null;
 			}
 		}
 
 		public long GetNumBookmarks ( IPlayer player )
 		{
-			List<Bookmark> list = GetBookmarks(player);
-			return list != null ? list.Count : 0;
+			List<Bookmark> playerBookmarks = GetBookmarks(player);
+			return playerBookmarks != null ? playerBookmarks.Count : 0;
 		}
 
 		public bool ContainsBookmark ( IPlayer player, int x, int y )
@@ -99,38 +99,38 @@ namespace BelsaNex.ClientUnity.Bookmark
 		/// </summary>
 		public bool AddBookmark ( IPlayer player, Bookmark bookmark )
 		{
-			List<Bookmark> list = GetBookmarks(player);
-			if (list == null || bookmark == null || Find(list, bookmark.x, bookmark.y) >= 0 || list.Count >= maxBookmarks)
+			List<Bookmark> playerBookmarks = GetBookmarks(player);
+			if (playerBookmarks == null || bookmark == null || Find(playerBookmarks, bookmark.x, bookmark.y) >= 0 || playerBookmarks.Count >= maxBookmarks)
 			{
 				return false;
 			}
-			list.Add(bookmark);
-			Save(player, list);
+			playerBookmarks.Add(bookmark);
+			Save(player, playerBookmarks);
 			return true;
 		}
 
 		public bool RemoveBookmark ( IPlayer player, int x, int y )
 		{
-			List<Bookmark> list = GetBookmarks(player);
-			int index = Find(list, x, y);
+			List<Bookmark> playerBookmarks = GetBookmarks(player);
+			int index = Find(playerBookmarks, x, y);
 			if (index < 0)
 			{
 				return false;
 			}
-			list.RemoveAt(index);
-			Save(player, list);
+			playerBookmarks.RemoveAt(index);
+			Save(player, playerBookmarks);
 			return true;
 		}
 
 		public bool EditBookmark ( IPlayer player, Bookmark bookmark, string name )
 		{
-			List<Bookmark> list = GetBookmarks(player);
-			if (list == null || !list.Contains(bookmark))
+			List<Bookmark> playerBookmarks = GetBookmarks(player);
+			if (playerBookmarks == null || !playerBookmarks.Contains(bookmark))
 			{
 				return false;
 			}
 			bookmark.name = name;
-			Save(player, list);
+			Save(player, playerBookmarks);
 			return true;
 		}
 
