@@ -38,9 +38,9 @@ namespace BelsaNex.ClientUnity.Data.WorldMap
 			{
 				return false;
 			}
-			string text = asset.text;
+			string mapText = asset.text;
 			loading = true;
-			Thread thread = new Thread(() => Load(text));
+			Thread thread = new Thread(() => Load(mapText));
 			thread.IsBackground = true;
 			thread.Start();
 			return true;
