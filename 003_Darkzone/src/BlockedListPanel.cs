@@ -31,8 +31,8 @@ public class BlockedListPanel : WindowPanel
         {
             GameObject newGameObject = UnityUtils.InstantiateFromPrefab(scrollElement, scrollView);
             scrollElements.Add(newGameObject);
-            ScrollComponentBlockedPlayer component = newGameObject.GetComponent<ScrollComponentBlockedPlayer>();
-            component.Init(blockedPlayer);
+            ScrollComponentBlockedPlayer blockedPlayerRow = newGameObject.GetComponent<ScrollComponentBlockedPlayer>();
+            blockedPlayerRow.Init(blockedPlayer);
         }
     }
 
