@@ -207,9 +207,9 @@ public class BookmarkPanel : WindowPanel
             // to Init.
             if (editable.GetBookmark() == bookmark)
             {
-                GameObject gameObject = scrollElements[i].gameObject;
+                GameObject bookmarkRow = scrollElements[i].gameObject;
                 scrollElements.Remove(scrollElements[i].gameObject);
-                Destroy(gameObject);
+                Destroy(bookmarkRow);
                 // Stopping at the first match keeps the loop from continuing after Remove has
                 // shifted the list.
                 break;
