@@ -92,7 +92,7 @@ public class BuildStructureTask : BaseTask
             hero.Icon = (int)heroData["icon"];
 			hero.OwnerUniqueId = (int)heroData["owner"];
             // The uid is read as an int and then widened to long, so it must fit in 32 bits.
-            hero.UniqueIdObject.SetUniqueId((long)(int)heroData["uid"]);
+            hero.UniqueIdObject.SetUniqueId((int)heroData["uid"]);
 
             structure.AddHero(hero);
 
