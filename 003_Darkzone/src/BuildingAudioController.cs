@@ -17,7 +17,7 @@ public class BuildingAudioController : MonoBehaviour {
 
 		// The sound object is spawned after the move, so it starts at the adjusted position, and
 		// it is parented here so it follows the building.
-		GameObject audioSourceObj = (GameObject)Instantiate( audioSource, this.transform.position, Quaternion.identity );
+		GameObject audioSourceObj = Instantiate( audioSource, this.transform.position, Quaternion.identity );
 		audioSourceObj.transform.parent = transform;
 		audioSourceInstance = audioSourceObj.GetComponent<AudioSource>();
 	}
