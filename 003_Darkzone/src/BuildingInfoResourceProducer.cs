@@ -242,7 +242,7 @@ public class BuildingInfoResourceProducer : BuildingInfoBaseClass
         // gives 66. A zero rate shows a zero duration.
         long secondsRemain = totalProductionPerMinute > 0 ? amountRemainInBuilding / totalProductionPerMinute : 0;
         // Multiplying by 60 turns the minute count into seconds before formatting.
-        string productionTimeDurationText = TimeUtils.GetTimeDurationTextLargeNumbers((long)(int)(secondsRemain * 60));
+        string productionTimeDurationText = TimeUtils.GetTimeDurationTextLargeNumbers((int)(secondsRemain * 60));
         timeUntilFull.text =
             string.Format(
                 LanguageContext.GetScriptLanguageEntry(timeUntilFullTag),
