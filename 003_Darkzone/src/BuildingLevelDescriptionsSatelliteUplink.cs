@@ -57,7 +57,7 @@ public static class BuildingLevelDescriptionsSatelliteUplink {
     /// </summary>
     public static string GetLevelDescription(int radarLevel) {
         string[] txts = levelDescriptions[radarLevel];
-        string str = $"{LanguageContext.GetScriptLanguageEntry(radarLevelString, null)} {radarLevel} - ";
+        string description = $"{LanguageContext.GetScriptLanguageEntry(radarLevelString, null)} {radarLevel} - ";
         for (int i = 0; i < txts.Length; i++) {
             string entry = txts[i];
             // The last entry ends with a full stop; it is preceded by the translated "and" only
@@ -70,17 +70,17 @@ public static class BuildingLevelDescriptionsSatelliteUplink {
                 else {
                     final = $"{LanguageContext.GetScriptLanguageEntry(entry, null)}.";
                 }
-                str += final;
+                description += final;
             } else {
                 if (i == 0) {
-                    str += $"{LanguageContext.GetScriptLanguageEntry(entry, null)}";
+                    description += $"{LanguageContext.GetScriptLanguageEntry(entry, null)}";
                 }
                 else {
                     string piece = $", {LanguageContext.GetScriptLanguageEntry(entry, null)}";
-                    str += piece;
+                    description += piece;
                 }                
             }
         }
-        return str;
+        return description;
     }
 }
