@@ -100,7 +100,7 @@ public class BuildingProgressPanel : MonoBehaviour
 		// 30 s left of 120 s gives 0.75.
 		if (upgradeDuration > 0)
 		{
-			progress = 1.0f - (float)upgradeTimeLeft / (float)upgradeDuration;
+			progress = 1.0f - (float)upgradeTimeLeft / upgradeDuration;
 		}
 		progressSlider.value = progress;
 	}
