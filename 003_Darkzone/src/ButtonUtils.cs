@@ -21,9 +21,9 @@ public static class ButtonUtils {
 	private static void ChangeToActiveButtonType(ButtonType type, Button button) {
 		button.interactable = true;
 
-		var text = button.GetComponentInChildren<Text>();
-		if (text != null) {
-			text.color = UnityEngine.Color.white;
+		var label = button.GetComponentInChildren<Text>();
+		if (label != null) {
+			label.color = UnityEngine.Color.white;
 		}
 
 		var image = button.gameObject.GetComponent<Image>();
@@ -37,9 +37,9 @@ public static class ButtonUtils {
 	private static void ChangeToDisabledButtonType(ButtonType type, Button button, bool interactable) {
 		button.interactable = interactable;
 
-		var text = button.GetComponentInChildren<Text>();
-		if (text != null) {
-			text.color = TextUtils.inactiveColor;
+		var label = button.GetComponentInChildren<Text>();
+		if (label != null) {
+			label.color = TextUtils.inactiveColor;
 		}
 
 		var image = button.gameObject.GetComponent<Image>();
