@@ -75,7 +75,7 @@ public class CasinoBuyChipsPanel : WindowPanel
 	void InitList()
 	{
 		speedUpItems			= new List<ScrollElementShopExpanded>();
-		var shop				= ((InstanceManager)GameManager.Instance.InstanceManager).Shop;
+		var shop				= GameManager.Instance.InstanceManager.Shop;
 		var packages			= shop.GetItems(ShopCategoryType.Currency);
 		
 		for(int index = 0; index < packages.Count; ++index)
