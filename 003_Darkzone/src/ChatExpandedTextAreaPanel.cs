@@ -589,15 +589,15 @@ public class ChatExpandedTextAreaPanel : MonoBehaviour
     private bool UpdateComponent(List<GameObject> messages, ChatWrapper wrapper)
     {
         Player player = Player.GetCurrentPlayer();
-        foreach (GameObject obj in messages)
+        foreach (GameObject messageRow in messages)
         {
-            ComponentMessageChat component = obj.GetComponent<ComponentMessageChat>();
-            Chat c = (Chat) component.Message;
+            ComponentMessageChat messageComponent = messageRow.GetComponent<ComponentMessageChat>();
+            Chat c = (Chat) messageComponent.Message;
             if (c.Id == wrapper.chat.Id)
             {
                 bool displayOriginal = !ChatLanguageUtils.HasContentForLanguage(player.Language, wrapper.chat);
                 wrapper.displayOriginal = displayOriginal;
-                component.Init(wrapper, roomType);
+                messageComponent.Init(wrapper, roomType);
                 return true;
             }
         }
