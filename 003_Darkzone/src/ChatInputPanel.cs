@@ -92,8 +92,8 @@ public class ChatInputPanel : MonoBehaviour
 
     private void OnSubmit()
     {
-        string text = chatInputField.text;
-        DoChat(text);
+        string chatMessage = chatInputField.text;
+        DoChat(chatMessage);
     }
 
     protected bool ValidateAct(Player player, UIController uiController)
