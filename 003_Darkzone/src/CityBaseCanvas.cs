@@ -150,8 +150,8 @@ public abstract class CityBaseCanvas : MonoBehaviour, IWorldMapPoolable
 		var stringWidth = 0F;
 		// This is the text already on the component, which can still hold a previous owner's tag
 		// while it is hidden or a lookup is pending.
-		var text = allianceText.text;
-		foreach (var c in text)
+		var tagText = allianceText.text;
+		foreach (var c in tagText)
 		{
 			allianceText.font.GetCharacterInfo(c, out var ci, allianceText.fontSize);
 			stringWidth += ci.advance;
@@ -341,7 +341,7 @@ public abstract class CityBaseCanvas : MonoBehaviour, IWorldMapPoolable
 	public void UpdateDamageState()
 	{
 		// Zero max health counts as 0 percent, which makes the structure show as damaged.
-		float healthPercent = city.MaxHealth != 0 ? (float)city.GetDisplayHealth() / (float)city.MaxHealth : 0f;
+		float healthPercent = city.MaxHealth != 0 ? (float)city.GetDisplayHealth() / city.MaxHealth : 0f;
 
 		// CityCriticalHealthPercent is a whole percent, so it is scaled by 0.01 to compare with
 		// the 0..1 fraction.
