@@ -66,7 +66,7 @@ public class CityBuffController : MonoBehaviour
 			CancelInvoke("RemoveShield");
 			// Delay = expiry minus server time in seconds; e.g. expiry 1000, now 940 gives 60 s. A
 			// delay of zero or less runs on the next frame.
-			Invoke("RemoveShield", (float)(city.TimeUntilShield - BelsaNex.ClientFramework.Time.TimerManager.GetServerTimeSeconds()));
+			Invoke("RemoveShield", city.TimeUntilShield - BelsaNex.ClientFramework.Time.TimerManager.GetServerTimeSeconds());
 		}
 	}
 
@@ -88,7 +88,7 @@ public class CityBuffController : MonoBehaviour
         if (city.HasAntiScout())
         {
             CancelInvoke("RemoveAntiScout");
-            Invoke("RemoveAntiScout", (float)(city.AntiScoutExpireTime - BelsaNex.ClientFramework.Time.TimerManager.GetServerTimeSeconds()));
+            Invoke("RemoveAntiScout", city.AntiScoutExpireTime - BelsaNex.ClientFramework.Time.TimerManager.GetServerTimeSeconds());
         }
     }
 
@@ -108,7 +108,7 @@ public class CityBuffController : MonoBehaviour
         if (city.HasFakeArmy())
         {
             CancelInvoke("RemoveFakeArmy");
-            Invoke("RemoveFakeArmy", (float)(city.FakeArmyExpireTime - BelsaNex.ClientFramework.Time.TimerManager.GetServerTimeSeconds()));
+            Invoke("RemoveFakeArmy", city.FakeArmyExpireTime - BelsaNex.ClientFramework.Time.TimerManager.GetServerTimeSeconds());
         }
     }
 
