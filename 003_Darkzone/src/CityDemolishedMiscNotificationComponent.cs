@@ -27,12 +27,12 @@ public class CityDemolishedMiscNotificationComponent : NotificationComponent<Cit
 		// word. Cities use the city word in both places.
 		string otherInformationType = isOutPost ? LanguageContextHelper.GetStructureNameFromMold(notificationData.coreStructureSubtype) : LanguageContext.GetScriptLanguageEntry("city_text");
 
-		GameObject obj = UnityUtils.InstantiateFromPrefab(UIController.GetUIController().mainHudPanel.notificationsPanel.basicNotificationPrefab, transform);
-		ComponentPanelBasicNotification basicNotification = obj.GetComponent<ComponentPanelBasicNotification>();
+		GameObject notificationObject = UnityUtils.InstantiateFromPrefab(UIController.GetUIController().mainHudPanel.notificationsPanel.basicNotificationPrefab, transform);
+		ComponentPanelBasicNotification basicNotification = notificationObject.GetComponent<ComponentPanelBasicNotification>();
 		string statusInfo = string.Format(LanguageContext.GetScriptLanguageEntry(info), otherInformationType, notificationData.x, notificationData.y);
 		// The icon is borrowed from the destroy-attack intent.
 		Sprite icon = ResourceManager.GetMarchIntentSpriteResource(MarchIntent.AttackPlayerDestroy);
 		SetBasicNotificationData(notificationData, basicNotification, string.Format(LanguageContext.GetScriptLanguageEntry(title), informationType), statusInfo, icon);
-		return obj;
+		return notificationObject;
 	}
 }
