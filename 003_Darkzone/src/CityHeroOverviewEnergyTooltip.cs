@@ -61,7 +61,7 @@ public class CityHeroOverviewEnergyTooltip : MonoBehaviour
 	private void SetEnergySlider(int currentEnergy, int maxEnergy)
 	{
 		// The ratio is capped at 1 when energy exceeds max. For example, 120/100 gives 1.
-		float fillPercent = (float) currentEnergy / (float) maxEnergy;
+		float fillPercent = (float) currentEnergy / maxEnergy;
 		
 		if(fillPercent > 1.0f)
 		{
