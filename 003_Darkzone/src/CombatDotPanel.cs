@@ -163,10 +163,10 @@ public class CombatDotPanel : MonoBehaviour
 		// The smaller army shows only part of its dots and the larger shows all. For example, 500
 		// against 2000 units with 20 dots each gives ceil(20 * 0.25) = 5 attacker dots and 20
 		// defender dots.
-		float attackerAbsorption = (float)attackerTotalUnitCount / (float)defenderTotalUnitCount;
+		float attackerAbsorption = (float)attackerTotalUnitCount / defenderTotalUnitCount;
 		attackerAbsorption = attackerAbsorption > 1 ? 1 : attackerAbsorption;
 		this.maxAttackerDots = this.currentAttackerDots = (int)Math.Ceiling(attackerDots.Length * attackerAbsorption);
-		float defenderAbsorption = (float)defenderTotalUnitCount / (float)attackerTotalUnitCount;
+		float defenderAbsorption = (float)defenderTotalUnitCount / attackerTotalUnitCount;
 		defenderAbsorption = defenderAbsorption > 1 ? 1 : defenderAbsorption;
 		this.maxDefenderDots = this.currentDefenderDots = (int)Math.Ceiling(defenderDots.Length * defenderAbsorption);
 
@@ -348,7 +348,7 @@ public class CombatDotPanel : MonoBehaviour
 			// 1000 units left, ceil(12 * 0.6) = 8 dots.
 			attackerCurrentUnitCount -= damage;
 			attackerCurrentUnitCount = attackerCurrentUnitCount < 0 ? 0 : attackerCurrentUnitCount;
-			float attackerAbsorption = (float)attackerCurrentUnitCount / (float)attackerTotalUnitCount;
+			float attackerAbsorption = (float)attackerCurrentUnitCount / attackerTotalUnitCount;
 			int newDots = (int)Math.Ceiling(maxAttackerDots * attackerAbsorption);
 
 			// With no opposing dots left, the shots come from the hero and otherwise from the
@@ -376,7 +376,7 @@ public class CombatDotPanel : MonoBehaviour
 		{
 			defenderCurrentUnitCount -= damage;
 			defenderCurrentUnitCount = defenderCurrentUnitCount < 0 ? 0 : defenderCurrentUnitCount;
-			float defenderAbsorption = (float)defenderCurrentUnitCount / (float)defenderTotalUnitCount;
+			float defenderAbsorption = (float)defenderCurrentUnitCount / defenderTotalUnitCount;
 			int newDots = (int)Math.Ceiling(maxDefenderDots * defenderAbsorption);
 
 			if (currentAttackerDots > 0)
