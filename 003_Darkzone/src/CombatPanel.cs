@@ -897,7 +897,7 @@ public class CombatPanel : WindowPanel
 
         // The slider is the remaining fraction, for example 30 left of 120 gives 0.25. If the
         // initial value is 0 this divides by zero.
-        float value = (float)unit.GetCurrentValue() / (float)unit.GetInitialValue();
+        float value = (float)unit.GetCurrentValue() / unit.GetInitialValue();
         unit.unitHealth.DOValue(value, SliderMoveTime, false).SetEase(Ease.InOutQuad);
 
         // IsShownDead keeps the death animation from playing again on later rounds once a unit has
@@ -980,7 +980,7 @@ public class CombatPanel : WindowPanel
             heroPerformedDamage = losses > 0;
         }
 
-        float value = (float)combatHero.GetCurrentHealth() / (float)combatHero.GetInitialHealth();
+        float value = (float)combatHero.GetCurrentHealth() / combatHero.GetInitialHealth();
         combatHero.heroHealth.DOValue(value, SliderMoveTime, false).SetEase(Ease.InOutQuad);
 
         // Unlike units there is no shown-dead flag here, but CheckAnnihilatedRoutine ends combat
