@@ -617,14 +617,14 @@ public class CombatResultsPanel : WindowPanel
 		}
 
 		//we need to calculate the starting health from the damage taken to get to our expected health below
-		var startHealth = (long)displayData.cityLifeRemaining + (long)damage;
+		var startHealth = (long)displayData.cityLifeRemaining + damage;
 
-		cityDamageSlider.maxValue = (float)maxHealth;
-		cityDamageSlider.value = (float)startHealth;
+		cityDamageSlider.maxValue = maxHealth;
+		cityDamageSlider.value = startHealth;
 
 		//display a number that matches the slider to start
-		float startPercent = (float)startHealth / (float)maxHealth;
-		float endPercent = (float)displayData.cityLifeRemaining / (float)maxHealth;
+		float startPercent = (float)startHealth / maxHealth;
+		float endPercent = (float)displayData.cityLifeRemaining / maxHealth;
 
 		cityDamageText.text = CostUtils.DisplayDoublePercentageRound1DP(startPercent);
 
@@ -776,7 +776,7 @@ public class CombatResultsPanel : WindowPanel
 
 		// The icon material is copied so each gleam can tween _Sat and _Val on its own icon
 		// without touching the shared material or the other icons.
-		var iconMaterial = Instantiate(component.icon.material) as Material;
+		var iconMaterial = Instantiate(component.icon.material);
 		component.icon.material = iconMaterial;
 
 		{
@@ -822,22 +822,22 @@ public class CombatResultsPanel : WindowPanel
 
 	private void SpawnShineEffect(RectTransform rt)
 	{
-		var f = UnityUtils.InstantiateFromPrefab(shinePrefab, container);
+		var shine = UnityUtils.InstantiateFromPrefab(shinePrefab, container);
 
 		// The shine takes the icon's sibling index and pivot, and is sized to the icon's rect, so
 		// it is drawn over the icon's spot at the icon's size.
-		f.transform.SetSiblingIndex(rt.GetSiblingIndex());
+		shine.transform.SetSiblingIndex(rt.GetSiblingIndex());
 
-		f.transform.position = rt.position;
+		shine.transform.position = rt.position;
 
-		f.GetComponent<RectTransform>().pivot = rt.pivot;
-		f.GetComponent<RectTransform>().sizeDelta = new Vector2(rt.rect.width, rt.rect.height);
+		shine.GetComponent<RectTransform>().pivot = rt.pivot;
+		shine.GetComponent<RectTransform>().sizeDelta = new Vector2(rt.rect.width, rt.rect.height);
 
-		f.GetComponentInChildren<Image>().transform.Rotate(new Vector3(0, 0, UnityEngine.Random.Range(0f, 360f)));
+		shine.GetComponentInChildren<Image>().transform.Rotate(new Vector3(0, 0, UnityEngine.Random.Range(0f, 360f)));
 
 		// The shine object is destroyed after ShineDuration, so nothing else needs to clean up
 		// shine copies.
-		UnityEngine.Object.Destroy(f, ShineDuration);
+		UnityEngine.Object.Destroy(shine, ShineDuration);
 	}
 
 	private string CalculateTotalUnitDeathsPerSide(MarchArmy army, string preString)
