@@ -38,7 +38,7 @@ public class ComponentAllianceAssistPanel : MonoBehaviour
 		// Stops any collapse animation from a previous enable and restores the full row height, so
 		// a reused row does not open already shrunk.
 		StopCoroutine ("ClearComponent");
-		layoutElement.minHeight = (float)startHeight;
+		layoutElement.minHeight = startHeight;
 	}
 
 	public void OnDisable()
@@ -167,7 +167,7 @@ public class ComponentAllianceAssistPanel : MonoBehaviour
 			// At speed 4 the collapse takes about a quarter second after the one-second "complete"
 			// pause.
 			percent += Time.deltaTime * speed;
-			layoutElement.minHeight = Mathf.Lerp ((float)startHeight, 0, percent);
+			layoutElement.minHeight = Mathf.Lerp (startHeight, 0, percent);
 			yield return null;
 		}
 		Destroy (this.gameObject);
