@@ -154,10 +154,10 @@ public class ComponentMissionExpanded : MonoBehaviour
 				Requirement requirement = objectiveLevel.requirements[i];
 				if (requirement.Subtype.Equals("counter"))
 				{
-					int num = requirement.Quantity;
+					int targetQuantity = requirement.Quantity;
 					long quantity = Player.GetCurrentPlayer().GetCounterQuantity(requirement.TargetSubtype);
 					// A target of one or less shows no counter bar.
-					if (num <= 1)
+					if (targetQuantity <= 1)
 					{
 						trackingProgress = false;
 						break;
@@ -166,19 +166,19 @@ public class ComponentMissionExpanded : MonoBehaviour
 					// example, a target of 3 shows as 4, and with a hero, 2 counted becomes 3/4.
 					if (EnumUtils.GetObjectiveType(objective.Category.Subtype) == ObjectiveType.Hero)
 					{
-						num++;
+						targetQuantity++;
 						if (Player.GetCurrentPlayer().GetHero() != null)
 						{
 							quantity += 1L;
 						}
 					}
 					// Clamps so the bar and label never show more than the target.
-					if (quantity > num)
+					if (quantity > targetQuantity)
 					{
-						quantity = num;
+						quantity = targetQuantity;
 					}
-					progressBar.value = UnityUtils.UpdateProgressSlider(num, num - quantity);
-					progressLabel.text = TextUtils.DisplayShortenedValue(quantity) + "/" + TextUtils.DisplayShortenedValue((long)num);
+					progressBar.value = UnityUtils.UpdateProgressSlider(targetQuantity, targetQuantity - quantity);
+					progressLabel.text = TextUtils.DisplayShortenedValue(quantity) + "/" + TextUtils.DisplayShortenedValue(targetQuantity);
 					progressBar.gameObject.SetActive(true);
 					break;
 				}
@@ -188,12 +188,12 @@ public class ComponentMissionExpanded : MonoBehaviour
 		// counter tracking with a live timer, or turn tracking off.
 		SetupTimerProgressBar();
 		string arg = value.ToString();
-		string str = LanguageContext.GetServerLanguageEntry(objective.Name);
-		if (str == null)
+		string headerFormat = LanguageContext.GetServerLanguageEntry(objective.Name);
+		if (headerFormat == null)
 		{
-			str = LanguageContext.GetScriptLanguageEntry("unknown_text", null);
+			headerFormat = LanguageContext.GetScriptLanguageEntry("unknown_text", null);
 		}
-		objectiveHeaderText.text = string.Format(str, arg);
+		objectiveHeaderText.text = string.Format(headerFormat, arg);
 		switch (EnumUtils.GetObjectiveType (objective.Category.Subtype)) {
 		case ObjectiveType.Structure:
 			objectiveImage.sprite = objectiveTypeBuilding;
@@ -448,14 +448,14 @@ public class ComponentMissionExpanded : MonoBehaviour
 			}
 			foreach (MeltaTro.Data.Currency currency in reward.GetCurrencies())
 			{
-				GameObject gameObject = Instantiate(currencyRewardComponent);
+				GameObject currencyRewardObject = Instantiate(currencyRewardComponent);
 				// Parenting can change scale, so scale is reset to one afterwards.
-				gameObject.transform.SetParent(currencyRewardPanelTranform);
-				gameObject.transform.localScale = Vector3.one;
-				currencyComponents.Add(gameObject);
-				CurrencyRewardPanel component = gameObject.GetComponent<CurrencyRewardPanel>();
-				component.currencyIcon.sprite = ResourceManager.GetCurrencySpriteResource(EnumUtils.GetCurrencySpriteName(currency.Subtype));
-				component.currencyValue.text = TextUtils.DisplayShortenedValue(currency.Quantity);
+				currencyRewardObject.transform.SetParent(currencyRewardPanelTranform);
+				currencyRewardObject.transform.localScale = Vector3.one;
+				currencyComponents.Add(currencyRewardObject);
+				CurrencyRewardPanel currencyReward = currencyRewardObject.GetComponent<CurrencyRewardPanel>();
+				currencyReward.currencyIcon.sprite = ResourceManager.GetCurrencySpriteResource(EnumUtils.GetCurrencySpriteName(currency.Subtype));
+				currencyReward.currencyValue.text = TextUtils.DisplayShortenedValue(currency.Quantity);
 			}
 		}
 		if (reward.HeroXpGain > 0L)
@@ -464,15 +464,15 @@ public class ComponentMissionExpanded : MonoBehaviour
 			{
 				largeRewardComponents = new List<GameObject>();
 			}
-			GameObject gameObject2 = Instantiate(largeRewardComponent);
-			gameObject2.transform.SetParent(largeRewardPanelTransform);
-			gameObject2.transform.localScale = Vector3.one;
-			largeRewardComponents.Add(gameObject2);
-			ComponentPanelLargeReward component2 = gameObject2.GetComponent<ComponentPanelLargeReward>();
-			component2.rewardIcon.sprite = ResourceManager.GetRewardSpriteResource("icon_reward_xp");
-			component2.rewardValue.color = ColorExtensions.FromRGBHex(12832486u);
+			GameObject xpRewardObject = Instantiate(largeRewardComponent);
+			xpRewardObject.transform.SetParent(largeRewardPanelTransform);
+			xpRewardObject.transform.localScale = Vector3.one;
+			largeRewardComponents.Add(xpRewardObject);
+			ComponentPanelLargeReward xpReward = xpRewardObject.GetComponent<ComponentPanelLargeReward>();
+			xpReward.rewardIcon.sprite = ResourceManager.GetRewardSpriteResource("icon_reward_xp");
+			xpReward.rewardValue.color = ColorExtensions.FromRGBHex(12832486u);
 			// The XP number is wrapped in white inside the tinted label.
-			component2.rewardValue.text = string.Format(LanguageContext.GetScriptLanguageEntry(objectiveComponentHeroXp, null), "<color=white>" + reward.HeroXpGain + "</color>");
+			xpReward.rewardValue.text = string.Format(LanguageContext.GetScriptLanguageEntry(objectiveComponentHeroXp, null), "<color=white>" + reward.HeroXpGain + "</color>");
 		}
 		if (reward.GetItems() != null)
 		{
@@ -482,20 +482,20 @@ public class ComponentMissionExpanded : MonoBehaviour
 			}
 			foreach (MeltaTro.Data.Item item in reward.GetItems())
 			{
-				GameObject gameObject3 = Instantiate(largeRewardComponent);
-				gameObject3.transform.SetParent(largeRewardPanelTransform);
-				gameObject3.transform.localScale = Vector3.one;
-				largeRewardComponents.Add(gameObject3);
-				ComponentPanelLargeReward component3 = gameObject3.GetComponent<ComponentPanelLargeReward>();
-				component3.rewardIcon.sprite = SpriteUtils.GetSprite(EnumUtils.GetItemTypeFromSubtype(item.Subtype));
-				component3.rewardIcon.rectTransform.sizeDelta = new Vector2(60f, 60f);
-				string text = string.Empty;
+				GameObject itemRewardObject = Instantiate(largeRewardComponent);
+				itemRewardObject.transform.SetParent(largeRewardPanelTransform);
+				itemRewardObject.transform.localScale = Vector3.one;
+				largeRewardComponents.Add(itemRewardObject);
+				ComponentPanelLargeReward itemReward = itemRewardObject.GetComponent<ComponentPanelLargeReward>();
+				itemReward.rewardIcon.sprite = SpriteUtils.GetSprite(EnumUtils.GetItemTypeFromSubtype(item.Subtype));
+				itemReward.rewardIcon.rectTransform.sizeDelta = new Vector2(60f, 60f);
+				string quantitySuffix = string.Empty;
 				// A quantity suffix is shown only above one.
 				if (item.Quantity > 1)
 				{
-					text = " x " + item.Quantity;
+					quantitySuffix = " x " + item.Quantity;
 				}
-				component3.rewardValue.text = LanguageContext.GetServerLanguageEntry(item.Name) + text;
+				itemReward.rewardValue.text = LanguageContext.GetServerLanguageEntry(item.Name) + quantitySuffix;
 			}
 		}
 	}
