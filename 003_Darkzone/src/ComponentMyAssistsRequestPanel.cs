@@ -111,9 +111,9 @@ public class ComponentMyAssistsRequestPanel : MonoBehaviour
 			city = player.GetHome();			
 			for (int i = 0; i < city.GetStructureList().Count; i++)
 			{
-				Structure str = city.GetStructureList()[i];
-				if (str.GetUpgradeTimeRemaining() > 0 && str.HelpRequestId == this.assist.Id)
-					return str;
+				Structure cityStructure = city.GetStructureList()[i];
+				if (cityStructure.GetUpgradeTimeRemaining() > 0 && cityStructure.HelpRequestId == this.assist.Id)
+					return cityStructure;
 
 			}
 		}
@@ -180,7 +180,7 @@ public class ComponentMyAssistsRequestPanel : MonoBehaviour
             percent += Time.deltaTime * speed;
             // currentHeight is set only by the helpers toggle; before any toggle it is 0, so the
             // collapse starts from zero height.
-            layoutElement.minHeight = Mathf.Lerp((float)currentHeight, 0, percent);
+            layoutElement.minHeight = Mathf.Lerp(currentHeight, 0, percent);
             yield return null;
         }
 		Destroy (this.gameObject);
