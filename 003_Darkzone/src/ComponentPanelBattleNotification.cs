@@ -62,7 +62,7 @@ public class ComponentPanelBattleNotification : MonoBehaviour
     /// </summary>
     public void OnButtonPress()
     {
-        CombatPanel combatPanel = ((MonoBehaviour) UIController.GetUIController().mainHudPanel.combatPanel)
+        CombatPanel combatPanel = UIController.GetUIController().mainHudPanel.combatPanel
             .GetComponent<CombatPanel>();
         combatPanel.SetDisplayData(combatDisplayData);
         combatPanel.Show();
@@ -70,7 +70,7 @@ public class ComponentPanelBattleNotification : MonoBehaviour
 
     public void OnFullReportPress()
     {
-        var battleReportPanel = ((MonoBehaviour) UIController.GetUIController().mainHudPanel.battleReportPanel)
+        var battleReportPanel = UIController.GetUIController().mainHudPanel.battleReportPanel
             .GetComponent<BattleReportPanel>();
         battleReportPanel.SetDisplayData(combatDisplayData);
         ActivityManager.Show(battleReportPanel, false);
