@@ -131,7 +131,7 @@ public class ComponentPanelDeployedRally : AbstractComponentPanelRally {
         // and a zero duration divides by zero.
         long totalMarchDuration = march.StageCompleteTime - march.StageStartTime;
         long timeSinceMarchBegan = TimerManager.GetServerTimeSeconds() - march.StageStartTime;
-        float progress = (float)timeSinceMarchBegan / (float)totalMarchDuration;
+        float progress = (float)timeSinceMarchBegan / totalMarchDuration;
         return progress;
     }
 
