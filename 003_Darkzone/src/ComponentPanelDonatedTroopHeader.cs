@@ -69,8 +69,8 @@ public class ComponentPanelDonatedTroopHeader : MonoBehaviour
 
         for (int i = 0; i < unitComponents.Count; i++)
         {
-            GameObject obj = unitComponents[i];
-            Destroy(obj);
+            GameObject unitObject = unitComponents[i];
+            Destroy(unitObject);
         }
     }
 
@@ -109,12 +109,12 @@ public class ComponentPanelDonatedTroopHeader : MonoBehaviour
         bool pass = task.Execute();
         if (pass)
         {
-            PlayerEvents component = PlayerEvents.Get();
-            if (component != null)
+            PlayerEvents playerEvents = PlayerEvents.Get();
+            if (playerEvents != null)
             {
                 // The handler stays subscribed until an update for this playerId arrives; updates
                 // for other players leave it in place.
-                component.PlayerUpdateEvent += new EventHandler(OnPlayerUpdateEvent);
+                playerEvents.PlayerUpdateEvent += new EventHandler(OnPlayerUpdateEvent);
             }
         }
     }
@@ -127,12 +127,12 @@ public class ComponentPanelDonatedTroopHeader : MonoBehaviour
         if (args.Player.UniqueId == playerId)
         {
             MemberLoaded(args.Player);
-            PlayerEvents component = PlayerEvents.Get();
-            if (component != null)
+            PlayerEvents playerEvents = PlayerEvents.Get();
+            if (playerEvents != null)
             {
                 // Removing works with a fresh delegate because delegate equality compares target
                 // and method, not the instance.
-                component.PlayerUpdateEvent -= new EventHandler(OnPlayerUpdateEvent);
+                playerEvents.PlayerUpdateEvent -= new EventHandler(OnPlayerUpdateEvent);
             }
         }
     }
