@@ -368,7 +368,7 @@ public class ComponentPanelPastChallenge : MonoBehaviour
 		{
 			// Unity's overloaded == treats a destroyed object as null, so a late callback after
 			// destruction stops here before touching UI.
-			if (((UnityEngine.Object)this) == null)
+			if (this == null)
 			{
 				//We've been destroyed, so return;
                 return;
