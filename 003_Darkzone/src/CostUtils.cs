@@ -407,7 +407,7 @@ public static class CostUtils {
 	}
 
 	public static float UpdateSlider(long currentValue, long maximumValue) {
-		float sliderAmount = (float)currentValue / (float)maximumValue;
+		float sliderAmount = (float)currentValue / maximumValue;
 
 		// The result is clamped to 0.01..0.99, so the bar never shows fully empty or fully full.
 		// Ratios below 0.011 snap to 0.01.
