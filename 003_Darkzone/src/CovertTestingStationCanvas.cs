@@ -104,7 +104,7 @@ public class CovertTestingStationCanvas : LocationBaseCanvas
 
 		if (totalHealthValue > 0)
 		{
-			long healthPercent = (long)(((float)healthValue / (float)totalHealthValue) * 100);
+			long healthPercent = (long)(((float)healthValue / totalHealthValue) * 100);
 			if (healthPercent == 0) 
 			{
 				healthPercent = 1;
