@@ -65,7 +65,7 @@ public class CurrencyPanel:MonoBehaviour
         isAnimating = false;
         // The icon gets its own copy of the material so the _Sat and _Val tweens below change only
         // this icon, not every image sharing the material.
-        Material newMaterial = (Material) Instantiate(currencyIcon.material);
+        Material newMaterial = Instantiate(currencyIcon.material);
         currencyIcon.material = newMaterial;
     }
 
