@@ -44,7 +44,7 @@ public class CurrentProductionPanel : MonoBehaviour
 	{
 		this.structure = structure;
 		Player player = Player.GetCurrentPlayer();
-		City city = (City)player.GetHome();
+		City city = player.GetHome();
 		queue = city.GetProductionQueue(structure.ProductionQueue);
 		Unit unit = null;
 		if (queue != null)
