@@ -180,30 +180,30 @@ public class DailyRewardPanel : WindowPanel {
 
 	public void AnimateReward()
 	{
-		Sequence s = DOTween.Sequence();
-		s.Append (rewardImage.transform.DOPunchScale(PunchScale, PunchDuration, 0, 0.5f));
-		s.Join (rewardGlow.transform.DOPunchScale(PunchScale, PunchDuration, 0, 0.5f));
-		s.Join (dailyRewardLabel.transform.DOPunchScale(PunchScale, PunchDuration, 0, 0.5f));
-		s.Join (VIPRewardLabel.transform.DOPunchScale(PunchScale, PunchDuration, 0, 0.5f));
-		s.Join (doubleRewardLabel.transform.DOPunchScale(PunchScale, PunchDuration, 0, 0.5f));
+		Sequence rewardSequence = DOTween.Sequence();
+		rewardSequence.Append (rewardImage.transform.DOPunchScale(PunchScale, PunchDuration, 0, 0.5f));
+		rewardSequence.Join (rewardGlow.transform.DOPunchScale(PunchScale, PunchDuration, 0, 0.5f));
+		rewardSequence.Join (dailyRewardLabel.transform.DOPunchScale(PunchScale, PunchDuration, 0, 0.5f));
+		rewardSequence.Join (VIPRewardLabel.transform.DOPunchScale(PunchScale, PunchDuration, 0, 0.5f));
+		rewardSequence.Join (doubleRewardLabel.transform.DOPunchScale(PunchScale, PunchDuration, 0, 0.5f));
 
-		s.Join (rewardImage.material.DOFloat (0.3f, "_Sat", (ShineDuration)));
-		s.Join (rewardImage.material.DOFloat (3f, "_Val", (ShineDuration)));
-		s.Join (rewardGlow.DOColor(TextUtils.secondary2Color, (ShineDuration)));
-		s.Join (dailyRewardLabel.DOColor(TextUtils.secondary2Color, (ShineDuration)));
-		s.Join (VIPRewardLabel.DOColor(TextUtils.secondary2Color, (ShineDuration)));
-		s.Join (doubleRewardLabel.DOColor(TextUtils.secondary2Color, (ShineDuration)));
+		rewardSequence.Join (rewardImage.material.DOFloat (0.3f, "_Sat", (ShineDuration)));
+		rewardSequence.Join (rewardImage.material.DOFloat (3f, "_Val", (ShineDuration)));
+		rewardSequence.Join (rewardGlow.DOColor(TextUtils.secondary2Color, (ShineDuration)));
+		rewardSequence.Join (dailyRewardLabel.DOColor(TextUtils.secondary2Color, (ShineDuration)));
+		rewardSequence.Join (VIPRewardLabel.DOColor(TextUtils.secondary2Color, (ShineDuration)));
+		rewardSequence.Join (doubleRewardLabel.DOColor(TextUtils.secondary2Color, (ShineDuration)));
 
 		// Second half of the sequence starts at ShineDuration (0.3 s) and returns saturation,
 		// value and colours to normal, ending with the punch at 0.6 s.
-		s.Insert ((ShineDuration), rewardImage.material.DOFloat (1f, "_Sat", (ShineDuration)));
-		s.Join (rewardImage.material.DOFloat (1f, "_Val", (ShineDuration)));
-		s.Join (rewardGlow.DOColor(Color.white, (ShineDuration)));
-		s.Join (dailyRewardLabel.DOColor(Color.white, (ShineDuration)));
-		s.Join (VIPRewardLabel.DOColor(Color.white, (ShineDuration)));
-		s.Join (doubleRewardLabel.DOColor(Color.white, (ShineDuration)));
+		rewardSequence.Insert ((ShineDuration), rewardImage.material.DOFloat (1f, "_Sat", (ShineDuration)));
+		rewardSequence.Join (rewardImage.material.DOFloat (1f, "_Val", (ShineDuration)));
+		rewardSequence.Join (rewardGlow.DOColor(Color.white, (ShineDuration)));
+		rewardSequence.Join (dailyRewardLabel.DOColor(Color.white, (ShineDuration)));
+		rewardSequence.Join (VIPRewardLabel.DOColor(Color.white, (ShineDuration)));
+		rewardSequence.Join (doubleRewardLabel.DOColor(Color.white, (ShineDuration)));
 
-		s.Play ();
+		rewardSequence.Play ();
 	}
 
 	private void AddHeroExpReward(Reward reward, int multiplier) {
