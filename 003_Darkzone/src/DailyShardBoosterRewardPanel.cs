@@ -54,7 +54,7 @@ public class DailyShardBoosterRewardPanel : WindowPanel
 
         // Counts whole days left before the bonus expires. The integer division already rounds
         // down, so with 3.5 days left this gives 3 and the label reads day 11 / 14.
-        int currentDay = Mathf.FloorToInt((float)(timeLeft / DailyShardBoosterRewardPanel.SECONDS_PER_DAY));
+        int currentDay = Mathf.FloorToInt(timeLeft / DailyShardBoosterRewardPanel.SECONDS_PER_DAY);
 
         int days = DailyShardBoosterRewardPanel.FOURTEEN_DAY - currentDay;
 
