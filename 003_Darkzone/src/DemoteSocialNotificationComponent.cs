@@ -19,7 +19,7 @@ public class DemoteSocialNotificationComponent : NotificationComponent<DemoteSoc
     {
     
         var notificationUI = UnityUtils.InstantiateFromPrefab(UIController.GetUIController().mainHudPanel.notificationsPanel.basicNotificationPrefab,transform);
-        var component = notificationUI.GetComponent<ComponentPanelBasicNotification>();
+        var basicNotification = notificationUI.GetComponent<ComponentPanelBasicNotification>();
         
         // The variable first holds the template and is then replaced by the formatted message.
         var newRank = LanguageContext.GetScriptLanguageEntry(info);
@@ -27,7 +27,7 @@ public class DemoteSocialNotificationComponent : NotificationComponent<DemoteSoc
                
         var actionIcon = ResourceManager.GetActionSpriteResource("icon_alliance");
 
-        SetBasicNotificationData(notificationData, component, LanguageContext.GetScriptLanguageEntry(title), newRank, actionIcon);
+        SetBasicNotificationData(notificationData, basicNotification, LanguageContext.GetScriptLanguageEntry(title), newRank, actionIcon);
         return notificationUI;
     }
 }
