@@ -161,7 +161,7 @@ public class EventLeaderboardPanel : MonoBehaviour {
     /// </summary>
     void PopulateLeaderboardWithHeaders(Challenge challenge, int i) {
         GameObject headerObj = UnityUtils.Instantiate2D(headerPrefab.gameObject, spawnArea.gameObject);
-        ComponentPanelEventRankHeader component = headerObj.GetComponent<ComponentPanelEventRankHeader>();
+        ComponentPanelEventRankHeader headerComponent = headerObj.GetComponent<ComponentPanelEventRankHeader>();
 
         spawnedPrefabList.Add(headerObj);
 
@@ -188,13 +188,13 @@ public class EventLeaderboardPanel : MonoBehaviour {
             CurrencyType currencyType = currencies[0].Subtype.GetCurrencyType();
             // Only the first currency and the first unit are shown. If both exist, the unit's
             // SetRank runs second and overwrites the currency.
-            component.SetRank(TextUtils.SafeGetRankColour(i), rankString, currencyQuantity, currencyType);
+            headerComponent.SetRank(TextUtils.SafeGetRankColour(i), rankString, currencyQuantity, currencyType);
         }
 
         List<Unit> units = positionBonus.Reward.GetUnits();
         if (units != null && units.Count > 0) {
             long unitQuantity = units[0].Quantity;
-            component.SetRank(TextUtils.SafeGetRankColour(i), rankString, unitQuantity, units[0].Subtype);
+            headerComponent.SetRank(TextUtils.SafeGetRankColour(i), rankString, unitQuantity, units[0].Subtype);
         }
 
         bool invertRow = false;
