@@ -54,8 +54,8 @@ public class EventRewardPanel : MonoBehaviour
 			for (int i = 0; i < itemCount; i++)
 			{
 				GameObject item = UnityUtils.Instantiate2D(rewardObject, rewardPanel.gameObject);
-				ComponentPanelEventReward component = item.GetComponent<ComponentPanelEventReward>();
-				component.SetChallengeRewardComponentPanel(rewardItems[i]);
+				ComponentPanelEventReward itemReward = item.GetComponent<ComponentPanelEventReward>();
+				itemReward.SetChallengeRewardComponentPanel(rewardItems[i]);
 			}
 		}
 
@@ -66,8 +66,8 @@ public class EventRewardPanel : MonoBehaviour
 			for (int i = 0; i < currencyCount; i++)
 			{
 				GameObject currency = UnityUtils.Instantiate2D(rewardObject, rewardPanel.gameObject);
-				ComponentPanelEventReward component = currency.GetComponent<ComponentPanelEventReward>();
-				component.SetChallengeRewardComponentPanel(rewardCurrencies[i]);
+				ComponentPanelEventReward currencyReward = currency.GetComponent<ComponentPanelEventReward>();
+				currencyReward.SetChallengeRewardComponentPanel(rewardCurrencies[i]);
 			}
 		}
 
@@ -78,8 +78,8 @@ public class EventRewardPanel : MonoBehaviour
 			for (int i = 0; i < cacheCount; i++)
 			{
 				GameObject cache = UnityUtils.Instantiate2D(rewardObject, rewardPanel.gameObject);
-				ComponentPanelEventReward component = cache.GetComponent<ComponentPanelEventReward>();
-				component.SetChallengeRewardComponentPanel(rewardCaches[i]);
+				ComponentPanelEventReward cacheReward = cache.GetComponent<ComponentPanelEventReward>();
+				cacheReward.SetChallengeRewardComponentPanel(rewardCaches[i]);
 			}
 		}
 	}
