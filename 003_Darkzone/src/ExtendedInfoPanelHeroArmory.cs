@@ -67,7 +67,7 @@ public class ExtendedInfoPanelHeroArmory : WindowPanel
         //We need to determine what band our hero armory is sitting at to snap-scroll to that element.
         Structure heroArmory = playerPlace.GetHighestLevelStructureByBuildingType(StructureType.HeroArmory);
 
-        Shop shop = ((InstanceManager)GameManager.Instance.InstanceManager).Shop;
+        Shop shop = GameManager.Instance.InstanceManager.Shop;
         // The item list is only checked and logged; it is not used further in this method.
         List<Item> items = shop.GetItems(ShopCategoryType.Gear);
         if (items == null)
@@ -131,7 +131,7 @@ public class ExtendedInfoPanelHeroArmory : WindowPanel
             // Bands 0 and 1 leave the position as it is. Band 3 gives 3 / 5 = 0.6, so y = 0.4.
             if (band > 1)
             {
-                float snapStart = (float) band / (float) numberOfBands;
+                float snapStart = (float) band / numberOfBands;
                 scrollRect.normalizedPosition = new Vector2 { y = 1.0f - snapStart };
             }
         }
