@@ -4,13 +4,13 @@ using UnityEngine.UI;
 
 [RequireComponent(typeof(Text))]
 public class FPSCounter : MonoBehaviour {
-	private Text text;
+	private Text fpsLabel;
 	public int FramesPerSec { get; protected set; }
 	public float frequency = 1.0f;
 
 	void Start() 
 	{
-		text = GetComponent<Text> ();
+		fpsLabel = GetComponent<Text> ();
 		StartCoroutine(FPS());
 	}
 
@@ -30,15 +30,15 @@ public class FPSCounter : MonoBehaviour {
 			FramesPerSec = Mathf.RoundToInt(frameCount / timeSpan);
 			// Above 30 shows white, 11 to 30 yellow, 10 or below red.
 			if(FramesPerSec > 30){
-				text.color = Color.white;
+				fpsLabel.color = Color.white;
 			}
 			else if(FramesPerSec > 10){
-				text.color = Color.yellow;
+				fpsLabel.color = Color.yellow;
 			}
 			else {
-				text.color = Color.red;
+				fpsLabel.color = Color.red;
 			}
-			text.text = FramesPerSec.ToString() + " fps";
+			fpsLabel.text = FramesPerSec.ToString() + " fps";
 		}
 	}
 }
