@@ -121,7 +121,7 @@ public class FacilityOverviewArmyPanel : WindowPanel
 
             // Spawn Element
             GameObject unitElement = UnityUtils.InstantiateFromPrefab(scrollingElement, scrollviewTransform);
-            ComponentPanelFacilityOverviewArmy component = unitElement.GetComponent<ComponentPanelFacilityOverviewArmy>();
+            ComponentPanelFacilityOverviewArmy unitRow = unitElement.GetComponent<ComponentPanelFacilityOverviewArmy>();
             scrollElements.Add(unitElement);
 
             Player player = Player.GetCurrentPlayer();
@@ -172,7 +172,7 @@ public class FacilityOverviewArmyPanel : WindowPanel
                     }
                 }
 
-            UnitCache unitCache = ((InstanceManager)GameManager.Instance.InstanceManager).UnitCache;
+            UnitCache unitCache = GameManager.Instance.InstanceManager.UnitCache;
             // Each name in the list must exist in the unit cache; a missing one fails on
             // IsDefenseUnit below.
             Unit unit = unitCache.GetUnits().Get(unitName);
@@ -180,7 +180,7 @@ public class FacilityOverviewArmyPanel : WindowPanel
             // Bunkered troops are counted separately and are not part of the home count above.
             long bunker = UnitUtils.GetBunkeredTroops(unitName);
             bool isDefense = unit.IsDefenseUnit();
-            component.Init(unit, stationedCount, deployedCount, bunker, isDefense);
+            unitRow.Init(unit, stationedCount, deployedCount, bunker, isDefense);
 
             // Add to Total
             totalStationedCount += stationedCount;
@@ -202,15 +202,15 @@ public class FacilityOverviewArmyPanel : WindowPanel
 
             // Spawn Element
             GameObject unitElement = UnityUtils.InstantiateFromPrefab(scrollingElement, scrollviewTransform);
-            ComponentPanelFacilityOverviewArmy component = unitElement.GetComponent<ComponentPanelFacilityOverviewArmy>();
+            ComponentPanelFacilityOverviewArmy unitRow = unitElement.GetComponent<ComponentPanelFacilityOverviewArmy>();
             scrollElements.Add(unitElement);
 
-            UnitCache unitCache = ((InstanceManager)GameManager.Instance.InstanceManager).UnitCache;
+            UnitCache unitCache = GameManager.Instance.InstanceManager.UnitCache;
             Unit unit = unitCache.GetUnits().Get(unitName);
             
             // Defences get zero deployed and zero bunker, so their rows always show dashes in
             // those columns.
-            component.Init(unit, stationedCount, 0, 0, true);
+            unitRow.Init(unit, stationedCount, 0, 0, true);
 
             // Add to Total
             totalStationedCount += stationedCount;
