@@ -114,9 +114,9 @@ public class FacilityOverviewCapacityPanel : WindowPanel
     private void AddElement(string name, int value)
     {
         GameObject element = UnityUtils.InstantiateFromPrefab(scrollingElement, scrollviewTransform);
-        ComponentPanelFacilityOverviewStat component = element.GetComponent<ComponentPanelFacilityOverviewStat>();
+        ComponentPanelFacilityOverviewStat statRow = element.GetComponent<ComponentPanelFacilityOverviewStat>();
         scrollElements.Add(element);
-        component.Init(name, value);
+        statRow.Init(name, value);
     }
 
     public void ClosePanelOnClick()
