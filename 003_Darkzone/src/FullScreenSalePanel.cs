@@ -70,7 +70,7 @@ public class FullScreenSalePanel : WindowPanel
         fullScreenFireflySale.gameObject.SetActive(false);
         fullScreenFalconSale.gameObject.SetActive(false);
 
-        var purchases = ((InstanceManager)GameManager.Instance.InstanceManager).Shop.GetPurchases();
+        var purchases = GameManager.Instance.InstanceManager.Shop.GetPurchases();
         // TargetPurchase must be a valid index or key into the shop purchases, otherwise this
         // throws.
         Purchase purchase = purchases[sale.TargetPurchase];
