@@ -112,7 +112,7 @@ public class GearSchematicsPanel : Panel
         UnityUtils.ClearGameObjectList(spawnedPrefabs);
 
         List<Item> arr = new List<Item>();
-        Shop shop = ((InstanceManager)GameManager.Instance.InstanceManager).Shop;
+        Shop shop = GameManager.Instance.InstanceManager.Shop;
         ShopCategoryType shopType = EnumUtils.GetShopType(gearCategoryType);
 
         List<Item> items = shop.GetItems(shopType);
