@@ -136,7 +136,7 @@ public class GenericToastPanel : ToastPanel {
 			return null;
 		} 
 		
-		GenericToastPanel toast = (GenericToastPanel)GameObject.Instantiate(uiController.mainHudPanel.genericToastPrefab);
+		GenericToastPanel toast = GameObject.Instantiate(uiController.mainHudPanel.genericToastPrefab);
 		toast.SetMessage( title, message, style, isActionResponse);
 		
 		// Display order and timing are left to ToastAreaPanel.
