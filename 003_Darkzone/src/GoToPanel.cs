@@ -99,7 +99,7 @@ public class GoToPanel : MonoBehaviour {
             return false;
         }
 
-        BelsaNex.ClientUnity.Data.WorldMap.WorldMap map = ((InstanceManager)GameManager.Instance.InstanceManager).WorldMapCache.WorldMap;
+        BelsaNex.ClientUnity.Data.WorldMap.WorldMap map = GameManager.Instance.InstanceManager.WorldMapCache.WorldMap;
         int maxX = map.width;
 
         if (parsedValue > maxX)
@@ -117,7 +117,7 @@ public class GoToPanel : MonoBehaviour {
             return false;
         }
 
-        BelsaNex.ClientUnity.Data.WorldMap.WorldMap map = ((InstanceManager)GameManager.Instance.InstanceManager).WorldMapCache.WorldMap;
+        BelsaNex.ClientUnity.Data.WorldMap.WorldMap map = GameManager.Instance.InstanceManager.WorldMapCache.WorldMap;
         int maxY = map.height;
 
         if (parsedValue > maxY)
