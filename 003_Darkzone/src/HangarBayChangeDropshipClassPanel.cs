@@ -146,14 +146,14 @@ public class HangarBayChangeDropshipClassPanel : WindowPanel
 			for (int i = 0; i < count; i++)
 			{
 				Stat stat = stats[i];
-				GameObject obj = UnityUtils.Instantiate(dropshipStatPrefab, currentDropshipBonusPanel);
-				HangarChangeDropshipStatPanel panel = obj.GetComponent<HangarChangeDropshipStatPanel>();
+				GameObject statObject = UnityUtils.Instantiate(dropshipStatPrefab, currentDropshipBonusPanel);
+				HangarChangeDropshipStatPanel panel = statObject.GetComponent<HangarChangeDropshipStatPanel>();
 				panel.statLabelText.text = LanguageContext.GetServerLanguageEntry(stat.Name);
 				// Modifier is a fraction: 0.15 is shown as "+15%". The prefix is always "+", so a
 				// negative modifier would read "+-10%".
 				panel.statValueText.text = "+" + (stat.Modifier * 100) + "%";
 
-				selectedCarrierSpawnedObjects.Add(obj);
+				selectedCarrierSpawnedObjects.Add(statObject);
 			}
 		}
 
@@ -272,12 +272,12 @@ public class HangarBayChangeDropshipClassPanel : WindowPanel
 			for (int i = 0; i < count; i++)
 			{
 				Stat stat = stats[i];
-				GameObject obj = UnityUtils.Instantiate(dropshipStatPrefab, alternateDropshipBonusPanel);
-				HangarChangeDropshipStatPanel statPanel = obj.GetComponent<HangarChangeDropshipStatPanel>();
+				GameObject statObject = UnityUtils.Instantiate(dropshipStatPrefab, alternateDropshipBonusPanel);
+				HangarChangeDropshipStatPanel statPanel = statObject.GetComponent<HangarChangeDropshipStatPanel>();
 				statPanel.statLabelText.text = LanguageContext.GetServerLanguageEntry(stat.Name);
 				statPanel.statValueText.text = "+" + (stat.Modifier * 100) + "%";
 
-				altCarrierSpawnedObjects.Add(obj);
+				altCarrierSpawnedObjects.Add(statObject);
 			}
 		}
 	}
