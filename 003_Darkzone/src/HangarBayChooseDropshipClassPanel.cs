@@ -128,8 +128,8 @@ public class HangarBayChooseDropshipClassPanel : WindowPanel
 
 				GameObject currencyRequirementObject = UnityUtils.InstantiateFromPrefab(currencyCostComponent, currencyRequirementPanel);
 				spawnedObjects.Add(currencyRequirementObject);
-				CurrencyRequirementPanel component = currencyRequirementObject.GetComponent<CurrencyRequirementPanel>();
-				component.SetCost(cost);
+				CurrencyRequirementPanel currencyRequirement = currencyRequirementObject.GetComponent<CurrencyRequirementPanel>();
+				currencyRequirement.SetCost(cost);
 			}
 		}
 		DecideButtonDisplay(nextLevel);
