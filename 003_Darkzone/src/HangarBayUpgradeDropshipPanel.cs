@@ -129,7 +129,7 @@ public class HangarBayUpgradeDropshipPanel : WindowPanel
 
     private HangarDropshipStatPanel CreateStatPanel()
     {
-        GameObject statPanelObject = (GameObject)GameObject.Instantiate(statPrefab);
+        GameObject statPanelObject = GameObject.Instantiate(statPrefab);
         spawnedObjects.Add(statPanelObject);
         HangarDropshipStatPanel statPanel = statPanelObject.GetComponent<HangarDropshipStatPanel>();
         statPanelObject.transform.SetParent(statsPanel.transform);
