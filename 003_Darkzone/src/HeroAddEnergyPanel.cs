@@ -131,7 +131,7 @@ public class HeroAddEnergyPanel : WindowPanel
         // A fresh list is made on every enable. The old rows were already cleared in OnDisable.
         scrollElements = new List<GameObject>();
 
-        Shop shop = ((InstanceManager)GameManager.Instance.InstanceManager).Shop;
+        Shop shop = GameManager.Instance.InstanceManager.Shop;
         for (int i = 0; i < shopCategoryTypes.Length; i++)
         {
             List<Item> items = shop.GetItems(shopCategoryTypes[i]);
