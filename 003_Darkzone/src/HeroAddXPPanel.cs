@@ -158,7 +158,7 @@ public class HeroAddXPPanel : WindowPanel
 
         scrollElements = new List<GameObject>();
 
-        Shop shop = ((InstanceManager)GameManager.Instance.InstanceManager).Shop;
+        Shop shop = GameManager.Instance.InstanceManager.Shop;
         for (int i = 0; i < shopCategoryTypes.Length; i++)
         {            
             List<Item> items = shop.GetItems(shopCategoryTypes[i]);
