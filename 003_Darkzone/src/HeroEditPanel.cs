@@ -107,12 +107,12 @@ public class HeroEditPanel : WindowPanel
 		// Removes every listener on these buttons and the input, so the next enable does not stack
 		// duplicate handlers.
 		heroNameInput.onEndEdit.RemoveAllListeners();
-		HeroRenameItem component = heroRenamePanel.GetComponent<HeroRenameItem>();
-		component.buyItemRenameButton.onClick.RemoveAllListeners();
-		component.useItemRenameButton.onClick.RemoveAllListeners();
-		HeroChangeItem component2 = heroChangePanel.GetComponent<HeroChangeItem>();
-		component2.buyItemChangeButton.onClick.RemoveAllListeners();
-		component2.useItemChangeButton.onClick.RemoveAllListeners();
+		HeroRenameItem renameItem = heroRenamePanel.GetComponent<HeroRenameItem>();
+		renameItem.buyItemRenameButton.onClick.RemoveAllListeners();
+		renameItem.useItemRenameButton.onClick.RemoveAllListeners();
+		HeroChangeItem changeItem = heroChangePanel.GetComponent<HeroChangeItem>();
+		changeItem.buyItemChangeButton.onClick.RemoveAllListeners();
+		changeItem.useItemChangeButton.onClick.RemoveAllListeners();
 	}
 
 	private void setupRenameTextHandler()
@@ -137,8 +137,8 @@ public class HeroEditPanel : WindowPanel
 		Player currentPlayer = Player.GetCurrentPlayer();
 		Hero hero = currentPlayer.GetHero();
 		string name = hero.GetName();
-		string text = heroNameInput.text;
-		if (string.Compare(name, text, true) == 0)
+		string enteredName = heroNameInput.text;
+		if (string.Compare(name, enteredName, true) == 0)
 		{
 			heroNameInput.text = string.Empty;
 		}
@@ -162,15 +162,15 @@ public class HeroEditPanel : WindowPanel
 			Player currentPlayer = Player.GetCurrentPlayer();
 			Hero hero = currentPlayer.GetHero();
 			int icon = hero.Icon;
-			HeroAvatarType[] array = (HeroAvatarType[])Enum.GetValues(typeof(HeroAvatarType));
+			HeroAvatarType[] avatarTypes = (HeroAvatarType[])Enum.GetValues(typeof(HeroAvatarType));
 			// Creates six entries, indexes 0 to 5, each taken as a HeroAvatarType. HeroAvatarType
 			// needs at least six values, and the hero's Icon is compared to these indexes.
 			for (int i = 0; i < 6; i++)
 			{
-				GameObject gameObject = UnityUtils.InstantiateFromPrefab(heroAvatarComponent, heroAvatarTransform);
-				ComponentPanelHeroAvatar scrollingAvatarScript = gameObject.GetComponent<ComponentPanelHeroAvatar>();
-				scrollElements.Add(gameObject);
-				scrollingAvatarScript.heroAvatar.sprite = ResourceManager.GetHeroThumbnailSpriteResource(EnumUtils.GetHeroThumbnailAvatarSpriteName(array[i]));
+				GameObject avatarObject = UnityUtils.InstantiateFromPrefab(heroAvatarComponent, heroAvatarTransform);
+				ComponentPanelHeroAvatar scrollingAvatarScript = avatarObject.GetComponent<ComponentPanelHeroAvatar>();
+				scrollElements.Add(avatarObject);
+				scrollingAvatarScript.heroAvatar.sprite = ResourceManager.GetHeroThumbnailSpriteResource(EnumUtils.GetHeroThumbnailAvatarSpriteName(avatarTypes[i]));
 				// The current avatar has no inspect button and shows the overlay, so it can be
 				// neither selected nor previewed from here.
 				if (icon == i)
@@ -216,12 +216,12 @@ public class HeroEditPanel : WindowPanel
 		Hero hero = currentPlayer.GetHero();
 		int icon = hero.Icon;
 		// Throws if the hero's Icon is outside 0 to 5.
-		ComponentPanelHeroAvatar component = scrollElements[icon].GetComponent<ComponentPanelHeroAvatar>();
-		component.currentAvatarBorder.gameObject.SetActive(true);
-		component.selectedAvatarBorder.gameObject.SetActive(false);
-		component.normalAvatarBorder.gameObject.SetActive(false);
-		component.inspectButton.gameObject.SetActive(false);
-		component.selectedOverlay.gameObject.SetActive(true);
+		ComponentPanelHeroAvatar currentAvatar = scrollElements[icon].GetComponent<ComponentPanelHeroAvatar>();
+		currentAvatar.currentAvatarBorder.gameObject.SetActive(true);
+		currentAvatar.selectedAvatarBorder.gameObject.SetActive(false);
+		currentAvatar.normalAvatarBorder.gameObject.SetActive(false);
+		currentAvatar.inspectButton.gameObject.SetActive(false);
+		currentAvatar.selectedOverlay.gameObject.SetActive(true);
 		theCurrentHeroAvatarId = icon;
 	}
 
@@ -240,10 +240,10 @@ public class HeroEditPanel : WindowPanel
 			scrollingAvatarScript.selectedAvatarBorder.gameObject.SetActive(true);
 			if (selectedClickHeroAvatarId != -1)
 			{
-				ComponentPanelHeroAvatar component = scrollElements[selectedClickHeroAvatarId].GetComponent<ComponentPanelHeroAvatar>();
-				component.currentAvatarBorder.gameObject.SetActive(false);
-				component.normalAvatarBorder.gameObject.SetActive(true);
-				component.selectedAvatarBorder.gameObject.SetActive(false);
+				ComponentPanelHeroAvatar previousSelection = scrollElements[selectedClickHeroAvatarId].GetComponent<ComponentPanelHeroAvatar>();
+				previousSelection.currentAvatarBorder.gameObject.SetActive(false);
+				previousSelection.normalAvatarBorder.gameObject.SetActive(true);
+				previousSelection.selectedAvatarBorder.gameObject.SetActive(false);
 			}
 			selectedClickHeroAvatarId = heroAvatarId;
 		}
@@ -259,23 +259,23 @@ public class HeroEditPanel : WindowPanel
 		{
 			item = (Item)MoldManager.Get().GetMold<ItemMold>("hero_rename");
 		}
-		HeroRenameItem component = heroRenamePanel.GetComponent<HeroRenameItem>();
-		component.buyItemRenameButton.onClick.AddListener(delegate
+		HeroRenameItem renameItem = heroRenamePanel.GetComponent<HeroRenameItem>();
+		renameItem.buyItemRenameButton.onClick.AddListener(delegate
 		{
-			OnBuyRenameButtonClick(component, component.currentRenameItems);
+			OnBuyRenameButtonClick(renameItem, renameItem.currentRenameItems);
 		});
-		component.useItemRenameButton.onClick.AddListener(delegate
+		renameItem.useItemRenameButton.onClick.AddListener(delegate
 		{
-			OnUseRenameButton(component.gameObject, item);
+			OnUseRenameButton(renameItem.gameObject, item);
 		});
-		component.Item = item;
+		renameItem.Item = item;
 	}
 
 	private void SetRenameButtons(bool enabled)
 	{
-		HeroRenameItem component = heroRenamePanel.GetComponent<HeroRenameItem>();
-		ButtonUtils.ChangeButtonType((!enabled) ? ButtonType.DefaultButtonDisabled : ButtonType.DefaultButtonActive, component.useItemRenameButton);
-		ButtonUtils.ChangeButtonType((!enabled) ? ButtonType.DefaultButtonDisabled : ButtonType.OrangeButtonActive, component.buyItemRenameButton);
+		HeroRenameItem renameItem = heroRenamePanel.GetComponent<HeroRenameItem>();
+		ButtonUtils.ChangeButtonType((!enabled) ? ButtonType.DefaultButtonDisabled : ButtonType.DefaultButtonActive, renameItem.useItemRenameButton);
+		ButtonUtils.ChangeButtonType((!enabled) ? ButtonType.DefaultButtonDisabled : ButtonType.OrangeButtonActive, renameItem.buyItemRenameButton);
 	}
 
 	private void OnUseRenameButton(GameObject gameObject, Item item)
@@ -294,8 +294,8 @@ public class HeroEditPanel : WindowPanel
 	private void RenameSuccess(object sender, EventArgs e)
 	{
 		SetRenameButtons(true);
-		HeroRenameItem component = heroRenamePanel.GetComponent<HeroRenameItem>();
-		component.UpdateState();
+		HeroRenameItem renameItem = heroRenamePanel.GetComponent<HeroRenameItem>();
+		renameItem.UpdateState();
 		heroNameInput.text = string.Empty;
 		ActivityManager.Back();
 	}
@@ -304,8 +304,8 @@ public class HeroEditPanel : WindowPanel
 	{
 		SetRenameButtons(true);
 		NetCommandRequest request = sender as NetCommandRequest;
-		HeroRenameItem component = heroRenamePanel.GetComponent<HeroRenameItem>();
-		component.UpdateState();
+		HeroRenameItem renameItem = heroRenamePanel.GetComponent<HeroRenameItem>();
+		renameItem.UpdateState();
 		heroNameInput.text = string.Empty;
 		// A desync or a taken name gets no error box here, only the error sound. Other errors show
 		// their description.
@@ -353,16 +353,16 @@ public class HeroEditPanel : WindowPanel
 		{
 			item = (Item)MoldManager.Get().GetMold<ItemMold>("hero_icon");
 		}
-		HeroChangeItem component = heroChangePanel.GetComponent<HeroChangeItem>();
-		component.buyItemChangeButton.onClick.AddListener(delegate
+		HeroChangeItem changeItem = heroChangePanel.GetComponent<HeroChangeItem>();
+		changeItem.buyItemChangeButton.onClick.AddListener(delegate
 		{
-			OnBuyChangeButtonClick(component, component.currentChangeItems);
+			OnBuyChangeButtonClick(changeItem, changeItem.currentChangeItems);
 		});
-		component.useItemChangeButton.onClick.AddListener(delegate
+		changeItem.useItemChangeButton.onClick.AddListener(delegate
 		{
-			OnUseChangeButton(component.gameObject, item);
+			OnUseChangeButton(changeItem.gameObject, item);
 		});
-		component.Item = item;
+		changeItem.Item = item;
 	}
 
 	public void OnBuyChangeButtonClick(HeroChangeItem item, Text itemNumHave)
@@ -386,7 +386,7 @@ public class HeroEditPanel : WindowPanel
 
 	private void OnUseChangeButton(GameObject gameObject, Item item)
 	{
-		HeroChangeItem component = gameObject.GetComponent<HeroChangeItem>();
+		HeroChangeItem changeItem = gameObject.GetComponent<HeroChangeItem>();
 		UseItemTask useItemTask = CreateHeroAvatarChange(item);
 		// On failure, this only logs a warning and the panel stays open.
 		if (!useItemTask.Execute())
@@ -394,7 +394,7 @@ public class HeroEditPanel : WindowPanel
 			LogUtils.LogWarning("Failed to use item: " + item.Name);
 			return;
 		}
-		component.UpdateState();
+		changeItem.UpdateState();
 		// Resets the old avatar's tile to normal so it looks right if the list is reused. The new
 		// current avatar is marked on the next enable.
 		HandleChangeCurrentAvatar();
@@ -403,11 +403,11 @@ public class HeroEditPanel : WindowPanel
 
 	private void HandleChangeCurrentAvatar()
 	{
-		ComponentPanelHeroAvatar component = scrollElements[theCurrentHeroAvatarId].GetComponent<ComponentPanelHeroAvatar>();
-		component.currentAvatarBorder.gameObject.SetActive(false);
-		component.normalAvatarBorder.gameObject.SetActive(true);
-		component.inspectButton.gameObject.SetActive(true);
-		component.selectedOverlay.gameObject.SetActive(false);
+		ComponentPanelHeroAvatar previousAvatar = scrollElements[theCurrentHeroAvatarId].GetComponent<ComponentPanelHeroAvatar>();
+		previousAvatar.currentAvatarBorder.gameObject.SetActive(false);
+		previousAvatar.normalAvatarBorder.gameObject.SetActive(true);
+		previousAvatar.inspectButton.gameObject.SetActive(true);
+		previousAvatar.selectedOverlay.gameObject.SetActive(false);
 	}
 
 	private UseItemTask CreateHeroAvatarChange(Item item)
