@@ -44,7 +44,7 @@ public class HeroExtendedInfoPanel : WindowPanel
 		scrollElements = new List<GameObject>();
 		string skillNameFromMold = LanguageContextHelper.GetSkillNameFromMold(heroSkillType);
 		headerPanelLabel.text = LanguageContext.GetScriptLanguageEntry("extended_info_text") + skillNameFromMold;
-		string text = skillDescription.text = "<color=#C3CEE6>[" + skillNameFromMold + "]</color> " + GameScene.GetHeroDescription(heroSkillType);
+		skillDescription.text = "<color=#C3CEE6>[" + skillNameFromMold + "]</color> " + GameScene.GetHeroDescription(heroSkillType);
 		string heroSkillSubtype = EnumUtils.GetHeroSkillSubtype(heroSkillType);
 		Hero currentHero = Player.GetCurrentHero();
 		// If the hero lacks the skill, the mold's data is shown instead, so levels are listed but
@@ -102,22 +102,22 @@ public class HeroExtendedInfoPanel : WindowPanel
 			List<Stat> stats = heroSkillLevel.GetStats();
 			if (stats != null)
 			{
-				GameObject gameObject = UnityUtils.InstantiateFromPrefab(scrollElement, scrollView);
-				ScrollElement component = gameObject.GetComponent<ScrollElement>();
-				scrollElements.Add(gameObject);
+				GameObject levelRowObject = UnityUtils.InstantiateFromPrefab(scrollElement, scrollView);
+				ScrollElement levelRow = levelRowObject.GetComponent<ScrollElement>();
+				scrollElements.Add(levelRowObject);
 				// Row colors alternate by level; level 1 takes the odd color.
 				if (i % 2 == 0)
 				{
-					gameObject.GetComponent<Image>().color = TextUtils.evenColor;
+					levelRowObject.GetComponent<Image>().color = TextUtils.evenColor;
 				}
 				else
 				{
-					gameObject.GetComponent<Image>().color = TextUtils.oddColor;
+					levelRowObject.GetComponent<Image>().color = TextUtils.oddColor;
 				}
-				component.levelField.text = i.ToString();
+				levelRow.levelField.text = i.ToString();
 				for (int j = 0; j < statNames.Count; j++)
 				{
-					bool flag = false;
+					bool statFound = false;
 					for (int k = 0; k < stats.Count; k++)
 					{
 						if (stats[k].Name.Equals(statNames[j]))
@@ -126,25 +126,25 @@ public class HeroExtendedInfoPanel : WindowPanel
 							// shown as a signed percentage.
 							if (stats[k].Value > 0.0)
 							{
-								component.dataFields[j].text = stats[k].Value.ToString();
+								levelRow.dataFields[j].text = stats[k].Value.ToString();
 							}
 							else
 							{
-								component.dataFields[j].text = CostUtils.DisplayModifierAsSignedPercentage(stats[k].Modifier);
+								levelRow.dataFields[j].text = CostUtils.DisplayModifierAsSignedPercentage(stats[k].Modifier);
 							}
-							flag = true;
+							statFound = true;
 							break;
 						}
 						// This check runs inside the inner loop, so a column becomes "-" as soon
 						// as a stat with another name is met before a match.
-						if (!flag)
+						if (!statFound)
 						{
-							component.dataFields[j].text = "-";
+							levelRow.dataFields[j].text = "-";
 						}
 					}
-					if (component.atLevelImage != null && heroSkill.Level == i)
+					if (levelRow.atLevelImage != null && heroSkill.Level == i)
 					{
-						component.atLevelImage.gameObject.SetActive(true);
+						levelRow.atLevelImage.gameObject.SetActive(true);
 					}
 				}
 			}
@@ -174,10 +174,10 @@ public class HeroExtendedInfoPanel : WindowPanel
 		{
 			// Scrolls so the current level's row is in view. Example: level 5 of a maximum of 9
 			// gives (5-1)/(9-1) = 0.5, so y = 0.5. Levels 0 to 2 stay at the top.
-			float num = ((float)currentLevel - 1f) / ((float)heroSkill.GetMaxLevel() - 1f);
+			float scrollFraction = (currentLevel - 1f) / (heroSkill.GetMaxLevel() - 1f);
 			scrollRect.normalizedPosition = new Vector2
 			{
-				y = 1f - num
+				y = 1f - scrollFraction
 			};
 		}
 		else
