@@ -559,10 +559,10 @@ public class ComponentPanelPastChallenge : MonoBehaviour
 			
 			if(unitList.Count > 0)
 			{
-				Unit currency = unitList[0];
+				Unit unit = unitList[0];
 
-				long amount = currency.Quantity;
-				string type = currency.Subtype;
+				long amount = unit.Quantity;
+				string type = unit.Subtype;
 
                 comp.SetRank(TextUtils.SafeGetRankColour(i), rankString, amount, type);
             }
@@ -837,10 +837,10 @@ public class ComponentPanelPastChallenge : MonoBehaviour
 		}
 		else if (unitList != null && unitList.Count != 0)
 		{
-			Unit currency = unitList[0];
+			Unit unit = unitList[0];
 
-			long amount = currency.Quantity;
-			string type = currency.Subtype;
+			long amount = unit.Quantity;
+			string type = unit.Subtype;
 
 			rankHeader.SetRank(color, rankString, amount, type);
 		}
@@ -924,14 +924,14 @@ public class ComponentPanelPastChallenge : MonoBehaviour
 	
 	private void SetHeaderRankUnit(List<Unit> unitList, GameObject rankHeader, ChallengePositionBonus positionBonus, int headerIndex)
 	{
-		Unit currency = unitList[0];
+		Unit unit = unitList[0];
 		
-		long amount = currency.Quantity;
+		long amount = unit.Quantity;
 		
 		string rankString = LanguageContext.GetScriptLanguageEntry("rank_text") + " " + positionBonus.MinPosition + " - " + positionBonus.MaxPosition;
 		ComponentPanelEventRankHeader rankHeaderComp = rankHeader.GetComponent<ComponentPanelEventRankHeader>();
 		
-		rankHeaderComp.SetRank(TextUtils.SafeGetRankColour(headerIndex), rankString, amount, currency.Subtype);
+		rankHeaderComp.SetRank(TextUtils.SafeGetRankColour(headerIndex), rankString, amount, unit.Subtype);
     }
 
 	private void SpawnComponentsForLeaderboardBracket(ChallengePositionBonus positionBonus)

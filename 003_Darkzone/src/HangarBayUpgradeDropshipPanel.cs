@@ -140,12 +140,12 @@ public class HangarBayUpgradeDropshipPanel : WindowPanel
 
     private void AddCosts(CarrierLevel nextLevel)
     {
-        List<Cost> requirements = nextLevel.costs;
-        if (requirements != null)
+        List<Cost> costs = nextLevel.costs;
+        if (costs != null)
         {
-            for (int i = 0; i < requirements.Count; i++)
+            for (int i = 0; i < costs.Count; i++)
             {
-                Cost cost = requirements[i];
+                Cost cost = costs[i];
                 // Only currency costs with a positive quantity get a row; other subtypes and zero
                 // costs are not displayed.
                 if (cost.Subtype.Equals("currency"))
