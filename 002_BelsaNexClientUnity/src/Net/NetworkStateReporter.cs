@@ -124,12 +124,12 @@ namespace BelsaNex.ClientUnity.Net
 
             writer.WritePropertyName("commands_enabled");
             writer.Write(nh.commandHandler.IsEnabled());
-            var queue = nh.commandHandler.GetRequestQueue();
+            var requestQueue = nh.commandHandler.GetRequestQueue();
             writer.WritePropertyName("commands_request_count");
-            writer.Write(queue.NumRequestsProcessing());
-            var queue2 = nh.commandHandler.GetCommandQueue();
+            writer.Write(requestQueue.NumRequestsProcessing());
+            var commandQueue = nh.commandHandler.GetCommandQueue();
             writer.WritePropertyName("commands_queued_count");
-            writer.Write(queue2.Count());
+            writer.Write(commandQueue.Count());
 
             writer.WritePropertyName("read_buffer_length");
             var len = nh.tcpHandler.PacketReader.GetBufferLength();
