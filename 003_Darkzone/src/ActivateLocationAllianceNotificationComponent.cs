@@ -53,9 +53,9 @@ public class ActivateLocationAllianceNotificationComponent : NotificationCompone
 				// argument. This modifies the notification data itself.
 				notificationData.targetName = "Old Notification";
 			}
-			string bodyText2 = string.Format(LanguageContext.GetScriptLanguageEntry(key, null), notificationData.playerName, serverLanguageEntry, notificationData.targetName);
-			Sprite icon2 = ResourceManager.GetMarchResources().iconMothership;
-			SetBasicNotificationData(notificationData, basicNotification, LanguageContext.GetScriptLanguageEntry(entry, null), bodyText2, icon2);
+			string bodyText = string.Format(LanguageContext.GetScriptLanguageEntry(key, null), notificationData.playerName, serverLanguageEntry, notificationData.targetName);
+			Sprite icon = ResourceManager.GetMarchResources().iconMothership;
+			SetBasicNotificationData(notificationData, basicNotification, LanguageContext.GetScriptLanguageEntry(entry, null), bodyText, icon);
 			return notificationObject;
 		}
 		LogUtils.LogError("Missing notification UI for activate location: " + notificationData.locationSubtype);

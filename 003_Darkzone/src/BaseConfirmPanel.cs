@@ -172,13 +172,13 @@ public class BaseConfirmPanel : StandardPanel
 			// covers every item cost and requirement.
 			if (costs != null)
 			{
-				foreach (Cost cost2 in costs)
+				foreach (Cost cost in costs)
 				{
-					if (cost2.Subtype.Equals("currency") && cost2.Quantity > 0L)
+					if (cost.Subtype.Equals("currency") && cost.Quantity > 0L)
 					{
 						GameObject currencyBox = this.CreateCurrencyRequirementBox();
 						CurrencyRequirementPanel currencyPanel = currencyBox.GetComponent<CurrencyRequirementPanel>();
-						currencyPanel.SetCost(cost2, requirementsMet);
+						currencyPanel.SetCost(cost, requirementsMet);
 					}
 				}
 			}

@@ -301,8 +301,8 @@ public class ComponentMissionExpanded : MonoBehaviour
 		else if (objectiveType == ObjectiveType.Structure)
 		{
 			Structure currentlyUpgradingBuilding = StructureUtils.GetCurrentlyUpgradingBuilding ();
-			string targetSubtype2 = objective.GetLevelAt (level).requirements[0].TargetSubtype;
-			if (currentlyUpgradingBuilding != null && currentlyUpgradingBuilding.Subtype.Equals (targetSubtype2) && currentlyUpgradingBuilding.Level + 1 == level) {
+			string targetSubtype = objective.GetLevelAt (level).requirements[0].TargetSubtype;
+			if (currentlyUpgradingBuilding != null && currentlyUpgradingBuilding.Subtype.Equals (targetSubtype) && currentlyUpgradingBuilding.Level + 1 == level) {
 				trackingProgress = true;
 				targetUpgradeable = currentlyUpgradingBuilding;
 			} else {
@@ -401,8 +401,8 @@ public class ComponentMissionExpanded : MonoBehaviour
 		ObjectiveLevel objectiveLevel = objective.GetLevelAt(level);
 		if (level > 1)
 		{
-			ObjectiveLevel objectiveLevel2 = objective.GetLevelAt(level - 1);
-			result = objectiveLevel.GetPowerGain() - objectiveLevel2.GetPowerGain();
+			ObjectiveLevel previousLevel = objective.GetLevelAt(level - 1);
+			result = objectiveLevel.GetPowerGain() - previousLevel.GetPowerGain();
 		}
 		else
 		{

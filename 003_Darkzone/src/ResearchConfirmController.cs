@@ -124,8 +124,8 @@ public class ResearchConfirmController : MonoBehaviour, IConfirmPanelController
         }
 		else
 		{
-			int level2 = research.GetLevel();
-			this.confirmPanel.headerPanel.SetTitle(string.Format(LanguageContext.GetScriptLanguageEntry(ResearchConfirmController.researchParamLevel, null), researchNameFromMold, level2 + 1));
+			int currentLevel = research.GetLevel();
+			this.confirmPanel.headerPanel.SetTitle(string.Format(LanguageContext.GetScriptLanguageEntry(ResearchConfirmController.researchParamLevel, null), researchNameFromMold, currentLevel + 1));
 		}
 		this.confirmPanel.selectedItemImage.sprite = SpriteUtils.GetSprite(researchType);
 		// A zero size delta leaves the icon's size to its anchors rather than to a fixed box like
@@ -515,33 +515,33 @@ public class ResearchConfirmController : MonoBehaviour, IConfirmPanelController
 		}
 		else if (this.researchType == ResearchType.special_trade_tax_reduction)
 		{
-			TradeTaxReductionExtendedInfoPanel extendedInfoPanel2 = uIController.extendedInfoContainer.GetExtendedInfoPanel<TradeTaxReductionExtendedInfoPanel>(this.researchType);
-			if (extendedInfoPanel2 == null)
+			TradeTaxReductionExtendedInfoPanel extendedInfoPanel = uIController.extendedInfoContainer.GetExtendedInfoPanel<TradeTaxReductionExtendedInfoPanel>(this.researchType);
+			if (extendedInfoPanel == null)
 			{
 				LogUtils.Log("Error - Script for Extended Window is Null");
 			}
-			extendedInfoPanel2.PopulateInfoPanel(this.research, this.researchType);
-			ActivityManager.Show(extendedInfoPanel2, PanelType.NormalPanel, false);
+			extendedInfoPanel.PopulateInfoPanel(this.research, this.researchType);
+			ActivityManager.Show(extendedInfoPanel, PanelType.NormalPanel, false);
 		}
 		else if (this.researchType == ResearchType.drone_power_cell_1 || this.researchType == ResearchType.drone_power_cell_2)
 		{
-			DronePowerCellExtendedInfoPanel extendedInfoPanel3 = uIController.extendedInfoContainer.GetExtendedInfoPanel<DronePowerCellExtendedInfoPanel>(this.researchType);
-			if (extendedInfoPanel3 == null)
+			DronePowerCellExtendedInfoPanel extendedInfoPanel = uIController.extendedInfoContainer.GetExtendedInfoPanel<DronePowerCellExtendedInfoPanel>(this.researchType);
+			if (extendedInfoPanel == null)
 			{
 				LogUtils.Log("Error - Script for Extended Window is Null");
 			}
-			extendedInfoPanel3.PopulateInfoPanel(this.research, this.researchType);
-			ActivityManager.Show(extendedInfoPanel3, PanelType.NormalPanel, false);
+			extendedInfoPanel.PopulateInfoPanel(this.research, this.researchType);
+			ActivityManager.Show(extendedInfoPanel, PanelType.NormalPanel, false);
 		}
 		else if (this.researchType == ResearchType.specialized_mech_attack || this.researchType == ResearchType.specialized_mech_defense || this.researchType == ResearchType.specialized_mech_health || this.researchType == ResearchType.specialized_prototype_attack || this.researchType == ResearchType.specialized_prototype_defense || this.researchType == ResearchType.specialized_prototype_health || this.researchType == ResearchType.specialized_alien_attack || this.researchType == ResearchType.specialized_alien_defense || this.researchType == ResearchType.specialized_alien_health)
 		{
-			SpecializedUnitsResearchExtendedInfoPanel extendedInfoPanel4 = uIController.extendedInfoContainer.GetExtendedInfoPanel<SpecializedUnitsResearchExtendedInfoPanel>(this.researchType);
-			if (extendedInfoPanel4 == null)
+			SpecializedUnitsResearchExtendedInfoPanel extendedInfoPanel = uIController.extendedInfoContainer.GetExtendedInfoPanel<SpecializedUnitsResearchExtendedInfoPanel>(this.researchType);
+			if (extendedInfoPanel == null)
 			{
 				LogUtils.Log("Error - Script for Extended Window is Null");
 			}
-			extendedInfoPanel4.PopulateInfoPanel(this.research, this.researchType);
-			ActivityManager.Show(extendedInfoPanel4, PanelType.NormalPanel, false);
+			extendedInfoPanel.PopulateInfoPanel(this.research, this.researchType);
+			ActivityManager.Show(extendedInfoPanel, PanelType.NormalPanel, false);
 		}
 		else if (this.playerDisplayStatType == PlayerDisplayStatsType.attack_stats || this.playerDisplayStatType == PlayerDisplayStatsType.no_display_stat)
 		{
@@ -564,8 +564,8 @@ public class ResearchConfirmController : MonoBehaviour, IConfirmPanelController
 		}
 		else
 		{
-			GameObject original2 = uIController.extendedInfoContainer.GetResearchPanelSingle();
-			ResearchExtendedInfoPanelSingle researchExtendedInfoPanelSingle = original2.GetComponent<ResearchExtendedInfoPanelSingle>();
+			GameObject original = uIController.extendedInfoContainer.GetResearchPanelSingle();
+			ResearchExtendedInfoPanelSingle researchExtendedInfoPanelSingle = original.GetComponent<ResearchExtendedInfoPanelSingle>();
 			if (researchExtendedInfoPanelSingle == null)
 			{
 				LogUtils.Log("Error - Script for Extended Window is Null");

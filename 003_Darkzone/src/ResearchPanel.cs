@@ -359,14 +359,14 @@ public class ResearchPanel : WindowPanel
 		}
 		// With no selection, the bottom area shows progress when research is running and idle
 		// otherwise.
-		Research currentResearch2 = ResearchUtils.GetCurrentResearch();
-		if (currentResearch2 == null)
+		Research runningResearch = ResearchUtils.GetCurrentResearch();
+		if (runningResearch == null)
 		{
 			SetBottomPanelIdle();
 		}
 		else
 		{
-			SetBottomPanelInProgress(currentResearch2);
+			SetBottomPanelInProgress(runningResearch);
 		}
 	}
 
@@ -405,38 +405,38 @@ public class ResearchPanel : WindowPanel
 		}
 		else if (researchType == ResearchType.special_trade_tax_reduction)
 		{
-			TradeTaxReductionExtendedInfoPanel extendedInfoPanel2 = uIController.extendedInfoContainer.GetExtendedInfoPanel<TradeTaxReductionExtendedInfoPanel>(researchType);
-			if (extendedInfoPanel2 == null)
+			TradeTaxReductionExtendedInfoPanel extendedInfoPanel = uIController.extendedInfoContainer.GetExtendedInfoPanel<TradeTaxReductionExtendedInfoPanel>(researchType);
+			if (extendedInfoPanel == null)
 			{
 				LogUtils.Log("Error - Script for Extended Window is Null");
 			}
 			// Detail data is read for researchType, which follows the running research when
 			// nothing is selected.
 			Research research = Player.GetCurrentPlayer().GetResearch().Get(EnumUtils.GetResearchSubtype(researchType));
-			extendedInfoPanel2.PopulateInfoPanel(research, researchType);
-			ActivityManager.Show(extendedInfoPanel2);
+			extendedInfoPanel.PopulateInfoPanel(research, researchType);
+			ActivityManager.Show(extendedInfoPanel);
 		}
 		else if (researchType == ResearchType.drone_power_cell_1 || researchType == ResearchType.drone_power_cell_2)
 		{
-			DronePowerCellExtendedInfoPanel extendedInfoPanel3 = uIController.extendedInfoContainer.GetExtendedInfoPanel<DronePowerCellExtendedInfoPanel>(researchType);
-			if (extendedInfoPanel3 == null)
+			DronePowerCellExtendedInfoPanel extendedInfoPanel = uIController.extendedInfoContainer.GetExtendedInfoPanel<DronePowerCellExtendedInfoPanel>(researchType);
+			if (extendedInfoPanel == null)
 			{
 				LogUtils.Log("Error - Script for Extended Window is Null");
 			}
-			Research research2 = Player.GetCurrentPlayer().GetResearch().Get(EnumUtils.GetResearchSubtype(researchType));
-			extendedInfoPanel3.PopulateInfoPanel(research2, researchType);
-			ActivityManager.Show(extendedInfoPanel3);
+			Research research = Player.GetCurrentPlayer().GetResearch().Get(EnumUtils.GetResearchSubtype(researchType));
+			extendedInfoPanel.PopulateInfoPanel(research, researchType);
+			ActivityManager.Show(extendedInfoPanel);
 		}
 		else if (researchType == ResearchType.specialized_mech_attack || researchType == ResearchType.specialized_mech_defense || researchType == ResearchType.specialized_mech_health || researchType == ResearchType.specialized_prototype_attack || researchType == ResearchType.specialized_prototype_defense || researchType == ResearchType.specialized_prototype_health || researchType == ResearchType.specialized_alien_attack || researchType == ResearchType.specialized_alien_defense || researchType == ResearchType.specialized_alien_health)
 		{
-			SpecializedUnitsResearchExtendedInfoPanel extendedInfoPanel4 = uIController.extendedInfoContainer.GetExtendedInfoPanel<SpecializedUnitsResearchExtendedInfoPanel>(researchType);
-			if (extendedInfoPanel4 == null)
+			SpecializedUnitsResearchExtendedInfoPanel extendedInfoPanel = uIController.extendedInfoContainer.GetExtendedInfoPanel<SpecializedUnitsResearchExtendedInfoPanel>(researchType);
+			if (extendedInfoPanel == null)
 			{
 				LogUtils.Log("Error - Script for Extended Window is Null");
 			}
-			Research research3 = Player.GetCurrentPlayer().GetResearch().Get(EnumUtils.GetResearchSubtype(researchType));
-			extendedInfoPanel4.PopulateInfoPanel(research3, researchType);
-			ActivityManager.Show(extendedInfoPanel4);
+			Research research = Player.GetCurrentPlayer().GetResearch().Get(EnumUtils.GetResearchSubtype(researchType));
+			extendedInfoPanel.PopulateInfoPanel(research, researchType);
+			ActivityManager.Show(extendedInfoPanel);
 		}
 		else if (playerDisplayerStatsType == PlayerDisplayStatsType.stat_defense || playerDisplayerStatsType == PlayerDisplayStatsType.no_display_stat)
 		{
@@ -459,8 +459,8 @@ public class ResearchPanel : WindowPanel
 			}
 			else
 			{
-				Research research4 = Player.GetCurrentPlayer().GetResearch().Get(EnumUtils.GetResearchSubtype(selectedResearchType));
-				researchInfoPanel.PopulateInfoPanel(research4, selectedResearchType);
+				Research research = Player.GetCurrentPlayer().GetResearch().Get(EnumUtils.GetResearchSubtype(selectedResearchType));
+				researchInfoPanel.PopulateInfoPanel(research, selectedResearchType);
 			}
 			ActivityManager.Show(researchInfoPanel);
 		}
@@ -474,13 +474,13 @@ public class ResearchPanel : WindowPanel
 			}
 			if (bottomPanelProgress.gameObject.activeSelf)
 			{
-				Research currentResearch2 = ResearchUtils.GetCurrentResearch();
-				singleInfoPanel.PopulateInfoPanel(currentResearch2, EnumUtils.GetResearchType(currentResearch2.Subtype), playerDisplayerStatsType);
+				Research runningResearch = ResearchUtils.GetCurrentResearch();
+				singleInfoPanel.PopulateInfoPanel(runningResearch, EnumUtils.GetResearchType(runningResearch.Subtype), playerDisplayerStatsType);
 			}
 			else
 			{
-				Research research5 = Player.GetCurrentPlayer().GetResearch().Get(EnumUtils.GetResearchSubtype(selectedResearchType));
-				singleInfoPanel.PopulateInfoPanel(research5, selectedResearchType, playerDisplayerStatsType);
+				Research research = Player.GetCurrentPlayer().GetResearch().Get(EnumUtils.GetResearchSubtype(selectedResearchType));
+				singleInfoPanel.PopulateInfoPanel(research, selectedResearchType, playerDisplayerStatsType);
 			}
 			ActivityManager.Show(singleInfoPanel);
 		}

@@ -522,8 +522,8 @@ public class TroopBuildingPanel : WindowPanel
             else
             {
                 standardTrainButtonLabel.color = Color.white;
-                StructureType structureType2 = EnumUtils.GetStructureType(structure.Subtype);
-                if (structureType2 == StructureType.Wall || structureType2 == StructureType.Factory)
+                StructureType structureType = EnumUtils.GetStructureType(structure.Subtype);
+                if (structureType == StructureType.Wall || structureType == StructureType.Factory)
                 {
                     standardTrainButtonLabel.text = LanguageContext.GetScriptLanguageEntry(build);
                 }
@@ -539,8 +539,8 @@ public class TroopBuildingPanel : WindowPanel
         {
             instantTrainButtonLabel.color = TextUtils.inactiveColor;
             instantTrainButtonCurrencyIcon.SetActive(value: false);
-            StructureType structureType3 = EnumUtils.GetStructureType(structure.Subtype);
-            if (structureType3 == StructureType.Wall || structureType3 == StructureType.Factory)
+            StructureType structureType = EnumUtils.GetStructureType(structure.Subtype);
+            if (structureType == StructureType.Wall || structureType == StructureType.Factory)
             {
                 instantTrainButtonLabel.text = LanguageContext.GetScriptLanguageEntry(instantBuild);
             }
@@ -552,8 +552,8 @@ public class TroopBuildingPanel : WindowPanel
         else
         {
             standardTrainButtonLabel.color = TextUtils.inactiveColor;
-            StructureType structureType4 = EnumUtils.GetStructureType(structure.Subtype);
-            if (structureType4 == StructureType.Wall || structureType4 == StructureType.Factory)
+            StructureType structureType = EnumUtils.GetStructureType(structure.Subtype);
+            if (structureType == StructureType.Wall || structureType == StructureType.Factory)
             {
                 standardTrainButtonLabel.text = LanguageContext.GetScriptLanguageEntry(build);
             }
