@@ -136,9 +136,9 @@ public class LitePanel : MonoBehaviour
 			rightArrow.gameObject.transform.position = arrowPosition;
 			break;
 		case Style.FloatRight:
-			Vector3 arrowPosition2 = gameObject.transform.position;
-			arrowPosition2.x += 10;
-			leftArrow.gameObject.transform.position = arrowPosition2;
+			Vector3 leftArrowPosition = gameObject.transform.position;
+			leftArrowPosition.x += 10;
+			leftArrow.gameObject.transform.position = leftArrowPosition;
 			break;
 		}
 	}

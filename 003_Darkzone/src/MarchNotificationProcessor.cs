@@ -618,12 +618,12 @@ public class MarchNotificationProcessor : INotificationProcessor
           }
 
           //Recall outgoing marches
-          Player player2 = Player.GetCurrentPlayer();
-          if ( player2 != null && player2.Controller != null )
+          Player currentPlayer = Player.GetCurrentPlayer();
+          if ( currentPlayer != null && currentPlayer.Controller != null )
           {
             // Marches heading to or leaving the old location are recalled because the city is no
             // longer there.
-            player2.Controller.RecallIncomingOutgoingMarches( notification.destinationX, notification.destinationY );
+            currentPlayer.Controller.RecallIncomingOutgoingMarches( notification.destinationX, notification.destinationY );
           }
 
           //Inform listeners
@@ -1167,10 +1167,10 @@ public class MarchNotificationProcessor : INotificationProcessor
             }
 
             //Recall outgoing marches
-            Player player2 = Player.GetCurrentPlayer();
-            if ( player2 != null && player2.Controller != null )
+            Player currentPlayer = Player.GetCurrentPlayer();
+            if ( currentPlayer != null && currentPlayer.Controller != null )
             {
-              player2.Controller.RecallIncomingOutgoingMarches( notification.destinationX, notification.destinationY );
+              currentPlayer.Controller.RecallIncomingOutgoingMarches( notification.destinationX, notification.destinationY );
             }
 
             //Spawn destroyed city

@@ -388,12 +388,12 @@ public class SecurityStationPanel : WindowPanel
                     // Walks backwards from the end so RemoveAt(k) never skips an unchecked unit.
                     for (int k = count - 1; k > j; k--)
                     {
-                        Unit u2 = newStationedUnits[i].units[k];
-                        if (u2.Name.Equals(u.Name))
+                        Unit otherUnit = newStationedUnits[i].units[k];
+                        if (otherUnit.Name.Equals(u.Name))
                         {
                             // Quantities are added into the kept Unit object, which is shared with
                             // the original data.
-                            u.Quantity += u2.Quantity;
+                            u.Quantity += otherUnit.Quantity;
                             newStationedUnits[i].units.RemoveAt(k);
                         }
                     }

@@ -119,9 +119,9 @@ public class SiloLeaderboardPanel : WindowPanel {
         // first of them starting without a background and the rest alternating.
         for (int i = 1; i < allianceControls.Count; i++)
         {
-            AllianceControl allianceControl2 = allianceControls [i];
+            AllianceControl control = allianceControls [i];
         	// Rows are appended to the list, which is cleared above before each rebuild.
-        	AddElement(switchBackgroundColor, i + 1, allianceControl2.networkAllianceTag, allianceControl2.networkAllianceName, allianceControl2.Points, allianceControl2.Alliance);
+        	AddElement(switchBackgroundColor, i + 1, control.networkAllianceTag, control.networkAllianceName, control.Points, control.Alliance);
             switchBackgroundColor = !switchBackgroundColor;
         }
     }

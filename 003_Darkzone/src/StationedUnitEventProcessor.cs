@@ -90,14 +90,14 @@ public class StationedUnitEventProcessor : INetEventProcessor
 
 			// Uses the full reported kill count, not the amount actually subtracted, for dead
 			// units and lost power.
-			var unit2 = Unit.Create(unitName, player.UniqueId, kv.Value);
-			if (unit2.IsDefenseUnit())
+			var newUnit = Unit.Create(unitName, player.UniqueId, kv.Value);
+			if (newUnit.IsDefenseUnit())
 			{
 				LogUtils.LogError("Dead unit is a defense unit!");
 			}
 
-			home.AddDeadUnits(unit2);
-			player.SubtractPower(unit2.GetCurrentPower());
+			home.AddDeadUnits(newUnit);
+			player.SubtractPower(newUnit.GetCurrentPower());
 		}
 	}
 }

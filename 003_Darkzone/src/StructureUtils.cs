@@ -351,13 +351,13 @@ public static class StructureUtils
 			List<City> cities = player.GetCities();
 			for (int j = 0; j < cities.Count; j++)
 			{
-				City city2 = cities[j];
-				if (city2.IsHome())
+				City playerCity = cities[j];
+				if (playerCity.IsHome())
 				{
 					continue;
 				}
 
-				List<Structure> structures = city2.GetStructures();
+				List<Structure> structures = playerCity.GetStructures();
 				// Assumes each outpost city has at least one structure and that the first one is
 				// its main building.
 				Structure outpostCitadel = structures[0];

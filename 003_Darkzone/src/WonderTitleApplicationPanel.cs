@@ -236,13 +236,13 @@ public class WonderTitleApplicationPanel : WindowPanel
             string modifierSignedString = CostUtils.DisplayModifierAsSignedPercentage (stat.Modifier);
             // Stats with subtype "dummy" take their text from script entries, all others from
             // server entries.
-            string statString2 = (stat.Subtype.Equals ("dummy")) ?
+            string statName = (stat.Subtype.Equals ("dummy")) ?
                     BelsaNex.ClientUnity.Localization.LanguageContext.GetScriptLanguageEntry (stat.Name) : BelsaNex.ClientUnity.Localization.LanguageContext.GetServerLanguageEntry (stat.Name);
 
             if (string.IsNullOrEmpty (statString))
-                statString = modifierSignedString + " " + statString2;
+                statString = modifierSignedString + " " + statName;
             else
-                statString += "\n" + modifierSignedString + " " + statString2;
+                statString += "\n" + modifierSignedString + " " + statName;
 
         }
         statsLabel.text = statString;

@@ -234,8 +234,8 @@ namespace MeltaTro.UI
 			if (item.containsRandom.Count > 0)
 			{
 				// We use the script again as we may have changed it so grab it fresh.
-				ScrollElementInventory script2 = scrollingObject.GetComponent<ScrollElementInventory>();
-				HandleLootBoxItem(item, script2.GetNumUsed());
+				ScrollElementInventory inventoryElement = scrollingObject.GetComponent<ScrollElementInventory>();
+				HandleLootBoxItem(item, inventoryElement.GetNumUsed());
 			}
 
 			// The row's quantity drops by the number used. For example, 5 owned and 2 used leaves

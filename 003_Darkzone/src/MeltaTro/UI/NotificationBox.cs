@@ -193,13 +193,13 @@ namespace MeltaTro.UI
                 return null;
             }
 
-            NotificationBox notificationBox2 = Instantiate(notificationBox);
-            notificationBox2.SetTitle(title);
-            notificationBox2.SetButtons(buttons, notificationPanelResources);
-            notificationBox2.SetStyle(style, notificationPanelResources);
-            notificationBox2.SetMessage(message);
+            NotificationBox instance = Instantiate(notificationBox);
+            instance.SetTitle(title);
+            instance.SetButtons(buttons, notificationPanelResources);
+            instance.SetStyle(style, notificationPanelResources);
+            instance.SetMessage(message);
             // Must come after SetButtons and SetMessage, since the height depends on both.
-            notificationBox2.Resize();
+            instance.Resize();
             BasicScene basicScene = (BasicScene)GameManager.GetSceneManagerHelper().GetScene();
             if (basicScene == null)
             {
@@ -212,7 +212,7 @@ namespace MeltaTro.UI
             Canvas canvas = basicScene.GetCanvas();
             if (canvas != null)
             {
-                notificationBox2.transform.SetParent(canvas.transform);
+                instance.transform.SetParent(canvas.transform);
             }
             else
             {
@@ -221,22 +221,22 @@ namespace MeltaTro.UI
 
             if (displayType == NotificationBoxDisplayType.OnActivityTop)
             {
-                ActivityManager.Show(notificationBox2, true);
+                ActivityManager.Show(instance, true);
             }
             else if (displayType == NotificationBoxDisplayType.OnNewActivity)
             {
-                ActivityManager.NewActivity(notificationBox2, false);
+                ActivityManager.NewActivity(instance, false);
             }
             else
             {
-                ActivityManager.Show(notificationBox2, PanelType.Popup, true);
+                ActivityManager.Show(instance, PanelType.Popup, true);
             }
 
             // Reset after parenting and showing so the box sits centred at unit scale under the
             // canvas.
-            notificationBox2.gameObject.transform.localPosition = Vector3.zero;
-            notificationBox2.gameObject.transform.localScale = Vector3.one;
-            return notificationBox2;
+            instance.gameObject.transform.localPosition = Vector3.zero;
+            instance.gameObject.transform.localScale = Vector3.one;
+            return instance;
         }
     }
 }
