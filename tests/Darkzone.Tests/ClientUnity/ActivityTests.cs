@@ -1,4 +1,5 @@
 using BelsaNex.ClientUnity.Activity;
+using BelsaNex.ClientUnity.Activity.Panel;
 using BelsaNex.ClientUnity.UI.Panels;
 using UnityEngine;
 using Xunit;
@@ -94,6 +95,16 @@ namespace Darkzone.Tests.ClientUnity
 			{
 				manager.ClearActivity();
 			}
+		}
+
+		[Fact]
+		public void BackOnAnActivityLeftWithOnlyAMissingPanelEndsIt()
+		{
+			Activity activity = new Activity(false, (IPanel)null);
+			bool ended = false;
+			activity.ActivityEnded += () => ended = true;
+			Assert.True(activity.Back(false));
+			Assert.True(ended);
 		}
 	}
 }

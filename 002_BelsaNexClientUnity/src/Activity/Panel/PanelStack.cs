@@ -58,14 +58,13 @@ namespace BelsaNex.ClientUnity.Activity.Panel {
     }
 
     /// <summary>
-    /// The empty check runs before pruning, so a stack of only null entries still prunes to empty
-    /// and then throws on index -1.
+    /// Returns null when the stack is empty after pruning.
     /// </summary>
     public PanelData Pop() {
+      ValidateStack();
       if(panelStack.Count == 0) {
         return null;
       }
-      ValidateStack();
       int index = panelStack.Count - 1;
       PanelData pd = panelStack[index];
       panelStack.RemoveAt(index);
