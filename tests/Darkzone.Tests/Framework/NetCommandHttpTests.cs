@@ -142,8 +142,21 @@ namespace Darkzone.Tests.Framework
 					NetCommand command = new NetCommand(CommandInterface.Player + "load");
 					NetCommandRequest answered = null;
 					command.ResponseReceived += (s, e) => answered = (NetCommandRequest)s;
+					NetCommandRequest request = null;
+					networkHandler.commandHandler.SendRequestEvent += (s, e) => request = (NetCommandRequest)s;
 					networkHandler.commandHandler.QueueCommand(command);
 					Assert.Equal("call 1 /player/load", reader.ReadLine());
+					Assert.True(FrameworkPump.Until(() => request != null && request.IsSent));
+
+					// Another packet written (the pong to a ping) is not taken for the request's own.
+					int heard = 0;
+					bool written = false;
+					request.OnRequestSent += r => heard++;
+					networkHandler.tcpHandler.PacketWriter.PacketSent += (s, e) => written |= Encoding.UTF8.GetString(((TcpPacketEventArgs)e).Packet.Data) == "pong\n";
+					writer.Write("ping\n");
+					Assert.True(FrameworkPump.Until(() => written));
+					Assert.Equal("pong", reader.ReadLine());
+					Assert.Equal(0, heard);
 					writer.Write("{\"type\":\"success\",\"data\":{\"request_id\":1,\"result\":5}}\n");
 					Assert.True(FrameworkPump.Until(() => answered != null));
 					Assert.Equal(5, (int)JsonPath.ResultPath.Get(answered.JsonData));

@@ -10,6 +10,7 @@ using BelsaNex.ClientFramework.Net.Tcp.Filter;
 using BelsaNex.ClientFramework.Net.Tcp.Packet;
 using BelsaNex.ClientFramework.Net.Common;
 using BelsaNex.ClientFramework.Net.Event;
+using BelsaNex.ClientFramework.Threading.Messaging;
 using LitJson;
 
 namespace BelsaNex.ClientFramework.Net.Command.Protocol {
@@ -178,9 +179,8 @@ public class TcpCommandProtocolHandler : BaseCommandProtocolHandler {
         tcpPacket.OnPacketFailedToSend += request.RequestFailed;
 
         TcpPacketWriter writer = tcpHandler.PacketWriter;
-        // The request is subscribed to the shared writer's PacketSent event, so it hears every
-        // packet the writer sends.
-        writer.PacketSent += request.PacketSent;
+        // Only this request's own packet marks it sent, on the main thread as the writer's event is.
+        tcpPacket.OnPacketSent += () => MessageQueue.Invoke(request.PacketSent, writer, new TcpPacketEventArgs(tcpPacket));
 
         tcpHandler.PacketWriter.Add(tcpPacket);
         return true;
