@@ -195,43 +195,46 @@ namespace BelsaNex.ClientFramework.Net.Command
 		/// </summary>
 		private void PushNextRequests()
 		{
-			// Sending stops while disabled, while the one request slot is busy, or during a retry
-			// delay.
-			if ( !enabled || !polling || requestQueue.IsFull() || delayCommands )
-				return;
-
-			// Reconnect on a ready connection: the call id counter is reset so numbering starts
-			// again on the new connection, and nothing is sent this time.
-			if ( NeedsToReconnect() )
+			lock ( requestQueue )
 			{
-				if (networkHandler.GetConnectionStateHandler().GetConnectionState() == TcpConnectionState.Ready)
-				{
-					FrameworkLogger.Warning("No command received in a while...reconnecting");
-					networkHandler.tcpHandler.Connection.Disconnect( TcpDisconnectReason.TimeOut );
-					requestQueue.ResetCallID();
-				}
-				return;
-			}
-
-			// Takes at most as many commands as there are free slots; with one slot, this is at
-			// most one.
-			NetCommand[] commands = commandQueue.Get( requestQueue.Space() );
-			if ( commands == null )
-				return;
-
-			NetCommandProtocol protocol = GetCurrentConnectionProtocol();
-
-			for (int i = 0; i < commands.Length; i++)
-			{
-				NetCommand command = commands[i];
-				if (command == null)
-					continue;
-
-				NetCommandRequest request = Send( command, protocol );
-				// A failed send stops the batch so later commands cannot overtake the one that
-				// failed.
-				if ( request == null )
+				// Sending stops while disabled, while the one request slot is busy, or during a retry
+				// delay.
+				if ( !enabled || !polling || requestQueue.IsFull() || delayCommands )
 					return;
+
+				// Reconnect on a ready connection: the call id counter is reset so numbering starts
+				// again on the new connection, and nothing is sent this time.
+				if ( NeedsToReconnect() )
+				{
+					if (networkHandler.GetConnectionStateHandler().GetConnectionState() == TcpConnectionState.Ready)
+					{
+						FrameworkLogger.Warning("No command received in a while...reconnecting");
+						networkHandler.tcpHandler.Connection.Disconnect( TcpDisconnectReason.TimeOut );
+						requestQueue.ResetCallID();
+					}
+					return;
+				}
+
+				// Takes at most as many commands as there are free slots; with one slot, this is at
+				// most one.
+				NetCommand[] commands = commandQueue.Get( requestQueue.Space() );
+				if ( commands == null )
+					return;
+
+				NetCommandProtocol protocol = GetCurrentConnectionProtocol();
+
+				for (int i = 0; i < commands.Length; i++)
+				{
+					NetCommand command = commands[i];
+					if (command == null)
+						continue;
+
+					NetCommandRequest request = Send( command, protocol );
+					// A failed send stops the batch so later commands cannot overtake the one that
+					// failed.
+					if ( request == null )
+						return;
+				}
 			}
 		}
 
@@ -354,12 +357,15 @@ namespace BelsaNex.ClientFramework.Net.Command
 					// Use this value when entering the retry callback
 					lastRetryCommand = request.NetCommand;
 
-					// Remove the request but do not dispose the command
-					requestQueue.Remove(request);
-					commandQueue.Insert( request.NetCommand );
-					request.Dispose();
+					lock ( requestQueue )
+					{
+						// Remove the request but do not dispose the command
+						requestQueue.Remove(request);
+						commandQueue.Insert( request.NetCommand );
+						request.Dispose();
 
-					RetryAfterDelay();
+						RetryAfterDelay();
+					}
 					lagModule.OnCommandRetry();
 				}
 			}
@@ -392,8 +398,11 @@ namespace BelsaNex.ClientFramework.Net.Command
 		/// </summary>
 		private void OnRetryCallback( object state )
 		{
-			delayCommands = false;
-			PushNextRequests();
+			lock ( requestQueue )
+			{
+				delayCommands = false;
+				PushNextRequests();
+			}
 		}
 		
 		/// <summary>
@@ -451,15 +460,18 @@ namespace BelsaNex.ClientFramework.Net.Command
 		/// </summary>
 		public void CancelRequests()
 		{
-			NetCommandRequest[] cancelled = requestQueue.ClearProcessingRequests();
-
-			// insert back in reverse order
-			if ( cancelled != null )
+			lock ( requestQueue )
 			{
-				for ( int i = cancelled.Length - 1; i >= 0; i-- )
+				NetCommandRequest[] cancelled = requestQueue.ClearProcessingRequests();
+
+				// insert back in reverse order
+				if ( cancelled != null )
 				{
-					NetCommandRequest command = cancelled[ i ];
-					commandQueue.Insert( command.NetCommand );
+					for ( int i = cancelled.Length - 1; i >= 0; i-- )
+					{
+						NetCommandRequest command = cancelled[ i ];
+						commandQueue.Insert( command.NetCommand );
+					}
 				}
 			}
 		}
@@ -500,13 +512,16 @@ namespace BelsaNex.ClientFramework.Net.Command
 		/// </summary>
 		public void Reset()
 		{
-			commandQueue.Clear();
-			requestQueue.Clear();
-			requestQueue.ResetCallID();
-			lagModule.Reset();
-			retryCount = 0;
-			retryTimeout = 0L;
-			lastRetryCommand = null;
+			lock ( requestQueue )
+			{
+				commandQueue.Clear();
+				requestQueue.Clear();
+				requestQueue.ResetCallID();
+				lagModule.Reset();
+				retryCount = 0;
+				retryTimeout = 0L;
+				lastRetryCommand = null;
+			}
 		}
 
 		public void ResetCallHistory()
