@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using BelsaNex.ClientFramework.Time;
 using BelsaNex.ClientUnity.Activity;
 using LitJson;
 using MeltaTro.Data;
@@ -441,6 +442,29 @@ namespace Darkzone.Tests.Hero
 			Assert.Equal(boosts + 5, game.Player.Inventory.Quantity("boost_3m"));
 			Assert.Equal(boosts + 5, ServerItems("boost_3m"));
 			Assert.DoesNotContain(Hud.shopPanel.normalContainer.GetComponentsInChildren<ShopPurchaseBaseComponent>(), r => r.productName.text == "STARTER PACK");
+		}
+
+		[Fact]
+		public void ASecondCombatBoostUsedWhileTheFirstRunsIsTimedToTheLaterExpiry()
+		{
+			Click(Hud.GetCurrentHUD().buffsHUDPanel.GetComponent<Button>());
+			Click(Hud.buffPanel.moreBuffsButton);
+			BuffPurchaseScrollElement boost = Hud.buffPanel.buffPurchasePanel.scrollview.GetComponentsInChildren<BuffPurchaseScrollElement>()
+				.First(e => e.Item.Subtype == "combat_attack_boost_12h");
+			for (int i = 0; i < 2; i++)
+			{
+				if (boost.getButton.gameObject.activeSelf)
+				{
+					Click(boost.getButton);
+					Assert.True(game.RunUntil(() => ServerItems("combat_attack_boost_12h") == 1));
+				}
+				Click(boost.useButton);
+				Assert.True(game.RunUntil(() => ServerItems("combat_attack_boost_12h") == 0));
+			}
+
+			// the stacked buff ends when its timer completes, at its new expiry
+			Buff buff = game.Player.GetBuffManager().GetBuffs().Single(b => b.Subtype == "structure_attack_modifier" && b.Source == (int)BuffSourceType.Item);
+			Assert.Contains(TimerManager.Instance().GetTimers().OfType<GenericTimer>(), t => t.GetCompletionTime() == buff.ExpireTime);
 		}
 	}
 }

@@ -90,10 +90,9 @@ namespace MeltaTro.Data
 			}
 			else
 			{
-				// Stacking adds the incoming duration to the existing expiry without starting a
-				// new timer.
-				matchingBuff.ExpireTime += buff.Duration;
-				matchingBuff.Duration += buff.Duration;
+				// Stacking adds the incoming duration to the existing expiry and starts a timer for
+				// the new expiry.
+				matchingBuff.ExtendDuration(buff.Duration);
 				BuffEventArgs eventArgs = new BuffEventArgs(matchingBuff, BuffEventType.AddDuration);
 				FireBuffEvent(eventArgs);
 			}

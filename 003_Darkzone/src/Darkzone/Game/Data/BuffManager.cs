@@ -100,10 +100,9 @@ namespace Darkzone.Game.Data
             }
             else
             {
-                // The duration is added to the expiry directly and the timer is not restarted,
-                // unlike ExtendDuration.
-                matchingBuff.ExpireTime += buff.Duration;
-                matchingBuff.Duration += buff.Duration;
+                // ExtendDuration adds the duration to the expiry and starts a timer for the new
+                // expiry.
+                matchingBuff.ExtendDuration(buff.Duration);
                 BuffEventArgs eventArgs = new BuffEventArgs(matchingBuff, BuffEventType.AddDuration);
                 this.FireBuffEvent(eventArgs);
             }
