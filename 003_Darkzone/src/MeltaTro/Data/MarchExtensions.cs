@@ -91,9 +91,8 @@ namespace MeltaTro.Data
             }
             
             Player player = march.GetOwner();
-            // Without a controller the modifier is 1, which doubles the rate rather than leaving
-            // it unchanged.
-            double gatherModifier = player.Controller != null ? player.GetStatValue("march_gather_modifier") : 1;
+            // Without a controller the modifier is 0, which leaves the rate unchanged.
+            double gatherModifier = player.Controller != null ? player.GetStatValue("march_gather_modifier") : 0;
             long marchLoad = march.CalculateLoad();
             long totalTime = 0;
             if (marchLoad > 0)

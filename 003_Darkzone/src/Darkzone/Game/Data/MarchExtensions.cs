@@ -101,9 +101,9 @@ namespace Darkzone.Game.Data
             }
 
             Player owner = march.GetOwner();
-            // The stat is a bonus fraction added to the base rate. Without a controller it is 1,
-            // which doubles the rate.
-            float gatherMultiplier = owner.Controller != null ? owner.GetStatValue("march_gather_modifier") : 1f;
+            // The stat is a bonus fraction added to the base rate. Without a controller it is 0,
+            // which leaves the rate unchanged.
+            float gatherMultiplier = owner.Controller != null ? owner.GetStatValue("march_gather_modifier") : 0f;
 
             long marchLoad = march.CalculateLoad();
             long gatherTime = 0;
