@@ -83,9 +83,9 @@ public class AlienReportPanel : WindowPanel
         if (locationType == WorldLocationBaseType.Aliens)
         {
             iconImage.sprite = march.iconAlien;
-            // Only level 9 uses iconAlienBackground. Every other level, including higher ones,
-            // uses the Max variant.
-            if (locationData.Level == 9)
+            // Levels below 9 use iconAlienBackground. The max level 9 uses the Max variant, as the
+            // world map shows its max-level alien indicator from level 9.
+            if (locationData.Level < 9)
             {
                 backgroundImage.sprite = march.iconAlienBackground;
                 backgroundImage.material = null;

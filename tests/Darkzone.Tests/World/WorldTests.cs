@@ -161,6 +161,8 @@ namespace Darkzone.Tests.World
 			AlienReportPanel report = ui.mainHudPanel.alienReportPanel;
 			Assert.Same(report, GameStart.ShownPanel());
 			Assert.Equal(2, report.destroyLocationLootScrollview.GetComponentsInChildren<LocationRewardPanel>().Length);
+			// the site is of level 1, below the top level: its report shows the alien background, not the top level's
+			Assert.Same(ResourceManager.GetMarchResources().iconAlienBackground, report.backgroundImage.sprite);
 			game.Tap(report.attackButton);
 			Assert.Same(ui.marchUI.marchStartPanel, GameStart.ShownPanel());
 			game.Tap(ui.marchUI.marchStartPanel.selectAndContinueButton);
