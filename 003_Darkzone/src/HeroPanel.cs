@@ -98,13 +98,13 @@ public class HeroPanel : WindowPanel
 	}
 	
 	/// <summary>
-	/// UpdateHero re-inits whichever tab panel is active at that moment. PanelDefaults then forces
-	/// the main tab back on.
+	/// PanelDefaults forces the main tab back on first, so UpdateHero re-inits the main panel that
+	/// is then shown.
 	/// </summary>
 	private void RefreshPanelInfo()
 	{
-		UpdateHero();
 		PanelDefaults();
+		UpdateHero();
 	}
 	
 	private void PanelDefaults()
