@@ -38,8 +38,29 @@ public class MarchInfoPanelDetailed : MarchInfoPanel
 		base.SetMarch(march);
 	}
 
+	/// <summary>
+	/// The type of the prefab that TileSelectionResources.GetMarchPanel picks for the march's intent.
+	/// </summary>
 	public override MarchInfoPanelType GetMarchPanelType()
 	{
-		return MarchInfoPanelType.Basic;
+		switch (march.Intent)
+		{
+			case MarchIntent.Assist:
+			case MarchIntent.Gather:
+			case MarchIntent.Transfer:
+			case MarchIntent.Build:
+				return MarchInfoPanelType.AssistOrGather;
+			case MarchIntent.AttackMarch:
+			case MarchIntent.AttackPlayerRaid:
+			case MarchIntent.AttackPlayerDestroy:
+			case MarchIntent.AttackPlayerCapture:
+			case MarchIntent.AttackNpc:
+			case MarchIntent.Contest:
+			case MarchIntent.Secure:
+			case MarchIntent.Rally:
+				return MarchInfoPanelType.Attack;
+			default:
+				return MarchInfoPanelType.TradeOrScout;
+		}
 	}
 }
