@@ -466,5 +466,12 @@ namespace Darkzone.Tests.Hero
 			Buff buff = game.Player.GetBuffManager().GetBuffs().Single(b => b.Subtype == "structure_attack_modifier" && b.Source == (int)BuffSourceType.Item);
 			Assert.Contains(TimerManager.Instance().GetTimers().OfType<GenericTimer>(), t => t.GetCompletionTime() == buff.ExpireTime);
 		}
+
+		[Fact]
+		public void TheItemStoreHeaderNamesTheChosenCategory()
+		{
+			OpenStore(items => items.heroButton, "Hero Energy 100");
+			Assert.Equal("Item Store - Hero", Hud.itemsPanel.itemsCategoryPanel.panelHeader.text);
+		}
 	}
 }

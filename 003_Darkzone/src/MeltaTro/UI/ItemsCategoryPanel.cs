@@ -65,9 +65,10 @@ namespace MeltaTro.UI
 		{
 			// Retrieve all item types that align with this Main Shop Category
 			ShopCategoryType[] itemTypes = EnumUtils.GetMainShopCategoryContents(category);
-			panelHeader.text = LanguageContext.GetScriptLanguageEntry(itemStoreHeader) + " - " + LanguageContext.GetScriptLanguageEntry(EnumUtils.GetMainShopCategoryName(category));
 
 			PopulatePanel(itemTypes);
+			// Set after PopulatePanel, whose ClearPanel resets the header to the plain store name.
+			panelHeader.text = LanguageContext.GetScriptLanguageEntry(itemStoreHeader) + " - " + LanguageContext.GetScriptLanguageEntry(EnumUtils.GetMainShopCategoryName(category));
 		}
 
 		// Actually populate this bad boy after ensuring that we start clean
