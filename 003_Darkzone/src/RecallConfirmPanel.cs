@@ -294,6 +294,8 @@ public class RecallConfirmPanel : WindowPanel
 
 	void OnRecallFailed(object sender, EventArgs e)
 	{
+		DisableSpinner();
+
 		NetCommandRequest request = sender as NetCommandRequest;
 		if (request == null)
 		{
@@ -305,7 +307,6 @@ public class RecallConfirmPanel : WindowPanel
 			return;
 		}
 
-		DisableSpinner();
 		// No error box is shown for desynced requests or for AssaultRecall_Invalid.
 		if (!request.IsDesynced && request.Error != BelsaNex.ClientFramework.Net.Common.Error.AssaultRecall_Invalid)
 		{
