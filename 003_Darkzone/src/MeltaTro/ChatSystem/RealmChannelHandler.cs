@@ -109,12 +109,11 @@ namespace MeltaTro.ChatSystem
             this.state = State.Polling;
             // Fetches the last 25 realm messages.
             var task = new ChatPollTask(UniqueId.invalid, 25, this.realmUid);
+            task.RequestReceivedEvent += OnPollComplete;
 
             if (!task.Execute())
             {
                 LogUtils.LogWarning("Failed to poll past realm [" + this.realmUid + "] events");
-				// The completion handler is only attached when Execute returns false.
-				task.RequestReceivedEvent += OnPollComplete;
             }
         }
 

@@ -99,10 +99,10 @@ namespace UI.Windows.Chat_Channel
             state = State.Polling;
 
             BaseTask task = new ChatPollTask(0, 25, realmUid); 
+            task.RequestReceivedEvent += OnPollComplete;
             if (!task.Execute())
             {
                 LogUtils.LogWarning("Failed to poll past realm [" + realmUid + "] events");
-                task.RequestReceivedEvent += OnPollComplete;
             }
             else return;
         }
