@@ -189,19 +189,19 @@ public class PlayerInfoPanel : WindowPanel
     }
 
     /// <summary>
-    /// Unsubscribes on the first update of any player, so an update for another player ends the
-    /// wait without filling the panel.
+    /// Unsubscribes on the update of the selected player, so an update for another player leaves
+    /// the wait in place.
     /// </summary>
     private void OnPlayerUpdateEvent(object sender, EventArgs e)
     {
-        PlayerEvents playerEventHandler = PlayerEvents.Get();
-        if (playerEventHandler != null)
-        {
-            playerEventHandler.PlayerUpdateEvent -= OnPlayerUpdateEvent;
-        }
         PlayerUpdateEventArgs updateEventArgs = e as PlayerUpdateEventArgs;
         if (updateEventArgs.Player.UniqueId == realmCity.player.UniqueId)
         {
+            PlayerEvents playerEventHandler = PlayerEvents.Get();
+            if (playerEventHandler != null)
+            {
+                playerEventHandler.PlayerUpdateEvent -= OnPlayerUpdateEvent;
+            }
             SetPlayerInfo(updateEventArgs.Player);
         }
     }
