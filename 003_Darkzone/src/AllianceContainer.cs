@@ -108,13 +108,12 @@ public class AllianceContainer
     }
 
     /// <summary>
-    /// A null list clears the cache without raising an event. If the alliance is cached, a null
-    /// list here throws on Count.
+    /// A null list clears the cache without raising an event.
     /// </summary>
     public void SetMembers(List<Player> members)
     {
         this.members = members;
-        if (null != alliance)
+        if (null != alliance && null != members)
         {
             alliance.NetworkMemberCount = members.Count;
         }
