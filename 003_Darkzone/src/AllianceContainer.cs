@@ -163,8 +163,8 @@ public class AllianceContainer
     private void RetrieveAlliance()
     {
         
-        // The task field is never cleared after success, so once one lookup succeeds, later cache
-        // misses start no new fetch.
+        // The task field is cleared when its reply or failure comes, so a miss after a reply
+        // without an alliance, or after a failed request, starts a new fetch.
         if (this.allianceLookupTask != null)
         {
             return;
@@ -191,6 +191,7 @@ public class AllianceContainer
     private void OnAllianceReceived(object sender, EventArgs e)
     {
         Alliance alliance = sender as Alliance;
+        this.allianceLookupTask = null;
         this.SetAlliance(alliance);
     }
 
