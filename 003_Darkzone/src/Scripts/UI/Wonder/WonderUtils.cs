@@ -219,8 +219,8 @@ namespace Scripts.UI.Wonder
 			}
 
 			// Known alliances get their points updated. An unknown one is added only if realm grid
-			// data knows it, and adding it clears the whole target list first, so the target ends
-			// up holding just that last added alliance.
+			// data knows it, at its place in the source list, whose first entry is the leading
+			// alliance; entries absent from the source stay.
 			foreach (AllianceControl sourceAllianceControl in source.allianceControl) {
 				AllianceControl targetAllianceControl = target.GetAllianceControl(sourceAllianceControl.Alliance);
 				if (targetAllianceControl != null) {
@@ -247,8 +247,7 @@ namespace Scripts.UI.Wonder
 							newAllianceControl.networkAllianceName = allianceData.Name;
 							newAllianceControl.networkAllianceTag = allianceData.Tag;
 
-							target.allianceControl.Clear();
-							target.allianceControl.Add(newAllianceControl);
+							target.allianceControl.Insert(Mathf.Min(source.allianceControl.IndexOf(sourceAllianceControl), target.allianceControl.Count), newAllianceControl);
 						}
 					}
 				}
