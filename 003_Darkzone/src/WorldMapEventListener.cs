@@ -417,7 +417,7 @@ public class WorldMapEventListener
             }
 
             // City removed
-            for (int i = 0; i < realmEvent.intersects.Length; i++)
+            for (int i = 0; realmEvent.intersects != null && i < realmEvent.intersects.Length; i++)
             {
                 BelsaNex.ClientUnity.Data.GridNodeMold node = realmEvent.intersects[i];
                 RealmGridData gridData = realmCache.GetGridData(node.x, node.y);
@@ -436,7 +436,7 @@ public class WorldMapEventListener
         else if (realmEvent.locationUid > 0)
         {
             // location removed
-            for (int i = 0; i < realmEvent.intersects.Length; i++)
+            for (int i = 0; realmEvent.intersects != null && i < realmEvent.intersects.Length; i++)
             {
                 BelsaNex.ClientUnity.Data.GridNodeMold node = realmEvent.intersects[i];
                 RealmGridData gridData = realmCache.GetGridData(node.x, node.y);
